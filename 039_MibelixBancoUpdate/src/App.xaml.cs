@@ -1,0 +1,9 @@
+namespace Mibelix.Banco.Update
+{
+    /// <summary>
+    /// App
+    /// </summary>
+    public partial class App : System.Windows.Application
+    {
+    }
+}
