@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using System.Security.Cryptography;
-using Mibelix.Crypt;
 
 namespace Mibelix.Banco
 {

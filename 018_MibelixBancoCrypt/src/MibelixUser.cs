@@ -1,5 +1,4 @@
 using System;
-using Mibelix.Banco.Hbci;
 
 namespace Mibelix.Banco.Crypt
 {

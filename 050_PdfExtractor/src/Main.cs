@@ -17,26 +17,26 @@ namespace PdfExtractor
 		        // iTextSharp numbers pages from 1, so the bound is inclusive.
 		        for (int i = 1; i <= reader.NumberOfPages; i++) {
 			        dict = reader.GetPageN(i);
-			        PdfObject obj = dict.Get(PdfName.CONTENTS);
+			        PdfObject obj = dict.Get(PdfName.Contents);
                     try
                     {
                         // A page whose Contents is an array makes this cast throw, which sends the
                         // page to the array path below. If Contents is absent, reading r.Number
                         // throws and leads there too.
-                        PRIndirectReference r = (PRIndirectReference)obj;
+                        PrIndirectReference r = (PrIndirectReference)obj;
                         PdfObject stream = reader.GetPdfObject(r.Number);
                         if (stream.IsStream()) {
-                            PRStream prs = (PRStream)stream;
+                            PrStream prs = (PrStream)stream;
 
                             byte[] b = PdfReader.GetStreamBytes(prs);
-                            PRTokeniser tokenizer = new PRTokeniser(new RandomAccessFileOrArray(b));
+                            PrTokeniser tokenizer = new PrTokeniser(new RandomAccessFileOrArray(b));
                             try
                             {
                                 // Only string operands are kept, so numbers, names and operators
                                 // such as Tj are dropped.
                                 while (tokenizer.NextToken())
                                 {
-                                    if (tokenizer.TokenType == PRTokeniser.TokType.STRING)
+                                    if (tokenizer.TokenType == PrTokeniser.TK_STRING)
                                     {
                                         String pdfText = tokenizer.StringValue;
                                         // In the single-stream path each string goes on its own
@@ -67,21 +67,21 @@ namespace PdfExtractor
                             foreach (var article in ((PdfArray)obj).ArrayList) {
                                 // The element is fetched by the running index, which tracks the
                                 // same position as article.
-                                PRIndirectReference r = (PRIndirectReference)((PdfArray)obj).ArrayList[counter];
+                                PrIndirectReference r = (PrIndirectReference)((PdfArray)obj).ArrayList[counter];
 
                                 PdfObject stream = reader.GetPdfObject(r.Number);
 
                                 if (stream.IsStream())
                                 {
-                                    PRStream prs = (PRStream)stream;
+                                    PrStream prs = (PrStream)stream;
 
                                     byte[] b = PdfReader.GetStreamBytes(prs);
-                                    PRTokeniser tokenizer = new PRTokeniser(new RandomAccessFileOrArray(b));
+                                    PrTokeniser tokenizer = new PrTokeniser(new RandomAccessFileOrArray(b));
                                     try
                                     {
                                         while (tokenizer.NextToken())
                                         {
-                                            if (tokenizer.TokenType == PRTokeniser.TokType.STRING)
+                                            if (tokenizer.TokenType == PrTokeniser.TK_STRING)
                                             {
                                                 String pdfText = tokenizer.StringValue;
                                                 sb.Append(pdfText);
