@@ -14,6 +14,11 @@ namespace Mibelix.Banco.Cloud.MibelixCloud {
     public partial class BanCoCloud : System.Web.Services.Protocols.SoapHttpClientProtocol {
         
         /// <remarks/>
+        public BanCoCloud() {
+            this.Url = global::BanCoPicITApp.Properties.Settings.Default.BanCoPicITApp_MibelixCloud_BanCoCloud;
+        }
+        
+        /// <remarks/>
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://www.service-host.example/webservices/CheckEmail", RequestNamespace="http://www.service-host.example/webservices/", ResponseNamespace="http://www.service-host.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public bool CheckEmail(string email) {
             object[] results = this.Invoke("CheckEmail", new object[] {
