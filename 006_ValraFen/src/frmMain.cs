@@ -404,6 +404,9 @@ namespace ValraFen
               Log.Write(setPoliciesCasPolEx.Message);
               Log.Write(setPoliciesCasPolEx.StackTrace);
               MessageBox.Show(setPoliciesCasPolEx.StackTrace);
+              // Ein Befehl, der nicht startet, ist ein Fehler: im Bericht zeigen.
+              cmdAusgaben.Add(setPoliciesCasPolEx.Message);
+              this.fehlerCommandExecute = true;
           }
       }
 
@@ -464,6 +467,9 @@ namespace ValraFen
              Log.Write(registerDLLEx.Message);
              Log.Write(registerDLLEx.StackTrace);
              MessageBox.Show(registerDLLEx.StackTrace);
+             // Ein Befehl, der nicht startet, ist ein Fehler: im Bericht zeigen.
+             cmdAusgaben.Add(registerDLLEx.Message);
+             this.fehlerCommandExecute = true;
             }
          }
 
@@ -519,6 +525,9 @@ namespace ValraFen
              Log.Write(registerDLLEx.Message);
              Log.Write(registerDLLEx.StackTrace);
              MessageBox.Show(registerDLLEx.StackTrace);
+             // Ein Befehl, der nicht startet, ist ein Fehler: im Bericht zeigen.
+             cmdAusgaben.Add(registerDLLEx.Message);
+             this.fehlerCommandExecute = true;
          }
       }
 
@@ -569,6 +578,9 @@ namespace ValraFen
               Log.Write(registerDLLEx.Message);
               Log.Write(registerDLLEx.StackTrace);
               MessageBox.Show(registerDLLEx.StackTrace);
+              // Ein Befehl, der nicht startet, ist ein Fehler: im Bericht zeigen.
+              cmdAusgaben.Add(registerDLLEx.Message);
+              this.fehlerCommandExecute = true;
           }
       }
 
@@ -682,6 +694,9 @@ namespace ValraFen
              Log.Write(unregisterDLLEx.Message);
              Log.Write(unregisterDLLEx.StackTrace);
              MessageBox.Show(unregisterDLLEx.StackTrace);
+             // Ein Befehl, der nicht startet, ist ein Fehler: im Bericht zeigen.
+             cmdAusgaben.Add(unregisterDLLEx.Message);
+             this.fehlerCommandExecute = true;
           }
          }
 
