@@ -84,6 +84,15 @@ namespace Mibelix.Banco.Db
                 mCommand.Remove(da);
         }
 
+        /// <summary>
+        /// Datenbankpasswort für die Aufrufer: Eintrag "DBPasswort" in appSettings der .config des
+        /// Programms. Ohne Eintrag leer, denn dieses SQLite verschlüsselt nicht.
+        /// </summary>
+        public static string DBPasswort
+        {
+            get { return System.Configuration.ConfigurationManager.AppSettings["DBPasswort"] ?? ""; }
+        }
+
         public Connection()
         {
             dbType = eDBType.Sqlite;
@@ -662,9 +671,12 @@ namespace Mibelix.Banco.Db
                 var conBuilder = new System.Data.SQLite.SQLiteConnectionStringBuilder()
                 {
                     DataSource = db,
-                    Version = 3,
-                    Password = password
+                    Version = 3
                 };
+                // Even an empty Password entry makes the provider set a key, which an SQLite
+                // without encryption rejects; so it is added only when there is a password.
+                if (!string.IsNullOrEmpty(password))
+                    conBuilder.Password = password;
                 // WAL journal mode is part of the connection string, so it applies on every open
                 // of this file.
                 conBuilder.JournalMode = System.Data.SQLite.SQLiteJournalModeEnum.Wal;
@@ -687,10 +699,10 @@ namespace Mibelix.Banco.Db
                 }
                 catch (Exception ex)
                 {
-                    // Only the "encrypted or not a database" message is treated specially; any
-                    // other error from the test query is ignored and the open counts as
-                    // successful.
-                    if (ex.Message.IndexOf("file is encrypted or is not a database") > -1)
+                    // Only the "not a database" message (what SQLite reports for a wrong key)
+                    // is treated specially; any other error from the test query is ignored and
+                    // the open counts as successful.
+                    if (ex.Message.IndexOf("file is not a database") > -1)
                     {
                         // Returns with consql still assigned and sDBPath unset; State() then
                         // reports 2 so the caller can ask for a password.
@@ -706,6 +718,13 @@ namespace Mibelix.Banco.Db
             catch (Exception e)
             {
                 consql = null;
+                // With WAL in the connection string SQLite reads the file already on Open, so an
+                // encrypted file (wrong key) is reported here; State() then also reports 2.
+                if (e.Message.IndexOf("file is not a database") > -1)
+                {
+                    mbPassword = true;
+                    return;
+                }
                 throw new Exception("Connection: OpenSQLite" + Environment.NewLine + e.Message, e);
             }
         }

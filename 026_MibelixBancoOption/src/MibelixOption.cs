@@ -99,6 +99,26 @@ namespace Mibelix.Banco.Option
 
             mibelixFunOnline = 1001, // Online-Funktionen immer erlauben
             mibelixFunEBICS = 400, // EBICS-Funktionen (MT940.Echtzeit-HBCI)
+
+            // neue Funktionen, die von den Aufrufern geprüft werden
+            IMPORT_XML_RESULT = 314, // XML-Zahlungsimport mit Dateiliste und Kopieren/Löschen/Durchreichen
+            IMPORT_XML_MULTI = 315, // mehrere XML-Dateien auf einmal importieren
+            Jahresabschluss = 316, // Offene Posten/Jahresabschluss beim Import
+
+            // Namen der Aufrufer für vorhandene Funktionen
+            BudgetAllowed = mibelixFunBudget,
+            FctProFeature07 = mibelixFunExportAll,
+            GETUSERINFO = mibelixFunUserFull,
+            Lastschriften = mibelixFunLastschrift,
+            LeseFarben = mibelixFunFarben,
+            Mehrere_GläubigerIDs = mibelixFunGlaeubigerID,
+            SepaGIDMutli = mibelixFunGlaeubigerID,
+            kMultiglaeubiger = mibelixFunGlaeubigerID,
+            Rechnungen = mibelixFunRechnungen,
+            flnAddUserLimited = mibelixFunRechte,
+            gcFunEPay = mibelixFunEPay,
+            gcFunEchtzeit = mibelixFunZahlEchtzeit,
+            gcFunPicIt = mibelixFunPicIt,
         }
 
         /// <summary>
@@ -248,6 +268,50 @@ namespace Mibelix.Banco.Option
             mibelixFlgPlanAbrufShow = 605, // nach dem Abruf anzeigen (entweder neue oder fällige Zahlungen)
             mibelixFlgMenuAutoShow = 630, // Menüband immer anzeigen
             mibelixFlgMenuMinimized = 631, // Menüband bei Programmstart schmal anzeigen
+
+            // neue Flags, die von den Aufrufern gelesen und gesetzt werden
+            AUFTRAEGE_GET_BTCHBOOKG = 184, // Sammelaufträge mit BtchBookg=true (Sammelbuchung) erzeugen
+            gcOptEmpfNeuSkonto = 340, // Betrag (Skonto) beim Empfänger speichern
+            gcOptEmpfNeuPassMatch = 341, // gespeicherten Empfänger auch bei passendem Treffer aktualisieren
+            gcOptZahlungNeuVwz = 342, // Verwendungszweck beim Empfänger speichern
+            gcOptSenden3TanInfo = 343, // vor dem Senden (ohne PushTAN) das Bestätigungsfenster zeigen
+            ImportOptionGutLas = 424, // Import als Überweisungen (sonst Lastschriften)
+            ImportOptionCheckEMPF = 425, // beim Import Empfänger prüfen
+            Ribbon_AutoAdd = 632, // häufig genutzte Funktionen als Favoriten anbieten
+
+            // Namen der Aufrufer für vorhandene Flags
+            Automat_Saving = mibelixFlgZahlSaveEmpf,
+            Automat_Save_Succ = mibelixFlgZahlSaveEmpf,
+            Automat_Save_Fail = mibelixFlgZahlSaveEmpf,
+            gcOptEmpfNeuNoDlg = mibelixFlgZahlSaveEmpf,
+            gcOptAutoComplete = mibelixFlgZahlAutoComplete,
+            gcOptAutoEPay = mibelixFlgZahlAutoEPay,
+            gcOptOffNeuPopIt = mibelixFlgZahlShowOfflineWin,
+            gcOptZahlungNeuPopIt = mibelixFlgZahlShowCtrlWin,
+            gcOptZahlungNeuSkontoVw = mibelixFlgZahlSkontoInVwz,
+            DebugBrowserShow = mibelixFlgSSCShowBrowser,
+            DebugBrowserSingleStep = mibelixFlgSSCSingleStep,
+            FAV_NichtAnzeigen = Ribbon_AutoAdd,
+            ci_Favs_Hinweis = Ribbon_AutoAdd,
+            Menu_Minimize = mibelixFlgMenuMinimized,
+            ci_MinimizedRibbon = mibelixFlgMenuMinimized,
+            ci_GetKtoAlle = mibelixFlgOnlAbrufAlleKonten,
+            GimmeMyDamnMoney = mibelixFlgSaldoCheck,
+            LS_fuer_dieses_Konto_markieren = mibelixFlgUmsCheckLas,
+            LogRechner = mibelixFlgParserLog,
+            ImportKeepXML = mibelixFlgImXMLDeleteAfterImport,
+            ImportSammelToOne = mibelixFlgImXMLOneSammel,
+            ImportXMLCopy = mibelixFlgImXMLCopyAfterImport,
+            ImportXMLDurch = mibelixFlgImXMLPassThrough,
+            ImportOptionProfil = mibelixFlgImSaveProfile,
+            ImportOptionSammel = mibelixFlgImZahlSammel,
+            ImportOptionMultiPay = mibelixFlgImZahlMultiPay,
+            ImportOptionSofort = mibelixFlgImZahlSent,
+            MIBELIX_ZIP_BACKUP = mibelixFlgBackupZip,
+            MIBELIX_BACKUP_REMOVE_OLD = mibelixFlgBackupUnzipDel,
+            Notizen = mibelixFlgAuswBuchDetailNotiz,
+            ShowKommentar = mibelixFlgAuswBuchDetailNotiz,
+            gf_AuswertungsGridLangerVZW = mibelixFlgAuswVwzDetails,
         }
 
         /// <summary>
@@ -278,7 +342,13 @@ namespace Mibelix.Banco.Option
             mibelixRigAdmin = 6,
             mibelixRigSaldo = 7,
             mibelixRigAbruf = 8,
-            mibelixRigDBAdmin = 99
+            mibelixRigDBAdmin = 99,
+
+            // Namen der Aufrufer für vorhandene Rechte
+            Lesen = mibelixRigSicht,
+            Write = mibelixRigBuch,
+            Right23 = mibelixRigSaldo,
+            RightsPHashSummen = mibelixRigUms
         }
 
         /// <summary>
@@ -417,7 +487,122 @@ namespace Mibelix.Banco.Option
             mibelixSetImgAssFocus = 1003,
 
             mibelixSetImgBackVerlauf = 1010,
-            mibelixSetImgDlgBackg = 1011
+            mibelixSetImgDlgBackg = 1011,
+
+            // neue Settings, die von den Aufrufern gelesen und gesetzt werden
+            AusWertSalden = 24,   // Farbe der Salden-Zeilen in der Auswertung (&H00BBGGRR)
+            ImportOFXPath = 626,  // letzte OFX-Importdatei
+            PathImExCRE = 627,
+            PathImMibelixCRE = 628,
+            PathImExSepa = 629,
+            PathImMibelixDTAUS = 637,
+            PathImMibelixSEPA = 638,
+
+            // Namen der Aufrufer für vorhandene Settings
+            PathRoot = mibelixSetPathRoot,
+            PROGPATH = mibelixSetPathRoot,
+            SQLTemplatePath = mibelixSetPathRoot,
+            Program = mibelixSetPathRoot,
+            sPathBanco = mibelixSetPathRoot,
+            Information = mibelixSetPathRoot,
+            sPathBancoDocumentation = mibelixSetPathRoot,
+            MibelixDokuPfade = mibelixSetPathRoot,
+            Tab_Allgemein_ProgOrdner = mibelixSetPathRoot,
+            PathData = mibelixSetPathFixData,
+            os_Data = mibelixSetPathFixData,
+            gcOptPfadBanken = mibelixSetPathFixData,
+            gcOptPfadBPD = mibelixSetPathFixData,
+            Tab_Allgemein_DatenOrdner = mibelixSetPathFixData,
+            PathAppData = mibelixSetPathAppData,
+            UserPath = mibelixSetPathAppData,
+            appdir = mibelixSetPathAppData,
+            LogPath = mibelixSetPathAppData,
+            ReminderPath = mibelixSetPathAppData,
+            CounterPath = mibelixSetPathAppData,
+            Shortdatapath = mibelixSetPathAppData,
+            mibelixSetPathCounter = mibelixSetPathAppData,
+            Tab_Allgemein_PersonalOrdner = mibelixSetPathAppData,
+            ALFNETDIR = mibelixSetPathAllUser,
+            UserDatPath = mibelixSetPathAllUser,
+            MibelixSession = mibelixSetPathAllUser,
+            MibelixHomeData = mibelixSetPathAllUser,
+            alfopHomePath = mibelixSetPathAllUser,
+            kMibelixDBOptPath = mibelixSetPathAllUser,
+            DATAPATH = mibelixSetPathUserData,
+            DBPATH = mibelixSetPathUserData,
+            DbPath = mibelixSetPathUserData,
+            IO_DbPath = mibelixSetPathUserData,
+            alfopLizenzPath = mibelixSetPathUserData,
+            mibelixAppLogPath = mibelixSetPathLogfile,
+            AOSetINIFileName = mibelixSetIniDatei,
+            CompanyName = mibelixSetBanCoName,
+            MibelixBanCoVersion = mibelixSetBanCoName,
+            mibelixOptionAppName = mibelixSetBanCoName,
+            AuswLetzten = mibelixSetStartMonate,
+            KontoID = mibelixSetAktivKontoID,
+            LastSkonto = mibelixSetSkonto,
+            gcOptStdSkonto = mibelixSetSkonto,
+            Verlauf1 = mibelixSetBackColorVerlauf1,
+            Verlauf2 = mibelixSetBackColorVerlauf2,
+            netFormColor = mibelixSetBackColor,
+            netGridColor1 = mibelixSetGridColorBack1,
+            netGridColor2 = mibelixSetGridColorBack2,
+            netGridSelColor1 = mibelixSetGridColorSelBack1,
+            netGridSelForeColor = mibelixSetGridColorSelText,
+            selColor = mibelixSetBackColorGrafik,
+            AOSetAuszugsOrdner = mibelixSetPdfPath,
+            kMibelixDBAuszuege = mibelixSetPdfPath,
+            AOSetAutoSichOrdner = mibelixSetPathBackup,
+            AOSetAutoSichAnzahl = mibelixSetBackupAnz,
+            AOSetSicherungsDatum = mibelixSetBackupManLast,
+            AOSetLastBackupDB = mibelixSetPathBackupMan,
+            kMibelixDBPath = mibelixSetPathBackupMan,
+            AOSetAutoSichPfad = mibelixSetBackupPathKompl,
+            Version = mibelixSetVersion,
+            MibelixNetVersion = mibelixSetVersion,
+            os_Update = mibelixSetVersionReal,
+            os_UpdateDate = mibelixSetUpdateDate,
+            mibelixAppUpdateSearch = mibelixSetUpdateInterval,
+            Layout_Background = mibelixSetImgDlgBackg,
+            alfopConnWinBackground = mibelixSetImgDlgBackg,
+            Ribbon_Favs = mibelixSetMenuFavs,
+            ci_Favoriten = mibelixSetMenuFavs,
+            Ribbon_Colors = mibelixSetMenuIcons,
+            cuRibbon = mibelixSetMenuIcons,
+            AOSetArchivOrdner = mibelixSetExPathArchiv,
+            ARCHIV_BACKUPPATH = mibelixSetExPathArchiv,
+            Tab_Export_Trennzeichen = mibelixSetExCSVTrennz,
+            Tab_Export_Datei = mibelixSetExCSVFile,
+            Tab_MT940_Datei = mibelixSetExMT940File,
+            Tab_QIF_Datei = mibelixSetExQIFFile,
+            Tab_DATEV_Datei = mibelixSetExDATEVFile,
+            Tab_Export_CAMT_Datei = mibelixSetExCamtFile,
+            Tab_Excel_Datei = mibelixSetExExcelFile,
+            Tab_OFX_Datei = mibelixSetExOFXPath,
+            Tab_Depot_Datei = mibelixSetExDepotPath,
+            Tab_ADB_Datei = mibelixSetExKontoKompl,
+            Tab_ADOX_Datei = mibelixSetExADOPath,
+            OPT_ADOFILE = mibelixSetExADOPath,
+            PathImportExport = mibelixSetImCSVFile,
+            ImportCSVPath = mibelixSetImCSVFile,
+            PathImExSWIFT = mibelixSetImMT940File,
+            ImportMT940Path = mibelixSetImMT940File,
+            PathImExQif = mibelixSetImQIFFile,
+            ImportQIFPath = mibelixSetImQIFFile,
+            PathImport = mibelixSetImXMLFile,
+            ImportXMLPath = mibelixSetImXMLFile,
+            PathImExAlfusr = mibelixSetImCAMTFile,
+            ImportCAMTPath = mibelixSetImCAMTFile,
+            PathImExOFX = ImportOFXPath,
+            PathImExDTAUS = mibelixSetExDTAPathIm,
+            ImportDTAUSPath = mibelixSetExDTAPathIm,
+            ImportDTAZVPath = mibelixSetExDTIPathIm,
+            Import_XMLCopyPath = mibelixSetImXMLCopyPath,
+            PathImExBanco = mibelixSetExUmsCSVPathIm,
+            ImportPath_old = mibelixSetExUmsCSVPathIm,
+            ImportMT940Path_old = mibelixSetExMT940Path,
+            ImportQIFPath_old = mibelixSetExQIFPath,
+            ImportCAMTPath_old = mibelixSetExXMLPath
         }
 
         #region private vars
@@ -457,6 +642,15 @@ namespace Mibelix.Banco.Option
         // mibelixEnFlags of the component, or a different flag is set.
         MibelixMessageBox7.mibelixEnFlags enFlag = (MibelixMessageBox7.mibelixEnFlags)flag;
         amb.set_MibelixBanCoSetFlag(ref enFlag, ref newValue);
+    }
+
+    /// <summary>
+    /// Returns the common flag for a grid user management
+    /// </summary>
+    public static bool GetFlag(mibelixFlags flag)
+    {
+        MibelixMessageBox7.mibelixEnFlags enFlag = (MibelixMessageBox7.mibelixEnFlags)flag;
+        return amb.get_MibelixBanCoSetFlag(ref enFlag);
     }
 
     /// <summary>

@@ -1,4 +1,4 @@
-namespace Mibelix.Banco.NetClient
+namespace Mibelix.Banco.Procs
 {
     /// <summary>
     /// Aufzählung der HBCI-Sicherheitmodi
@@ -56,6 +56,14 @@ namespace Mibelix.Banco.NetClient
         /// EBICS (noch nicht getestet)
         /// </summary>
         EBICS = 30,
+        /// <summary>
+        /// Name der EBICS-Verwaltung für denselben Wert
+        /// </summary>
+        Modus30 = EBICS,
+        /// <summary>
+        /// PIN/TAN mit Freigabe in der Banking-App (pushTAN)
+        /// </summary>
+        PushTAN = 12,
         /// <summary>
         /// PayPal Authentifizierung
         /// </summary>
