@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using Mibelix.Banco.Db;
-using Mibelix.Banco.Enums;
 using Mibelix.Banco.Procs;
 using System.Xml.Linq;
 using System.Linq;
@@ -19,7 +18,7 @@ namespace Mibelix.Banco.Parser
 		private XNamespace	xNSCamt;
 		private XDocument	sepaDoc;
 		private Connection  m_DB;
-		private List<Transaction>  m_Umsaetze;
+		private List<MibelixUmsatz>  m_Umsaetze;
 		int		mPos				= 0;
 		XNamespace xNS;
 
@@ -43,7 +42,7 @@ namespace Mibelix.Banco.Parser
 
 		private void Init()
 		{
-			m_Umsaetze = new List<Transaction>();
+			m_Umsaetze = new List<MibelixUmsatz>();
 		}
 
 		public void Close()
@@ -62,7 +61,7 @@ namespace Mibelix.Banco.Parser
 		}
 
 
-		public Transaction Umsatz(int iUms)
+		public MibelixUmsatz Umsatz(int iUms)
 		{
 			return m_Umsaetze[iUms];
 		}
@@ -70,7 +69,7 @@ namespace Mibelix.Banco.Parser
 		/// <summary>
 		/// gibt eine Liste mit den geparsten Umsätzen zurück
 		/// </summary>
-		public List<Transaction> Umsaetze
+		public List<MibelixUmsatz> Umsaetze
 		{
 			get {return m_Umsaetze;}
 		}
@@ -96,7 +95,7 @@ namespace Mibelix.Banco.Parser
 			bool bCAMT053 = false;
 			string sCAMTBlock = "";
 			XDocument sepaXDoc;
-			Transaction ums = new Transaction();
+			MibelixUmsatz ums = new MibelixUmsatz();
 
 			try
 			{
@@ -143,7 +142,7 @@ namespace Mibelix.Banco.Parser
 
 				// A fresh Transaction per block keeps balances and references from one block out
 				// of the next.
-				ums = new Transaction();
+				ums = new MibelixUmsatz();
 
 				if (bCAMT053)
 					ParseCAMT053(xE, ums);
@@ -166,7 +165,7 @@ namespace Mibelix.Banco.Parser
 		/// from Ntry elements at that level, and TxDtls counts only when it sits directly under
 		/// Rpt.
 		/// </summary>
-		private bool ParseCAMT052(IEnumerable<XElement> xE, Transaction ums)
+		private bool ParseCAMT052(IEnumerable<XElement> xE, MibelixUmsatz ums)
 		{
 			string sIBAN = "";
 			string sBIC = "";
@@ -248,7 +247,7 @@ namespace Mibelix.Banco.Parser
 								m_Umsaetze.Add(ums);
 								// After each Add a new object is created, so the list never holds
 								// the same instance twice.
-								ums = new Transaction();
+								ums = new MibelixUmsatz();
 								ums.Ref = "NONREF";
 							}
 							break;
@@ -261,7 +260,7 @@ namespace Mibelix.Banco.Parser
 							if (ums.Betrag.Betrag != null)
 							{
 								m_Umsaetze.Add(ums);
-								ums = new Transaction();
+								ums = new MibelixUmsatz();
 								ums.Ref = "NONREF";
 							}
 							break;
@@ -281,7 +280,7 @@ namespace Mibelix.Banco.Parser
 		/// The camt.053 parser walks all descendants of Stmt. The Ntry case then handles the nested
 		/// TxDtls itself, and every TxDtls becomes its own transaction.
 		/// </summary>
-		private bool ParseCAMT053(IEnumerable<XElement> xE, Transaction ums)
+		private bool ParseCAMT053(IEnumerable<XElement> xE, MibelixUmsatz ums)
 		{
 			string sIBAN = "";
 			string sBIC = "";
@@ -402,7 +401,7 @@ namespace Mibelix.Banco.Parser
 
 											ums.BetragAsString = ums.Betrag.Betrag;
 											m_Umsaetze.Add(ums);
-											ums = new Transaction();
+											ums = new MibelixUmsatz();
 											ums.Ref = "NONREF";
 										}
 									}
@@ -455,7 +454,7 @@ namespace Mibelix.Banco.Parser
 		/// Fills one camt.052 transaction from all descendants of an entry. For each field, the
 		/// first matching element wins.
 		/// </summary>
-		private void GetUmsatzDaten(XElement element, Transaction ums)
+		private void GetUmsatzDaten(XElement element, MibelixUmsatz ums)
 		{
 			bool bCredit = false;
 			bool bCrSet = false;
@@ -623,7 +622,7 @@ namespace Mibelix.Banco.Parser
 		/// bCredit arrives from the entry-level indicator. A CdtDbtInd inside TxDtls can still turn
 		/// it into a credit, or negate the amount once.
 		/// </summary>
-		private void GetUmsatzDaten053(XElement element, Transaction ums, bool bCredit)
+		private void GetUmsatzDaten053(XElement element, MibelixUmsatz ums, bool bCredit)
 		{
 			string sPaymInf = "";
 			bool bCrSet = false;

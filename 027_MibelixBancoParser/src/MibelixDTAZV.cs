@@ -1,5 +1,4 @@
 using System;
-using Mibelix.Banco.Utilities;
 
 namespace Mibelix.Banco.Parser
 {

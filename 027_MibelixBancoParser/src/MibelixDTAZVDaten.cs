@@ -2,7 +2,6 @@ using System;
 using Mibelix.Banco.Option;
 using Mibelix.Banco.Procs;
 using Mibelix.Banco.Parser;
-using Mibelix.Banco.DB;
 
 namespace Mibelix.Banco.Parser
 {

@@ -128,9 +128,8 @@ namespace Mibelix.Banco.Parser
                 // Here the path is always split on ':' instead of going through FindDelimeter.
                 arrKat = cat.Name.Split(':');
                 int iEin = cat.Einnahme ? -1 : 0;
+                mbNewKat = false;
                 GetID(arrKat, iEin, rs, db, true);                 // Subkats werden ggf. hier angelegt
-                // mbNewKat is never reset inside the loop, so after the first new category every
-                // later entry also counts, and NewCat can be higher than the rows actually added.
                 if (mbNewKat)
                 {
                     mNewID += 1; ;

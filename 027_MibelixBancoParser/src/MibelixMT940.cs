@@ -12,7 +12,7 @@ namespace Mibelix.Banco.Parser
 {
     public class MibelixMT940
     {
-        private List<Transaction> m_Umsaetze;
+        private List<MibelixUmsatz> m_Umsaetze;
         private int mVon = 0;
         private int mBis = 0;
         private string sEND = "END";
@@ -25,23 +25,23 @@ namespace Mibelix.Banco.Parser
 
         public MibelixMT940()
         {
-            m_Umsaetze = new List<Transaction>();
+            m_Umsaetze = new List<MibelixUmsatz>();
         }
 
         public MibelixMT940(bool bWarn)
         {
-            m_Umsaetze = new List<Transaction>();
+            m_Umsaetze = new List<MibelixUmsatz>();
             mbMT940Warn = bWarn;
         }
         public MibelixMT940(string smt940)
         {
-            m_Umsaetze = new List<Transaction>();
+            m_Umsaetze = new List<MibelixUmsatz>();
             Parse(smt940);
         }
 
         public MibelixMT940(string sFile, bool bFile)
         {
-            m_Umsaetze = new List<Transaction>();
+            m_Umsaetze = new List<MibelixUmsatz>();
             StreamReader sr = new StreamReader(sFile, System.Text.Encoding.Default);
             if (sr != null)
             {
@@ -411,13 +411,13 @@ namespace Mibelix.Banco.Parser
              }
             return sRet;
         }
-        public List<Transaction> Umsaetze { get { return m_Umsaetze; } }
-        public Transaction GetUmsatz(int ind)
+        public List<MibelixUmsatz> Umsaetze { get { return m_Umsaetze; } }
+        public MibelixUmsatz GetUmsatz(int ind)
         {
             mIndex = ind;
             return getUmsatz;
         }
-        private Transaction getUmsatz 
+        private MibelixUmsatz getUmsatz 
         { 
             get { return m_Umsaetze[mIndex]; }
             set { m_Umsaetze.Add(value); }
@@ -438,7 +438,7 @@ namespace Mibelix.Banco.Parser
         /// </summary>
         private bool doParse(string smt940)
         {
-            Transaction clsUmsatz = new Transaction();
+            MibelixUmsatz clsUmsatz = new MibelixUmsatz();
             MibelixKonto clsKonto = new MibelixKonto();
             int imt940Ver = 1;
             string sLine = "";
@@ -501,7 +501,7 @@ namespace Mibelix.Banco.Parser
                             if (clsUmsatz.Betrag.Betrag != null)
                             {
                                 AddUmsatz(clsUmsatz, clsKonto, sReferenz, sBezugsref);
-                                clsUmsatz = new Transaction();
+                                clsUmsatz = new MibelixUmsatz();
                             }
                             sReferenz = sLine.Substring(4);
                             break;
@@ -572,7 +572,7 @@ namespace Mibelix.Banco.Parser
                             if (getTag(sLine) == ":61:")
                             {
                                 AddUmsatz(clsUmsatz, clsKonto, sReferenz, sBezugsref);
-                                clsUmsatz = new Transaction();
+                                clsUmsatz = new MibelixUmsatz();
                             }
                         }
                     else sLine = GetLine(smt940); // lese das nächste "Tag" als Zeile
@@ -696,7 +696,7 @@ namespace Mibelix.Banco.Parser
             }
             return clsKonto;
         }
-        private void getAuszugData(Transaction ums, string sLine)
+        private void getAuszugData(MibelixUmsatz ums, string sLine)
         {
             // A statement number of "0" resets both statement and page numbers. Otherwise
             // "nnn/ppp" is split at "/", and a lone number leaves page 0.
@@ -737,7 +737,7 @@ namespace Mibelix.Banco.Parser
             clsSaldo.Zwischensaldo = bZwischensaldo;
             return clsSaldo;
         }
-        private void AddUmsatz(Transaction ums, MibelixKonto clsKto, string Referenz, string Bezugsref)
+        private void AddUmsatz(MibelixUmsatz ums, MibelixKonto clsKto, string Referenz, string Bezugsref)
         {
             ums.Konto = clsKto;
             ums.Auftragsreferenz = Referenz;
@@ -750,7 +750,7 @@ namespace Mibelix.Banco.Parser
         /// a 3-character booking key and the reference, with an optional "//" bank reference after
         /// it.
         /// </summary>
-        private void SetUmsatzData(Transaction ums, string sLine)
+        private void SetUmsatzData(MibelixUmsatz ums, string sLine)
         {
             mPos = 10;
             int iPos = 0;
@@ -808,7 +808,7 @@ namespace Mibelix.Banco.Parser
         /// character at index 0 is used as the delimiter. A key that is not numeric makes the
         /// parser jump ahead to the next "?" that is followed by two digits.
         /// </summary>
-        private void getStructuredData(Transaction ums, string sLine)
+        private void getStructuredData(MibelixUmsatz ums, string sLine)
         {
             if (sLine.Length < 8) return;
             string sDelim = "";
@@ -896,7 +896,7 @@ namespace Mibelix.Banco.Parser
             }
             clsGlobal.CheckSEPAVWZ(ums);
         }
-        private void getUnstructuredData(Transaction ums, string sLine)
+        private void getUnstructuredData(MibelixUmsatz ums, string sLine)
         {
             if (sLine.Substring(0, 7) == ":86:999") sLine = sLine.Substring(7);
             string sPart = "";

@@ -7,7 +7,7 @@ namespace Mibelix.Banco.Parser
 {
     public class Mt942Parser
     {
-        private List<Transaction> m_Umsaetze;
+        private List<MibelixUmsatz> m_Umsaetze;
         private int mVon = 0;
         private int mBis = 0;
         private string sEND = "ENDE";
@@ -22,19 +22,19 @@ namespace Mibelix.Banco.Parser
 
         public Mt942Parser()
         {
-            m_Umsaetze = new List<Transaction>();
+            m_Umsaetze = new List<MibelixUmsatz>();
         }
 
         public Mt942Parser(string smt942)
         {
-            m_Umsaetze = new List<Transaction>();
+            m_Umsaetze = new List<MibelixUmsatz>();
 
             Parse(smt942);
         }
 
         public Mt942Parser(string sFile, bool bFile)
         {
-            m_Umsaetze = new List<Transaction>();
+            m_Umsaetze = new List<MibelixUmsatz>();
 
             // Encoding.Default is the system ANSI code page, so the file is expected in that
             // encoding rather than UTF-8.
@@ -51,22 +51,22 @@ namespace Mibelix.Banco.Parser
         }
 
 
-        public List<Transaction> Transactions
+        public List<MibelixUmsatz> Transactions
         { get { return m_Umsaetze; } }
 
         /// <summary>
         /// Sets the shared cursor mIndex as a side effect. An index outside the list throws from
         /// List&lt;T&gt;.
         /// </summary>
-        public Transaction GetTransaction(int ind)
+        public MibelixUmsatz GetTransaction(int ind)
         {
             mIndex = ind;
             return getUmsatz;
         }
 
-        private Transaction getUmsatz
+        private MibelixUmsatz getUmsatz
         {
-            get { return (Transaction)m_Umsaetze[mIndex]; }
+            get { return (MibelixUmsatz)m_Umsaetze[mIndex]; }
             set { m_Umsaetze.Add(value); }
         }
 
@@ -90,7 +90,7 @@ namespace Mibelix.Banco.Parser
         /// </summary>
         private bool doParse(string smt942)
         {
-            Transaction ums = new Transaction();
+            MibelixUmsatz ums = new MibelixUmsatz();
             MibelixKonto clsKto = new MibelixKonto();
 
             string sLine = "";
@@ -129,7 +129,7 @@ namespace Mibelix.Banco.Parser
                     // parse after the open transaction is stored.
                     if (sLine == null)
                     { 
-                        m_Umsaetze.Add(ums); 
+                        AddUmsatz(ums, clsKto, sRef, sBankRef); 
                         return true; 
                     }
 
@@ -141,7 +141,7 @@ namespace Mibelix.Banco.Parser
 
                         if (sLine == null) 
                         { 
-                            m_Umsaetze.Add(ums); 
+                            AddUmsatz(ums, clsKto, sRef, sBankRef); 
                             return true; 
                         }
                     }
@@ -150,7 +150,7 @@ namespace Mibelix.Banco.Parser
 
                     if (sTag == sEND) 
                     { 
-                        m_Umsaetze.Add(ums); 
+                        AddUmsatz(ums, clsKto, sRef, sBankRef); 
                         return true; 
                     }
 
@@ -161,7 +161,7 @@ namespace Mibelix.Banco.Parser
                         case ":20:":   if (ums.Betrag.Betrag != null)
                                        {
                                            AddUmsatz(ums, clsKto, sRef, sBankRef);
-                                           ums = new Transaction();
+                                           ums = new MibelixUmsatz();
                                        }
 
                                        sRef = sLine.Substring(4);
@@ -229,7 +229,7 @@ namespace Mibelix.Banco.Parser
                             if (getTag(sLine) == ":61:")
                             {
                                 AddUmsatz(ums, clsKto, sRef, sBankRef);
-                                ums = new Transaction();
+                                ums = new MibelixUmsatz();
                             }
                         }
                         else sLine = GetLine(smt942);
@@ -381,7 +381,7 @@ namespace Mibelix.Banco.Parser
         /// ":28C:00012/001" gives statement 12 and page 1. A bare "0" resets both to 0. The values
         /// are kept in fields and reused by later transactions.
         /// </summary>
-        private void getAuszugData(Transaction ums, string sLine)
+        private void getAuszugData(MibelixUmsatz ums, string sLine)
         {
             if (sLine.Substring(5) == "0")
             {
@@ -425,7 +425,7 @@ namespace Mibelix.Banco.Parser
             return clsSaldo;
         }
 
-        private void AddUmsatz(Transaction ums, MibelixKonto clsKto, string Referenz, string Bezugsref)
+        private void AddUmsatz(MibelixUmsatz ums, MibelixKonto clsKto, string Referenz, string Bezugsref)
         {
             ums.Konto = clsKto;
             ums.Auftragsreferenz = Referenz;
@@ -439,7 +439,7 @@ namespace Mibelix.Banco.Parser
         /// one type character, three-character key, reference, then an optional "//" bank
         /// reference.
         /// </summary>
-        private void SetUmsatzData(Transaction ums, string sLine)
+        private void SetUmsatzData(MibelixUmsatz ums, string sLine)
         {
             mPos = 10;
             int pos = 0;
@@ -499,7 +499,7 @@ namespace Mibelix.Banco.Parser
         /// Splits ?nn subfields. The separator is '?' when it appears within the first eight
         /// characters, otherwise the first character of the line.
         /// </summary>
-        private void getStructuredData(Transaction ums, string sLine)
+        private void getStructuredData(MibelixUmsatz ums, string sLine)
         {
             string sDelimeter = "";
             string sUSCode = "";
@@ -589,7 +589,7 @@ namespace Mibelix.Banco.Parser
         }
 
         
-        private void getUnstructuredData(Transaction ums, string sLine)
+        private void getUnstructuredData(MibelixUmsatz ums, string sLine)
         {
             string sVWZ = "";
 
@@ -682,7 +682,7 @@ namespace Mibelix.Banco.Parser
             return sRet;
         }
 
-        private void CheckSEPAVWZ(Transaction ums)
+        internal static void CheckSEPAVWZ(MibelixUmsatz ums)
         {
             // Purpose lines are joined with spaces so a keyword split across lines can still be
             // found.
@@ -811,7 +811,7 @@ namespace Mibelix.Banco.Parser
         /// its last character, which is the joining space, and the rest is appended as a new line.
         /// A keyword at the very start of a line is left where it is.
         /// </summary>
-        private void SplitSEPA(ref MibelixHbciText sHBCI, string sKennung)
+        private static void SplitSEPA(ref MibelixHbciText sHBCI, string sKennung)
         {
             int pos = 0;
             int LineNumber = 0;

@@ -76,7 +76,7 @@ namespace Mibelix.Banco.Parser
         /// Rules with KontoID 0 apply to every account; others only to their own. Returns true and
         /// sets Status 1 if any rule changed the transaction.
         /// </summary>
-        public bool SetRegeln(long KontoID, Transaction ums, Connection DB)
+        public bool SetRegeln(long KontoID, MibelixUmsatz ums, Connection DB)
         {
             long k = 0;
 
@@ -214,7 +214,7 @@ namespace Mibelix.Banco.Parser
             return regOk;
         }
 
-        private bool AllocateRegel(long KontoID, MibelixRegel regel, Transaction ums)
+        private bool AllocateRegel(long KontoID, MibelixRegel regel, MibelixUmsatz ums)
         {
             bool b = false;
             try
@@ -257,8 +257,8 @@ namespace Mibelix.Banco.Parser
                                 ums.Recipient.SetText(0, ums.PurposeText.GetText(regel.KatID));
                                 for (int i = regel.KatID + 1; i < ums.PurposeText.Count; i++)
                                     ums.PurposeText.SetText(i - 1, ums.PurposeText.GetText(i));
-                                // Clears the slot at index Count, one past the last shifted line.
-                                ums.PurposeText.SetText(ums.PurposeText.Count, "");
+                                // Clears the last line, which has moved up by one.
+                                ums.PurposeText.SetText(ums.PurposeText.Count - 1, "");
                                 b = true;
                             }
                             break;
@@ -301,7 +301,7 @@ namespace Mibelix.Banco.Parser
         /// booking on the same date with exactly the negated amount. Returns true only when a row
         /// was added.
         /// </summary>
-        private bool Umbuchung(int KontoID, Transaction ums)
+        private bool Umbuchung(int KontoID, MibelixUmsatz ums)
         {
             bool b = false;
             bool bNew = false;
@@ -345,8 +345,8 @@ namespace Mibelix.Banco.Parser
                     rs.SetValue("BLZ_Konto", "");
                     rs.SetValue("Buchungstext", "");
                     rs.SetLong("KontoID", (int)KontoID);
-                    // The amount is copied with the same sign, not negated.
-                    rs.SetValue("Betrag", MibelixProcs.FormatBetrag(ums.Betrag.Betrag));
+                    // The counter-booking carries the negated amount, as the check above expects.
+                    rs.SetValue("Betrag", MibelixProcs.Betrag2String(-MibelixProcs.BetragWert(ums.Betrag.Betrag)));
                     rs.SetValue("VWZ", "Automat. Gegenbuchung\t" + ums.PurposeText.GetText(1) + "\t" + ums.PurposeText.GetText(2) + "\t" + ums.PurposeText.GetText(3));
                     rs.Update();
                     // Takes the table's highest ID as the new row's ID.
@@ -368,7 +368,7 @@ namespace Mibelix.Banco.Parser
         /// Copies the split rows (Typ 1) of the booking named in sDaten, as account tab booking ID,
         /// onto this transaction. A transaction that already has split rows is left alone.
         /// </summary>
-        private bool Splittbuchung(long KontoID, string sDaten, Transaction ums)
+        private bool Splittbuchung(long KontoID, string sDaten, MibelixUmsatz ums)
         {
             RecordSet rsOrg = new RecordSet();     // Orginal
             RecordSet rsNeu = new RecordSet();     //

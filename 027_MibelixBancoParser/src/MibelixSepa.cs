@@ -162,15 +162,16 @@ namespace Mibelix.Banco.Parser
 
         /// <summary>
         /// Loads the document with DTD processing prohibited and no resolver, so inline DTDs and
-        /// external entities are not processed. The first PmtMtd element decides the direction:
-        /// "TRF" parses as credit transfer into list 0, "DD" as direct debit into list 1. A missing
-        /// PmtMtd, any other value, or any exception while loading or parsing returns false.
+        /// external entities are not processed; whitespace between elements is skipped. The first
+        /// PmtMtd element decides the direction: "TRF" parses as credit transfer into list 0, "DD"
+        /// as direct debit into list 1. A missing PmtMtd, any other value, or any exception while
+        /// loading or parsing returns false.
         /// </summary>
         public bool Parse(string sXML)
         {
             try
             {
-                XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
+                XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null, IgnoreWhitespace = true };
                 using (XmlReader reader = XmlReader.Create(new StringReader(sXML), settings))
                 {
                     sepaDoc = XDocument.Load(reader);

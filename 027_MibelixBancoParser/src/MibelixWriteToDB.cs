@@ -14,7 +14,7 @@ namespace Mibelix.Banco.Parser
 {
     public static class MibelixWriteToDB
     {
-        static List <Transaction> m_Umsaetze;
+        static List <MibelixUmsatz> m_Umsaetze;
         static Connection m_DB;
         static int mKontoID = 0;
 
@@ -27,16 +27,16 @@ namespace Mibelix.Banco.Parser
         /// <param name="m_UmsIn"></param>
         /// <param name="db"></param>
         /// <param name="callback"></param>
-        public static bool WriteToDatabase(int KontoID, List<Transaction> m_UmsIn, string db, CallbackDelegate callback, string sSaldo = "")
+        public static bool WriteToDatabase(int KontoID, List<MibelixUmsatz> m_UmsIn, string db, CallbackDelegate callback, string sSaldo = "")
         {
             Logger.Clear();
-            Connection DB = new Connection(db, "DB_PASSWORD_PLACEHOLDER");
+            Connection DB = new Connection(db, Connection.DBPasswort);
             if (sSaldo == "")
                 return WriteToDatabase(KontoID, m_UmsIn, DB, callback);
             else
                 return WritePayPalToDatabase(KontoID, m_UmsIn, DB, callback, sSaldo);
         }
-        public static bool WriteToDatabase(int KontoID, List<Transaction> m_UmsIn, SQLiteConnection db, CallbackDelegate callback, string sSaldo = "")
+        public static bool WriteToDatabase(int KontoID, List<MibelixUmsatz> m_UmsIn, SQLiteConnection db, CallbackDelegate callback, string sSaldo = "")
         {
             Logger.Clear();
             Connection DB = new Connection(db);
@@ -46,7 +46,7 @@ namespace Mibelix.Banco.Parser
                 return WritePayPalToDatabase(KontoID, m_UmsIn, DB, callback, sSaldo);
         }
 
-        public static bool WriteToDatabase(int KontoID, List<Transaction> m_UmsIn, Connection db, CallbackDelegate callback)
+        public static bool WriteToDatabase(int KontoID, List<MibelixUmsatz> m_UmsIn, Connection db, CallbackDelegate callback)
         {
             int iCount = 0;
             int i;
@@ -70,7 +70,7 @@ namespace Mibelix.Banco.Parser
                 try
                 {
                     // eintrag ums der eingehend ist
-                    m_Umsaetze = new List<Transaction>();
+                    m_Umsaetze = new List<MibelixUmsatz>();
                     if (m_UmsIn[0].Konto.Nummer != null)
                         strKtonummer = m_UmsIn[0].Konto.Nummer;
                     else if (m_UmsIn[0].Konto.IBAN != null)
@@ -146,7 +146,7 @@ namespace Mibelix.Banco.Parser
         /// <param name="m_UmsIn"></param>
         /// <param name="db"></param>
         /// <param name="callback"></param>
-        public static bool WritePayPalToDatabase(int KontoID, List<Transaction> m_UmsIn, Connection db, CallbackDelegate callback, string sSaldo)
+        public static bool WritePayPalToDatabase(int KontoID, List<MibelixUmsatz> m_UmsIn, Connection db, CallbackDelegate callback, string sSaldo)
         {
             int iCount = 0, i;
             bool bResult = false;
@@ -170,7 +170,7 @@ namespace Mibelix.Banco.Parser
                 try
                 {
                     // eintrag ums der eingehend ist
-                    m_Umsaetze = new List<Transaction>();
+                    m_Umsaetze = new List<MibelixUmsatz>();
                     if (m_UmsIn[0].Konto.Nummer != null)
                         strKtonummer = m_UmsIn[0].Konto.Nummer;
                     if (m_UmsIn[0].Konto.BLZ != null)
@@ -240,7 +240,7 @@ namespace Mibelix.Banco.Parser
         {
             // Stable ascending sort by booking date. SetBuchungIDs and DeleteOldUms both rely on
             // entries of the same date sitting next to each other.
-            List<Transaction> m_new = (from si in m_Umsaetze
+            List<MibelixUmsatz> m_new = (from si in m_Umsaetze
                                      orderby si.Buchungsdatum ascending
                                      select si).ToList();
             m_Umsaetze = m_new;
@@ -257,7 +257,7 @@ namespace Mibelix.Banco.Parser
             // Where the next entry's opening balance, or its implied one, differs from it by more
             // than 0.01, a correction entry is inserted in front of it, but only when the
             // GimmeMyDamnMoney flag is set.
-            Transaction m_ums = new Transaction();
+            MibelixUmsatz m_ums = new MibelixUmsatz();
             int iMax = m_Umsaetze.Count;
 
             double Betrag = 0;
@@ -342,7 +342,7 @@ namespace Mibelix.Banco.Parser
         private static bool CheckPayPalSaldo(string sSaldo, CallbackDelegate callback)
         {
             //letzer Wert muss Endsaldo sein
-            Transaction m_ums = new Transaction();
+            MibelixUmsatz m_ums = new MibelixUmsatz();
             double d2 = 0;
 
             Logger.WriteLog("PayPal Konto-Endsaldo: "+ sSaldo);
@@ -357,12 +357,12 @@ namespace Mibelix.Banco.Parser
            }
             return true;
         }
-        private static Transaction GetKorrekturBuchung(Transaction ums, double dSaldo, double dBetrag)
+        private static MibelixUmsatz GetKorrekturBuchung(MibelixUmsatz ums, double dSaldo, double dBetrag)
         {
             // Builds a synthetic entry that bridges a balance gap. It takes the booking and value
             // dates and the currency of the entry it precedes, so it falls on the same day and
             // gets its BuchungsID from the same counter.
-            Transaction ums2 = new Transaction();
+            MibelixUmsatz ums2 = new MibelixUmsatz();
 
             try
             {
@@ -406,7 +406,7 @@ namespace Mibelix.Banco.Parser
             // entries on one date would make the suffix longer than 4 digits.
             long lCount = 0;
             string strDate = "";
-            foreach (Transaction ums in m_Umsaetze)
+            foreach (MibelixUmsatz ums in m_Umsaetze)
             {
                 // The restart depends on the list being date-sorted. Out-of-order dates would
                 // restart the counter again and repeat IDs.
@@ -435,7 +435,7 @@ namespace Mibelix.Banco.Parser
             string sVWZ = "";
             int n = 0,iPcntCount=0, iMax = m_Umsaetze.Count;
             MibelixRegeln mibelixRules = new MibelixRegeln(rs);  //nur Textregeln einlesen
-            foreach (Transaction ums in m_Umsaetze)
+            foreach (MibelixUmsatz ums in m_Umsaetze)
             {
                 // Progress is reported only when the integer percentage lands on a multiple of 10
                 // that differs from the last one reported, so each step is sent at most once.
@@ -547,7 +547,7 @@ namespace Mibelix.Banco.Parser
 
                 //gehe alle Umsätze von NewUms durch:
                 Logger.WriteLog("Suche Ums");
-                foreach (Transaction ums1 in m_Umsaetze)
+                foreach (MibelixUmsatz ums1 in m_Umsaetze)
                 {
                     // Reset for each entry, so the result of the previous entry never carries
                     // over.
@@ -567,9 +567,9 @@ namespace Mibelix.Banco.Parser
 
                     // Status is reset to Normal before matching. A read status the user saved is
                     // kept.
-                    ums1.Status = (long)MibelixEnum.Status.Normal;
+                    ums1.Status = (int)MibelixEnum.Status.Normal;
                     if (ums1.LeseStatus != ((long)MibelixEnum.LeseStatus.UserSaved))
-                        ums1.LeseStatus = (long)MibelixEnum.LeseStatus.Normal;
+                        ums1.LeseStatus = (int)MibelixEnum.LeseStatus.Normal;
 
                     bFoundOffenUms=SucheUmsInUms(KontoID, ums1);
 
@@ -596,7 +596,7 @@ namespace Mibelix.Banco.Parser
                                 {
                                     if (ums1.Flags == (long)MibelixEnum.Flags.None)
                                     {
-                                        ums1.Flags = (long)MibelixEnum.Flags.Lastschrift;
+                                        ums1.Flags = (int)MibelixEnum.Flags.Lastschrift;
                                         Logger.WriteLog("  Lastschrift markiert");
                                         // Regeln collects a trace of what changed the entry.
                                         // Segments end with "+".
@@ -624,7 +624,7 @@ namespace Mibelix.Banco.Parser
         /// <param name="KontoID"></param>
         /// <param name="ums"></param>
         /// <returns></returns>
-        private static bool SucheUmsInUms(int KontoID, Transaction ums)
+        private static bool SucheUmsInUms(int KontoID, MibelixUmsatz ums)
         {
             // Looks up an already stored entry by BuchungsID. Because the ID is date plus
             // position, an identical ID with a different amount means a different entry, and
@@ -669,7 +669,7 @@ namespace Mibelix.Banco.Parser
         /// <param name="KontoID"></param>
         /// <param name="ums"></param>
         /// <returns></returns>
-        private static bool SucheUmsOffen(int KontoID, RecordSet rs, Transaction ums)
+        private static bool SucheUmsOffen(int KontoID, RecordSet rs, MibelixUmsatz ums)
         {
             bool bFound = false;
             long lKat = 0;
@@ -714,7 +714,7 @@ namespace Mibelix.Banco.Parser
         /// <param name="ums"></param>
         /// <param name="bDoChk"></param>
         /// <returns></returns>
-        private static bool SucheUmsBestand(int KontoID, RecordSet rs, Transaction ums, ref bool bDoChk)
+        private static bool SucheUmsBestand(int KontoID, RecordSet rs, MibelixUmsatz ums, ref bool bDoChk)
         {
             bool bFound = false;
             bool bUseUmsatz = false;
@@ -763,7 +763,7 @@ namespace Mibelix.Banco.Parser
             int i = 0;
             int iMax = m_Umsaetze.Count;
             
-            foreach (Transaction ums in m_Umsaetze)
+            foreach (MibelixUmsatz ums in m_Umsaetze)
             {
                 // Progress is reported every 10 entries and at each change of date.
                 if (i++ % 10 == 0 || strDate != ums.Buchungsdatum)
@@ -824,7 +824,7 @@ namespace Mibelix.Banco.Parser
                 // shown and the count so far is returned.
                 m_DB.BeginTrans();
                 
-                foreach (Transaction ums in m_Umsaetze)
+                foreach (MibelixUmsatz ums in m_Umsaetze)
                 {
                     n = (int)(iCount * 100 / iNum);
                     if (n % 10 == 0) 
@@ -920,7 +920,7 @@ namespace Mibelix.Banco.Parser
                         // The parts are linked to it through the same BuchungsID.
                         if (ums.Count() > 0)
                         {
-                            rsAlt.SetLong("EditStatus", ((long)MibelixEnum.EditStatus.SplitTransaction));
+                            rsAlt.SetLong("EditStatus", ((int)MibelixEnum.EditStatus.SplitTransaction));
                             foreach (MibelixUmsatzSplit ums2 in ums.SplittBuchungen())
                             {
                                 rsAltZusatz.AddNew();
@@ -1059,7 +1059,7 @@ namespace Mibelix.Banco.Parser
         /// auch der Betrag muss bei Genau gleich sein
         /// Die zulässige Spanne wird in Tagen, nicht mehr in % angegeben
         /// </summary>
-        private static bool PlanAbgleich(RecordSet rs, Transaction ums)
+        private static bool PlanAbgleich(RecordSet rs, MibelixUmsatz ums)
         {
             string strAbgl = rs.GetValue("Abgleich");
             //wenn bis V.6.x.xxx angelegt wurde, hat Abgleich keine Flags mehr
@@ -1181,7 +1181,7 @@ namespace Mibelix.Banco.Parser
         /// </summary>
         /// <param name="rs"></param>
         /// <param name="ums"></param>
-        private static bool BestandAbgleich(RecordSet rs, Transaction ums)
+        private static bool BestandAbgleich(RecordSet rs, MibelixUmsatz ums)
         {
             //Hier wird der Bestand im Gegensatz zu "PlanAbgleich" nicht fortgeschrieben
             //nur wenn der Umsatz gefunden worden ist, wird der Bestand abgeglichen
@@ -1215,7 +1215,7 @@ namespace Mibelix.Banco.Parser
         /// <param name="rs"></param>
         /// <param name="ums"></param>
         /// <returns></returns>
-        private static bool CompareKontoBLZ(RecordSet rs, Transaction ums, bool bMustCheck = false)
+        private static bool CompareKontoBLZ(RecordSet rs, MibelixUmsatz ums, bool bMustCheck = false)
         {
             //prüfe BLZ/Konto
             bool bResult = false;
@@ -1292,7 +1292,7 @@ namespace Mibelix.Banco.Parser
         /// <param name="rs"></param>
         /// <param name="ums"></param>
         /// <returns></returns>
-        private static bool CompareKonto(RecordSet rs, Transaction ums, bool bMustCheck = false)
+        private static bool CompareKonto(RecordSet rs, MibelixUmsatz ums, bool bMustCheck = false)
         {
             //prüfe BLZ/Konto
             bool bResult = false;

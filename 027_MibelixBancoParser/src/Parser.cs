@@ -2,8 +2,6 @@ using System;
 using System.Drawing.Design;
 using System.Runtime.InteropServices;
 
-using Mibelix.Banco.MibelixNetDb;
-using Mibelix.Banco.Utilities;
 
 ////////////////////////////////////////////////////////////////////////////////////////////////////
 namespace Mibelix.Banco.Parser
@@ -24,7 +22,7 @@ namespace Mibelix.Banco.Parser
         int GetUmsatzCount();
 
         [DispId(0x60020001)]
-        Transaction Umsatz(int index);
+        MibelixUmsatz Umsatz(int index);
 
         /// <summary>
         /// Takes the statement as text. The bool result is the only success signal a COM caller

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Mibelix.Banco.Parser;
-using Mibelix.Banco.DB;
-using Mibelix.Banco.HBCI;
 using System.Runtime.InteropServices;
 
 namespace Mibelix.Banco.Parser
@@ -16,11 +14,17 @@ namespace Mibelix.Banco.Parser
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("34A68D86-FD0A-4926-8D88-03756546984E")]
-    public class Transaction : IUmsatzHelper
+    [ProgId("Mibelix.Banco.Parser.Transaction")]
+    public class MibelixUmsatz : IUmsatzHelper
     {
         MibelixSaldo mBetrag;
         public MibelixHbciText Recipient { get; set;}
         public MibelixHbciText PurposeText { get; set; }
+
+        // Die deutschen Namen der Aufrufer (Import, Scraping) für dieselben Felder
+        public MibelixHbciText Empf { get { return Recipient; } set { Recipient = value; } }
+        public MibelixHbciText VWZ { get { return PurposeText; } set { PurposeText = value; } }
+        public string Bezugsreferenz { get { return RelatedReference; } set { RelatedReference = value; } }
 
         private MibelixSaldo mSaldoVor;
         private MibelixSaldo mSaldoNach;
@@ -78,7 +82,7 @@ namespace Mibelix.Banco.Parser
         /// <summary>
         /// Init runs first, so every reference property starts as an empty object rather than null.
         /// </summary>
-        public Transaction()
+        public MibelixUmsatz()
         {
             Init();
         }
