@@ -5,8 +5,6 @@ using System.Windows.Forms;
 
 using DevExpress.XtraNavBar;
 
-using MibelixNetOption;
-
 namespace Mibelix.Banco.Controls.Controls
 {
     /// <summary>
@@ -73,5 +71,17 @@ namespace Mibelix.Banco.Controls.Controls
 
         [System.Runtime.InteropServices.DispId(15)]
         bool OnlyOneGroupOpen { get; set; }
+    }
+
+    /// <summary>
+    /// Event interface: hosts receive ItemClicked through IDispatch, matched by its DispId.
+    /// </summary>
+    [System.Runtime.InteropServices.GuidAttribute("5488B119-876E-44AD-93FB-362D47CA1CA8")]
+    [System.Runtime.InteropServices.InterfaceType(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
+    [System.Runtime.InteropServices.ComVisible(true)]
+    public interface __InteropUserControlNavBar
+    {
+        [System.Runtime.InteropServices.DispId(1)]
+        void ItemClicked(string item);
     }
 }

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraBars.Ribbon.ViewInfo;
-using DevExpress.Utils.Menu;
 using DevExpress.XtraEditors;
 
 namespace Mibelix.Banco.Controls.Controls
