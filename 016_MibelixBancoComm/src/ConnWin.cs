@@ -2,7 +2,7 @@ namespace Mibelix.Banco.Comm {
 	using MibelixConvert7;
 	using Mibelix.Banco.Db;
 	using Mibelix.Banco.Option;
-	using Mibelix.Banco.Socket;
+	using Mibelix.Banco.Sockets;
 
 	using System;
 	using System.Net.Sockets;
@@ -76,7 +76,7 @@ namespace Mibelix.Banco.Comm {
 		private void ConvertKurse() {
 			try {
 				AppendText("Kurse konvertieren");
-				Connection Conn = new Connection( "xxxxxxKurse.ai7", "<DB_PASSWORD>" );
+				Connection Conn = new Connection( "xxxxxxKurse.ai7", Connection.DBPasswort );
 
 				RecordSet Rs = new RecordSet("SELECT * FROM Aktien", Conn);
 				AppendText("  Konvertiere Aktien");

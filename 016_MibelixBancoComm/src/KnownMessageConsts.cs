@@ -61,7 +61,8 @@ namespace Mibelix.Banco.Comm {
 	public enum mibelixCommResult {
 		Undefined,
 		Success,
-		Error
+		Error,
+		OK = Success			// Name in 040
 	}
 
 	public enum mibelixCommKennungen {
@@ -104,12 +105,17 @@ namespace Mibelix.Banco.Comm {
 		KAT,				// MIBELIX_KAT_REQU + 0x08
 		TST,				// Für den Test
 		Support,			// MIBELIX_REQU_SUPPORT
-		DSG					// Vorgang DSG
+		DSG,				// Vorgang DSG
+		PicItRead = PIC,	// Namen der Aufrufer (040, 001)
+		DsgStatus = DSG
 	}
 
 	public enum mibelixCommDSG {
 		CheckState,			// MIBELIX_KD_DAT + MIBELIX_KD_SPTAT
 		Zustimmung,
-		Widerruf
+		Widerruf,
+		Status = CheckState,	// Namen in 001
+		Grant = Zustimmung,
+		Revoke = Widerruf
 	}
 }

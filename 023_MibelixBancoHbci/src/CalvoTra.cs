@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using MibelixNetParser;
-using MibelixNetSocket;
-using MibelixNetCrypt;
 using Mibelix.Banco.Parser;
 
 namespace Mibelix.Banco.Hbci
