@@ -171,6 +171,7 @@ namespace MibelixMessageBox7
                 case mibelixEnSettings.mibelixSetPathRoot: return MitTrenner(AppDomain.CurrentDomain.BaseDirectory);
                 case mibelixEnSettings.mibelixSetPathFixData: return mAllUser + @"Daten\";
                 case mibelixEnSettings.mibelixSetPathUserData: return StandardPfad(Environment.SpecialFolder.MyDocuments);
+                case mibelixEnSettings.mibelixSetImgDlgBackg: return MitTrenner(AppDomain.CurrentDomain.BaseDirectory) + "Hintergrund.png";
             }
             return mVorgaben.TryGetValue(setting, out value) ? value : "";
         }
