@@ -24,6 +24,10 @@ namespace Mibelix.Banco.Update
         public string InfoUrl { get; set; }
         public string FileName { get; set; }
 
+        /// <summary>
+        /// Adresse des Update-Servers für update.ini und Setup (Update.exe.config, appSettings "UpdateUrl")
+        /// </summary>
+        public static string UpdateUrl = System.Configuration.ConfigurationManager.AppSettings["UpdateUrl"];
 
         public delegate void DownloadFinishedHandler();
         public event DownloadFinishedHandler DownloadFinished;
@@ -110,7 +114,7 @@ namespace Mibelix.Banco.Update
             mSocket.Progress += mSocket_Progress;
             mSocket.Complete += mSocket_Complete;
             mSocket.OnError += mSocket_OnError;
-            mSocket.Download("https://update.example/Update/Update7/update.ini", UpdateIni);
+            mSocket.Download(UpdateUrl + "update.ini", UpdateIni);
 
             // Always returns true. Success or failure is reported only through Complete or
             // OnError.

@@ -102,10 +102,10 @@ namespace Mibelix.Banco.Update
             mSock.OnInformation += new MibelixSocket.OnInformationDel(mSock_OnInformation);
 
             AddText("Download starten");
-            AddText(@"https://updates.example/Update/Update7/" + mUpdate.FileName);
+            AddText(clsUpdate.UpdateUrl + mUpdate.FileName);
             // The path is joined without a separator, so UpdatePath must end with a directory
             // separator. The check in mSock_Complete uses the same path.
-            mSock.Download(@"https://updates.example/Update/Update7/" + mUpdate.FileName, @mUpdate.UpdatePath + mUpdate.FileName);
+            mSock.Download(clsUpdate.UpdateUrl + mUpdate.FileName, @mUpdate.UpdatePath + mUpdate.FileName);
             AddText("Download gestartet");
 
             return true;

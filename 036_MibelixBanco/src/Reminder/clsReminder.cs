@@ -332,7 +332,7 @@ namespace Mibelix.Banco.Reminder
                 // A .new file left over from an earlier run is removed first.
                 if (File.Exists(neu)) File.Delete(neu);
 
-                StreamWriter sw = new StreamWriter(neu);
+                StreamWriter sw = new StreamWriter(neu, false, Encoding.GetEncoding(1252));
                 foreach (clsAuftragsDaten ad in mFaellig)
                 {
                     var pos = ad;

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Mibelix.Banco.Reminder
+{
+	public partial class App : Application
+	{
+	}
+}
