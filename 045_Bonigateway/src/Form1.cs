@@ -36,7 +36,7 @@ namespace Bonigateway
         /// Stays null unless the constructor gets a decodable connection argument. Null hides the
         /// customer search and skips the birthday lookup.
         /// </summary>
-        public readonly db DbConn = null;
+        public readonly SqlDatabase DbConn = null;
 
         // db conn of jtl
         public readonly string JtlDbName = "eazybusiness";
@@ -66,7 +66,7 @@ namespace Bonigateway
                     var base64EncodedBytes = Convert.FromBase64String(args[0]);
                     var textDeCode = Encoding.UTF8.GetString(base64EncodedBytes);
 
-                    DbConn = new db(textDeCode);
+                    DbConn = new SqlDatabase(textDeCode);
                     JtlDbName = args[1];
                 }
                 catch (Exception)
