@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using Mibelix.Banco.Wizard.DLL;
-using Mibelix.Banco.Global;
 
 namespace Mibelix.Banco.Auswertung
 {
@@ -17,7 +15,7 @@ namespace Mibelix.Banco.Auswertung
         public List<int> OutlineLevel;
         public List<string> AuswahlNamen;
 
-        private eVariante f_Variante;
+        private Global.eVariante f_Variante;
         private int f_KontoID;
         private string[] f_AuswKonto;
         private string f_Bereich;
@@ -46,7 +44,7 @@ namespace Mibelix.Banco.Auswertung
 
         #region Properties
 
-        public eVariante Variante
+        public Global.eVariante Variante
         {
             get { return f_Variante; }
             set { f_Variante = value; }

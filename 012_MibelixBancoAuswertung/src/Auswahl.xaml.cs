@@ -7,7 +7,6 @@ using System.Windows.Data;
 using System.ComponentModel;
 using Mibelix.Banco.Auswertung;
 using Mibelix.Banco.Wizard;
-using Mibelix.Banco.Auswertung.MultiDataGrid;
 
 namespace Mibelix.Banco.Auswertung {
   public partial class Auswahl : MibelixWizardPage {

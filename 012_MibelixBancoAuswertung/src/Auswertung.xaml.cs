@@ -142,7 +142,7 @@ namespace Mibelix.Banco.Auswertung
                     int iK = 0;
 
                     if (Global.gAusw.KontoID > 0)
-                        sKonto = Global.gAusw.KontoGet(Global.gAusw.KontoID).Kontoname;
+                        sKonto = Global.gAusw.KontoGet(0).Kontoname;
                     else if (Global.gAusw.KontoID < 0)
                         sKonto = "alle Konten";
                     else

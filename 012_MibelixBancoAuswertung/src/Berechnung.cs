@@ -901,7 +901,8 @@ namespace Mibelix.Banco.Auswertung
             string[] sSQL = new string[Intervalls];
             string[] sSQLZus = new string[Intervalls];
             int iRow = 0;
-            int iSpalte = 1;
+            // erste Zeile der laufenden Gruppe; die Kopfzeile wird erst am Ende eingefügt
+            int iSpalte = 0;
 
             Global.gAusw.Titel = "Auswertung nach Kategorien";
 
@@ -1501,7 +1502,7 @@ namespace Mibelix.Banco.Auswertung
                 dRow.Add(new AuswDataCell(0, VWZ, 0, false, false, sSQL));
             }
             if (Global.gAusw.Notizen)
-                dRow.Add(new AuswDataCell(0, rs.GetValue("Notizen"), 0, false, false, sSQL));
+                dRow.Add(new AuswDataCell(0, rs.GetValue("Notiz"), 0, false, false, sSQL));
             dRow.Add(new AuswDataCell(0, "", dBetrag, true, false, sSQL));
             // RowKey holds the record ID, so a row can be traced back to its booking or addition.
             dRow.RowKey = rs.GetLong("ID");
@@ -1536,11 +1537,10 @@ namespace Mibelix.Banco.Auswertung
                     Intervalls = (int)(bisEnde - vonStart).TotalDays + 1;
                     break;
                 case 52: //Wochen
-                    // Weeks are counted as whole seven-day blocks plus one. Because
-                    // GetNextInterval cuts the first week short to line up with the week start,
-                    // the real number of periods can be one higher than this count. It is used
-                    // only for progress percentages and for sizing arrays.
-                    Intervalls = (int)((bisEnde - vonStart).TotalDays / 7) + 1;
+                    // Weeks are counted from the Monday on or before vonStart, because
+                    // GetNextInterval cuts the first week short to line up with the week start
+                    // (Monday, de-DE). The count sizes the arrays of the comparison variants.
+                    Intervalls = (int)(((bisEnde - vonStart).TotalDays + ((int)vonStart.DayOfWeek + 6) % 7) / 7) + 1;
                     break;
                 default:
                     int q1, q2;

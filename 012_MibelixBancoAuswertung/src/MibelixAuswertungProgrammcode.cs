@@ -12,8 +12,6 @@ using System.Windows.Media.Effects;
 using Mibelix.Banco.Db;
 using Mibelix.Banco.Option;
 using Mibelix.Banco.Procs;
-using Mibelix.Banco.Dialogs;
-using Mibelix.Banco.Area.Controls.Complex;
 
 using monthCalendar = System.Windows.Controls.Calendar;
 
@@ -31,7 +29,7 @@ namespace Mibelix.Banco.Auswertung
 
         public enum eVariante { EinAus = 0, Kontostand, KategorieVergleich, KategorieUmsätze,
                                 EmpfängerVergleich, EmpfängerUmsätze, Suche, Umsätze,
-				                        KategorieEmpfänger, EmpfängerKategorie, Ein, Aus };
+				                        KategorieEmpfänger, EmpfängerKategorie, Ein, Aus, Auswahl, Standard };
         public enum eModus { modNormal = 0, modZeitraum, modAuswahl, modChange, modStart, modChangeStart };
         public static MibelixAuswertung gfrmAusw = null;
         public static AuswData gAusw = null;
@@ -484,9 +482,9 @@ namespace Mibelix.Banco.Auswertung
 						RSMaxDate.MoveFirst();
 						if (!RSMaxDate.EOF)
 						{
-								if (RSMaxDate.GetValue("Buchungsdatum") != null)
+								if (RSMaxDate.GetValue("MAX (Buchungsdatum)") != null)
 										return Convert.ToDateTime(
-												MibelixProcs.ConvHBCI2Date(RSMaxDate.GetValue("Buchungsdatum"))
+												MibelixProcs.ConvHBCI2Date(RSMaxDate.GetValue("MAX (Buchungsdatum)"))
 												);
 						}
 						return DateTime.MinValue;

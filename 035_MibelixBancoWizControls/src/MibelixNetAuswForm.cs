@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using Mibelix.Banco.Db;
+using Mibelix.Banco.Controls.Helpers;
 
 namespace Mibelix.Banco.WizControls
 {

@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using Mibelix.Banco.WpfWizControls;
+using Mibelix.Banco.Controls.Helpers;
 
 namespace Mibelix.Banco.WizControls
 {
@@ -12,7 +13,7 @@ namespace Mibelix.Banco.WizControls
     /// hosts as a COM event.
     /// </summary>
     [Microsoft.VisualBasic.ComClass(MibelixNetBereichForm.ClassId, MibelixNetBereichForm.InterfaceId, MibelixNetBereichForm.EventsId)]
-    [ComSourceInterfaces(typeof (__InteropUserControl))]
+    [ComSourceInterfaces(typeof (__InteropBereichControl))]
     [Guid("3EBC45C0-FDF5-44C8-A003-AD01152F9D09")]
     [ClassInterface(ClassInterfaceType.None)]
     public class MibelixNetBereichForm : System.Windows.Forms.UserControl, _InteropBereichControl
@@ -259,7 +260,7 @@ namespace Mibelix.Banco.WizControls
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.elementHost1);
-            this.Name = "MibelixNetAuswForm";
+            this.Name = "MibelixNetBereichForm";
             this.Size = new System.Drawing.Size(500, 359);
             this.ResumeLayout(false);
         }
