@@ -164,7 +164,7 @@ namespace Mibelix.Banco.WpfControls
 				Name = rs.GetValue("Kategorie");
 				// In Kat mode Vwz holds "Einnahme" or "Ausgabe" rather than a purpose text, and
 				// SubText shows it.
-				if (rs.GetBool("Einnahme")) Vwz = "Einnahme"; else Vwz = "Ausgabe";
+				if (rs.GetBool("Einnahmen")) Vwz = "Einnahme"; else Vwz = "Ausgabe";
 				// Without kats, Ref stays null, and so does MoreText in Kat mode.
 				if (kats != null)
 				{

@@ -9,9 +9,7 @@ namespace Mibelix.Banco.WpfControls {
 
   using Mibelix.Banco.Wizard;
   using Mibelix.Banco.Procs;
-  using Mibelix.Banco.Utilities;
   using Mibelix.Banco.Sepa;
-  using Mibelix.Banco.Net;
 
   public partial class Mandat : MibelixWizardPage {
 

@@ -9,7 +9,6 @@ namespace Mibelix.Banco.WpfControls {
   using System.Windows.Media;
 
   using Mibelix.Banco.Procs;
-  using Mibelix.Banco.Utilities;
 
   public partial class MibelixTextOption : UserControl {
 

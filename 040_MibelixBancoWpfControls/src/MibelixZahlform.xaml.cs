@@ -1889,6 +1889,7 @@ namespace Mibelix.Banco.WpfControls
                 // appended directly.
                 string dbName = MibelixOption.GetSetting(MibelixOption.mibelixSettings.gcOptPfadBanken) + "blz.ai7";
                 mBLZConn = new Connection(dbName);
+                SepaCheck.BLZDatenbank = mBLZConn;     // BIC zur Bankleitzahl (IBAN-/BIC-Prüfung)
                 txtIBAN.DataSourceBLZ = mBLZConn;
                 txtIBAN.BLZSelected += new MibelixIBAN.EntrySelectedEventHandler(txtIBAN_BLZSelected);
                 txtIBAN.IBANSelected += new MibelixIBAN.EntrySelectedEventHandler(txtIBAN_IBANSelected);
@@ -2686,7 +2687,6 @@ namespace Mibelix.Banco.WpfControls
         }
         private bool pCheckDate()
         {
-            mKontoId = 9;
             KontoDaten konto = mKonten.ItemById(mKontoId);
             if (konto != null)
             {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Mibelix.Banco.Procs;
 using System.Windows;
-using Mibelix.Banco.Utilities;
 using Mibelix.Banco.Db;
 using Mibelix.Banco.Option;
 

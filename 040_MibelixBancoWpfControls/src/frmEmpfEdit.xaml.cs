@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Mibelix.Banco.Db;
 using Mibelix.Banco.Procs;
-using Mibelix.Banco.Utilities;
 using Mibelix.Banco.Wizard;
 
 namespace Mibelix.Banco.WpfControls

@@ -7,8 +7,6 @@ namespace Mibelix.Banco.WpfControls
   using System.Windows.Controls;
 
   using Mibelix.Banco.Sepa;
-  using Mibelix.Banco.Cml;
-  using Mibelix.Banco.Utilities;
   using Mibelix.Banco.Procs;
 
   /// <summary>

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Mibelix.Banco.Procs;
-using Mibelix.Banco.FinTS2;
 
 namespace Mibelix.Banco.WpfControls
 {
