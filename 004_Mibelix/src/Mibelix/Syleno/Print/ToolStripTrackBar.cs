@@ -1,7 +1,7 @@
 using System.Windows.Forms.Design;
 using System.Windows.Forms;
 
-namespace Mibelix.Syleno.Print
+namespace Mibelix.Banco.Print
 {
     [ToolStripItemDesignerAvailability(ToolStripItemDesignerAvailability.ToolStrip)]
     class ToolStripTrackBar : System.Windows.Forms.ToolStripControlHost

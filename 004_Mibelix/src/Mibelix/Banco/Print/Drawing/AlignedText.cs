@@ -173,7 +173,7 @@ namespace Mibelix.Banco.Print.Drawing
 			// unchanged.
 			System.Drawing.SolidBrush brush = this.Brush as SolidBrush;
 			if (brush != null)
-				fnt.Color = new iTextSharp.text.Color(brush.Color.R, brush.Color.G, brush.Color.B);
+				fnt.Color = new iTextSharp.text.BaseColor(brush.Color.R, brush.Color.G, brush.Color.B);
 
 			// Start-Point
 			PointF pdfpt = this.TensMMToPdfPoints(this.Point1);

@@ -69,7 +69,7 @@ namespace Mibelix.Banco.Print.Drawing
       iTextSharp.text.Font font = FontFactory.GetFont("Arial", 115.0f, style);
       // The PDF colour drops the alpha channel; transparency comes only from the 0.5 fill opacity
       // set below.
-      font.Color = new iTextSharp.text.Color(xmlColor.R, xmlColor.G, xmlColor.B);
+      font.Color = new iTextSharp.text.BaseColor(xmlColor.R, xmlColor.G, xmlColor.B);
       PdfGState gs, gs1 = new PdfGState();
       gs1.FillOpacity = PDF_COLOR_ALPHA;
       gs = gs1;

@@ -8,6 +8,8 @@ using Mibelix.Banco.Print.Drawing;
 
 namespace Mibelix.Banco.Print.Drawing
 {
+	using Mibelix.Banco.Print.Drawing.Primitives;
+
 	/// <summary>
 	/// Collects drawing objects for one page in drawObjects; nothing is painted here, each Draw
 	/// method only appends one object in call order.
@@ -756,17 +758,21 @@ namespace Mibelix.Banco.Print.Drawing
                     m_Graphics = Graphics.FromHwnd(IntPtr.Zero); 
                 }
 
-                // Unit and scale are set on every call because the graphics object is shared and
-                // static; callers may pass different units.
-                m_Graphics.PageUnit = pageUnit;
-                m_Graphics.PageScale = pageScale;
+                // Measured in device pixels and converted to the requested unit and scale here,
+                // as Mono's GDI+ ignores PageUnit and PageScale when measuring text.
+                m_Graphics.PageUnit = GraphicsUnit.Pixel;
+                m_Graphics.PageScale = 1f;
+                float unitsPerPixel = (pageUnit == GraphicsUnit.Millimeter ? 25.4f : pageUnit == GraphicsUnit.Point ? 72f
+                    : pageUnit == GraphicsUnit.Inch ? 1f : pageUnit == GraphicsUnit.Document ? 300f
+                    : pageUnit == GraphicsUnit.Display ? 100f : m_Graphics.DpiY) / m_Graphics.DpiY / pageScale;
 
                 // width is the layout width in the chosen units; text longer than that wraps, and
                 // the returned height includes all wrapped lines.
                 size = m_Graphics.MeasureString(
                     txt,
                     fnt,
-                    width);
+                    (int)(width / unitsPerPixel));
+                size = new SizeF(size.Width * unitsPerPixel, size.Height * unitsPerPixel);
             }
             catch (Exception ex)
             {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 
-namespace Mibelix.Banco.Print.Drawing
+namespace Mibelix.Banco.Print.Drawing.Primitives
 {
   /// <summary>
   /// Drawn at natural size from Point1 when m_Rect is empty, otherwise stretched into m_Rect.

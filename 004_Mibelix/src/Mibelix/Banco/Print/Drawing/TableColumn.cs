@@ -232,7 +232,7 @@ namespace Mibelix.Banco.Print.Drawing
             }
         }
 
-        public override Print.Design.eHorizontalAlignment HorizontalAlignment
+        public override eHorizontalAlignment HorizontalAlignment
         {
             get
             {
@@ -274,7 +274,7 @@ namespace Mibelix.Banco.Print.Drawing
             }
         }
 
-        public override Print.Design.eVerticalAlignment VerticalAlignment
+        public override eVerticalAlignment VerticalAlignment
         {
             get
             {

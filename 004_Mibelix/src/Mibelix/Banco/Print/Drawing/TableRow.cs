@@ -68,7 +68,7 @@ namespace Mibelix.Banco.Print.Drawing
       get
       {
         int i = _table.Columns.GetIndexByColname(name);
-        if (i>0)
+        if (i>=0)
           return _cells[i];
         else
           return null;

@@ -3,11 +3,8 @@ namespace Mibelix.Banco.Print.Drawing
 	using System;
 	using System.Collections.Generic;
 	using System.Drawing.Imaging;
-	using Mibelix.XmlData;
 	using System.Windows.Forms;
-	using Mibelix.Design;
 	using System.Runtime.InteropServices;
-	using Mibelix.Globalization;
 
 	/// <summary>
 	/// Provides a rows collection for Table.

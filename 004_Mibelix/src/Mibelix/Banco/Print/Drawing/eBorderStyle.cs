@@ -8,6 +8,7 @@ namespace Mibelix.Banco.Print.Drawing
         Left = 1,
         Right = 2,
         Top = 4,
-        Bottom = 8
+        Bottom = 8,
+        All = Left | Right | Top | Bottom
     }
 }

@@ -64,10 +64,9 @@ namespace Mibelix.Banco.Print.PrintControllers
       if (doc != null)
         doc.PrinterSettings.PdfContentByte = pdfWriter.DirectContent;
 
-     string folder = Environment.GetFolderPath(Environment.SpecialFolder.System);
-      // Builds the fonts folder as a sibling of the system folder, so fonts named later, such as
-      // Arial, resolve through FontFactory.
-      string fontpath = Path.GetDirectoryName(folder) + Path.DirectorySeparatorChar + "FONTS";
+      // Registers the system fonts folder, so fonts named later, such as Arial, resolve through
+      // FontFactory.
+      string fontpath = Environment.GetFolderPath(Environment.SpecialFolder.Fonts);
       FontFactory.RegisterDirectory(fontpath);
     }
 

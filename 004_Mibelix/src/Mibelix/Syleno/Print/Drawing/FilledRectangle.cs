@@ -1,7 +1,7 @@
 using System.Drawing;
 using iTextSharp.text.pdf;
 
-namespace Mibelix.Syleno.Print.Drawing
+namespace Mibelix.Banco.Print.Drawing.Primitives
 {
     /// <summary>
     /// Obdélník vyplněný barvou
@@ -110,15 +110,15 @@ namespace Mibelix.Syleno.Print.Drawing
 
             cb.Rectangle(positionpdf.X, positionpdf.Y, sizewidth, sizeheight);
             // Color components are bytes 0 to 255, which this overload takes as is.
-            cb.SetRGBColorFill(m_ColorFill.R, m_ColorFill.G, m_ColorFill.B);
+            cb.SetRgbColorFill(m_ColorFill.R, m_ColorFill.G, m_ColorFill.B);
             cb.Fill();
             // Resetting the fill keeps this colour from leaking into later drawing on the same
             // content byte.
-            cb.ResetRGBColorFill();
+            cb.ResetRgbColorFill();
 
            // This stroke has no open path because Fill consumed the rectangle; the real border is
            // the second rectangle below.
-           cb.SetRGBColorStroke(Pen.Color.R, Pen.Color.G, Pen.Color.B);
+           cb.SetRgbColorStroke(Pen.Color.R, Pen.Color.G, Pen.Color.B);
            cb.Stroke();
 
             // The pen width is in tenths of a millimetre, like the geometry, so it is converted

@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Runtime.InteropServices;
 
-namespace Mibelix.Syleno.Print.Drawing
+namespace Mibelix.Banco.Print.Drawing
 {
     /// <summary>
     /// With ClassInterfaceType.None, COM clients reach this class only through ITable, so members
