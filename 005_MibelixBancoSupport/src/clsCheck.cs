@@ -7,7 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Management;
 using System.Text;
-using System.Windows;
+using MessageBox = System.Windows.Forms.MessageBox;
 using System.Xml;
 using Mibelix.Banco.Db;
 using Mibelix.Banco.Option;
@@ -35,15 +35,15 @@ namespace Mibelix.Banco.Support
         private string sCheckText = "";
         private string sCheckFile = "";
         private string CHECK_FILE = @"\MibelixCheck.txt";
-        private string USERDB7 = "Userdat7.udb";
-        private string DB_PWD_OLD = "<DB_PASSWORD>";
+        private string USERDB7 = "UserDat7.udb";
+        private string DB_PWD_OLD = Connection.DBPasswort;
         private string msVersion = "", msVersionBeta = "", msSkinPath = "";
         private string mDBPath = "";
         private bool bRegeln = true;
         private bool bLastBytes = false;
         private long mLength = 0;
         private IList<string> lOptFiles = new List<string>();
-        private MibelixProgress prg;
+        private CheckProgress prg;
 
         /// <summary>
         /// This constructor only clears the text: no progress window, no check, so CheckText stays
@@ -62,7 +62,7 @@ namespace Mibelix.Banco.Support
             // kein Logging: nur Infofenster mit Status
 
             sCheckText = "";
-            prg = new MibelixProgress("MibelixCheck", "Protokoll erstellen");
+            prg = new CheckProgress("MibelixCheck", "Protokoll erstellen");
             prg.MinWidth = 400;
             prg.Show();
             // If the paths cannot be resolved, GetPaths has already run a partial check and closed

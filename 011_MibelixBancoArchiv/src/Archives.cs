@@ -9,7 +9,6 @@ using System.Windows.Media.Media3D;
 
 using Mibelix.Banco.Db;
 using Mibelix.Banco.Wizard;
-using Mibelix.Banco.Win;
 using Mibelix.Banco.Option;
 using Mibelix.Banco.Procs;
 
@@ -123,16 +122,16 @@ namespace Mibelix.Banco.Archiv
 
             if (Path.GetExtension(lstArchiv.Items[lstArchiv.SelectedIndex].ToString()) == BanCoKonstanten.ARCHIV_EXTENSION)
             {
-                dbArchiv = new Connection(lstArchiv.Items[lstArchiv.SelectedIndex].ToString(), "<ARCHIVE_DB_PASSWORD>");
+                dbArchiv = new Connection(lstArchiv.Items[lstArchiv.SelectedIndex].ToString(), Connection.DBPasswort);
             }
             else
             {
                 String lPassword = "";
-                dbArchiv = new Connection(lstArchiv.Items[lstArchiv.SelectedIndex].ToString(), "<LEGACY_ARCHIVE_DB_PASSWORD>", false);
+                dbArchiv = new Connection(lstArchiv.Items[lstArchiv.SelectedIndex].ToString(), Connection.DBPasswort, false);
                 RecordSet recK = new RecordSet("Select * from Optionen", dbArchiv);
                 recK.MoveFirst();
                 if (!recK.EOF) lPassword = recK.GetValue("Passwort");
-                ab7Crypt.ExtractAndSetKey(ab7Crypt.DeCrypt(lPassword, true));
+                abCrypt.ExtractAndSetKey(abCrypt.DeCrypt(lPassword, true));
                 isCrypted = true;
                 recK.Close();
             }
@@ -141,7 +140,7 @@ namespace Mibelix.Banco.Archiv
             while (!recDaten.EOF)
             {
                 if (isCrypted)
-                    lstInhalt.Items.Add(ab7Crypt.DeCrypt(recDaten.GetValue("Daten")));
+                    lstInhalt.Items.Add(abCrypt.DeCrypt(recDaten.GetValue("Daten")));
                 else
                     lstInhalt.Items.Add(recDaten.GetValue("Daten"));
                 recDaten.MoveNext();

@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Mibelix.Banco.DB;
+using Mibelix.Banco.Db;
 using Microsoft.Win32;
 using Mibelix.Banco.Wizard;
 using Mibelix.Banco.Procs;

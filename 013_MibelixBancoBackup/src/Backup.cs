@@ -308,7 +308,7 @@ namespace Mibelix.Banco.Backup
                 WriteProgress("Einstellungen des aktuellen Windows Benutzers", true);
                 CopyDirectoryFiles(Global.gsPathAppData, sBackupDir + "Aktuell\\");
                 File.Delete(sBackupDir + "Aktuell\\Userdat7.udb");
-                File.Copy(Global.gsRootPath + "Daten\\Userdat7.new", sBackupDir + "Aktuell\\Userdat7.udb");
+                File.Copy(Global.gsRootPath + "UserDat7.new", sBackupDir + "Aktuell\\Userdat7.udb");
                 Global.OpenUserDB(sBackupDir + "Aktuell\\Userdat7.udb");
 
                 foreach (clsBenutzer b in Global.gfrmBackup.b.grdBenutzer.Items)
@@ -352,7 +352,7 @@ namespace Mibelix.Banco.Backup
                         {
                             // Die Ordner aus Auszüge nur ermitteln
                             if ( Global.gDB != null) Global.gDB.Close();
-                            Global.gDB = new Connection(b.Path, "DB_PASSWORD_PLACEHOLDER");
+                            Global.gDB = new Connection(b.Path, Connection.DBPasswort);
                             iFiles = CopyAuszugFromDB(b.Path, sTo);
                             Global.gDB.Close();
                             WriteProgress(" - " + iFiles.ToString() + " weiterer Kontoauszüge in MT940 Format", true);

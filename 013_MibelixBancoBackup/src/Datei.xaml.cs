@@ -8,7 +8,6 @@ using System.IO;
 using System.Reflection;
 using Mibelix.Banco.Option;
 using Mibelix.Banco.Db;
-using Mibelix.Banco.Login;
 
 
 namespace Mibelix.Banco.Backup

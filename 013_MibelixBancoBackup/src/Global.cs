@@ -22,14 +22,19 @@ namespace Mibelix.Banco.Backup
         public static eModus gModus;
         public static Connection gDB;
         public static Connection gDBSQLServer;
-        public static MibelixBackup gfrmBackup;
+        /// <summary>
+        /// The wizard window and the progress window are held as object, so that Global loads
+        /// where WPF is missing (Mono runs the compression and the user register without it).
+        /// </summary>
+        private static object mfrmBackup, mProgress;
+        public static MibelixBackup gfrmBackup { get { return (MibelixBackup)mfrmBackup; } set { mfrmBackup = value; } }
         public static bool gbCloseBanCo;
         public static bool gRestoreOne = false;
         public static bool gRestoreAll;
         public static string gDBName = "";
         public static string gUserName = "";
         public static int gUserID = 0;
-        public const string BACKUP_RESTORE_START = "restorestart";
+        public const string BACKUP_RESTORE_START = "restore_start";
         /// <summary>
         /// The trailing underscore is part of the name, so GetDateTimeFromName counts the date as
         /// the fourth underscore-separated part.
@@ -61,7 +66,7 @@ namespace Mibelix.Banco.Backup
         public static bool gMultiBenutzer = false;
         public static Connection gUserDB = null;
         public static bool gbNeueUserDatDB = true;
-        public static Option.MibelixProgress gProgress;
+        public static Option.MibelixProgress gProgress { get { return (Option.MibelixProgress)mProgress; } set { mProgress = value; } }
 
         //------------------------------------------------------------------------------------------
         public static void SetProgress(double dPcnt, string sText = "Fortschritt: ")
@@ -80,9 +85,9 @@ namespace Mibelix.Banco.Backup
             // a backslash for the path to be valid.
             if (!File.Exists(sFile))
             {
-                File.Copy(Global.gsRootPath + @"Daten\UserDat7.new", sFile);
+                File.Copy(Global.gsRootPath + "UserDat7.new", sFile);
             }
-            gUserDB = new Connection(sFile, "<USERDB_PASSWORD>");
+            gUserDB = new Connection(sFile, Connection.DBPasswort);
         }
 
         //------------------------------------------------------------------------------------------
@@ -127,9 +132,9 @@ namespace Mibelix.Banco.Backup
             // and accepted without asking.
             if (!gbIsSQLite)
             {
-                if (!ab7Crypt.PwdExists(ab7Crypt.DeCrypt(sPass, true)))
+                if (!abCrypt.PwdExists(abCrypt.DeCrypt(sPass, true)))
                 {
-                    ab7Crypt.ExtractAndSetKey(ab7Crypt.DeCrypt(sPass, true));
+                    abCrypt.ExtractAndSetKey(abCrypt.DeCrypt(sPass, true));
                     return true;
                 }
             }
@@ -143,7 +148,7 @@ namespace Mibelix.Banco.Backup
 
                 if (!gbIsSQLite)
                 {
-                    if (ab7Crypt.CheckPwdAndSetKey(ab7Crypt.DeCrypt(sPass, true), sPass1)) return true;
+                    if (abCrypt.CheckPwdAndSetKey(abCrypt.DeCrypt(sPass, true), sPass1)) return true;
                 }
                 else
                 {

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 
 using Mibelix.Banco.Wizard;
-using Mibelix.Banco.Login;
 
 namespace Mibelix.Banco.Backup
 {

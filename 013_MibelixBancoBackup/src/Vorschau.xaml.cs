@@ -74,10 +74,7 @@ namespace Mibelix.Banco.Backup
             else if ((Global.gModus == Global.eModus.Mod_Backup && !Global.gSaveAllData)
                 || Global.gModus == Global.eModus.Mod_Manuell)
             {
-                // The name of the count column depends on the database type. SQLite results are
-                // read as "Column1", otherwise as "count(*)". Manual mode always reads "count(*)".
-                if (Global.gDB.DBType == eDBType.SQLite && Global.gModus == Global.eModus.Mod_Backup && !Global.gSaveAllData) return ShowPreviewBackupSingle("Column1");
-                else return ShowPreviewBackupSingle("count(*)");
+                return ShowPreviewBackupSingle("count(*)");
             }
             else if (Global.gModus == Global.eModus.Mod_Restore
                 || Global.gModus == Global.eModus.Mod_Umzug_Restore
@@ -144,28 +141,28 @@ namespace Mibelix.Banco.Backup
                         {
                             try
                             {
-                                // ".dat" files are opened with the default password and the third
-                                // argument false. All other files use the version 7 password.
-                                if (Path.GetExtension(sPath) == ".dat") con = new Connection(sPath, "<DB_PASSWORD_DEFAULT>", false);
-                                else con = new Connection(sPath, "<DB_PASSWORD_V7>");
+                                // ".dat" files are opened with the third argument false (Access
+                                // first); all other files as SQLite.
+                                if (Path.GetExtension(sPath) == ".dat") con = new Connection(sPath, Connection.DBPasswort, false);
+                                else con = new Connection(sPath, Connection.DBPasswort);
 
                                 if (con.DBType == eDBType.SQLite)
                                 {
                                     lst.Items.Add("Benutzer: " + sName);
                                     RecordSet rs = new RecordSet("select count(*) from konten", con);
-                                    lst.Items.Add(rs.GetLong("Column1").ToString() + " Konten");
+                                    lst.Items.Add(rs.GetLong("count(*)").ToString() + " Konten");
                                     rs.Close();
                                     rs = new RecordSet("select count(*) from Umsätze", con);
-                                    lst.Items.Add(rs.GetLong("Column1").ToString() + " Umsätze");
+                                    lst.Items.Add(rs.GetLong("count(*)").ToString() + " Umsätze");
                                     rs.Close();
                                     rs = new RecordSet("select count(*) from Aufträge", con);
-                                    lst.Items.Add(rs.GetLong("Column1").ToString() + " Aufträge");
+                                    lst.Items.Add(rs.GetLong("count(*)").ToString() + " Aufträge");
                                     rs.Close();
                                     rs = new RecordSet("select count(*) from Sammelaufträge", con);
-                                    lst.Items.Add(rs.GetLong("Column1").ToString() + " Sammelaufträge");
+                                    lst.Items.Add(rs.GetLong("count(*)").ToString() + " Sammelaufträge");
                                     rs.Close();
                                     rs = new RecordSet("select count(*) from Empfänger", con);
-                                    lst.Items.Add(rs.GetLong("Column1").ToString() + " Empfänger");
+                                    lst.Items.Add(rs.GetLong("count(*)").ToString() + " Empfänger");
                                     lst.Items.Add("");
                                     rs.Close();
                                 }
@@ -231,10 +228,10 @@ namespace Mibelix.Banco.Backup
                 // file that is opened next.
                 if (!UnzipFile()) return false;
                 Connection con;
-                // The file name alone decides between the version 7 password and the default one.
+                // The file name alone decides between SQLite (version 7) and Access first.
                 // See IsVersion7.
-                if (IsVersion7()) con = new Connection(Global.gDateiname, "<DB_PASSWORD_V7>", true);
-                else con = new Connection(Global.gDateiname, "<DB_PASSWORD_DEFAULT>", false);
+                if (IsVersion7()) con = new Connection(Global.gDateiname, Connection.DBPasswort, true);
+                else con = new Connection(Global.gDateiname, Connection.DBPasswort, false);
                 if (con != null)
                 {
                     Global.gbIsSQLite = con.IsSQLite();
@@ -265,7 +262,7 @@ namespace Mibelix.Banco.Backup
                         if (!rs.EOF)
                         {
                             lst.Items.Add(rs.RecordCount.ToString() + " Umsätze");
-                            sLine = "Aktuellster Umsatz vom " + MibelixProcs.ConvHBCI2DateString(rs.GetValue("Buchungsdatum")) + " : " + rs.GetValue("Betrag") + " / " + rs.GetValue("VWZ1");
+                            sLine = "Aktuellster Umsatz vom " + MibelixProcs.ConvHBCI2DateString(rs.GetValue("Buchungsdatum")) + " : " + rs.GetValue("Betrag") + " / " + rs.GetValue("VWZ");
                             lst.Items.Add(sLine);
                         }
                     }
@@ -275,9 +272,9 @@ namespace Mibelix.Banco.Backup
                         while (!rs.EOF)
                         {
                             // Outside SQLite, account fields and amounts are stored encrypted and
-                            // go through ab7Crypt.DeCrypt. The booking date is converted without
+                            // go through abCrypt.DeCrypt. The booking date is converted without
                             // it.
-                            sLine = ab7Crypt.DeCrypt(rs.GetValue("Kontonummer")) + " / " + ab7Crypt.DeCrypt(rs.GetValue("Kontoname")) + " / Saldo vom " + MibelixProcs.ConvHBCI2DateString(ab7Crypt.DeCrypt(rs.GetValue("SaldoDatum")));
+                            sLine = abCrypt.DeCrypt(rs.GetValue("Kontonummer")) + " / " + abCrypt.DeCrypt(rs.GetValue("Kontoname")) + " / Saldo vom " + MibelixProcs.ConvHBCI2DateString(abCrypt.DeCrypt(rs.GetValue("SaldoDatum")));
                             lst.Items.Add(sLine);
                             rs.MoveNext();
                         }
@@ -286,7 +283,7 @@ namespace Mibelix.Banco.Backup
                         if (!rs.EOF)
                         {
                             lst.Items.Add(rs.RecordCount.ToString() + " Umsätze");
-                            sLine = "Aktuellster Umsatz vom " + MibelixProcs.ConvHBCI2DateString(rs.GetValue("Buchungsdatum")) + " : " + ab7Crypt.DeCrypt(rs.GetValue("Betrag")) + " / " + ab7Crypt.DeCrypt(rs.GetValue("VWZ1"));
+                            sLine = "Aktuellster Umsatz vom " + MibelixProcs.ConvHBCI2DateString(rs.GetValue("Buchungsdatum")) + " : " + abCrypt.DeCrypt(rs.GetValue("Betrag")) + " / " + abCrypt.DeCrypt(rs.GetValue("VWZ1"));
                             lst.Items.Add(sLine);
                         }
                     }

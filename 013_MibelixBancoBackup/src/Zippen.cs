@@ -4,7 +4,6 @@ using System.IO.Packaging;
 using System.Windows;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
-using SevenZip;
 
 namespace Mibelix.Banco.Backup
 {
@@ -246,19 +245,17 @@ namespace Mibelix.Banco.Backup
             try
             {
 
-                // 7z.dll must be in the program root folder before any compressor is created.
-                SevenZip.SevenZipBase.SetLibraryPath(Global.gsRootPath + @"\7z.dll");
-
-                SevenZip.SevenZipCompressor Compressor = new SevenZip.SevenZipCompressor();
-
-                Compressor.CompressionLevel = SevenZip.CompressionLevel.Normal;
-                Compressor.ArchiveFormat = SevenZip.OutArchiveFormat.Zip;
-                Compressor.CompressionMethod = SevenZip.CompressionMethod.Default;
-
                 // A missing input file is skipped without error and still returns true.
                 if (File.Exists(fileToAdd))
                 {
-                    Compressor.CompressFiles(zipFilename, fileToAdd);
+                    // A new archive with the file in its root, normal compression (level 6).
+                    using (ZipOutputStream zip = new ZipOutputStream(File.Create(zipFilename)))
+                    {
+                        zip.SetLevel(6);
+                        zip.PutNextEntry(new ZipEntry(Path.GetFileName(fileToAdd)) { DateTime = File.GetLastWriteTime(fileToAdd) });
+                        using (FileStream fs = File.OpenRead(fileToAdd))
+                            StreamUtils.Copy(fs, zip, new byte[BUFFER_SIZE]);
+                    }
                 }
 
             }

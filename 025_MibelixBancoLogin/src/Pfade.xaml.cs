@@ -195,7 +195,7 @@ namespace Mibelix.Banco.Login
         {
             try
             {
-                Connection db = new Connection(usr.DbPath, "<db-password>", false);
+                Connection db = new Connection(usr.DbPath, Connection.DBPasswort, false);
                 RecordSet rs = new RecordSet("SELECT * FROM Benutzer", db);
                 bool res = false;
                 if (rs.RecordCount > 0) res = true;
@@ -213,7 +213,7 @@ namespace Mibelix.Banco.Login
         {
             try
             {
-                db = new Connection(DbPath, "<db-password>", false);
+                db = new Connection(DbPath, Connection.DBPasswort, false);
                 RecordSet rs = new RecordSet("SELECT * FROM Benutzer", db);
                 rs.MoveFirst();
                 return rs;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Windows;
+using MessageBox = System.Windows.Forms.MessageBox;
 using Mibelix.Banco.Db;
 using Mibelix.Banco.Option;
 using System.IO;
@@ -251,7 +251,7 @@ namespace Mibelix.Banco.Login
                 // This opens the file directly, not through OpenUserDb, so a missing file is not
                 // copied from UserDat7.new here.
                 string dbfile = MibelixOption.GetSetting(MibelixOption.mibelixSettings.ALFNETDIR) + "UserDat7.udb";
-                Connection conn = new Connection(dbfile, "<db-password>");
+                Connection conn = new Connection(dbfile, Connection.DBPasswort);
                 RecordSet rs = new RecordSet("SELECT * FROM UserDaten", conn);
                 rs.MoveFirst();
                 while (!rs.EOF)
@@ -312,7 +312,7 @@ namespace Mibelix.Banco.Login
         /// Returns true with an open connection, which the caller must close. Otherwise it shows a
         /// message and returns false.
         /// </summary>
-        static private bool OpenUserDb(ref Connection conn)
+        static internal bool OpenUserDb(ref Connection conn)
         {
             try
             {
@@ -336,7 +336,7 @@ namespace Mibelix.Banco.Login
 
                 if (File.Exists(dbfile))
                 {
-                    conn = new Connection(dbfile, "<db-password>");
+                    conn = new Connection(dbfile, Connection.DBPasswort);
                     return true;
                 }
 

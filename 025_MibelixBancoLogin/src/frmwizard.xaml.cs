@@ -2,10 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using System.Windows.Xps.Packaging;
 using System.IO.Packaging;
-using System.Printing;
-using System.Windows.Xps;
 using MibelixWiz = Mibelix.Banco.Wizard;
 
 namespace Mibelix.Banco.Login
@@ -93,7 +90,8 @@ namespace Mibelix.Banco.Login
 
         private void wiz_BtnForwardClicked(object sender, EventArgs e)
         {
-
+            // "Fertigstellen" on the last page: the wizard has started again at the first page.
+            if (wiz.GetCurrentPage() == 0) wiz_BtnFinishClicked(sender, e);
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace Mibelix.Banco.Option
     {
         // Archiv-Datenbank (BanCo 7) und deren Sicherung; ältere Archive haben ".aba"
         public const string ARCHIV_EXTENSION = ".aba7";
-        public const string ARCHIV_BACKUP_EXTENSION = ".abb7";
+        public const string ARCHIV_BACKUP_EXTENSION = ".bka7";
 
         // Typ eines Sammelauftrags (Spalte Flags der Sammelaufträge)
         public const int SAV_TYP_SEPA = 1;
