@@ -43,7 +43,10 @@ namespace Mibelix.Banco.Chipcard
         {
             // Only the value mapping to ctapi checks CT-API; any other number, even one with no
             // enum member, checks PC/SC.
-            Global.gProtokoll = (Global.eProtokoll)Convert.ToInt32(Option.MibelixOption.ReadIni("CT-StandardReader", "usePCSC", false));
+            // The card-reader setup stores usePCSC for all users; before any setup it is empty.
+            int iProt;
+            Int32.TryParse(Option.MibelixOption.ReadIni("CT-StandardReader", "usePCSC", true), out iProt);
+            Global.gProtokoll = (Global.eProtokoll)iProt;
 
             if (Global.gProtokoll == Global.eProtokoll.ctapi)
                 rbCTAPI.IsChecked = true;

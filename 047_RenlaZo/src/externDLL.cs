@@ -61,7 +61,7 @@ namespace RenlaZo
                 {
                     return 1;
                 }
-                return JTLWAWI_EXTERN.JTL_Ausgabe(rgExport.dll.server, rgExport.dll.dbname, rgExport.dll.user, rgExport.dll.pass, Convert.ToInt32(userClass.userID), Convert.ToInt32(rgExport.dll.rechnungsFormular), l, Ausgabe.VorlagenTypen.Rechnung, Ausgabe.AusgabeModus.Viewer);
+                return JTLWAWI_EXTERN.JTL_Ausgabe(rgExport.dll.server, rgExport.dll.dbname, rgExport.dll.user, rgExport.dll.pass, Convert.ToInt32(userClass.userID), Convert.ToInt32(rgExport.dll.rechnungsFormular), l, Ausgabe.VorlagenTypen.VorlagentypRechnung, Ausgabe.AusgabeModus.AusgabemodusViewer);
             }
             catch (Exception ex)
             {
@@ -95,7 +95,7 @@ namespace RenlaZo
                         return false;
                     }
 
-                    if(JTLWAWI_EXTERN.JTL_Ausgabe(rgExport.dll.server, rgExport.dll.dbname, rgExport.dll.user, rgExport.dll.pass, Convert.ToInt32(userClass.userID), rechnungsDruckVorlage, positionen, Ausgabe.VorlagenTypen.MahnungA4, Ausgabe.AusgabeModus.Drucker) < 1)
+                    if(JTLWAWI_EXTERN.JTL_Ausgabe(rgExport.dll.server, rgExport.dll.dbname, rgExport.dll.user, rgExport.dll.pass, Convert.ToInt32(userClass.userID), rechnungsDruckVorlage, positionen, Ausgabe.VorlagenTypen.VorlagentypMahnungA4, Ausgabe.AusgabeModus.AusgabemodusDrucker) < 1)
                     {
                         bReturn = true;
                     }

@@ -8,7 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using RenlaZo.forms;
 using RenlaZo.ws;
-using Ionic.Utils.Zip;
+using Ionic.Zip;
 using JTLwawiExtern;
 
 namespace RenlaZo

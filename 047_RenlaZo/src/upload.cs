@@ -1430,6 +1430,7 @@ namespace RenlaZo
 
             
             xmlData.additionalInformations = addInfoList.ToArray();
+            xmlData.paymentInformation = paymentList.ToArray();
             xmlData.clientInformation = clientList.ToArray();
             xmlData.orderDetails = orderDetailsList.ToArray();
             xmlData.debtorInformation = debitorInfoList.ToArray();
@@ -2155,7 +2156,7 @@ namespace RenlaZo
                         mailtext = mailtext.Replace("$iban$", sqlRS[iIBAN].ToString());
                         mailtext = mailtext.Replace("$bic$", sqlRS[iBIC].ToString());
                         mailtext = mailtext.Replace("$bank$", sqlRS[iBank].ToString());
-                        mailtext = mailtext.Replace("$FirmaStrasse", sqlRS[iAbsenderstrasse].ToString());
+                        mailtext = mailtext.Replace("$FirmaStrasse$", sqlRS[iAbsenderstrasse].ToString());
                         mailtext = mailtext.Replace("$FirmaPLZ$", sqlRS[iAbsenderplz].ToString());
                         mailtext = mailtext.Replace("$FirmaOrt$", sqlRS[iAbsenderort].ToString());
                         plain = plain.Replace("$Firma$", sqlRS[ifirmaczeichen].ToString());
@@ -2178,7 +2179,7 @@ namespace RenlaZo
                         plain = plain.Replace("$iban$", sqlRS[iIBAN].ToString());
                         plain = plain.Replace("$bic$", sqlRS[iBIC].ToString());
                         plain = plain.Replace("$bank$", sqlRS[iBank].ToString());
-                        plain = plain.Replace("$FirmaStrasse", sqlRS[iAbsenderstrasse].ToString());
+                        plain = plain.Replace("$FirmaStrasse$", sqlRS[iAbsenderstrasse].ToString());
                         plain = plain.Replace("$FirmaPLZ$", sqlRS[iAbsenderplz].ToString());
                         plain = plain.Replace("$FirmaOrt$", sqlRS[iAbsenderort].ToString());
                         subject = subject.Replace("$Firma$", sqlRS[ifirmaczeichen].ToString());

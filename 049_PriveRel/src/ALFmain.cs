@@ -20,7 +20,9 @@ using ComponentOwl.BetterListView;
 using System.Reflection;
 using System.Drawing.Drawing2D;
 using PriveRel.settings;
-using PriveRel.dll;
+using dll = RenlaZo;
+using jtlWorkflows = RenlaZo.jtlWorkflows;
+using wsvop = BoniGateway.ws;
 using PriveRel.import;
 using System.Data;
 

@@ -1,6 +1,6 @@
 namespace PriveRel
 {
-    using PriveRel.api;
+    using RenlaZo.ws;
     using ComponentOwl.BetterListView;
     using System;
     using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using MIBELIX.SyviRix;
 using System.Windows.Forms;
 
 namespace PriveRel

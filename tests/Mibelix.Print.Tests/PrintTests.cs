@@ -224,8 +224,10 @@ namespace Mibelix.Print.Tests
             timer.Interval = 500;
             timer.Tick += delegate
             {
+                // under load the pages may still be building: wait until the form is shown
+                frmPrintPreview frm = Application.OpenForms.OfType<frmPrintPreview>().SingleOrDefault();
+                if (frm == null || !frm.Visible) return;
                 timer.Stop();
-                frmPrintPreview frm = Application.OpenForms.OfType<frmPrintPreview>().Single();
                 visible = frm.Visible;
                 title = frm.Text;
                 ListBox list = (ListBox)typeof(frmPrintPreview).GetField("listSeiten", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);

@@ -35,7 +35,8 @@ namespace Mibelix.Banco.Chipcard
     {
         Exclusive = 1,  /// This application is not willing to share this card with other applications.
         Shared = 2,     /// This application is willing to share this card with other applications.
-        Direct = 3      /// This application demands direct control of the reader, so it is not available to other applications. 
+        Direct = 3,     /// This application demands direct control of the reader, so it is not available to other applications. 
+        EXCLUSIVE = Exclusive   /// name used by the card-reader setup (014)
     }
 
     public enum DISCONNECT
@@ -43,7 +44,8 @@ namespace Mibelix.Banco.Chipcard
         Leave = 0,  /// Don't do anything special on close
         Reset = 1,  /// Reset the card on close.
         Unpower = 2,/// Power down the card on close.
-        Eject = 3   /// Eject the card on close.
+        Eject = 3,  /// Eject the card on close.
+        RESETCARD = Reset   /// name used by the card-reader setup (014)
     }
 
     public enum PROTOCOL
@@ -57,7 +59,8 @@ namespace Mibelix.Banco.Chipcard
         /// int.MinValue.
         /// </summary>
         Default = unchecked((int)0x80000000),      /// private use
-        T0orT1 = T0|T1      /// T0 or T1 is fine at this point
+        T0orT1 = T0|T1,     /// T0 or T1 is fine at this point
+        T01 = T0orT1        /// name used by the card-reader setup (014)
     }
 
     

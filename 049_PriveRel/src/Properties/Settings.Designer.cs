@@ -32,5 +32,17 @@ namespace PriveRel.Properties {
                 return ((string)(this["PriveRel_api_VOPservice"]));
             }
         }
+        
+        /// <summary>
+        /// Address of the finAPI service; by default the loopback stand-in (stubs/FinApi).
+        /// </summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8099")]
+        public string PriveRel_finAPI_BasePath {
+            get {
+                return ((string)(this["PriveRel_finAPI_BasePath"]));
+            }
+        }
     }
 }

@@ -18,7 +18,7 @@ namespace PriveRel.performance
             InitializeComponent();                                 
             // Rows are addressed by position, so this order must match the item order built in
             // InitializeComponent, which has to run first.
-            listView1.Items[0].SubItems[1].Text = values.SalesTotal.ToString();                                 
+            listView1.Items[0].SubItems[1].Text = values.umsaetze.ToString();                                 
             listView1.Items[1].SubItems[1].Text = values.Bestellungen.ToString();              
             listView1.Items[2].SubItems[1].Text = values.Kombinationen.ToString();
             listView1.Items[3].SubItems[1].Text = values.exactmatch.ToString();

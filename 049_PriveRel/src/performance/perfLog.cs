@@ -25,6 +25,6 @@ namespace PriveRel.performance
         /// <summary>
         /// Filled into the "Umsätze" row of the statistics window.
         /// </summary>
-        public int SalesTotal;
+        public int umsaetze;
     }
 }

@@ -1,3 +1,5 @@
+// The plug-in's own classes (namespace PriveRel) reach PluginRunner by its plain name.
+global using pluginInfo;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +11,16 @@ using Newtonsoft.Json;
 using System.Security.Cryptography;
 
 namespace pluginInfo{
+    /// <summary>
+    /// The name under which the host (RenlaZo's ZAAbgleich) loads the plug-in: "pluginInfo.run".
+    /// </summary>
+    public class run : PluginRunner
+    {
+        public run(string connstr, string dbN, string inputkey) : base(connstr, dbN, inputkey)
+        {
+        }
+    }
+
     /// <summary>
     /// Entry class loaded by the host application; nearly all state is static, so every instance
     /// shares the last values written by any of them.
@@ -430,7 +442,7 @@ namespace pluginInfo{
         /// Returns true on success. The optional flags only control which message box is shown when
         /// an error occurs.
         /// </summary>
-        public bool insertSQL( string query, bool exception = false, bool query_ = false)
+        public bool insertSQL( string query, bool show_error = false, bool log = false)
         {
             try
             {
@@ -452,9 +464,9 @@ namespace pluginInfo{
             }
             catch(Exception e)
             {
-                if (exception)
+                if (show_error)
                     System.Windows.Forms.MessageBox.Show("\r\n\r\n\r\n\r\n" + e);
-                if (query_)
+                if (log)
                     System.Windows.Forms.MessageBox.Show(query);   
 
                 return false;

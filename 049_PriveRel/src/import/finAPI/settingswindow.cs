@@ -126,7 +126,7 @@ namespace PriveRel.import.finAPI
                 var authAPI = new AuthorizationApi();
                 // Configuration.Default is shared, so the base path and token apply to every Api
                 // instance created without its own configuration.
-                Configuration.Default.BasePath = "https://live.finapi.io";
+                Configuration.Default.BasePath = Properties.Settings.Default.PriveRel_finAPI_BasePath;
 
                 if (_username.Length > 0 && _password.Length > 0)
                 {

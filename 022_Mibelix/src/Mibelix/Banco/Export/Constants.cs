@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Mibelix;
-using Mibelix.xDB;
-using Mibelix.Const;
-using Utils;
 
 namespace Mibelix.Banco.Export
 {
@@ -123,9 +120,4 @@ namespace Mibelix.Banco.Export
 		public const int DAT_TYP_EXP_SOFORT = 109;
 		public const int DAT_TYP_EXP_AUTO_SOFORT = 118;
 	}
-
-	/// <summary>
-	/// Maps an input element to a point, as used for drag-and-drop placement.
-	/// </summary>
-	public delegate System.Windows.Point GetDragDropPosition(IInputElement inEl);
 }

@@ -654,6 +654,7 @@ namespace Mibelix.Banco.Export
             Global.gbAutoADO = false;
             Global.gbSofortExport = false;
             Global.gbApp = false;
+            Global.gbVerbose = true;
             Global.gUmsID = "";
             Global.gKontoID = -1;
             Global.gbUms = false;
