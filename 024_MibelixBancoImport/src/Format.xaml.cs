@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Banco.Import;
 using Mibelix.Banco.Wizard;
 
 namespace Mibelix.Banco.Import
@@ -142,8 +141,8 @@ namespace Mibelix.Banco.Import
                     return;
                 Global.gFormat = Global.eFormat.CSV;
                 // flag setzen
-                Global.gBancoPathFlag = Option.MibelixOption.mibelixSettings.ImportCSVPath;
-                Global.gBancoPathFlag_old = Option.MibelixOption.mibelixSettings.ImportPath_old;
+                Global.gBancoPathFlag = Mibelix.Banco.Option.MibelixOption.mibelixSettings.ImportCSVPath;
+                Global.gBancoPathFlag_old = Mibelix.Banco.Option.MibelixOption.mibelixSettings.ImportPath_old;
                 // Wizard page 5 is shown for payments in CSV and XML and hidden for DTAZV; these
                 // three handlers must stay consistent.
                 if (Global.gImport == Global.eImport.Zahlung)
@@ -162,8 +161,8 @@ namespace Mibelix.Banco.Import
         {
             Global.gFormat = Global.eFormat.MT940;
             // flag setzen
-            Global.gBancoPathFlag = Option.MibelixOption.mibelixSettings.ImportMT940Path;
-            Global.gBancoPathFlag_old = Option.MibelixOption.mibelixSettings.ImportMT940Path_old;
+            Global.gBancoPathFlag = Mibelix.Banco.Option.MibelixOption.mibelixSettings.ImportMT940Path;
+            Global.gBancoPathFlag_old = Mibelix.Banco.Option.MibelixOption.mibelixSettings.ImportMT940Path_old;
             grdQIFDatum.IsEnabled = false;
 
             SetCommonOptions();
@@ -173,8 +172,8 @@ namespace Mibelix.Banco.Import
         {
             Global.gFormat = Global.eFormat.QIF;
             // flag setzen
-            Global.gBancoPathFlag = Option.MibelixOption.mibelixSettings.ImportQIFPath;
-            Global.gBancoPathFlag_old = Option.MibelixOption.mibelixSettings.ImportQIFPath_old;
+            Global.gBancoPathFlag = Mibelix.Banco.Option.MibelixOption.mibelixSettings.ImportQIFPath;
+            Global.gBancoPathFlag_old = Mibelix.Banco.Option.MibelixOption.mibelixSettings.ImportQIFPath_old;
             // The date format choice matters only for QIF, so its group is enabled only here.
             grdQIFDatum.IsEnabled = true;
 
@@ -189,7 +188,7 @@ namespace Mibelix.Banco.Import
             if (Global.gImport == Global.eImport.Umsätze)
             {
                 // flag setzen
-                Global.gBancoPathFlag = Option.MibelixOption.mibelixSettings.ImportOFXPath;
+                Global.gBancoPathFlag = Mibelix.Banco.Option.MibelixOption.mibelixSettings.ImportOFXPath;
                 Global.gfrmImport.SetImportPath();
                 grdQIFDatum.IsEnabled = false;
             }
@@ -212,8 +211,8 @@ namespace Mibelix.Banco.Import
         {
             Global.gFormat = Global.eFormat.CAMT;
             // flag setzen
-            Global.gBancoPathFlag = Option.MibelixOption.mibelixSettings.ImportCAMTPath;
-            Global.gBancoPathFlag_old = Option.MibelixOption.mibelixSettings.ImportCAMTPath_old;
+            Global.gBancoPathFlag = Mibelix.Banco.Option.MibelixOption.mibelixSettings.ImportCAMTPath;
+            Global.gBancoPathFlag_old = Mibelix.Banco.Option.MibelixOption.mibelixSettings.ImportCAMTPath_old;
             grdQIFDatum.IsEnabled = false;
 
             SetCommonOptions();
@@ -223,7 +222,7 @@ namespace Mibelix.Banco.Import
         {
             Global.gFormat = Global.eFormat.DTAUS;
             // flag setzen
-            Global.gBancoPathFlag = Option.MibelixOption.mibelixSettings.ImportDTAUSPath;
+            Global.gBancoPathFlag = Mibelix.Banco.Option.MibelixOption.mibelixSettings.ImportDTAUSPath;
             grdQIFDatum.IsEnabled = false;
 
             SetCommonOptions();
@@ -233,7 +232,7 @@ namespace Mibelix.Banco.Import
         {
             Global.gFormat = Global.eFormat.DTAZV;
             // flag setzen
-            Global.gBancoPathFlag = Option.MibelixOption.mibelixSettings.ImportDTAZVPath;
+            Global.gBancoPathFlag = Mibelix.Banco.Option.MibelixOption.mibelixSettings.ImportDTAZVPath;
             // DTAZV hides wizard page 5, which CSV (for payments) and XML show.
             Global.gfrmImport.wiz.Visible(5, Visibility.Collapsed);
             grdQIFDatum.IsEnabled = false;
@@ -245,9 +244,9 @@ namespace Mibelix.Banco.Import
         {
             Global.gFormat = Global.eFormat.XML;
             // flag setzen
-            Global.gBancoPathFlag = Option.MibelixOption.mibelixSettings.ImportXMLPath;
+            Global.gBancoPathFlag = Mibelix.Banco.Option.MibelixOption.mibelixSettings.ImportXMLPath;
             // XML shares the previous-path setting with CAMT.
-            Global.gBancoPathFlag_old = Option.MibelixOption.mibelixSettings.ImportCAMTPath_old;
+            Global.gBancoPathFlag_old = Mibelix.Banco.Option.MibelixOption.mibelixSettings.ImportCAMTPath_old;
             Global.gfrmImport.wiz.Visible(5, Visibility.Visible);
             grdQIFDatum.IsEnabled = false;
 

@@ -265,7 +265,9 @@ namespace Mibelix.Banco.Import
             Kategorien = 4,
             OPOS = 5,
             Screenscraping = 6,
-            TAN = 7
+            TAN = 7,
+            // Name, unter dem der CSV-Import die Umsätze prüft
+            Starmoney = Umsätze
         };
 
         public static eImport gImport = eImport.Umsätze;
@@ -836,14 +838,15 @@ namespace Mibelix.Banco.Import
         }
 
         /// <summary>
-        /// Exact, case-sensitive match against the configured income categories. sKatEinnahmen must
-        /// be loaded first, or the loop throws on null.
+        /// Match against the configured income values, which LoadHeadersFromConfig upper-cases, so
+        /// the value is compared upper-cased as well. sKatEinnahmen must be loaded first, or the
+        /// loop throws on null.
         /// </summary>
         public static bool IsKatEinnahme(string s)
         {
             foreach(string s1 in sKatEinnahmen)
             {
-                if (s == s1) return true;
+                if (s.ToUpper() == s1) return true;
             }
             return false;
         }

@@ -6,8 +6,6 @@ using System.IO;
 using System.Windows;
 using Mibelix.Banco.Parser;
 using Mibelix.Banco.Procs;
-using Mibelix.Banco.Vars;
-using Mibelix.Banco.Vollmacht;
 using Mibelix.Banco.Db;
 using System.Text.RegularExpressions;
 using Mibelix.Banco.Sepa;
@@ -1357,7 +1355,8 @@ namespace Mibelix.Banco.Import
                     }
                     else if (Tag_Inhalt == "TRNAMT")
                     {
-                        u.Betrag.Betrag = zeile.Substring(pos + 1);
+                        // OFX amounts have a decimal point, e.g. "-19.99".
+                        u.Betrag.Betrag = Global.ConvQIFBetrag2HBCI(zeile.Substring(pos + 1));
                     }
                     else if (Tag_Inhalt == "NAME")
                     {
@@ -2342,11 +2341,6 @@ namespace Mibelix.Banco.Import
                         }
                         u.Konto.ID = kto;                        
                         kidString = kidString + kto.ToString() + "§";
-                    }
-                    else
-                    {
-                        MessageBox.Show("Das Konto konnte nicht automatisch ermittelt werden!" + Environment.NewLine + "Bitte ein Konto aus der Liste auswählen.", "Umsätze importieren");
-                        return false;
                     }
                 }
                 else

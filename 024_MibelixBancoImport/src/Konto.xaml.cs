@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Banco.Import;
 using Mibelix.Banco.Wizard;
-using Mibelix.Banco.DB;
 
 namespace Mibelix.Banco.Import
 {
@@ -58,10 +56,10 @@ namespace Mibelix.Banco.Import
             // Accounts outside this list can never be chosen or matched automatically.
             Procs.mibelixKontoTyp Kontenarten = (Procs.mibelixKontoTyp)0;
             // Die aktuelle Programmversion kann nur Konten anzeigen, die auch im Programm geöffnet wurden. Bausparverträge werden daher auch nicht angezeigt.
-            Kontenarten = Procs.mibelixKontoTyp.alfkontoTyp_Girokonto + Procs.mibelixKontoTyp.alfkontoTyp_Sparbuch + Procs.mibelixKontoTyp.alfkontoTyp_Kreditkarte + Procs.mibelixKontoTyp.alfkontoTyp_Kreditkonto;
+            Kontenarten = Procs.mibelixKontoTyp.alfkontoTyp_Girokonto | Procs.mibelixKontoTyp.alfkontoTyp_Sparbuch | Procs.mibelixKontoTyp.alfkontoTyp_Kreditkarte | Procs.mibelixKontoTyp.alfkontoTyp_Kreditkonto;
 
             //Kontenauswahl im Combobox vorbereiten. Wenn es welche gibt
-            Global.gKonten.Anzeige(cboKonto, false, Kontenarten, Option.MibelixOption.mibelixRights.Write);
+            Global.gKonten.Anzeige(cboKonto, false, Kontenarten, Mibelix.Banco.Option.MibelixOption.mibelixRights.Write);
             // With no accounts the combobox stays without a selection, and manual mode in
             // GetKontoID then returns 0.
             if (cboKonto.Items.Count > 0)

@@ -238,6 +238,7 @@ namespace Mibelix.Banco.Import
             Global.gfrmImport = null;
             Global.gbMultiPay = false;
             Global.gbOPOS = false;
+            Global.gImport = Global.eImport.Umsätze;
         }
         private void SetPaths()
         {

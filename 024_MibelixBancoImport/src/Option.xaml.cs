@@ -10,9 +10,7 @@ using Microsoft.Win32;
 using System.IO;
 using Mibelix.Banco.Option;
 using Mibelix.Banco.Db;
-using Mibelix.Banco.Parse;
 using Mibelix.Banco.Wizard;
-using Mibelix.Banco.Utility;
 using Mibelix.Banco.Procs;
 
 namespace Mibelix.Banco.Import

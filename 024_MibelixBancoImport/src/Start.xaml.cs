@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Banco.Import;
 using Mibelix.Banco.Wizard;
 
 namespace Mibelix.Banco.Import

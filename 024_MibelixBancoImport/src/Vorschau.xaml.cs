@@ -146,13 +146,17 @@ namespace Mibelix.Banco.Import
         /// <summary>
         /// Sorting by IBAN and then name makes duplicates adjacent, so comparing each entry with
         /// the previous one is enough. The first of each name/IBAN pair is kept, and later ones get
-        /// bAdd = false. The sorted list replaces gEmpf, so its order then differs from the grid
-        /// order. The "-1" start values only need to differ from the first entry.
+        /// bAdd = false. The sorted list replaces gEmpf; the grid rows (Spalte3 IBAN, Spalte1 Name 1)
+        /// are sorted the same way, so row i still belongs to entry i for CheckRows. The "-1" start
+        /// values only need to differ from the first entry.
         /// </summary>
         private bool CheckDoubleEmpf()
         {
             List<Empfaenger> lstSorted = Global.gEmpf.OrderBy(si => si.IBAN).ThenBy(si => si.Name1).ToList();
             Global.gEmpf = lstSorted;
+            List<clsVorschau> rows = grdVorschau.Items.Cast<clsVorschau>().OrderBy(si => si.Spalte3).ThenBy(si => si.Spalte1).ToList();
+            grdVorschau.Items.Clear();
+            foreach (clsVorschau r in rows) grdVorschau.Items.Add(r);
             string strLastName = "-1";
             string strLastIban = "-1";
             int i = 0;

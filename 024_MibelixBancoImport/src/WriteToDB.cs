@@ -298,7 +298,7 @@ namespace Mibelix.Banco.Import
             rs.SetValue("Datum", MibelixProcs.ConvDateString2HBCI(DateTime.Now.ToShortDateString()));
             rs.SetValue("AuftragsID", sPainDescriptor);
             rs.SetLong("SendDirekt", 1);
-            rs.SetValue("Zeit", MibelixProcs.ConvDateString2HBCI(DateTime.Now.ToShortTimeString()));
+            rs.SetValue("Zeit", MibelixProcs.ConvTime2HBCI(DateTime.Now));
             rs.Update();
             rs.Close();
         }
@@ -1178,7 +1178,7 @@ namespace Mibelix.Banco.Import
                     rs.SetLong("SammelID", iSammelID);
                     rs.SetValue("GläubigerID", Global.gAuftraege[iInd][0].GläubigerID);
                     rs.SetValue("Datum", MibelixProcs.ConvDateString2HBCI(DateTime.Now.ToShortDateString()));
-                    rs.SetValue("Zeit", MibelixProcs.ConvDateString2HBCI(DateTime.Now.ToShortTimeString()));
+                    rs.SetValue("Zeit", MibelixProcs.ConvTime2HBCI(DateTime.Now));
                     rs.Update();
                 }
                 rsBatchSingle.Update();

@@ -35,8 +35,8 @@ namespace Mibelix.Banco.Import
         }
 
         /// <summary>
-        /// These strings must match the case labels in AllocateFields exactly. A field whose name
-        /// has no matching case is listed here but never reaches gCSVFields.
+        /// These strings must match the case labels in AllocateFields exactly. Names without a
+        /// field in gCSVFields (such as "Art" or "MsgId") are listed but never reach it.
         /// </summary>
         private string[] Umsaetze = new string[] { "Name 1", "Name 2", "IBAN/Kontonummer", "BIC/Bankleitzahl", "Export-Bankname", "Export-Kontonummer",
             "Betrag", "Währung", "Verwendungszweck", "Wertstellungsdatum", "Buchungsdatum", "Saldo davor", "Saldo danach",
@@ -218,7 +218,7 @@ namespace Mibelix.Banco.Import
                     case "Institut":
                         Global.gCSVFields.BankName = akt_gridrowitem.ID;
                         break;
-                    case "Straße":
+                    case "Strasse":
                         Global.gCSVFields.Strasse = akt_gridrowitem.ID;
                         break;
                     case "Ort":
@@ -301,16 +301,16 @@ namespace Mibelix.Banco.Import
                     case "Kategorie-Name":
                         Global.gCSVFields.KatName = akt_gridrowitem.ID;
                         break;
-                    case "Einnahme":
+                    case "Einnahmen":
                         Global.gCSVFields.Einnahmen = akt_gridrowitem.ID;
                         break;
-                    case "Institut Ort":
+                    case "Institut-Ort":
                         Global.gCSVFields.BankOrt = akt_gridrowitem.ID;
                         break;
                     case "Erstmals":
                         Global.gCSVFields.Erstmal = akt_gridrowitem.ID;
                         break;
-                    case "Letzmals":
+                    case "Letztmals":
                         Global.gCSVFields.Letztmal = akt_gridrowitem.ID;
                         break;
                     case "Turnus":
@@ -336,6 +336,18 @@ namespace Mibelix.Banco.Import
                         break;
                     case "Sequenz":
                         Global.gCSVFields.Sequenz = akt_gridrowitem.ID;
+                        break;
+                    case "Notizen":
+                        Global.gCSVFields.Notiz = akt_gridrowitem.ID;
+                        break;
+                    case "Gläubiger-ID":
+                        Global.gCSVFields.GID = akt_gridrowitem.ID;
+                        break;
+                    case "BelegNr":
+                        Global.gCSVFields.beleg_nr = akt_gridrowitem.ID;
+                        break;
+                    case "Datum":
+                        Global.gCSVFields.Datum = akt_gridrowitem.ID;
                         break;
                     default:
                         break;

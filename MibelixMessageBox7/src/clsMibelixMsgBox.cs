@@ -53,6 +53,7 @@ namespace MibelixMessageBox7
         private static readonly Dictionary<mibelixEnSettings, string> mVorgaben = new Dictionary<mibelixEnSettings, string>
         {
             { mibelixEnSettings.mibelixSetStartMonate, "12" },
+            { mibelixEnSettings.mibelixSetAktivKontoID, "0" },
             { mibelixEnSettings.mibelixSetBackColor, "&H00FFFFFF" },
             { mibelixEnSettings.mibelixSetBackColorGrafik, "&H00FFFFFF" },
             { mibelixEnSettings.mibelixSetGridColorBack1, "&H00FFFFFF" },

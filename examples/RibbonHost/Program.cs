@@ -1,13 +1,29 @@
 // Example host: plays the main program, which is not in this repository, for the ribbon (037) and
-// the navigation bar (008). A window with both; what the user clicks is written to the console.
+// the navigation bar (008). A window with both; the wizard items of the ribbon open their wizard
+// through VBWizard.Start (034), what else the user clicks is written to the console.
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Mibelix.Banco.Controls.Controls;
+using Mibelix.Banco.VBWizard;
 
 namespace RibbonHost
 {
     internal static class Program
     {
+        // Ribbon item -> wizard name of VBWizard.Start and its option.
+        private static readonly Dictionary<string, string[]> Assistenten = new Dictionary<string, string[]>
+        {
+            { "Archiv", new[] { "Archiv", "" } },
+            { "Leser", new[] { "CTInstall", "" } },
+            { "Backup", new[] { "Backup", "" } },
+            { "Restore", new[] { "Backup", "restore" } },
+            { "Umzug", new[] { "Backup", "umzug_backup" } },
+            { "Export", new[] { "Export", "" } },
+            { "Import", new[] { "Import", "" } },
+            { "SQL", new[] { "SQLConvert", "" } },
+        };
+
         [STAThread]
         private static void Main()
         {
@@ -19,7 +35,15 @@ namespace RibbonHost
 
             // Favourites, icon set and minimised state come from the user's options.
             ribbon.LoadSettings();
-            ribbon.ItemClicked += item => Console.WriteLine("Menü: " + item);
+            var wizard = new VBWizard();
+            ribbon.ItemClicked += item =>
+            {
+                string[] a;
+                if (Assistenten.TryGetValue(item, out a))
+                    wizard.Start(a[0], null, a[1]);
+                else
+                    Console.WriteLine("Menü: " + item);
+            };
             ribbon.SelectedPageChanging += (from, to) => Console.WriteLine("Seite: " + from + " -> " + to);
 
             nav.Clear();
