@@ -24,11 +24,10 @@ namespace Mibelix.Banco.Login
             UserData user;
             if (UserList.Items.Count == 0)
             {
-                Wizard wiz = new Wizard(true);
-                wiz.ShowDialog();
-                if (!wiz.Result) return false;
+                bool bDemo;
+                if (!Assistent(out bDemo)) return false;
                 // Demo-Daten: angemeldet, aber ohne Benutzer und Datenbank
-                if (wiz.DemoDaten)
+                if (bDemo)
                 {
                     UserID = 0;
                     DbPath = "";
@@ -42,13 +41,28 @@ namespace Mibelix.Banco.Login
                 user = AktiverUser();
                 // Ohne Fenster nur bei automatischer Anmeldung eines Benutzers ohne Passwort
                 if (!MibelixOption.GetFlag(MibelixOption.mibelixFlags.mibelixFlgLoginAuto) || Procs.PasswordExists(user))
-                {
-                    UserChange dlg = new UserChange(true);
-                    dlg.ShowDialog();
-                    user = dlg.User;
-                }
+                    user = Anmeldefenster();
             }
             return Gewaehlt(user, ref UserID, ref UserName, ref DbPath);
+        }
+
+        /// <summary>
+        /// Die Fenster in eigenen Methoden, damit Login ohne Fenster auch dort läuft, wo es kein
+        /// WPF gibt (Mono).
+        /// </summary>
+        private static bool Assistent(out bool bDemo)
+        {
+            Wizard wiz = new Wizard(true);
+            wiz.ShowDialog();
+            bDemo = wiz.DemoDaten;
+            return wiz.Result;
+        }
+
+        private static UserData Anmeldefenster()
+        {
+            UserChange dlg = new UserChange(true);
+            dlg.ShowDialog();
+            return dlg.User;
         }
 
         /// <summary>
@@ -61,12 +75,12 @@ namespace Mibelix.Banco.Login
 
         /// <summary>
         /// Anmeldung ohne Fenster: der Benutzer mit diesem Namen (ohne Namen der mit dieser UserID,
-        /// sonst der aktive), dessen Datenbank da ist und dessen Passwort stimmt.
+        /// ohne beide der aktive), dessen Datenbank da ist und dessen Passwort stimmt.
         /// </summary>
         public bool LoginX(ref int UserID, ref string UserName, ref string Password, ref string DbPath)
         {
             UserList.Fill();
-            UserData user = string.IsNullOrEmpty(UserName) ? (UserList.UserById(UserID) ?? AktiverUser()) : UserList.UserByName(UserName);
+            UserData user = !string.IsNullOrEmpty(UserName) ? UserList.UserByName(UserName) : UserID != 0 ? UserList.UserById(UserID) : AktiverUser();
             if (user == null || !File.Exists(user.DbPath)) return false;
             if (Procs.PasswordExists(user) && !Procs.CheckPassword(ref user, Password)) return false;
             return Anmelden(user, ref UserID, ref UserName, ref DbPath);
@@ -168,14 +182,16 @@ namespace Mibelix.Banco.Login
         private static bool Gewaehlt(UserData user, ref int UserID, ref string UserName, ref string DbPath)
         {
             if (user == null) return false;
-            if (!File.Exists(user.DbPath))
-            {
-                DbNotFound dlg = new DbNotFound(false);
-                dlg.User = user;
-                dlg.ShowDialog();
-                if (!dlg.Result) return false;
-            }
+            if (!File.Exists(user.DbPath) && !DbSuchen(user)) return false;
             return Anmelden(user, ref UserID, ref UserName, ref DbPath);
+        }
+
+        private static bool DbSuchen(UserData user)
+        {
+            DbNotFound dlg = new DbNotFound(false);
+            dlg.User = user;
+            dlg.ShowDialog();
+            return dlg.Result;
         }
 
         private static bool Anmelden(UserData user, ref int UserID, ref string UserName, ref string DbPath)

@@ -16,7 +16,6 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using HtmlParser = Mibelix.Banco.Parser.HtmlParser;
 
 namespace Mibelix.Banco.Scraping
 {
@@ -439,7 +438,7 @@ namespace Mibelix.Banco.Scraping
                             var xmlString = ws.GetScrapingScript2(Zugang.BLZ, GetCheckSum());
                             if (!string.IsNullOrEmpty(xmlString))
                             {
-                                xmlString = Crypter.Decrypt(xmlString);
+                                xmlString = Crypter.Decrypt(xmlString, null);
                                 System.IO.File.WriteAllText(_XmlPath, xmlString);
                                 this.LoadXml(xmlString, false, "");
                             }
@@ -468,7 +467,7 @@ namespace Mibelix.Banco.Scraping
                         if (!string.IsNullOrEmpty(xmlString))
                         {
                             Log.WriteLog("LoadXML: New XML loaded");
-                            xmlString = Crypter.Decrypt(xmlString);
+                            xmlString = Crypter.Decrypt(xmlString, null);
                             System.IO.File.WriteAllText(_XmlPath, xmlString);
                             this.LoadXml(xmlString, false, "");
                             return;
@@ -535,7 +534,7 @@ namespace Mibelix.Banco.Scraping
                             var xmlString = ws.GetScrapingScriptAuftr(Zugang.BLZ, "HKEKA", GetBankType(Zugang.BLZ).ToString());
                             if (!string.IsNullOrEmpty(xmlString))
                             {
-                                xmlString = Crypter.Decrypt(xmlString);
+                                xmlString = Crypter.Decrypt(xmlString, null);
                                 System.IO.File.WriteAllText(_XmlPath, xmlString);
                                 this.LoadXml(xmlString, false, "HKEKA");
                             }
@@ -644,7 +643,7 @@ namespace Mibelix.Banco.Scraping
 
                     if (!string.IsNullOrEmpty(scriptStatus))
                     {
-                        scriptStatus = Crypter.Decrypt(scriptStatus);
+                        scriptStatus = Crypter.Decrypt(scriptStatus, null);
                     }
 
                     Log.WriteLog("LoadXML: ScriptStatus  = " + scriptStatus);
@@ -655,11 +654,11 @@ namespace Mibelix.Banco.Scraping
                     {
                         Log.WriteValue("LoadXML: Version < Server");
 
-                        var xmlString = ws.GetScrapingScript2(Zugang.BLZ, GetCheckSum());
+                        xmlString = ws.GetScrapingScript2(Zugang.BLZ, GetCheckSum());
                         if (!string.IsNullOrEmpty(xmlString))
                         {
                             Log.WriteLog("LoadXML: New XML loaded");
-                            xmlString = Crypter.Decrypt(xmlString);
+                            xmlString = Crypter.Decrypt(xmlString, null);
 
                             System.IO.File.WriteAllText(_XmlPath, xmlString);
                             this.LoadXml(xmlString, false, auftr);
@@ -688,7 +687,7 @@ namespace Mibelix.Banco.Scraping
             {
                 IsErrorVerbindungZumServer = true;
                 Log.WriteLog("Error", "Verbindungsfehler zum MIBELIX-Server: " + ex);
-                System.Windows.MessageBox.Show(
+                System.Windows.Forms.MessageBox.Show(
                     "Verbindungsfehler zum MIBELIX-Server:" + Environment.NewLine + ex.Message,
                     "Fehler beim Screenscraping"
                     );
@@ -808,7 +807,7 @@ namespace Mibelix.Banco.Scraping
                 string xmlString = ws.GetScrapingScript(blz);
                 if (!string.IsNullOrEmpty(xmlString))
                 {
-                    xmlString = Crypter.Decrypt(xmlString);
+                    xmlString = Crypter.Decrypt(xmlString, null);
                     value = xmlString;
                 }
             }
@@ -828,7 +827,7 @@ namespace Mibelix.Banco.Scraping
                 string xmlString = ws.GetScriptInfo(blz);
                 if (!string.IsNullOrEmpty(xmlString))
                 {
-                    xmlString = Crypter.Decrypt(xmlString);
+                    xmlString = Crypter.Decrypt(xmlString, null);
                     value = xmlString;
                 }
                 

@@ -7,7 +7,6 @@ using System.Threading;
 using System.Web;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using MibelixNetOption;
 using SimpleBrowser;
 
 namespace Mibelix.Banco.Scraping
@@ -1069,6 +1068,10 @@ namespace Mibelix.Banco.Scraping
         private void FindAccountSantander(string name, string id, string value)
         {
            Log.Write("FindAccountSantander: " + name);
+        }
+
+        private void SelectZeitraumCboSantander(HtmlElement elCbo)
+        {
         }
 
         private bool ReadSaldoSantander(string id)

@@ -1,5 +1,4 @@
 using System;
-using Mibelix.Banco.DataAccess;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;

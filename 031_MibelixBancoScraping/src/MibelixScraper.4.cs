@@ -3,13 +3,11 @@ using System.Collections.Generic;
 
 using HtmlAgilityPack;
 using Mibelix;
-using Mibelix.Upd;
 using System.Xml.Linq;
 using System.Windows.Forms;
 using System.Diagnostics;
 using SimpleBrowser;
 using System.Windows.Threading;
-using Mibelix.Srv;
 
 namespace Mibelix.Banco.Scraping
 {
@@ -1008,7 +1006,7 @@ namespace Mibelix.Banco.Scraping
                             }
                             else
                             {
-                                System.Windows.MessageBox.Show("Bitte geben Sie eine gültige TAN ein.");
+                                System.Windows.Forms.MessageBox.Show("Bitte geben Sie eine gültige TAN ein.");
                             }
                         }
                     }

@@ -4,15 +4,10 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Security;
 using SimpleBrowser;
-using MelveMex;
 using System.Xml;
-using MibelixNetParser;
-using MelveMex.E;
-using MelveMex.Helper.MelveMex;
 using HtmlAgilityPack;
 using System.Text.RegularExpressions;
 using System.Linq;
-using MelveMex.Helper.MelveMex.E;
 using System.Net;
 using Mibelix.Banco.Procs;
 

@@ -23,17 +23,7 @@ using Mibelix;
 using Mibelix.Banco.Procs;
 using HtmlAgilityPack;
 using SimpleBrowser;
-using SimpleBrowser.Network;
 using Mibelix.Banco.Scraping.Classes;
-using Mibelix.Banco.Scraping.Dxb;
-using Mibelix.Banco.Scraping.Kol;
-using Mibelix.Banco.Scraping.Spk;
-using Mibelix.Banco.Scraping.Postbank;
-using Mibelix.Banco.Scraping.DiBa;
-using Mibelix.Banco.Scraping.Wuestenrot;
-using Mibelix.Banco.Scraping.Mysterium;
-using Mibelix.Banco.Scraping.Sparkasse;
-using Mibelix.Banco.Scraping.FinTs;
 
 namespace Mibelix.Banco.Scraping
 {
@@ -640,6 +630,8 @@ namespace Mibelix.Banco.Scraping
                     else
                         Log.WriteLog("OriginalAccountNr Len < 4");
                     Umsaetze = null;
+                    // each run starts unfailed; a failed step sets it in pDoUmsaetze
+                    _isFailed = false;
 
                     MyErrorClass.scraping = this;
                     if (!_reloadedFromCloud)
@@ -669,8 +661,6 @@ namespace Mibelix.Banco.Scraping
                         // 100.
                         _maxProgress = _formElements.Count;
                         pDoUmsaetze();
-
-                        _isFailed = false;
                     }
                 }
                 catch (Exception ex)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
 using System.Runtime.InteropServices;
-using SimpleBrowser.WebDriver;
 using SimpleBrowser;
 using System.Web;
 using System.Web.Script.Serialization;

@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using System.Diagnostics;
 using SimpleBrowser;
-using Mibelix.Banco.Error;
-using MibelixNetParser;
 using System.Net;
 using System.Xml.XPath;
 
@@ -23,7 +21,7 @@ namespace Mibelix.Banco.Scraping
         /// branches return early and skip the element switch. In order these are the account
         /// search, the PDF statement list, and the anchor fallbacks.
         /// </summary>
-        private void DoElement(Dictionary<string, String> element, string elementType, string vonDatum, string BisDatum, HtmlResult htmlResult,bool setResult)
+        private void DoElement(Dictionary<string, String> element, string elementType, string vonDatum, string BisDatum, HtmlResult htmlResult,bool setResult = false)
         {
             Log.WriteLog("DoElement  Element: " + element["elementType"]);
             _myBrowser.Log("DoElement: " + element["elementType"], LogMessageType.User);

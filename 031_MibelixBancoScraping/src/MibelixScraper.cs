@@ -7,7 +7,6 @@ using SimpleBrowser;
 using HtmlAgilityPack;
 using Mibelix.Banco.Procs;
 using Mibelix.Banco.Scraping.Classes;
-using Scraping.Classes;
 using System.Xml.Serialization;
 using System.Linq;
 
@@ -68,9 +67,7 @@ namespace Mibelix.Banco.Scraping
                 this.MyErrorClass.scraping = this;
                 if (!this._reloadedFromCloud)
                 {
-                    if (this.ParseXMLAuszug())
-                    {
-                    }
+                    this.ParseXMLAuszug();
                 }
                 this.MyErrorClass.StartLog();
                 if (!this._isFailed)
@@ -964,6 +961,10 @@ namespace Mibelix.Banco.Scraping
         {
             Log.Write("FindAccountAdac: " + name);
             
+        }
+
+        private void SelectZeitraumCboAdac(HtmlElement elCbo)
+        {
         }
 
         /// <summary>

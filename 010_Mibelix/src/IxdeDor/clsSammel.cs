@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 using System.Windows.Forms;
+using DaldaTra;
 
 namespace IxdeDor
 {

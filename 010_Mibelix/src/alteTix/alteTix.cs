@@ -55,7 +55,9 @@ namespace alteTix
 
         private void alteTix_Resize(object sender, EventArgs e)
         {
-            DoResize();
+            // Autoscaling can resize the control inside InitializeComponent, before the
+            // constructor has made the keys; the size set by the parent lays them out.
+            if (mTasten != null) DoResize();
         }
 
         /// <summary>

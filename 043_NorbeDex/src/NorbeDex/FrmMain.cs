@@ -13,7 +13,7 @@ namespace NorbeDex
 {
     public partial class frmMain : Form
     {
-        const string DB_PWD = "DB_PASSWORD_PLACEHOLDER";
+        static readonly string DB_PWD = Mibelix.Banco.Db.Connection.DBPasswort;
 
         //Farben
         Color MenuColor;
@@ -1173,7 +1173,7 @@ namespace NorbeDex
                 else
                 {
                     int nMax = 9;
-                    if (nMax > Rs.RecordCount) nMax = Rs.RecordCount;
+                    if (nMax > Rs.RecordCount - 1) nMax = Rs.RecordCount - 1;
                     // The query returns the newest booking first. Walking positions from nMax down
                     // to 0 places the newest booking (position 0) in the last row.
                     for (int n = nMax; n >= 0; n--)

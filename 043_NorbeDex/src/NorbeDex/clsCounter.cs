@@ -1,3 +1,5 @@
+using Mibelix.Banco.Option;
+
 namespace NorbeDex
 {
     public static class clsCounter

@@ -14,7 +14,6 @@ using System.Xml;
 using Mibelix.Banco.Scraping.Wizard;
 using Mibelix.Banco.Wizard;
 using HtmlAgilityPack;
-using mshtml;
 
 namespace Mibelix.Banco.Scraping.Wizard
 {
@@ -25,7 +24,7 @@ namespace Mibelix.Banco.Scraping.Wizard
     {
         System.Windows.Forms.WebBrowser myBrowser;
         HtmlAgilityPack.HtmlDocument _htmlDoc;
-        mshtml.IHTMLDocument2 htmlDocument2;
+        System.Windows.Forms.HtmlDocument htmlDocument2;
         private int seitenZahl = 0;
         private bool trefferHtmlElement = false;
         List<object> myelements = new List<object>();
@@ -114,7 +113,7 @@ namespace Mibelix.Banco.Scraping.Wizard
                 {
                     _htmlDoc = new HtmlAgilityPack.HtmlDocument();
                     _htmlDoc.LoadHtml(myBrowser.DocumentText);
-                    mshtml.IHTMLDocument2 hdocument2 = myBrowser.Document.DomDocument as mshtml.IHTMLDocument2;
+                    System.Windows.Forms.HtmlDocument hdocument2 = myBrowser.Document;
                     htmlDocument2 = hdocument2;
                     seitenZahl++;
                     myBrowser.Document.MouseOver += new HtmlElementEventHandler(Document_MouseOver);
@@ -133,7 +132,7 @@ namespace Mibelix.Banco.Scraping.Wizard
                                             {
                                                 currWindow.Document.MouseOver += new HtmlElementEventHandler(Document_MouseOver);
                                                 currWindow.Document.MouseLeave += new HtmlElementEventHandler(Document_MouseLeave);
-                                                hdocument2 = currWindow.Document.DomDocument as mshtml.IHTMLDocument2;
+                                                hdocument2 = currWindow.Document;
                                                 htmlDocument2 = hdocument2;
                                             }
                             }
@@ -232,7 +231,7 @@ namespace Mibelix.Banco.Scraping.Wizard
             try
             {
                 string s = el.OuterHtml;
-                string sgesamt = htmlDocument2.body.parentElement.outerHTML;
+                string sgesamt = htmlDocument2.Body.Parent.OuterHtml;
                 string sold = myBrowser.DocumentText;
                 string snew = sgesamt.Replace(s, el.OuterHtml);
                 doc.LoadHtml(snew);
