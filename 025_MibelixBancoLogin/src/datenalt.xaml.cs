@@ -54,7 +54,8 @@ namespace Mibelix.Banco.Login
                 int Result = win.Result;
                 win.Close();
 
-                if (Result == 1)
+                // a move restores all users, which the backup reports as 2
+                if (Result == 1 || Result == 2)
                 {
                     return true;
                 }
