@@ -8,6 +8,7 @@ using iTextSharp.text.pdf;
 using Mibelix.Banco.Print;
 using Mibelix.Banco.Print.Drawing;
 using Mibelix.Banco.Print.Forms;
+using Mibelix.Client.Tests;
 using Mibelix.Banco.Print.Objects;
 using Xunit;
 

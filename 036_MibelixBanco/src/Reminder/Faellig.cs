@@ -40,16 +40,6 @@ namespace Mibelix.Banco.Reminder
             return grd;
         }
 
-        public override bool OnLoad()
-        {
-            return true;
-        }
-
-        public override bool Plausi()
-        {
-            return true;
-        }
-
         /// <summary>
         /// Removes the selected order from Remind.dat; the lists are read again.
         /// </summary>
