@@ -8,7 +8,6 @@ using iTextSharp.text.pdf;
 using Mibelix.Banco.Print;
 using Mibelix.Banco.Print.Drawing;
 using Mibelix.Banco.Print.Forms;
-using Mibelix.Client.Tests;
 using Mibelix.Banco.Print.Objects;
 using Xunit;
 
@@ -164,93 +163,85 @@ namespace Mibelix.Print.Tests
         [Fact]
         public void SaveAsPdf_WritesPagesWhoseTextHoldsTheTableCells()
         {
-            Ui.Run(() =>
-            {
-                PrintDirector director = NewDirector();
-                Block block = director.NewBlock("Umsätze", "umsaetze");
-                block.AddHeader(1, "Umsätze", "März");
-                AddTable(director, block, 60);
-                string pdf = Path.Combine(_dir, "umsatz.pdf");
+            PrintDirector director = NewDirector();
+            Block block = director.NewBlock("Umsätze", "umsaetze");
+            block.AddHeader(1, "Umsätze", "März");
+            AddTable(director, block, 60);
+            string pdf = Path.Combine(_dir, "umsatz.pdf");
 
-                IPrint printer = new Printer();
-                printer.SaveAsPdf(director, pdf);
+            IPrint printer = new Printer();
+            printer.SaveAsPdf(director, pdf);
 
-                PdfReader reader = new PdfReader(pdf);
-                Assert.Equal(director.Pages.Count, reader.NumberOfPages);
-                string text = string.Join("\n", Enumerable.Range(1, reader.NumberOfPages).Select(p => PageText(reader, p)));
-                Assert.Contains("Buchungstext", text);
-                Assert.Contains("Lastschrift 1001", text);
-                Assert.Contains("Lastschrift 1060", text);
-                Assert.Contains("90.00", text);
-                Assert.Contains("Seite 2", PageText(reader, 2));
-                reader.Close();
-            });
+            PdfReader reader = new PdfReader(pdf);
+            Assert.Equal(director.Pages.Count, reader.NumberOfPages);
+            string text = string.Join("\n", Enumerable.Range(1, reader.NumberOfPages).Select(p => PageText(reader, p)));
+            Assert.Contains("Buchungstext", text);
+            Assert.Contains("Lastschrift 1001", text);
+            Assert.Contains("Lastschrift 1060", text);
+            Assert.Contains("90.00", text);
+            Assert.Contains("Seite 2", PageText(reader, 2));
+            reader.Close();
         }
 
         [Fact]
         public void ImageOutput_WritesOnePngPerPage()
         {
-            Ui.Run(() =>
+            PrintDirector director = NewDirector();
+            Block block = director.NewBlock("Umsätze", "umsaetze");
+            AddTable(director, block, 80);
+            string file = Path.Combine(_dir, "Umsatz.png");
+
+            using (frmPrintPreview frm = new frmPrintPreview(director))
             {
-                PrintDirector director = NewDirector();
-                Block block = director.NewBlock("Umsätze", "umsaetze");
-                AddTable(director, block, 80);
-                string file = Path.Combine(_dir, "Umsatz.png");
+                director.CreatePages();
+                typeof(frmPrintPreview).GetMethod("PrintToImage", BindingFlags.NonPublic | BindingFlags.Instance, null,
+                    new[] { typeof(string), typeof(System.Drawing.Imaging.ImageFormat) }, null)
+                    .Invoke(frm, new object[] { file, System.Drawing.Imaging.ImageFormat.Png });
+            }
 
-                using (frmPrintPreview frm = new frmPrintPreview(director))
-                {
-                    director.CreatePages();
-                    typeof(frmPrintPreview).GetMethod("PrintToImage", BindingFlags.NonPublic | BindingFlags.Instance, null,
-                        new[] { typeof(string), typeof(System.Drawing.Imaging.ImageFormat) }, null)
-                        .Invoke(frm, new object[] { file, System.Drawing.Imaging.ImageFormat.Png });
-                }
-
-                string[] files = Directory.GetFiles(_dir, "Umsatz_Seite_*.png").OrderBy(f => f).ToArray();
-                Assert.Equal(director.Pages.Count, files.Length);
-                Assert.True(files.Length >= 2);
-                using (System.Drawing.Image img = System.Drawing.Image.FromFile(files[0]))
-                {
-                    Assert.Equal(System.Drawing.Imaging.ImageFormat.Png.Guid, img.RawFormat.Guid);
-                    Assert.True(img.Height > img.Width);
-                }
-            });
+            string[] files = Directory.GetFiles(_dir, "Umsatz_Seite_*.png").OrderBy(f => f).ToArray();
+            Assert.Equal(director.Pages.Count, files.Length);
+            Assert.True(files.Length >= 2);
+            using (System.Drawing.Image img = System.Drawing.Image.FromFile(files[0]))
+            {
+                Assert.Equal(System.Drawing.Imaging.ImageFormat.Png.Guid, img.RawFormat.Guid);
+                Assert.True(img.Height > img.Width);
+            }
         }
 
         [Fact]
         public void ShowPreview_OpensOnTheDocument()
         {
-            Ui.Run(() =>
+            PrintDirector director = NewDirector();
+            director.NewBlock("Umsätze", "umsaetze").AddText(1, "Vorschau");
+            Block table = director.NewBlock("Tabelle", "tab");
+            AddTable(director, table, 80);
+            int pagesInList = -1;
+            string title = null;
+            bool visible = false;
+
+            Timer timer = new Timer();
+            timer.Interval = 500;
+            timer.Tick += delegate
             {
-                PrintDirector director = NewDirector();
-                director.NewBlock("Umsätze", "umsaetze").AddText(1, "Vorschau");
-                Block table = director.NewBlock("Tabelle", "tab");
-                AddTable(director, table, 80);
-                int pagesInList = -1;
-                string title = null;
-                bool visible = false;
+                frmPrintPreview frm = Application.OpenForms.OfType<frmPrintPreview>().FirstOrDefault(f => f.Visible);
+                if (frm == null) return;
+                // the preview refuses to close while it still builds its pages: the values of
+                // the tick whose Close goes through are the ones that count
+                visible = frm.Visible;
+                title = frm.Text;
+                ListBox list = (ListBox)typeof(frmPrintPreview).GetField("listSeiten", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);
+                pagesInList = list.Items.Count;
+                frm.Close();
+            };
+            timer.Start();
+            new Printer().ShowPreview(director);
+            timer.Stop();
 
-                Timer timer = new Timer();
-                timer.Interval = 500;
-                timer.Tick += delegate
-                {
-                    // under load the pages may still be building: wait until the form is shown
-                    frmPrintPreview frm = Application.OpenForms.OfType<frmPrintPreview>().SingleOrDefault();
-                    if (frm == null || !frm.Visible) return;
-                    timer.Stop();
-                    visible = frm.Visible;
-                    title = frm.Text;
-                    ListBox list = (ListBox)typeof(frmPrintPreview).GetField("listSeiten", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);
-                    pagesInList = list.Items.Count;
-                    frm.Close();
-                };
-                timer.Start();
-                new Printer().ShowPreview(director);
-
-                Assert.True(visible);
-                Assert.StartsWith("Druckvorschau", title);
-                Assert.True(director.Pages.Count >= 2);
-                Assert.Equal(director.Pages.Count, pagesInList);
-            });
+            Assert.True(visible);
+            Assert.StartsWith("Druckvorschau", title);
+            Assert.True(director.Pages.Count >= 2);
+            Assert.Equal(director.Pages.Count, pagesInList);
         }
 
         [Fact]
