@@ -213,6 +213,8 @@ namespace Mibelix.Banco.Parser
             double betrag = 0;
             string akttype = "";
             string sequenceType = "";
+            string ausfDatum = "";
+            string auftragGeber = "";
             bool AccBIC = false;
             bool AccIBAN = false;
 
@@ -241,11 +243,11 @@ namespace Mibelix.Banco.Parser
                             break;
 
                         case "ReqdExctnDt":
-                            auftrag.AusfDatum = element.Value.Replace("-", "");
+                            ausfDatum = element.Value.Replace("-", "");
                             break;
 
                         case "Dbtr":
-                            auftrag.AuftragGeber = ConvertUmlaute(element.Value);
+                            auftragGeber = ConvertUmlaute(element.Value);
                             break;
 
                         // DbtrAcct and DbtrAgt belong to one account. Whichever of the pair comes
@@ -307,6 +309,8 @@ namespace Mibelix.Banco.Parser
                                 if (mDateiNr < 1) mDateiNr = 1;
                                 auftrag.DateiNr = mDateiNr;
                                 auftrag.SequenceTyp = sequenceType;
+                                auftrag.AusfDatum = ausfDatum;
+                                auftrag.AuftragGeber = auftragGeber;
 
                                 m_Auftraege[(int)eGutLast].Add(auftrag);
                                 auftrag = new MibelixAuftrag();
@@ -341,6 +345,8 @@ namespace Mibelix.Banco.Parser
             double betrag = 0;
             string akttype = "";
             string sequenceType = "";
+            string ausfDatum = "";
+            string auftragGeber = "";
             bool AccBIC = false;
             bool AccIBAN = false;
             bool isPmt = false;
@@ -391,11 +397,11 @@ namespace Mibelix.Banco.Parser
                             break;
 
                         case "ReqdColltnDt":
-                            auftrag.AusfDatum = element.Value.Replace("-", "");
+                            ausfDatum = element.Value.Replace("-", "");
                             break;
 
                         case "Cdtr":
-                            auftrag.AuftragGeber = ConvertUmlaute(element.Value);
+                            auftragGeber = ConvertUmlaute(element.Value);
                             break;
 
                         case "CdtrAcct":
@@ -453,6 +459,8 @@ namespace Mibelix.Banco.Parser
                                 }
                                 auftrag.DateiNr = mDateiNr;
                                 auftrag.SequenceTyp = sequenceType;
+                                auftrag.AusfDatum = ausfDatum;
+                                auftrag.AuftragGeber = auftragGeber;
                                 auftrag.AuftragTyp = localInst;
 
                                 m_Auftraege[(int)eGutLast].Add(auftrag);

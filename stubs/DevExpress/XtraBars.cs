@@ -455,7 +455,7 @@ namespace DevExpress.XtraBars.Ribbon
 
     /// <summary>
     /// The ribbon: a tab control with one tab per visible page. A button click raises the item's
-    /// ItemClick; choosing another tab raises SelectedPageChanging, which may cancel it.
+    /// ItemClick; choosing another tab raises SelectedPageChanging twice, and either call may cancel it.
     /// </summary>
     public class RibbonControl : Control
     {
@@ -627,6 +627,7 @@ namespace DevExpress.XtraBars.Ribbon
         private bool AllowChange(RibbonPage page)
         {
             var e = new RibbonPageChangingEventArgs(page);
+            SelectedPageChanging?.Invoke(this, e);
             SelectedPageChanging?.Invoke(this, e);
             return !e.Cancel;
         }

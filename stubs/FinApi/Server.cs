@@ -44,8 +44,8 @@ namespace IO.Swagger.StandIn
             using (var server = new FinApiServer(port, daten))
             {
                 server.Start();
-                Console.WriteLine("finAPI-Stand-in auf http://127.0.0.1:" + port + "/ (Enter beendet)");
-                Console.ReadLine();
+                Console.WriteLine("finAPI-Stand-in auf http://127.0.0.1:" + port + "/, bis der Prozess beendet wird");
+                System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
             }
         }
 

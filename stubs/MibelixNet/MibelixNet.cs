@@ -49,7 +49,7 @@ namespace Mibelix.Banco.NetClient
         /// </summary>
         public bool Einr()
         {
-            if (!LoginUser()) return false;
+            if (!LoginUser()) return Fehler();
             RecordSet rs = new RecordSet("SELECT * FROM BankDaten", mDb);
             rs.AddNew("ID", "BankDaten");
             rs.SetValue("BankName", "Neuer EBICS-Zugang");
@@ -61,24 +61,28 @@ namespace Mibelix.Banco.NetClient
 
         public bool Sync(int BankID)
         {
+            if (!Gefunden(BankID)) return false;
             Starte().DoSync(this, BankID);
             return true;
         }
 
         public bool SyncBankKeys(int BankID, bool bExitEXE)
         {
+            if (!Gefunden(BankID)) return false;
             Starte().DoSyncBankKeys(this, BankID, bExitEXE);
             return true;
         }
 
         public bool BankKeysAndSync(int BankID)
         {
+            if (!Gefunden(BankID)) return false;
             Starte().DoBankKeysAndSync(this, BankID);
             return true;
         }
 
         public bool Protokoll(int BankID, bool bExitEXE)
         {
+            if (!Gefunden(BankID)) return false;
             Starte().DoProtokoll(this, BankID, bExitEXE);
             return true;
         }
@@ -206,6 +210,22 @@ namespace Mibelix.Banco.NetClient
             mFrm = new frmConnection(Fertig);
             mFrm.Show();
             return mFrm;
+        }
+
+        /// <summary>
+        /// Ob der Auftrag über die Daten des Benutzers laufen kann: Anmeldung und Bank (BankID 0:
+        /// alle). Sonst meldet der Exit-Code den Fehler, wie frmConnection es tut.
+        /// </summary>
+        private bool Gefunden(int BankID)
+        {
+            if ((mAngemeldet || LoginUser()) && LeseBanken(BankID).Count > 0) return true;
+            return Fehler();
+        }
+
+        private bool Fehler()
+        {
+            Environment.ExitCode = 1;
+            return false;
         }
 
         private void Fertig(bool Success)

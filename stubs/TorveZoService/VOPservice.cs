@@ -41,9 +41,8 @@ namespace TorveZoService
         {
             var service = new VOPservice(args.Length > 0 ? args[0] : "http://localhost:8047/VOPservice/");
             service.Start();
-            Console.WriteLine("VOPservice läuft, Ende mit Enter");
-            Console.ReadLine();
-            service.Stop();
+            Console.WriteLine("VOPservice läuft, bis der Prozess beendet wird");
+            Thread.Sleep(Timeout.Infinite);
         }
 
         public void Start()

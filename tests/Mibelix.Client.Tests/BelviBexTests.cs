@@ -44,6 +44,7 @@ namespace Mibelix.Client.Tests
             {
                 Assert.Equal(1, Starte("keysync:9", "user:1"));
                 Assert.Equal(1, Starte("sync:1", "user:9"));
+                Assert.Equal(1, Starte("einr", "user:7"));
             }
         }
     }

@@ -177,7 +177,8 @@ namespace Mibelix.Controls.Tests
                         host.Ribbon.setSelectedPageChangingAllowed(false);
                     };
                     host.Ribbon.selectPage("rbPageHilfe");
-                    Assert.Equal(new[] { "rbPageStart>rbPageHilfe" }, changes);
+                    host.Ribbon.selectPage("rbPageHilfe");
+                    Assert.Equal(new[] { "rbPageStart>rbPageHilfe", "rbPageStart>rbPageHilfe" }, changes);
                     Assert.Equal("Start", host.SelectedTab);
                 }
             });

@@ -180,6 +180,9 @@ namespace Mibelix.Parser.Tests
             Assert.Equal("COBADEFFXXX", a.GegenKonto.BIC);
             Assert.Equal("Rechnung 4711 Kunde 08/15", a.getVerwendungszweck(0));
             Assert.Equal("74,50", back.Auftrag(1).Betrag.Betrag);
+            // Datum und Auftraggeber stehen einmal im Zahlungsblock und gelten für jeden Auftrag darin.
+            Assert.Equal("20240315", back.Auftrag(1).AusfDatum);
+            Assert.Equal("Max Müller", back.Auftrag(1).getAuftragGeber(0));
 
             // Vor Version 2.7 der Anlage 3 kennt SEPA keine Umlaute und kein &.
             xml = sepa.GenerateXML(MibelixSepa.mibelixXMLFormat.standard, MibelixSepa.mibelixXMLVersion.anlage_3_2_6);
@@ -199,13 +202,22 @@ namespace Mibelix.Parser.Tests
             a.GläubigerID = "DE98ZZZ09999999999";
             a.SequenceTyp = MibelixAuftrag.Sequence_Recuring;
             sepa.Add(a);
+            MibelixAuftrag b = Auftrag("12,00", "Hans Meier");
+            b.AusfDatum = a.AusfDatum;
+            b.Mandatsref = "M-0816";
+            b.DtOfSgntr = a.DtOfSgntr;
+            b.GläubigerID = a.GläubigerID;
+            b.SequenceTyp = a.SequenceTyp;
+            sepa.Add(b);
 
             string xml = sepa.GenerateXML(MibelixSepa.mibelixXMLFormat.standard, MibelixSepa.mibelixXMLVersion.anlage_3_3_0);
             Assert.Contains("<PmtMtd>DD</PmtMtd>", xml);
 
             MibelixSepa back = new MibelixSepa(xml);
             Assert.Equal(MibelixSepa.mibelixGutLastKennung.mibelixParserLastschrift, back.eGutLast);
-            Assert.Equal(1, back.Count);
+            Assert.Equal(2, back.Count);
+            Assert.Equal("20240320", back.Auftrag(1).AusfDatum);
+            Assert.Equal("Max Müller", back.Auftrag(1).getAuftragGeber(0));
             MibelixAuftrag r = back.Auftrag(0);
             Assert.Equal("49,90", r.Betrag.Betrag);
             Assert.Equal("20240320", r.AusfDatum);
