@@ -182,6 +182,7 @@ namespace TorveZoWorker
                         var abgleich = new ZAAbgleich();
                         if (abgleich.pluginLoaded)
                         {
+                            abgleich.MIBELIXPlugin.GetType().GetMethod("initRechte").Invoke(abgleich.MIBELIXPlugin, new object[] { userClass.JTLUserRechte.GetRecht(JtlRechte.Rechte.KontoAbruf), userClass.JTLUserRechte.GetRecht(JtlRechte.Rechte.ZahlungBearbeiten) });
                             abgleich.MIBELIXPlugin.GetType().GetMethod("runPluginWorker").Invoke(abgleich.MIBELIXPlugin,
                                 new object[] { userClass.mandDB, userClass.userID, kFirma, userClass.mandID.ToString() });
                             s.Zahlungsabgleich.count++;

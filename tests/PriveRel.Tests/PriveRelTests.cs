@@ -238,6 +238,35 @@ namespace PriveRel.Tests
         }
 
         [Fact]
+        public void Einstellungen_EindeutigAtItsMaximum_OpensInChangePunkte()
+        {
+            // plug-in values: each key exists and holds 0
+            var sql = new RenlaZo.Tests.TdsServer { Antwort = q => q.Contains("count(") || q.Contains("cPluginValue from")
+                ? Tuple.Create(new[] { "n" }, new List<string[]> { new[] { q.Contains("count(") ? "1" : "0" } }) : null };
+            pluginInfo.PluginRunner.connectionString = sql.ConnectionString;
+            pluginInfo.PluginRunner.tool = new pluginInfo.tools("PRIVERELS");
+            int alt = punkte.values.eindeutig;
+            try
+            {
+                using (var fenster = new einstellungen())
+                {
+                    var felder = (Dictionary<string, System.Windows.Forms.Control>)typeof(einstellungen).GetField("felder", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fenster);
+                    punkte.values.eindeutig = (int)((System.Windows.Forms.NumericUpDown)felder["Eindeutig"]).Maximum;
+                }
+                using (var fenster = new punkte.changePunkte())
+                {
+                    typeof(punkte.changePunkte).GetMethod("changePunkte_Load", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(fenster, new object[] { null, EventArgs.Empty });
+                }
+            }
+            finally
+            {
+                punkte.values.eindeutig = alt;
+                pluginInfo.PluginRunner.tool = null;
+                sql.Dispose();
+            }
+        }
+
+        [Fact]
         public void PluginLoader_FindsPluginRunnerUnderTheNameItAsksFor()
         {
             string arbeitsordner = Path.Combine(Path.GetTempPath(), "priverel-" + Guid.NewGuid().ToString("N"));

@@ -125,6 +125,33 @@ namespace RenlaZo.Tests
             Assert.False(vorgang.ergebnis.error.isError, vorgang.ergebnis.error.errMsg);
             Assert.Equal("Mahnung in weiterer Bearbeitung", vorgang.ergebnis.StatusText);
             Assert.Contains(sql.Batches, b => b.Contains("UPDATE [dbo].[belmefenStatus]"));
+            userClass.clearLevel = 1;
+            new sync().BereinigeErledigte();
+            new sync().getSyncList();
+            Assert.DoesNotContain(sql.Batches, b => b.Contains("vopstatus")); // status table named as in FROM/JOIN
+        }
+
+        [Fact]
+        public void WorkerHandsTheUsersRightsToThePaymentPlugin()
+        {
+            Directory.CreateDirectory(Core.WorkingDir + "/plugins");
+            File.Copy(typeof(pluginInfo.run).Assembly.Location, Core.WorkingDir + "/plugins/PriveRel.dll", true);
+            Registry.CurrentUser.CreateSubKey(@"Software\TorveZo\").SetValue("key4", Core.StringVerschluesseln("LIZENZ-1", false));
+            DatabaseAccess.server = new System.Data.SqlClient.SqlConnectionStringBuilder(sql.ConnectionString).DataSource;
+            sql.Antwort = q => q.Contains("from tMandant") ? tabelle(new[] { "c" }, new[] { q.Contains("cDB") ? "Mandant_1" : "1" })
+                : q.Contains("cPasswort,iSalt") ? tabelle(new[] { "k", "p", "s" }, new[] { "5", Core.GetSHA1Hash("SJTLpw"), "s" })
+                : q.Contains("dbo.vopfirma") ? tabelle(new[] { "a", "b", "c", "d", "e" }, new[] { "1", "100", "200", "code", "Muster" })
+                : q.Contains("nIsAdmin") ? tabelle(new[] { "n" }, new[] { "0" })
+                : q.Contains("kRecht in") ? tabelle(new[] { "k", "a", "b" }, new[] { "331", "1", "5" }) // Zahlungsmodul only
+                : q.Contains("COL_LENGTH") || q.Contains("belmefenPlugins") ? tabelle(new[] { "n" }, new[] { "0" }) // the plug-in then stops at its Skonto rules
+                : antwort(q);
+            var fenster = new TorveZoWorker.mainWindow(new worker { mandName = "M", mandDB = "Mandant_1", userName = "u", pwd = "pw" });
+
+            typeof(TorveZoWorker.mainWindow).GetMethod("ausfuehren", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(fenster, new object[] { new TorveZoWorker.workerStatus(), new TorveZoWorker.workerLog() });
+
+            Assert.False(pluginInfo.PluginRunner.rechtUmsatzAbruf);
+            Assert.True(pluginInfo.PluginRunner.rechtUmsatzMatching);
         }
 
         [Fact]

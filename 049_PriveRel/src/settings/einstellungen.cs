@@ -22,6 +22,7 @@ namespace PriveRel
             settings.felder.getSettings();
             auswahl("ImportArt", "Umsatzimport", settings.felder.importArt, "CSV-Datei", "finAPI");
             zahl("Eindeutig", "Eindeutig ab Punkte", punkte.values.eindeutig);
+            ((NumericUpDown)felder["Eindeutig"]).Maximum = 60;
             zahl("ExtraPersonBetrag", "Extrapunkte Name und Betrag", punkte.values.extraPunkteNameundBetrag);
             auswahl("BezahltAbgleichen", "Bezahlte Aufträge abgleichen", settings.felder.bezahltAbgleichen, "Nein", "6 Monate", "12 Monate", "24 Monate");
             schalter("teilzahlung", "Teilzahlungen verbuchen", settings.felder.teilZahlungen);
