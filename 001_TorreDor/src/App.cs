@@ -174,8 +174,8 @@ namespace TorreDor
                     return true;
                 }
 
-                // When MyExeName equals TV_EXE_2, false is returned without the not-found message.
-                if (MyExeName != TV_EXE_2)
+                // When MyExeName names TV_EXE_2, false is returned without the not-found message.
+                if (MyExeName != Path.GetFileNameWithoutExtension(TV_EXE_2))
                 {
                     s = Mibelix.Banco.Option.MibelixOption.GetSetting(Mibelix.Banco.Option.MibelixOption.mibelixSettings.Program) + TV_EXE_2;
                     if (File.Exists(s))
