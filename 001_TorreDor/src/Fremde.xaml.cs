@@ -21,12 +21,26 @@ namespace TorreDor
         /// </summary>
         private void lnkVereinbarung_Click(object sender, RoutedEventArgs e)
         {
-            Process.Start(Global.Pdf);
+            try
+            {
+                Process.Start(Global.Pdf);
+            }
+            catch (System.ComponentModel.Win32Exception ex)
+            {
+                MessageBox.Show("Die Vereinbarung konnte nicht geöffnet werden: " + ex.Message, "Fernwartung");
+            }
         }
 
         private void lnkMail_Click(object sender, RoutedEventArgs e)
         {
-            Process.Start("mailto: support@helpdesk.example");
+            try
+            {
+                Process.Start("mailto: support@helpdesk.example");
+            }
+            catch (System.ComponentModel.Win32Exception ex)
+            {
+                MessageBox.Show("Das E-Mail-Programm konnte nicht geöffnet werden: " + ex.Message, "Fernwartung");
+            }
         }
 
 

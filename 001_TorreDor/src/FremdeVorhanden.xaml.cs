@@ -16,7 +16,14 @@ namespace TorreDor
 
         private void lnkMail_Click(object sender, RoutedEventArgs e)
         {
-            Process.Start("mailto: support@helpdesk.example");
+            try
+            {
+                Process.Start("mailto: support@helpdesk.example");
+            }
+            catch (System.ComponentModel.Win32Exception ex)
+            {
+                MessageBox.Show("Das E-Mail-Programm konnte nicht geöffnet werden: " + ex.Message, "Fernwartung");
+            }
         }
 
 
