@@ -181,7 +181,13 @@ namespace TorreDor
                 f = mBanCoPath + "MibelixNetComm.dll";
             }
             else
-                f = mBanCoPath + args.Name.Substring(0, args.Name.IndexOf(",")) + ".dll";
+            {
+                int i = args.Name.IndexOf(",");
+                f = mBanCoPath + (i >= 0 ? args.Name.Substring(0, i) : args.Name) + ".dll";
+            }
+
+            if (!File.Exists(f))
+                return null;
             
             result = System.Reflection.Assembly.LoadFrom(f);
             return result;
@@ -196,7 +202,8 @@ namespace TorreDor
 
             string s = Mibelix.Banco.Option.MibelixOption.GetSetting(Mibelix.Banco.Option.MibelixOption.mibelixSettings.Version);
             // A null setting compares below any string, so it fails the check.
-            if (string.Compare(s, "7.4.1") >= 0)
+            Version v;
+            if (Version.TryParse(s, out v) ? v >= new Version(7, 4, 1) : string.Compare(s, "7.4.1") >= 0)
             {
                 // Okay
                 return true;
