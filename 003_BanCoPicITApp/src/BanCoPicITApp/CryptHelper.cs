@@ -36,7 +36,7 @@ namespace BanCoPicITApp
 
         public static byte[] Aes256Encrypt(byte[] data, string password)
         {
-            return Transform(data, AES.CreateEncryptor);
+            return Transform(data, InitSymmetric(new AesManaged(), password, 256).CreateEncryptor);
         }
 
         public static byte[] Aes256Encrypt(byte[] data)
@@ -46,7 +46,7 @@ namespace BanCoPicITApp
 
         public static byte[] Aes256Decrypt(byte[] data, string password)
         {
-            return Transform(data, AES.CreateDecryptor);
+            return Transform(data, InitSymmetric(new AesManaged(), password, 256).CreateDecryptor);
         }
 
         public static byte[] Aes256Decrypt(byte[] data)
@@ -100,12 +100,12 @@ namespace BanCoPicITApp
             }
         }
 
-        /// <summary>decrypts the byte array under the use of the public key implemented
+        /// <summary>decrypts the byte array under the use of the private key implemented
         /// and returns the decrypted bytes
         /// </summary>
         public static byte[] RsaDecrypt(byte[] bytes)
         {
-            return RsaDecrypt(bytes, RsaPublicKey);
+            return RsaDecrypt(bytes, RsaPublicAndPrivateKey);
         }
 
         public static byte[] RsaDecrypt(byte[] bytes, string key)
@@ -113,7 +113,7 @@ namespace BanCoPicITApp
             RSA decryptionCryptoService = new RSACryptoServiceProvider();
             decryptionCryptoService.FromXmlString(key);
 
-            return decryptionCryptoService.DecryptValue(bytes);
+            return ((RSACryptoServiceProvider)decryptionCryptoService).Decrypt(bytes, false);
         }
 
         public static byte[] RsaEncrypt(string data)
@@ -141,7 +141,7 @@ namespace BanCoPicITApp
             RSA encryptionCryptoService = new RSACryptoServiceProvider();
             encryptionCryptoService.FromXmlString(key);
 
-            return encryptionCryptoService.EncryptValue(bytes);
+            return ((RSACryptoServiceProvider)encryptionCryptoService).Encrypt(bytes, false);
         }
 
 
