@@ -94,8 +94,29 @@ namespace BanCoPicITApp.Tests
             Assert.Contains("Sende Export an Cloud_OK", File.ReadAllText(log));
 
             service.Dispose();
-            Assert.True(cloud.SendExport(Csv, "1234567890", true));
+            Assert.False(cloud.SendExport(Csv, "1234567890", true));
             Assert.Contains("Fehler SendExport", File.ReadAllText(log));
+        }
+
+        [Fact]
+        public void CloudIdGivenToConstructor_IsReturnedByGetCloudID()
+        {
+            string id = Register();
+
+            Assert.Equal(id, new BancoCloud(id).GetCloudID());
+            Assert.Equal(id, new BancoCloud(id, "Geheim#1").GetCloudID());
+        }
+
+        [Fact]
+        public void Aes256_EncryptsUnderTheGivenPassword()
+        {
+            CryptHelper.passWd = "Falsch";
+            byte[] encrypted = CryptHelper.Aes256Encrypt(Csv, "Geheim#1");
+
+            CryptHelper.passWd = "Geheim#1";
+            Assert.Equal(Csv, Encoding.UTF8.GetString(CryptHelper.Aes256Decrypt(encrypted)));
+            CryptHelper.passWd = "Falsch";
+            Assert.Equal(Csv, CryptHelper.Aes256DecryptAsString(encrypted, "Geheim#1"));
         }
     }
 }

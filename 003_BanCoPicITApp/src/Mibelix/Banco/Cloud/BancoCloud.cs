@@ -47,6 +47,7 @@ namespace Mibelix.Banco.Cloud
                 server = new BanCoCloud();
                 _cloudID = cloudId;
                 _registered = server.CheckEmail(_cloudID);
+                success = true;
             }
             catch (Exception e)
             {}
@@ -60,6 +61,7 @@ namespace Mibelix.Banco.Cloud
                 _cloudID = cloudId;
                 _cloudPassword = password;
                 _registered = server.CheckEmail(_cloudID);
+                success = true;
             }
             catch (Exception e)
             { }
@@ -162,6 +164,7 @@ namespace Mibelix.Banco.Cloud
                 {
                     logging.writeLog("Fehler SendExport");
                     logging.doLogError(e);
+                    return false;
                 }
                 return true;
             }
