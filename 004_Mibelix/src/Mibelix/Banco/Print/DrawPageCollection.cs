@@ -32,8 +32,23 @@ namespace Mibelix.Banco.Print
 		/// <param name="page">The page.</param>
 		internal void Add(DrawPage page)
 		{
-			// The new page is numbered Count + 1, so with pages 1 and 2 held it becomes page 3.
-			_dict.Add(_dict.Count + 1,page);
+			// The new page is numbered one above the highest page number held, so with pages 1 and 2 held it becomes page 3.
+			_dict.Add(MaxPageNumber() + 1,page);
+		}
+
+		/// <summary>
+		/// Gets the highest page number held, or 0 if there are no pages.
+		/// </summary>
+		/// <returns>The highest page number.</returns>
+		private int MaxPageNumber()
+		{
+			int max = 0;
+			foreach (int key in _dict.Keys)
+			{
+				if (key > max)
+					max = key;
+			}
+			return max;
 		}
 
 		/// <summary>
@@ -66,10 +81,9 @@ namespace Mibelix.Banco.Print
 		{
 			get
 			{
-				// The last page is looked up by number Count, which relies on numbers running
-				// 1..Count.
+				// The last page is the one with the highest page number.
 				if (_dict.Count > 0)
-					return _dict[_dict.Count];
+					return _dict[MaxPageNumber()];
 				else
 					return null;
 			}
