@@ -419,7 +419,7 @@ namespace Mibelix.Banco.Print.Drawing
                     // The row must fit the space between header and footer. If it does not,
                     // drawing continues on a fresh page from y 0, repeating the table header there
                     // if HeaderOnAllPages is set.
-                    if (y2 + rowheight > MarginBounds.Height - Footer.Height - Header.Height)
+                    if (y2 + rowheight > DrawBounds.Height)
                     {
                         // wir brauchen eine neue seite
                         dp = m_PrintDirector.NewPage();
@@ -672,8 +672,8 @@ namespace Mibelix.Banco.Print.Drawing
 
         /// <summary>
         /// The header is drawn in page coordinates. The body is shifted down by the header height,
-        /// and the footer is placed at the bottom of the margin area. Header.Height is read even
-        /// when Header is null.
+        /// and the footer is placed at the bottom of the margin area. A null header shifts the
+        /// body by nothing.
         /// </summary>
         protected internal void Print(Graphics g)
         {
@@ -683,11 +683,11 @@ namespace Mibelix.Banco.Print.Drawing
                     io.Draw(g, this);
             }
 
-            g.TranslateTransform(0, Header.Height);
+            g.TranslateTransform(0, Header != null ? Header.Height : 0);
             foreach (IDrawing io in drawObjects)
                 io.Draw(g, this);
 
-            g.TranslateTransform(0, -Header.Height);
+            g.TranslateTransform(0, Header != null ? -Header.Height : 0);
             if (Footer != null)
             {
                 g.TranslateTransform(0, MarginBounds.Height - Footer.Height);
@@ -722,7 +722,7 @@ namespace Mibelix.Banco.Print.Drawing
             }
 
             Base.TransformX = 0;
-            Base.TransformY = Header.Height;
+            Base.TransformY = Header != null ? Header.Height : 0;
 
             // the rest
             foreach (IDrawing io in drawObjects)
@@ -730,7 +730,7 @@ namespace Mibelix.Banco.Print.Drawing
 
             // footer
             Base.TransformX = 0;
-            Base.TransformY = MarginBounds.Height - Footer.Height;
+            Base.TransformY = MarginBounds.Height - (Footer != null ? Footer.Height : 0);
 
             if (Footer != null)
             {
