@@ -36,6 +36,7 @@ namespace Mibelix.Banco.Print.Drawing
             Design.Font font2 = style.GetFont(2);
 
             int picWidth = 0;
+            int picBottom = 0;
 
             // Pick out the printstyle definitions we need.
             int lineHeight = MeasureFontHeight(font1.Style);
@@ -61,11 +62,13 @@ namespace Mibelix.Banco.Print.Drawing
                     int zoomHeight = (int)(pic.PrintHeight / zoomFactor);
                     DrawImage(banco, 0, lineCount, zoomWidth, zoomHeight);
                     picWidth = zoomWidth;
+                    picBottom = lineCount + zoomHeight;
                 }
                 else
                 {
                     DrawImage(banco, 0, lineCount);
                     picWidth = pic.PrintWidth;
+                    picBottom = lineCount + pic.PrintHeight;
                 }
                 // Leaves a 40-unit gap between the logo and the left text column.
                 picWidth += 40;
@@ -83,6 +86,7 @@ namespace Mibelix.Banco.Print.Drawing
             lineCount += lineHeight;
             DrawText(picWidth, lineCount, text[3], font1.Style);
             footOtherPages.DrawText(0, lineCount, text[3], font1.Style);
+            int textBottom = lineCount;
 
             // The right column starts at the same top as the left column.
             lineCount = (int)(lineHeight * 0.5) + line.Height;
@@ -106,10 +110,13 @@ namespace Mibelix.Banco.Print.Drawing
                 DrawAlignedText(picWidth, lineCount, text[7], font1.Style, eHorizontalAlignment.Right);
                 footOtherPages.DrawAlignedText(picWidth, lineCount, text[7], font1.Style, eHorizontalAlignment.Right);
             }
-            // Height is taken from the last right-aligned line plus 1.5 lines; with eight entries,
-            // lineHeight 20 and rule 2 it is 72 + 30 = 102.
+            // Height is taken from the lowest line of either column plus 1.5 lines, on the page
+            // with the logo not less than the logo's bottom; with eight entries, lineHeight 20 and
+            // rule 2 it is 72 + 30 = 102.
+            lineCount = System.Math.Max(lineCount, textBottom);
             lineCount += (int)(lineHeight * 1.5);
-            this.Height = footOtherPages.Height = lineCount;
+            footOtherPages.Height = lineCount;
+            this.Height = System.Math.Max(lineCount, picBottom);
             footCoverPage.Height = 0;
         }
 
