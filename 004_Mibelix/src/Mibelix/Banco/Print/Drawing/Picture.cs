@@ -23,7 +23,7 @@ namespace Mibelix.Banco.Print.Drawing
         /// <summary>
         /// BIld-Info
         /// </summary>
-        Image Image { get; set; }
+        System.Drawing.Image Image { get; set; }
 
         /// <summary>
         /// Bild aktiv
@@ -51,7 +51,7 @@ namespace Mibelix.Banco.Print.Drawing
 
         private string m_Text;
         private string m_FileName;
-        private Image m_Image;
+        private System.Drawing.Image m_Image;
         private bool m_Enabled = true;
 
         #endregion
@@ -62,7 +62,7 @@ namespace Mibelix.Banco.Print.Drawing
         {
         }
 
-        public Picture(Image img, string text)
+        public Picture(System.Drawing.Image img, string text)
         {
             this.Image = img;
             this.Text = text;
@@ -96,7 +96,7 @@ namespace Mibelix.Banco.Print.Drawing
             }
         }
 
-        public Image Image
+        public System.Drawing.Image Image
         {
             get
             {
@@ -134,7 +134,7 @@ namespace Mibelix.Banco.Print.Drawing
         /// <summary>
         /// Same instance as the Image property; callers that draw on it change the stored picture.
         /// </summary>
-        internal Image GetImage()
+        internal System.Drawing.Image GetImage()
         {
             return m_Image;
         }
