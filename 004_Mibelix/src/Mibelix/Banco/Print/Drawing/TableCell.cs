@@ -309,18 +309,18 @@ namespace Mibelix.Banco.Print.Drawing
 
 
         /// <summary>
-        /// Copies the column's look onto the cell. The colours pass through OLE conversion, so they
-        /// come back as plain colours.
+        /// Copies the column's look onto the cell. The colours are copied as stored, so unset
+        /// colours stay empty.
         /// </summary>
         internal void CopyStyleFromColumn(TableColumn column)
         {
             m_FontStyle = column.m_FontStyle;
             Font = column.Font;
-            FontColor = column.FontColor;
-            BorderColor = column.BorderColor;
+            m_FontColor = column.m_FontColor;
+            m_BorderColor = column.m_BorderColor;
             BorderWidth = column.BorderWidth;
             BorderStyle = column.BorderStyle;
-            BackColor = column.BackColor;
+            m_BackColor = column.m_BackColor;
             VerticalAlignment = column.VerticalAlignment;
             HorizontalAlignment = column.HorizontalAlignment;
             CellPadding = column.CellPadding;
