@@ -16,9 +16,12 @@ namespace Mibelix.Banco.Print.Drawing
 
         public TableColumn Add(string colName, string text, int width, eHorizontalAlignment hAlign, eVerticalAlignment vAlign)
         {
-            // The next key is the current count, and keys are not renumbered on removal. With keys
-            // 0, 1, 2 and key 1 removed, Add tries key 2 again and Dictionary.Add throws.
-            return this.AddColumn(this.columns.Count, colName, text, width, hAlign, vAlign);
+            // The next key starts at the current count, and keys are not renumbered on removal,
+            // so keys still in use are skipped.
+            int key = this.columns.Count;
+            while (this.columns.ContainsKey(key))
+                key++;
+            return this.AddColumn(key, colName, text, width, hAlign, vAlign);
         }
 
         public TableColumn this[int i]
