@@ -240,6 +240,8 @@ namespace Mibelix.Banco.Print.Forms
 		
 		private void cmdPrint_Click(System.Object sender, System.EventArgs e)
 		{
+			if (LvwPrinters.SelectedItems.Count == 0)
+				return;
 			// The page range list is cleared first because CheckPlausi and CheckSomePages append
 			// to it. Without this, ranges from an earlier failed attempt would add to the next
 			// one.
@@ -258,12 +260,14 @@ namespace Mibelix.Banco.Print.Forms
                 pOpt.Duplex = this.chkDuplex.Checked;
                 pOpt.DuplexOverLongSide = this.optLangeSeite.Checked;
 
-                _pOptHdl.savePrinterOption(pOpt);
+                if (_pOptHdl != null)
+                    _pOptHdl.savePrinterOption(pOpt);
                 // If saving fails, the handler's stored options are cleared instead of the error
                 // being shown. Printing continues either way.
                 try
                 {
-                    _pOptHdl.saveAllPrinterOptions();
+                    if (_pOptHdl != null)
+                        _pOptHdl.saveAllPrinterOptions();
                 }
                 catch (Exception ex)
                 {
@@ -285,6 +289,10 @@ namespace Mibelix.Banco.Print.Forms
                     // Long-edge flipping maps to Duplex.Vertical and short-edge flipping to
                     // Duplex.Horizontal.
                     PrintDocument.PrinterSettings.Duplex = (optLangeSeite.Checked ? Duplex.Vertical : Duplex.Horizontal);
+                }
+                else if (chkDuplex.Enabled)
+                {
+                    PrintDocument.PrinterSettings.Duplex = Duplex.Simplex;
                 }
 
 				DialogResult = DialogResult.OK;
@@ -516,7 +524,7 @@ namespace Mibelix.Banco.Print.Forms
                 PrintDocument.PrinterSettings.PrinterName = sOldName;
 
                 //load options if found for this printer
-                PrinterOption pOpt = _pOptHdl.getPrinterOption(this.SelectedPrinter);
+                PrinterOption pOpt = (null != _pOptHdl) ? _pOptHdl.getPrinterOption(this.SelectedPrinter) : null;
                 // Stored options override the spin boxes and duplex controls. Without an entry,
                 // the defaults are 10 mm for both margins and duplex off with long-edge flipping.
                 if (null != pOpt)
