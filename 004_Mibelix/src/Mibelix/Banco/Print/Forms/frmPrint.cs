@@ -274,8 +274,9 @@ namespace Mibelix.Banco.Print.Forms
                     PrinterOptionsHandler.clear();
                 }
 				
-				PrintDocument.DefaultPageSettings.Margins.Left = MarginLeft;
-				PrintDocument.DefaultPageSettings.Margins.Top = MarginTop;
+				// The spin boxes hold millimetres, Margins hundredths of an inch.
+				PrintDocument.DefaultPageSettings.Margins.Left = PrinterUnitConvert.Convert(MarginLeft * 10, PrinterUnit.TenthsOfAMillimeter, PrinterUnit.Display);
+				PrintDocument.DefaultPageSettings.Margins.Top = PrinterUnitConvert.Convert(MarginTop * 10, PrinterUnit.TenthsOfAMillimeter, PrinterUnit.Display);
 				
 				PrintDocument.PrinterSettings.PrinterName = SelectedPrinter;
 				PrintDocument.PrinterSettings.PrintRange = PrintRange;

@@ -1323,10 +1323,10 @@ namespace Mibelix.Banco.Print.Forms
 					break;
 					
 				case (ePrintDestination.Printer):	// Drucker
-					// Margins are held in hundredths of an inch and are multiplied by 10 into
-					// drawing units without converting to millimetres. For example, a 100 margin
-					// becomes an offset of 1000 units, which is 100 mm at this scale.
-					grfx.TranslateTransform(e.PageSettings.Margins.Left * 10, e.PageSettings.Margins.Top * 10);
+					// Margins are held in hundredths of an inch and are converted into drawing
+					// units of a tenth of a millimetre. For example, a 100 margin becomes an
+					// offset of 254 units, which is 25.4 mm at this scale.
+					grfx.TranslateTransform(e.PageSettings.Margins.Left * 2.54f, e.PageSettings.Margins.Top * 2.54f);
 					
 					grfx.InterpolationMode = InterpolationMode.HighQualityBicubic;
 					grfx.SmoothingMode = SmoothingMode.HighQuality;
@@ -1765,6 +1765,7 @@ namespace Mibelix.Banco.Print.Forms
 			m_PrintDocument.PrinterSettings.PageRange.Clear();
 			// Only the current page, in one-based form, goes to the clipboard.
 			m_PrintDocument.PrinterSettings.PageRange.Add(CurrentPage);
+			m_PrintDocument.PrinterSettings.PrintTo = ePrintDestination.Preview;
 			
 			m_PrintDocument.PrintController = new Mibelix.Banco.Print.PrintControllers.ClipboardPrintController();
 			m_PrintDocument.Print();
