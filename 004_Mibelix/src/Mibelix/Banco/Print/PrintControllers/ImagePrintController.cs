@@ -48,7 +48,9 @@ namespace Mibelix.Banco.Print.PrintControllers
 
         public override Graphics OnStartPage(PrintDocument document, PrintPageEventArgs e)
         {
-            return Graphics.FromImage(this._bmp);
+            Graphics g = Graphics.FromImage(this._bmp);
+            g.Clear(Color.White);
+            return g;
         }
 
         public override void OnEndPrint(PrintDocument document, PrintEventArgs e)
