@@ -67,6 +67,8 @@ namespace Mibelix.Banco.Print
         public PrintDirector()
         {
             IsDemo = false;
+            if (_instance != null)
+                Application.ThreadException -= _instance.Application_ThreadException;
             Application.ThreadException += Application_ThreadException;
             try
             {
@@ -78,6 +80,7 @@ namespace Mibelix.Banco.Print
             catch (System.Exception)
             {
             }
+            AppDomain.CurrentDomain.UnhandledException -= CurrentDomain_UnhandledException;
             AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
 
             // Instanziierung muss hier passieren, denn zu spaeter Zeit sind
