@@ -816,7 +816,7 @@ namespace Mibelix.Banco.Support
                 }
                 sServer = "   - SQL-Server: " + sHost + Environment.NewLine;
                 sServer += "   - Datenbank: " + sDatabase + Environment.NewLine;
-                sServer += bIntegratedSecurity ? "   - Windows Authentifizierung" : "   - Intergrated Security";
+                sServer += bIntegratedSecurity ? "   - Windows Authentifizierung" : "   - SQL-Server Authentifizierung";
                 return sServer;
             }
             return "Datenbank existiert nicht";

@@ -59,6 +59,20 @@ namespace Mibelix.Login.Tests
         }
 
         [Fact]
+        public void Report_SqlServerUserWithSqlLogin_IsNotCalledIntegratedSecurity()
+        {
+            string sql = mT.Daten + "Firma.alfsql7";
+            File.WriteAllText(sql, "<DbServerProperties><Server><clsMibelixSQLDbConnection Info=\"SQL\">"
+                + "<Server>srv01,1433</Server><Database>BanCo</Database><IntegratedSecurity>0</IntegratedSecurity>"
+                + "</clsMibelixSQLDbConnection></Server></DbServerProperties>");
+            Assert.True(Procs.AddUser(1, "Anna", sql, mT.Daten + "BanCoUser001.aop7"));
+
+            string s = new clsCheck(true).CheckText;
+
+            Assert.Contains("   - Datenbank: BanCo" + Environment.NewLine + "   - SQL-Server Authentifizierung", s);
+        }
+
+        [Fact]
         public void Report_WithoutUserFolder_IsPartialAndNamesTheMissingFolder()
         {
             string xdg = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
