@@ -484,7 +484,7 @@ namespace ValraFen
 
                 Process cmd = new Process();
                 cmd.StartInfo.FileName = this.fileDestSvr;
-                var regSwitch = " /" + dllRegisterBefehl;
+                var regSwitch = " /" + dllRegisterBefehl + " ";
                 // An empty command leaves only the silent switch before the path.
                 if (string.IsNullOrEmpty(dllRegisterBefehl))
                 {
@@ -511,7 +511,7 @@ namespace ValraFen
                   {
                       cmdAusgaben.Add( this.output );
                   }
-                if (this.fehler != "")
+                if (this.fehler != "" || cmd.ExitCode != 0)
                 {
                         cmdAusgaben.Add(this.fehler);
                         this.fehlerCommandExecute = true;
@@ -1012,6 +1012,7 @@ namespace ValraFen
             // Standard DLLs die registriert werden müssen.
             // Anmerkung: Hier nur die Schnittstellen Dlls, keine Application Dlls
             string[] dlls = this.dllsToSearch();
+            List<string> befehleGefunden = new List<string>();
 
             /*
             * Die DLLs die von der XML Datei übernommen werden.
@@ -1032,6 +1033,7 @@ namespace ValraFen
 
                             Assembly a = Assembly.LoadFrom(dlls[i]);
                             filePaths.Add( dlls[i] );
+                            befehleGefunden.Add( listBefehle[i] );
                             Log.WriteValue( "Lade DLL: " + dlls[i] + " erfolgreich." );
                         }
                         else
@@ -1050,6 +1052,7 @@ namespace ValraFen
                      Log.WriteValue( "Lade DLL: " + dlls[i] );
                      Assembly t = Assembly.LoadFrom( path+@"\"+dlls[i] );
                      filePaths.Add( path+@"\"+dlls[i] );
+                     befehleGefunden.Add( listBefehle[i] );
                      Log.WriteValue( "Lade DLL: " + dlls[i] + " erfolgreich.");
                      }
                   catch (System.Exception loadDllEx)
@@ -1068,11 +1071,14 @@ namespace ValraFen
                         if( listBefehle[i].Contains( "regsvr" ) )
                            {
                            filePaths.Add( path+@"\"+dlls[i] );
+                           befehleGefunden.Add( listBefehle[i] );
                            }
                         }
                      }
                   }
                }
+            listBefehle.Clear();
+            listBefehle.AddRange(befehleGefunden);
             if (filePaths != null)
             {
                 Log.WriteValue("filePaths Count: " + filePaths.Count);
