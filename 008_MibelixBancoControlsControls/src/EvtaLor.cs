@@ -234,7 +234,8 @@ namespace Mibelix.Banco.Controls.Controls
             {
                item.Appearance.ForeColor = Color.DarkGray;
             }
-            item.LinkClicked += new DevExpress.XtraNavBar.NavBarLinkEventHandler(item_LinkClicked);
+            if (enabled)
+               item.LinkClicked += new DevExpress.XtraNavBar.NavBarLinkEventHandler(item_LinkClicked);
 
             mGroup.ItemLinks.Add(item);
          }
@@ -646,8 +647,9 @@ namespace Mibelix.Banco.Controls.Controls
 
       /// <summary>
       /// Opening a group that does not hold the selected link selects its first entry and reports
-      /// that key, unless the group is "demo" or "banco8". With OnlyOneGroupOpen, every other group
-      /// is collapsed except "demo" and "banco8", which are forced open.
+      /// that key when the entry is enabled, unless the group is "demo" or "banco8". With
+      /// OnlyOneGroupOpen, every other group is collapsed except "demo" and "banco8", which are
+      /// forced open.
       /// </summary>
       private void navBar_GroupExpanded(object sender, DevExpress.XtraNavBar.NavBarGroupEventArgs e)
       {
@@ -679,11 +681,15 @@ namespace Mibelix.Banco.Controls.Controls
                   }
                }
                // An empty group throws here. The exception is swallowed, so nothing is selected or
-               // reported, although other groups may already have been collapsed.
-               navBar.SelectedLink = e.Group.ItemLinks[0];
-               // This is called directly, so the host's handler runs synchronously on the UI
-               // thread, unlike after an entry click.
-               fireItemClicked(e.Group.ItemLinks[0].Item.Name);
+               // reported, although other groups may already have been collapsed. A disabled
+               // (greyed) first entry is neither selected nor reported, as it is not clickable.
+               if (e.Group.ItemLinks[0].Item.Appearance.ForeColor != Color.DarkGray)
+               {
+                  navBar.SelectedLink = e.Group.ItemLinks[0];
+                  // This is called directly, so the host's handler runs synchronously on the UI
+                  // thread, unlike after an entry click.
+                  fireItemClicked(e.Group.ItemLinks[0].Item.Name);
+               }
             }
          }
          catch (Exception)

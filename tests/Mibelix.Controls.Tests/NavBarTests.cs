@@ -64,6 +64,34 @@ namespace Mibelix.Controls.Tests
         }
 
         [Fact]
+        public void ADisabledEntry_IsNotReported_WhenClickedOrFirstInAnOpenedGroup()
+        {
+            var clicked = new List<string>();
+            new Ui().Run(() =>
+            {
+                using (var form = new Form { Width = 200, Height = 400 })
+                {
+                    EvtaLor nav = Show(form, clicked);
+                    nav.AddHeader("konten", "Konten", "Übersicht", true);
+                    nav.AddText("depot", "Depot", false);
+                    nav.AddText("giro", "Girokonto", true);
+                    nav.AddHeader("zahlung", "Zahlungen", "Zahlung", false);
+                    nav.AddText("ausland", "Auslandsüberweisung", false);
+                    nav.AddText("ueb", "Überweisung", true);
+                    NavBarControl bar = Ui.All(nav).OfType<NavBarControl>().Single();
+                    NavBarGroup[] groups = bar.Groups.Cast<NavBarGroup>().ToArray();
+                    nav.SelectItem("giro");
+
+                    Click(bar, groups[0], false);
+                    Click(bar, groups[1], true);
+                    Assert.True(groups[1].Expanded);
+                    Ui.WaitFor(() => clicked.Count > 0, 1);
+                    Assert.Empty(clicked);
+                }
+            });
+        }
+
+        [Fact]
         public void SelectItem_OpensItsGroup_AndWithOnlyOneGroupOpenClosesTheOthers()
         {
             var clicked = new List<string>();
