@@ -145,11 +145,11 @@ public class Database
             SQLiteCommandBuilder builder = new SQLiteCommandBuilder(mAdapter);
             mAdapter.InsertCommand = builder.GetInsertCommand();
             mAdapter.Update(mDt);
-            // Returns 0 whenever the identity query fails or its result is not an int.
-            SQLiteCommand cmdIdt = new SQLiteCommand("SELECT @@IDENTITY",mConn);
+            // Returns 0 whenever the identity query fails or its result does not fit an int.
+            SQLiteCommand cmdIdt = new SQLiteCommand("SELECT last_insert_rowid()",mConn);
             try
             {
-                int ident = (int)cmdIdt.ExecuteScalar();
+                int ident = Convert.ToInt32(cmdIdt.ExecuteScalar());
                 return ident;
             }
             catch { }
