@@ -34,5 +34,21 @@ namespace Mibelix.Client.Tests
                 c.Close();
             }
         }
+
+        /// <summary>
+        /// SaldoDatum steht als yyyyMMdd in der Datenbank; beide Lesewege setzen daraus SaldoStand.
+        /// </summary>
+        [Fact]
+        public void LeseKonten_SaldoStandFromSaldoDatum()
+        {
+            using (TestDaten t = new TestDaten())
+            {
+                Connection c = new Connection(t.Db, "");
+                c.Execute("UPDATE Konten SET SaldoDatum = '20240315' WHERE ID = 1");
+                Assert.Equal(new System.DateTime(2024, 3, 15), new clsKonten(c).ItemById(1).SaldoStand);
+                Assert.Equal(new System.DateTime(2024, 3, 15), new clsKonten(c.consql, false, false).ItemById(1).SaldoStand);
+                c.Close();
+            }
+        }
     }
 }

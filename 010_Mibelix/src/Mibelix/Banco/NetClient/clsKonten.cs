@@ -144,16 +144,15 @@ namespace Mibelix.Banco.NetClient
                                     daten.UnterKonto = row["Unterkonto"].ToString();
                                     daten.Flags = (int)row["Flags"];
                                     daten.Saldo = (string)row["Saldo"].ToString();
-                                    // A SaldoDatum that cannot be cast is ignored, and SaldoStand
+                                    // A SaldoDatum that cannot be parsed is ignored, and SaldoStand
                                     // keeps its default value.
                                     try
                                     {
                                         string c = row["SaldoDatum"].ToString();
-                                        // An 8-character value is skipped; only values of another
-                                        // length are cast to DateTime.
-                                        if (c.Length != 8)
+                                        // Only an 8-character value (yyyyMMdd) is parsed.
+                                        if (c.Length == 8)
                                         {
-                                            daten.SaldoStand = (DateTime)row["SaldoDatum"];
+                                            daten.SaldoStand = MibelixProcs.ConvHBCI2Date(c);
                                         }
                                     }
                                     catch
@@ -238,10 +237,9 @@ namespace Mibelix.Banco.NetClient
                                         try
                                         {
                                             string c = rsKonten.GetValue("SaldoDatum");
-                                            if (c.Length != 8)
+                                            if (c.Length == 8)
                                             {
-                                                // In this overload SaldoDatum is parsed with
-                                                // ConvHBCI2Date rather than cast.
+                                                // SaldoDatum is stored as yyyyMMdd.
                                                 daten.SaldoStand = MibelixProcs.ConvHBCI2Date(rsKonten.GetValue("SaldoDatum"));
                                             }
                                         }
