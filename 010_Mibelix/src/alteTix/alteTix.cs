@@ -51,6 +51,7 @@ namespace alteTix
                 mTasten[i].Click += Tasten_Click;
                 this.Controls.Add(mTasten[i]);
             }
+            DoResize();
         }
 
         private void alteTix_Resize(object sender, EventArgs e)
