@@ -330,6 +330,11 @@ namespace Mibelix.Banco.Archiv
 
         public override Boolean Plausi()
         {
+            if (!dtVon.SelectedDate.HasValue)
+            {
+                System.Windows.MessageBox.Show("Bitte geben Sie ein Datum ein.", "Datum eingeben");
+                return false;
+            }
             Global.gDatumBis = dtVon.SelectedDate.Value;
             Global.gEntfern = (Boolean)chk2.IsChecked;
             Global.gSichern = (Boolean)chk1.IsChecked;
