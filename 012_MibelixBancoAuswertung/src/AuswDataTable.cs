@@ -107,6 +107,7 @@ namespace Mibelix.Banco.Auswertung
                 dgt = new DataGridTextColumn();
                 dgt.Header = Global.gAusw.cData.mRows[0].Data(i).Data;
                 if (mRows[1].Data(i).isBetrag) dgt.CellStyle = st;
+                grd.Columns.Add(dgt);
             }
         }
 
@@ -401,7 +402,7 @@ namespace Mibelix.Banco.Auswertung
                 if (mRows[i].Outlinelevel < mRows[i + 1].Outlinelevel)
                 {
                     iNextKat = i + 1;
-                    while (iNextKat < Count - 1)
+                    while (iNextKat < Count)
                     {
                         if (mRows[i].Outlinelevel == 0)
                         {
@@ -501,9 +502,9 @@ namespace Mibelix.Banco.Auswertung
                 if (rcRow.ParentID < 1)
                 {
                     if (dBetrag < 0)
-                        rcRow.Add(new AuswDataCell(mRows[i].Count - 1, @"", dBetrag / mSumAus * 100, true, ""));
+                        rcRow.Add(new AuswDataCell(mRows[i].Count - 1, @"", mSumAus != 0 ? dBetrag / mSumAus * 100 : 0, true, ""));
                     else
-                        rcRow.Add(new AuswDataCell(mRows[i].Count - 1, @"", dBetrag / mSumEin * 100, true, ""));
+                        rcRow.Add(new AuswDataCell(mRows[i].Count - 1, @"", mSumEin != 0 ? dBetrag / mSumEin * 100 : 0, true, ""));
                     continue;
                 }
                 dSumParent = GetParentSum(rcRow.ParentID);
