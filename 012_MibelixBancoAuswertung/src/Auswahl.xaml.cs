@@ -109,14 +109,9 @@ namespace Mibelix.Banco.Auswertung {
               if( Global.gAusw.AuswahlIDs.IndexOf(ID) < 0 ) {
                 Global.gAusw.AuswahlNamen.Add("");
                 Global.gAusw.AuswahlIDs.Add(ID);
-                // Only the top-level items are searched for the ancestor's OutlineLevel; if none
-                // matches, OutlineLevel gets no entry and falls out of step with AuswahlIDs.
-                foreach( clsCheckView cData in this.tvKat.Items ) {
-                  if( cData.dKat.ID == ID ) {
-                    Global.gAusw.OutlineLevel.Add(cData.OutlineLevel);
-                    break;
-                  }
-                }
+                // The ancestor's OutlineLevel is computed from the category itself, so every added
+                // ID gets a matching OutlineLevel entry.
+                Global.gAusw.OutlineLevel.Add(GetOutlineLevel(mKat.ItemById(ID)));
               }
               ID = mKat.ItemById(ID).ParentID;
             }
@@ -372,6 +367,7 @@ namespace Mibelix.Banco.Auswertung {
       bDoClick = false;
       foreach( clsCheckView c in tvKat.Items )
         CheckItemsRecursive( c, true );
+      bDoClick = true;
     }
 
     private void btnUncheck_Click(object sender, RoutedEventArgs e) {
