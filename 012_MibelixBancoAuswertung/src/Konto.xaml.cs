@@ -205,11 +205,17 @@ namespace Mibelix.Banco.Auswertung
                 dep = VisualTreeHelper.GetParent(dep);
             }
 
-            // "dep" ist "null", wenn Klick in DataGrid, aber nicht auf Zelle, Zeile oder Scrollbar
-            if (dep == null)
+            System.Windows.DependencyObject src = (DependencyObject)e.OriginalSource;
+            while ((src != null) && (src != chkSelectAll))
             {
-                // Header clicks, including the select-all check box, reach this branch, so the
-                // rows follow the header state. Clicks on the scroll bar fall into neither branch.
+                src = VisualTreeHelper.GetParent(src);
+            }
+
+            // "dep" ist "null", wenn Klick in DataGrid, aber nicht auf Zelle, Zeile oder Scrollbar
+            if ((dep == null) && (src != null))
+            {
+                // Header clicks reach this branch; only a click on the select-all check box makes
+                // the rows follow the header state. Clicks on the scroll bar fall into neither branch.
                 chkSelectAll_Click(sender, e);
             }
 
