@@ -502,7 +502,7 @@ namespace Mibelix.Banco.Auswertung
                 Global.gAusw.Variante = Global.eVariante.Kontostand;
                 // The range starts on the first day of the month, iAnzahl-1 months back. On 15
                 // March with iAnzahl 12, dVon is 1 April of the previous year.
-                Global.gAusw.dVon = dNow.AddMonths(-(iAnzahl - 1)).AddDays(-dNow.Day + 1);
+                Global.gAusw.dVon = dNow.AddDays(-dNow.Day + 1).AddMonths(-(iAnzahl - 1));
                 Global.gAusw.dBis = dNow;
                 Global.gAusw.Bereich = "letzte 12 Monate";
                 Global.gAusw.KontoID = -1;
