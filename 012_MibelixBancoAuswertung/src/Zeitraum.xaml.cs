@@ -148,8 +148,8 @@ namespace Mibelix.Banco.Auswertung
             txtAuswName.Text = Global.gAusw.Name;
             if (Global.gAusw.BisString != "" && Global.gAusw.BisString != null)
             {
-                dtVon.DisplayDate = Global.gAusw.dVon;
-                dtBis.DisplayDate = Global.gAusw.dBis;
+                dtVon.SelectedDate = Global.gAusw.dVon;
+                dtBis.SelectedDate = Global.gAusw.dBis;
                 rbVon.IsChecked = true;
                 if (Global.gAusw.BisString == "1")
                     rbBis.IsChecked = true;
@@ -202,6 +202,11 @@ namespace Mibelix.Banco.Auswertung
                     Global.gAusw.dBis = Global.GetLastDateForKonto(Global.gAusw.KontoID);
                     if (Global.gAusw.dVon == System.DateTime.MinValue || Global.gAusw.dBis == System.DateTime.MinValue)
                         return false;
+                }
+                else
+                {
+                    Global.gAusw.dVon = ctlBereich.DatumVonAsDate;
+                    Global.gAusw.dBis = ctlBereich.DatumBisAsDate;
                 }
             }
             else
