@@ -258,9 +258,9 @@ namespace Mibelix.Banco.Auswertung
                     }
                 }
 
-                // The three-argument FromArgb is given blue, green and red in that order.
+                // The three-argument FromArgb is given red, green and blue in that order.
                 Color mColor2 = new Color();
-                mColor2 = System.Drawing.Color.FromArgb(mBlue, mGreen, mRed);
+                mColor2 = System.Drawing.Color.FromArgb(mRed, mGreen, mBlue);
                 return mColor2;
             }
         }
