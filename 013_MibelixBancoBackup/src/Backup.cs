@@ -234,7 +234,11 @@ namespace Mibelix.Banco.Backup
                                 }
                                 WriteProgress("", false);
                             }
-                            catch{ }
+                            catch (Exception ex)
+                            {
+                                WriteProgress("Ein Fehler ist aufgetreten" + Environment.NewLine + ex.Message, false);
+                                WriteProgress("", false);
+                            }
                         }
                         else
                         {
@@ -353,7 +357,7 @@ namespace Mibelix.Banco.Backup
                             // Die Ordner aus Auszüge nur ermitteln
                             if ( Global.gDB != null) Global.gDB.Close();
                             Global.gDB = new Connection(b.Path, Connection.DBPasswort);
-                            iFiles = CopyAuszugFromDB(b.Path, sTo);
+                            iFiles = CopyAuszugFromDB(sVonDir, sTo);
                             Global.gDB.Close();
                             WriteProgress(" - " + iFiles.ToString() + " weiterer Kontoauszüge in MT940 Format", true);
                         }
@@ -385,7 +389,8 @@ namespace Mibelix.Banco.Backup
                             WriteProgress(" - " + iFiles.ToString() + " automatische Datensicherung(en)", true);
 
                             // ManuelleSichDatei   
-                            sVonDir = MibelixOption.GetSetting(MibelixOption.mibelixSettings.AOSetLastBackupDB);
+                            string sLastBackup = MibelixOption.GetSetting(MibelixOption.mibelixSettings.AOSetLastBackupDB);
+                            sVonDir = string.IsNullOrEmpty(sLastBackup) ? "" : Path.GetDirectoryName(sLastBackup);
                             sTo = sDir + "DatenSich\\";
                             mAnz = 0;
                             iFiles = CopyDirectoryFiles(sVonDir, sTo, "*.ab7");
@@ -638,13 +643,17 @@ namespace Mibelix.Banco.Backup
                 mAnz = 0;
                 for (int i = 0; i < myRecord.RecordCount; i++)
                 {
-                    s = Path.GetFileName(myRecord.GetValue("Auszug"));
-                    if (s != sPath && s != s1)
+                    string sAuszug = myRecord.GetValue("Auszug");
+                    s = string.IsNullOrEmpty(sAuszug) ? "" : Path.GetDirectoryName(sAuszug);
+                    if (s != sPath.TrimEnd('\\', '/') && s != s1)
                     {
-                        iHelp += CopyDirectoryFiles(sPath, s, "*.sta");
-                        iHelp += CopyDirectoryFiles(sPath, s, "*.pdf");
+                        mAnz = 0;
+                        iHelp += CopyDirectoryFiles(s, sTo, "*.sta");
+                        mAnz = 0;
+                        iHelp += CopyDirectoryFiles(s, sTo, "*.pdf");
                         s1 = s;
                     }
+                    myRecord.MoveNext();
                 }
                 return iHelp;
             }
