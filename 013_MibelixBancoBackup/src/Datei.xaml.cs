@@ -74,6 +74,11 @@ namespace Mibelix.Banco.Backup
                     // This has to run before ShowPreview and before the progress page loads, since
                     // it sets gSaveAllData and gSaveAllUsers from the chosen file and those flags
                     // pick the restore routine.
+                    if (grdSich.SelectedItem == null)
+                    {
+                        MessageBox.Show("Bitte wählen Sie einen Datensicherung aus.", "Daten wiederherstellen");
+                        return false;
+                    }
                     GetBackupType();
                 }
                 else if (txtDatei.Text.Trim() == "")
