@@ -175,8 +175,8 @@ namespace Mibelix.Banco.Backup
                 if (Global.gsPathDB_Restore == "" && Global.gDBName != "") Global.gsPathDB_Restore = Path.GetDirectoryName(Global.gDBName) + "\\";
 
                 // The log is created inside the common data folder. If that folder does not exist,
-                // the exception is thrown before the try can use sw, and the catch then fails on a
-                // null sw.
+                // the exception is thrown before sw is set, so the catch checks sw for null.
+                sw = null;
                 sw = new StreamWriter(Global.gsPathCommonData_Restore + "restore_info.txt");
                 nStep = "Restore Info: " + Global.gsPathCommonData_Restore + "restore_info.txt";
 
@@ -224,7 +224,7 @@ namespace Mibelix.Banco.Backup
                     // choice then applies to all later users.
                     if (Global.gsPathDB_Restore == "")
                     {
-                        if (Directory.Exists(Path.GetDirectoryName(ben.Path))) Global.gsPathDB_Restore = Path.GetDirectoryName(ben.Path); else Global.gsPathDB_Restore = Global.gsPathCommonData_Restore;
+                        if (Directory.Exists(Path.GetDirectoryName(ben.Path))) Global.gsPathDB_Restore = Path.GetDirectoryName(ben.Path) + "\\"; else Global.gsPathDB_Restore = Global.gsPathCommonData_Restore;
                     }
 
                     sw.WriteLine("CopyDirectoryFiles (DB) " + sDir + @"DB\ to " + Global.gsPathDB_Restore);
@@ -277,12 +277,12 @@ namespace Mibelix.Banco.Backup
             }
             catch (Exception e)
             {
-                sw.WriteLine(nStep);
-                sw.WriteLine(e.Message);
+                if (sw != null) sw.WriteLine(nStep);
+                if (sw != null) sw.WriteLine(e.Message);
                 if (Global.gProgress != null) Global.gProgress.Close();
                 Global.gProgress = null;
                 WriteProgress(nStep + System.Environment.NewLine + e.Message, false);
-                sw.Close();
+                if (sw != null) sw.Close();
                 return false;
             }
         }
@@ -301,6 +301,7 @@ namespace Mibelix.Banco.Backup
                 // The target folder is created first so that File.Copy does not fail on a missing
                 // directory.
                 if (!System.IO.Directory.Exists(sTo)) System.IO.Directory.CreateDirectory(sTo);
+                if (!System.IO.Directory.Exists(sFrom)) return 0;
                 string sFile = "";
                 foreach (string sName in Directory.GetFiles(sFrom, sPatten))
                 {
@@ -316,7 +317,7 @@ namespace Mibelix.Banco.Backup
             catch (Exception e)
             {
                 if (sw != null) sw.WriteLine("Catch: " + e.Message);
-                return 0;
+                throw;
             }
         }
 
