@@ -96,9 +96,10 @@ namespace Mibelix.Banco.Backup
             }
             catch (Exception e)
             {
-                // Copy errors are only recorded in gsInfo and are not thrown again, so
-                // AddFileToZip can still report success.
+                // Copy errors are recorded in gsInfo and thrown again, so
+                // AddFileToZip reports failure.
                 Global.gsInfo = "Ein Fehler ist aufgetreten (CopyStream): " + bufferSize.ToString() + ", " + bytesRead.ToString() + ", " + bytesWritten.ToString() + System.Environment.NewLine + e.Message;
+                throw;
             }
         }
 
@@ -203,11 +204,11 @@ namespace Mibelix.Banco.Backup
             {
 
                 fi = new FileInfo(fileToAdd);
-                // OpenOrCreate does not truncate the file. Writing a shorter archive over a longer
-                // existing file leaves the old trailing bytes in place.
-                fso = new FileStream(zipFilename, FileMode.OpenOrCreate);
+                // Create truncates an existing file, so no old trailing bytes remain after
+                // the new archive.
+                fso = new FileStream(zipFilename, FileMode.Create);
                 ozip = new ZipOutputStream(fso);
-                fsi = new FileStream(fi.FullName, FileMode.Open);
+                fsi = new FileStream(fi.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 
                 ozip.PutNextEntry(new ZipEntry(fi.Name));
                 buffer = new byte[intBufferSize];
