@@ -244,11 +244,13 @@ namespace Mibelix.Banco.Backup
             // no open connections.
             if (Global.gDBSQLServer.DBPath().IndexOf(".alfsql7") > 0)
             {
-                string sqlstring = "SELECT DB_NAME(dbid) as DBName, COUNT(dbid) as NoOfConnections, loginame as LoginName FROM sys.sysprocesses WHERE dbid > 0 GROUP BY dbid, loginame";
+                // Connections of this process (the wizard's own, open on this database while it
+                // checks) are left out, so only other programs count.
+                string sqlstring = "SELECT DB_NAME(dbid) as DBName, COUNT(dbid) as NoOfConnections, loginame as LoginName FROM sys.sysprocesses WHERE dbid > 0 AND hostprocess <> HOST_ID() GROUP BY dbid, loginame";
                 RecordSet rsTemp = new RecordSet(sqlstring, Global.gDBSQLServer);
                 string DBName = Path.GetFileNameWithoutExtension(Global.gDBSQLServer.DBPath());
                 rsTemp.MoveFirst();
-                while (rsTemp.EOF)
+                while (!rsTemp.EOF)
                 {
                     if (rsTemp.GetValue("DBName") == DBName) return true;
                     rsTemp.MoveNext();
