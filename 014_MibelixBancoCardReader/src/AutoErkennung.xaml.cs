@@ -187,6 +187,8 @@ namespace Mibelix.Banco.CardReader
                         if (!Global.gAktReader.IsConnected())
                         {
                            Global.WriteLog("AutoErkennung-CT-API", "IsConnected", "False");
+                           Alfctapi.FreeCTAPITreiber();
+                           Global.gAktReader.Dispose();
                            continue;
                         }
                         l.isSecurePIN = Global.gAktReader.HasSPE();
@@ -283,6 +285,7 @@ namespace Mibelix.Banco.CardReader
                   l.IsChipTAN = Global.gAktReader.IsChipTAN() ? "Ja" : "Nein";
                   l.Hersteller = GetHersteller(l.Reader);
                   grdReaders.Items.Add(l);
+                  bManuel = false;
                }
             }
             Global.WriteLog("AutoErkennung: PC/SC", "Reader added", Global.gReader);
@@ -327,10 +330,12 @@ namespace Mibelix.Banco.CardReader
       {
          Timeout t = new Timeout(Global.gTime1, Global.gTime2);
          t.ShowDialog();
-         if (t.DialogResult.HasValue)
+         if (t.DialogResult == true)
          {
             Global.gTime1 = t.Time1;
             Global.gTime2 = t.Time2;
+            txtT1.Text = t.Time1;
+            txtT2.Text = t.Time2;
          }
       }
 

@@ -68,6 +68,30 @@ namespace Mibelix.CardReader.Tests
         }
 
         [Fact]
+        public void Zeitueberschreitung_AbbrechenBehaeltDieZeiten_OkWirdGespeichert()
+        {
+            AutoErkennung ae = Global.gfrm.ae;
+            Global.gTime1 = Global.gTime2 = "30";
+            ae.OnLoad();
+            System.Reflection.MethodInfo btnTimeout = typeof(AutoErkennung).GetMethod("btnTimeout_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+            Timeout.OkTimes = null;
+            btnTimeout.Invoke(ae, new object[] { null, new RoutedEventArgs() });
+            Assert.Equal("30", Global.gTime1);
+            Assert.Equal("30", Global.gTime2);
+
+            Timeout.OkTimes = new[] { "45", "12" };
+            btnTimeout.Invoke(ae, new object[] { null, new RoutedEventArgs() });
+            ae.grdReaders.Items.Add(new clsLeser { Reader = "Leser A", Driver = "ctA.dll", Port = "1", isStandard = true });
+            Assert.True(ae.Plausi());
+
+            Global.gTime1 = Global.gTime2 = "";
+            Global.ReadIni();
+            Assert.Equal("45", Global.gTime1);
+            Assert.Equal("12", Global.gTime2);
+        }
+
+        [Fact]
         public void FertigStellen_OhneMarkiertenStandardleser_BleibtAufDerSeiteUndSpeichertNichts()
         {
             AutoErkennung ae = Global.gfrm.ae;

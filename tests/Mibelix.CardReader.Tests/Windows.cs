@@ -222,8 +222,26 @@ namespace Mibelix.Banco.CardReader
         public string Time1 = "";
         public string Time2 = "";
 
+        /// <summary>
+        /// How the user leaves the dialog: OK with these times, or (null) cancelling, after which WPF
+        /// gives DialogResult false and Time1/Time2 stay empty.
+        /// </summary>
+        public static string[] OkTimes;
+
         public Timeout(string T1, string T2)
         {
+        }
+
+        public new bool? ShowDialog()
+        {
+            base.ShowDialog();
+            DialogResult = OkTimes != null;
+            if (OkTimes != null)
+            {
+                Time1 = OkTimes[0];
+                Time2 = OkTimes[1];
+            }
+            return DialogResult;
         }
     }
 
