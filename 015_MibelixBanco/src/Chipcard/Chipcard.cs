@@ -95,10 +95,10 @@ namespace Mibelix.Banco.Chipcard
         public uint m_dwEventState; /// reader's updated current state after the update
         public uint m_cbAtr;       
         /// <summary>
-        /// SizeConst fixes the marshalled buffer at 32 bytes, and m_cbAtr tells how many hold the
+        /// SizeConst fixes the marshalled buffer at 36 bytes, and m_cbAtr tells how many hold the
         /// ATR.
         /// </summary>
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst=32)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst=36)]
         public byte[] m_rgbAtr;     /// Buffer that receives the card's answer to reset (ATR) string.
     }
 
