@@ -933,31 +933,31 @@ namespace Mibelix.Banco.Chipcard
                 // For 0x63FA to 0x63FE the low byte itself is the count in the text, e.g. 0xFE
                 // gives 254 tries.
                 case 0x63fe: // Verifikation failed, 254 further trys
-                    giErrorcode = MibelixError.PIN_WRONG_0;
+                    giErrorcode = MibelixError.PIN_WRONG_2;
                     gsErrorText = "Falsche PIN, Verifikation ist fehlgeschlagen - Noch 254 Versuche";
                     error = true;
                     break;
 
                 case 0x63fd: // Verifikation failed, 253 further trys
-                    giErrorcode = MibelixError.PIN_WRONG_0;
+                    giErrorcode = MibelixError.PIN_WRONG_2;
                     gsErrorText = "Falsche PIN, Verifikation ist fehlgeschlagen - Noch 253 Versuche";
                     error = true;
                     break;
 
                 case 0x63fc: // Verifikation failed, 252 further trys
-                    giErrorcode = MibelixError.PIN_WRONG_0;
+                    giErrorcode = MibelixError.PIN_WRONG_2;
                     gsErrorText = "Falsche PIN, Verifikation ist fehlgeschlagen - Noch 252 Versuche";
                     error = true;
                     break;
 
                 case 0x63fb: // Verifikation failed, 251 further trys
-                    giErrorcode = MibelixError.PIN_WRONG_0;
+                    giErrorcode = MibelixError.PIN_WRONG_2;
                     gsErrorText = "Falsche PIN, Verifikation ist fehlgeschlagen - Noch 251 Versuche";
                     error = true;
                     break;
 
                 case 0x63fa: // Verifikation failed, 250 further trys
-                    giErrorcode = MibelixError.PIN_WRONG_0;
+                    giErrorcode = MibelixError.PIN_WRONG_2;
                     gsErrorText = "Falsche PIN, Verifikation ist fehlgeschlagen - Noch 250 Versuche";
                     error = true;
                     break;
