@@ -21,8 +21,9 @@ namespace Mibelix.Banco.Db
     {
         public void Dispose()
         {
-            // Only forces a garbage collection and waits for finalizers; it does not close any
-            // connection, so callers still need Close() to release the database.
+            // Closes the connection through Close(), then forces a garbage collection and waits
+            // for finalizers.
+            Close();
             GC.Collect();
             GC.WaitForPendingFinalizers();
         }
@@ -368,7 +369,7 @@ namespace Mibelix.Banco.Db
         }
 
         /// <summary>
-        /// Commit failures are swallowed; the caller gets no signal that the commit failed.
+        /// Commit failures are rethrown wrapped in an Exception, so the caller learns that the commit failed.
         /// </summary>
         public void CommitTrans()
         {
@@ -385,8 +386,9 @@ namespace Mibelix.Banco.Db
                         mTransADO.Commit();
                 }
             }
-            catch
+            catch (Exception e)
             {
+                throw new Exception("Connection: CommitTrans" + Environment.NewLine + e.Message, e);
             }
         }
 
@@ -423,6 +425,8 @@ namespace Mibelix.Banco.Db
                 {
                     using (OleDbCommand cmd = conado.CreateCommand())
                     {
+                        if (mTransADO != null && mTransADO.Connection != null)
+                            cmd.Transaction = mTransADO;
                         cmd.CommandText = SQL;
                         cmd.ExecuteNonQuery();
                     }
