@@ -194,7 +194,7 @@ namespace Mibelix.Banco.Db
         }
 		public void RemoveRow()
 		{
-			dt.Rows[mPos].Delete();
+			CurrentRow().Delete();
 			mList = dt.Rows;
 		}
         public void Delete(bool bCommit=true)
@@ -203,7 +203,7 @@ namespace Mibelix.Banco.Db
             try
             {
                 if (bCommit && dbType != eDBType.SQL_Server) dt.AcceptChanges();
-                dt.Rows[mPos].Delete();
+                CurrentRow().Delete();
                 if (bCommit)
                 {
                     if (dbType == eDBType.Sqlite)
@@ -247,7 +247,6 @@ namespace Mibelix.Banco.Db
         }
         public void DeleteCommit()
         {
-            dt.AcceptChanges();
             if (dbType == eDBType.Sqlite)
             {
                 var scb = new System.Data.SQLite.SQLiteCommandBuilder(sdalite);
@@ -263,6 +262,7 @@ namespace Mibelix.Banco.Db
                 var scm = new System.Data.SqlClient.SqlCommandBuilder(sdaserver);
                 sdaserver.Update(dt);
             }
+            dt.AcceptChanges();
             mList = dt.Rows;
             mPos = mList.Count-1;
         }
@@ -290,6 +290,12 @@ namespace Mibelix.Banco.Db
             dt.DefaultView.RowFilter = sFilter;
             var dtView = dt.DefaultView.ToTable();
             mList = dtView.Rows;
+        }
+        private DataRow CurrentRow()
+        {
+            if (mList == dt.Rows)
+                return mList[mPos];
+            return dt.DefaultView[mPos].Row;
         }
 		public bool Find(string Key, string value)
 		{
@@ -335,7 +341,7 @@ namespace Mibelix.Banco.Db
         var lSearch = new List<string>();
         var lSearchPlus = new List<string>();
         var lSearchMinus = new List<string>();
-        var sA=Search.Split(new char[]{' '});
+        var sA=Search.Split(new char[]{' '}, StringSplitOptions.RemoveEmptyEntries);
         DataTable dt = new DataTable();
         foreach (string s in sA)
         {
@@ -350,7 +356,7 @@ namespace Mibelix.Banco.Db
                 sBed += sB + " like '%" + s.Replace("'", "''") + "%' or ";
             }
         }
-        sBed =sBed.Substring(0,sBed.Length-3) +") ";
+        sBed = lSearch.Count > 0 ? sBed.Substring(0,sBed.Length-3) +") " : "1=1) ";
         if (lSearchPlus.Count > 0)
         {
             sBed += "and (";
@@ -594,12 +600,12 @@ namespace Mibelix.Banco.Db
         
         public void SetBool(string Key, bool value)
 		{
-            try { mList[mPos][Key] = value; }
+            try { CurrentRow()[Key] = value; }
 			catch {}
 		}
 		public void SetLong(string Key, int value)
 		{
-			try { mList[mPos][Key] = value; }
+			try { CurrentRow()[Key] = value; }
 			catch {}
 		}
 		public void SetValue(string Key, string value)
@@ -608,16 +614,16 @@ namespace Mibelix.Banco.Db
 			{
                 if(value == null) value = string.Empty;
                 else if(value.Length<1) value = string.Empty;
-				mList[mPos][Key] = value;
+				CurrentRow()[Key] = value;
 			}
 			catch 
 			{
-				mList[mPos][Key] = string.Empty;
+				CurrentRow()[Key] = string.Empty;
 			}
 		}
         public void SetField(int Key, string value)
         {
-            try { mList[mPos][Key] = value; }
+            try { CurrentRow()[Key] = value; }
             catch { }
         }
 

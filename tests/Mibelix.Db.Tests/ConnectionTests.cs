@@ -64,6 +64,43 @@ namespace Mibelix.Db.Tests
         }
 
         [Fact]
+        public void RecordSet_GefiltertAendernLoeschenUndSuchen()
+        {
+            Connection c = TestDb.Neu();
+            c.Execute("INSERT INTO Empfänger (ID, Name) VALUES (1, 'Meier'), (2, 'Schulz'), (3, 'Huber')");
+            RecordSet rs = new RecordSet("SELECT * FROM Empfänger ORDER BY ID", c);
+            rs.Filter("Name = 'Schulz'");
+            rs.MoveFirst();
+            rs.SetValue("Name", "Schulze");
+            rs.Update();
+            rs.Filter("Name = 'Huber'");
+            rs.MoveFirst();
+            rs.Delete();
+            // nach einem Filter ohne Treffer bekommt ein neuer Satz seine Werte
+            rs.Filter("Name = 'Niemand'");
+            rs.AddNew();
+            rs.SetLong("ID", 4);
+            rs.SetValue("Name", "Neumann");
+            rs.Update();
+
+            rs = new RecordSet("SELECT * FROM Empfänger ORDER BY ID", c);
+            Assert.Equal(3, rs.RecordCount);
+            Assert.Equal("Meier", rs.GetValue("Name"));
+            rs.MoveNext();
+            Assert.Equal("Schulze", rs.GetValue("Name"));
+            rs.MoveNext();
+            Assert.Equal("Neumann", rs.GetValue("Name"));
+
+            // doppelte Leerzeichen und nur Pflichtbegriffe
+            Assert.True(rs.Search(c, "Empfänger", "Name", "Meier  Neumann"));
+            Assert.Equal(2, rs.RecordCount);
+            Assert.True(rs.Search(c, "Empfänger", "Name", "+Schul"));
+            Assert.Equal(1, rs.RecordCount);
+            Assert.Equal("Schulze", rs.GetValue("Name"));
+            c.Close();
+        }
+
+        [Fact]
         public void GetMax_VergibtAusgegebeneIDsNichtDoppelt()
         {
             Connection c = TestDb.Neu();
