@@ -31,10 +31,11 @@ namespace Mibelix.Banco.Db
         private eDBType dbType;
         private eDbServerType serverType;
         /// <summary>
-        /// Dispose only forces a garbage collection. It does not close the connections itself.
+        /// Dispose closes the OLE DB connection and forces a garbage collection. It does not close the SQLite connection itself.
         /// </summary>
         public void Dispose()
         {
+            if (!mbisSQLite && conado != null) { conado.Close(); conado.Dispose(); }
             System.GC.Collect();
             System.GC.WaitForPendingFinalizers();
         }
@@ -145,7 +146,9 @@ namespace Mibelix.Banco.Db
             {
                 if (mbisSQLite)
                 {
+                    consql.Open();
                     consql.ChangePassword(sPassword);
+                    consql.Close();
                 }
                 else
                 {
@@ -158,6 +161,7 @@ namespace Mibelix.Banco.Db
             catch
             {
                 // Any failure is reported as false and the exception is not passed on.
+                if (mbisSQLite && consql != null) consql.Close();
                 return false;
             }
             return true;
@@ -272,6 +276,7 @@ namespace Mibelix.Banco.Db
                 // back to running with their own transactions.
                 Params.bBeginTrans = false;
                 Params.mConn.Close();
+                throw;
             }
         }
         // BeginTransRS si r dangerous! SELECT liefert kein Ergebnis
@@ -303,6 +308,7 @@ namespace Mibelix.Banco.Db
             }
             catch
             {
+                throw;
             }
         }
 
@@ -374,6 +380,17 @@ namespace Mibelix.Banco.Db
             }
             catch (Exception e)
             {
+                if (mbisSQLite && !Params.bBeginTrans && consql != null)
+                {
+                    try
+                    {
+                        if (mTrans != null) { mTrans.Dispose(); mTrans = null; }
+                        consql.Close();
+                    }
+                    catch
+                    {
+                    }
+                }
                 throw new Exception("Connection: Execute" + Environment.NewLine + e.Message, e);
             }
             return true;
@@ -400,10 +417,10 @@ namespace Mibelix.Banco.Db
                         // this returns 42 and stores it as the new last value.
                         if (sTable == LastTable && Key == "ID" && (n <= LastID)) n = LastID + 1;
                         LastID = n; LastTable = sTable;
-                        daX.Dispose(); cmd.Dispose(); Close(); return n;
+                        daX.Dispose(); cmd.Dispose(); consql.Close(); return n;
                     }
                 }
-                daX.Dispose(); cmd.Dispose(); Close();
+                daX.Dispose(); cmd.Dispose(); consql.Close();
             }
             catch (Exception e) { consql.Close(); throw new Exception("MibelixConnection: GetMaxID" + Environment.NewLine + e.Message, e); }
             return 0;
@@ -489,6 +506,17 @@ namespace Mibelix.Banco.Db
                 {
                     mbPassword = false;
                     OpenSQLite(db, password);
+                    try
+                    {
+                        consql.Open();
+                        using (SQLiteCommand cmdTest = new SQLiteCommand("SELECT count(*) FROM sqlite_master", consql)) cmdTest.ExecuteScalar();
+                        consql.Close();
+                    }
+                    catch
+                    {
+                        consql.Dispose();
+                        consql = null;
+                    }
                     // The file is tried as Access only when no SQLite connection object exists and
                     // no password workaround flag is set. mbisSQLite then stays true only if the
                     // Access open also failed.
