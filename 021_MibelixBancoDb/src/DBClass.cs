@@ -143,7 +143,7 @@ namespace Mibelix.Banco.Db
                 Connection conLite = new Connection();
                 if (bCommit)
                     dt.AcceptChanges();
-                dt.Rows[mPos].Delete();
+                CurrentRow().Delete();
                 if (bCommit)
                 {
                     if (mbisSQLite)
@@ -242,6 +242,13 @@ namespace Mibelix.Banco.Db
             mList = d.Rows;
         }
 
+        private DataRow CurrentRow()
+        {
+            if (mList == dt.Rows)
+                return mList[mPos];
+            return dt.DefaultView[mPos].Row;
+        }
+
         public bool Search(Connection db, string Table, string Fields, string Search, string sOption = "")
         {
             string sql = "Select * from " + Table + " where (";
@@ -264,7 +271,7 @@ namespace Mibelix.Banco.Db
             SearchMinus = new List<string>();
 
             // alle Sucheingaben durchgehen und zuweisen, ob positiv, negativ oder allgemein suchend
-            spalte = Search.Split(' ');
+            spalte = Search.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string s in spalte)
             {
                 if (s[0] == '+')
@@ -285,7 +292,7 @@ namespace Mibelix.Banco.Db
                     sOR += fs + " like '%" + str.Replace("'", "''") + "%' or ";
                 }
             }
-            sOR = sOR.Substring(0, sOR.Length - 3) + ") ";
+            sOR = (sOR.Length > 0 ? sOR.Substring(0, sOR.Length - 3) : "1=1") + ") ";
             if (SearchPlus.Count > 0)
             {
                 sOR += "and (";
@@ -392,7 +399,7 @@ namespace Mibelix.Banco.Db
                 con.consql.Open();
                 cmdlite = new SQLiteCommand("Select Max(" + Key + ") from " + sTable, con.consql);
                 sdalite = new SQLiteDataAdapter(cmdlite);
-                dt = new DataTable();
+                DataTable dt = new DataTable();
                 sdalite.SelectCommand = cmdlite;
                 sdalite.Fill(dt);
                 if (dt.Rows.Count > 0)
@@ -689,7 +696,7 @@ namespace Mibelix.Banco.Db
                 con.consql.Open();
                 cmdlite = new SQLiteCommand(SQL, con.consql);
                 sdalite = new SQLiteDataAdapter(cmdlite);
-                dt = new DataTable();
+                DataTable dt = new DataTable();
                 sdalite.SelectCommand = cmdlite;
                 sdalite.Fill(dt);
                 if (dt.Rows.Count > 0)
@@ -722,9 +729,9 @@ namespace Mibelix.Banco.Db
         {
             try
             {
-                cmdado = new OleDbCommand(SQL, conn.conado);
-                sdaado = new OleDbDataAdapter(cmdado);
-                dt = new DataTable();
+                OleDbCommand cmdado = new OleDbCommand(SQL, conn.conado);
+                OleDbDataAdapter sdaado = new OleDbDataAdapter(cmdado);
+                DataTable dt = new DataTable();
                 sdaado.SelectCommand = cmdado;
                 sdaado.Fill(dt);
                 if (dt.Rows.Count > 0)
@@ -743,7 +750,7 @@ namespace Mibelix.Banco.Db
         {
             try
             {
-                mList[mPos][Key] = value;
+                CurrentRow()[Key] = value;
             }
             catch
             {
@@ -754,7 +761,7 @@ namespace Mibelix.Banco.Db
         {
             try
             {
-                mList[mPos][Key] = value;
+                CurrentRow()[Key] = value;
             }
             catch
             {
@@ -772,7 +779,7 @@ namespace Mibelix.Banco.Db
                     if (value.Length < 1)
                         value = string.Empty;
                 }
-                mList[mPos][Key] = value;
+                CurrentRow()[Key] = value;
             }
             catch
             {
@@ -783,7 +790,7 @@ namespace Mibelix.Banco.Db
         {
             try
             {
-                mList[mPos][Key] = value;
+                CurrentRow()[Key] = value;
             }
             catch
             {
