@@ -88,10 +88,9 @@ namespace Mibelix.Banco.Export
 		public const int EX_KA_AUT = 2;
 		public const int EX_KA_SUC = 3;
 		/// <summary>
-		/// Unlike the other kinds, this count is 2 although indices run to 3, so code sized by it
-		/// covers only EIN and KAT.
+		/// Four category columns, indices 0 through 3.
 		/// </summary>
-		public const int EX_KA_ROWS = 2;
+		public const int EX_KA_ROWS = 4;
 
 		/// <summary>
 		/// Names under which the chosen export columns and sort orders are stored; changing one
