@@ -32,6 +32,7 @@ namespace Mibelix.Banco.Export {
             InitializeComponent();
             mPassword = Password;
             mADOFile = sFile;
+            Global.gbADOSql = false;
         }
         /// <summary>
         /// SQL Server mode. This replaces the global connection and sets the global flag that

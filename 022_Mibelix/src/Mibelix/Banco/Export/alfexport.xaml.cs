@@ -140,11 +140,11 @@ namespace Mibelix.Banco.Export
             try
             {
                 // Mode flags are cleared before parsing so a value from an earlier window cannot
-                // leak into this run. gbADOSql is not cleared here and stays set until something
-                // else resets it.
+                // leak into this run.
                 Global.gbClipboard = false;
                 Global.gbAutoExport = false;
                 Global.gbAutoADO = false;
+                Global.gbADOSql = false;
                 Global.gbSofortExport = false;
                 Global.gbApp = false;
 
