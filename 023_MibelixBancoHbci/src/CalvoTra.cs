@@ -226,8 +226,8 @@ namespace Mibelix.Banco.Hbci
     }
 
     /// <summary>
-    /// The account list and KundenID are static, so every instance shares them. Clear on one
-    /// instance empties the list for all.
+    /// KundenID is static, so every instance shares it. Each instance keeps its own account
+    /// list, and Clear empties only that list.
     /// </summary>
     public class MibelixUPD
     {
@@ -235,7 +235,7 @@ namespace Mibelix.Banco.Hbci
         public int UPDVersion { get; set; }
 
         public List<MibelixUPDKonto> Konten { get { return m_Konten; } }
-        static private readonly List<MibelixUPDKonto> m_Konten = new List<MibelixUPDKonto>();
+        private readonly List<MibelixUPDKonto> m_Konten = new List<MibelixUPDKonto>();
 
         public void Clear()
         {
@@ -253,7 +253,7 @@ namespace Mibelix.Banco.Hbci
         }
 
         /// <summary>
-        /// Builds one account from a UPD segment and appends it to the shared list. Calling this
+        /// Builds one account from a UPD segment and appends it to this instance's list. Calling this
         /// twice for the same account adds a second entry.
         /// </summary>
         public void AddUPD(MibelixSegment seg)
