@@ -249,8 +249,7 @@ namespace Mibelix.Banco.Hbci
         /// </summary>
         public void IncrementSigID(string BLZ, string Benutzer)
         {
-            // Unlike SetSigID this does not call Save. Because GetBankNode reloads the file on
-            // every lookup, the raised value is lost unless something else saves before the next
+            // Like SetSigID this calls Save, because GetBankNode reloads the file on every
             // lookup.
             try
             {
@@ -258,6 +257,7 @@ namespace Mibelix.Banco.Hbci
                 int current = int.Parse(node.Value);
                 current++;
                 node.Value = current.ToString();
+                this.Save();
             }
             catch(Exception e)
             {
