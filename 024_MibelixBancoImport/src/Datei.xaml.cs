@@ -246,7 +246,7 @@ namespace Mibelix.Banco.Import
 
             // Trimming "\\" turns "C:\\" into "C:", which is then checked with Directory.Exists.
             // If that fails, the dialog opens in the parent folder of gsPathAppData.
-            string sRoot = System.IO.Directory.GetDirectoryRoot(txtDatei.Text).Trim(new char[] { '\\' });
+            string sRoot = string.IsNullOrWhiteSpace(txtDatei.Text) ? "" : System.IO.Directory.GetDirectoryRoot(txtDatei.Text).Trim(new char[] { '\\' });
             if (!System.IO.Directory.Exists(sRoot))
                 dlg.InitialDirectory = System.IO.Path.GetDirectoryName(Global.gsPathAppData);
             else
