@@ -54,10 +54,11 @@ namespace Mibelix.Banco.Import
         /// <summary>
         /// Adapts the visible formats to the import type from the start page. Every branch checks
         /// CSV so that a format hidden for the new type cannot stay selected. WPF raises Checked
-        /// only on a change, so when CSV was already checked, rbCSV_Checked does not run again.
+        /// only on a change, so when CSV was already checked, rbCSV_Checked is called directly.
         /// </summary>
         public void ShowFormats()
         {
+            bool csvWasChecked = rbCSV.IsChecked == true;
             //Dateiformat anpassen
             switch (Global.gImport)
             {
@@ -129,6 +130,8 @@ namespace Mibelix.Banco.Import
                     rbCSV.IsChecked = true;
                     break;
             }
+            if (csvWasChecked && rbCSV.IsChecked == true)
+                rbCSV_Checked(rbCSV, new RoutedEventArgs());
         }
 
         private void rbCSV_Checked(object sender, RoutedEventArgs e)
