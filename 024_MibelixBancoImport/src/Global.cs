@@ -630,13 +630,13 @@ namespace Mibelix.Banco.Import
                     }                    
                 }
                 // After this the single remaining separator is turned back into a comma. Any text
-                // after a blank is cut off, so "12.50 EUR" gives "12,50". Without a separator
+                // after a blank behind the separator is cut off, so "12.50 EUR" gives "12,50". Without a separator
                 // ",00" is appended, so "12" gives "12,00".
                 sBetrag = sBetrag.Replace(",", ".");
                 p = sBetrag.IndexOf(".");
                 if (p > 0)
                 {
-                    b = sBetrag.IndexOf(" ");
+                    b = sBetrag.IndexOf(" ", p);
                     if (b < 0)
                         sBetrag = sBetrag.Substring(0, p) + "," + sBetrag.Substring(p + 1);
                     else
