@@ -236,6 +236,7 @@ namespace Mibelix.Banco.Import
             // Resets the shared statics, because the next wizard instance in the same process
             // reads them.
             Global.gfrmImport = null;
+            this.Dispatcher.UnhandledException -= new DispatcherUnhandledExceptionEventHandler(this.OnDispatcherUnhandledException);
             Global.gbMultiPay = false;
             Global.gbOPOS = false;
             Global.gImport = Global.eImport.Umsätze;
