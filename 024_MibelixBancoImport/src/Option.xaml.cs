@@ -225,10 +225,10 @@ namespace Mibelix.Banco.Import
                 if (sLasTyp != "")
                 {
                     rbLas.IsChecked = true;
-                    // CORE and COR1 both map to index 2, B2B to index 1, and any other non-empty
+                    // COR1 maps to index 2, B2B to index 1, and CORE or any other non-empty
                     // type to index 0, matching the order in which rbSammel_Click and
                     // rbEinzel_Click fill cbTyp.
-                    if (sLasTyp == "COR1" || sLasTyp=="CORE")
+                    if (sLasTyp == "COR1")
                         cbTyp.SelectedIndex = 2;
                     else if (sLasTyp == "B2B")
                         cbTyp.SelectedIndex = 1;
