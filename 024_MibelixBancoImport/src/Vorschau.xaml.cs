@@ -178,8 +178,9 @@ namespace Mibelix.Banco.Import
 
         /// <summary>
         /// Walks from the last row to the first so RemoveAt(i) never shifts an index still to be
-        /// visited. Row i must correspond to entry i of the list for the current import kind.
-        /// Payment orders are filtered by CheckZahlungen instead.
+        /// visited. Row i must correspond to entry i of the list for the current import kind;
+        /// for transactions UmsIndex skips the split rows. Payment orders are filtered by
+        /// CheckZahlungen instead.
         /// </summary>
         public void CheckRows()
         {
@@ -194,7 +195,9 @@ namespace Mibelix.Banco.Import
                     switch (Global.gImport)
                     {
                         case Global.eImport.Umsätze:
-                            Global.gUms.RemoveAt(i);
+                            int iUms = UmsIndex(i);
+                            if (iUms > -1)
+                                Global.gUms.RemoveAt(iUms);
                             break;
                         case Global.eImport.Empfänger:
                             Global.gEmpf.RemoveAt(i);
@@ -217,6 +220,23 @@ namespace Mibelix.Banco.Import
         }
 
         /// <summary>
+        /// Returns the booking index whose main grid row is iRow, or -1 for a split booking row.
+        /// </summary>
+        private int UmsIndex(int iRow)
+        {
+            int iStart = 0;
+            for (int k = 0; k < Global.gUms.Count; k++)
+            {
+                if (iStart == iRow)
+                    return k;
+                iStart += 1 + Global.gUms[k].SplittBuchungen().Count();
+                if (iStart > iRow)
+                    return -1;
+            }
+            return -1;
+        }
+
+        /// <summary>
         /// Consumes grid rows from the last one backwards, one per order. The lists are walked from
         /// their end so that RemoveAt(j) leaves lower indices valid. The grid must have at least as
         /// many rows as both order lists together.
@@ -226,7 +246,7 @@ namespace Mibelix.Banco.Import
             int i;
             int iCol = grdVorschau.Items.Count - 1;
 
-            for (i = 0; i < 2; i++)
+            for (i = 1; i > -1; i--)
             {
                 for (int j = Global.gAuftraege[i].Count - 1; j > -1; j--)
                 {
