@@ -200,6 +200,7 @@ namespace Mibelix.Banco.Import
             int iKontoID = 0;
             string sIBAN = "";
             string sBIC = "";
+            int iAnzorders = 1;
             try
             {
                 for (int i = 0; i < 2; i++)
@@ -208,7 +209,6 @@ namespace Mibelix.Banco.Import
                     // not close an empty group.
                     iAnz = Global.gAuftraege[i].Count > 0 ? Global.gAuftraege[i][0].DateiNr : 0;
                     iCount = 0;
-                    int iAnzorders = 1;
                     dSammelSumme = 0;
                     foreach (MibelixAuftrag a in Global.gAuftraege[i])
                     {
@@ -218,7 +218,7 @@ namespace Mibelix.Banco.Import
                         if (iAnz != a.DateiNr)
                         {
                             iKontoID = Global.gfrmImport.k.GetKontoID(sBIC, sIBAN);
-                            // iAnzorders restarts at 1 for each list. GenerateOrderFromXML
+                            // iAnzorders counts on across both lists. GenerateOrderFromXML
                             // subtracts 1 from it to get the file index.
                             GenerateOrderFromXML(iAnzorders++, iCount, dSammelSumme, iKontoID, i);
                             if(i == 0)
@@ -724,6 +724,8 @@ namespace Mibelix.Banco.Import
             }
             catch (Exception e)
             {
+                Global.gDB.RollbackTrans();
+                Global.CloseProgress();
                 MessageBox.Show("Es sind Fehler aufgetreten und es wurden keine Aufträge übernommen." + Environment.NewLine + e.Message, "Einzelaufträge importieren");
                 return false;
             }
@@ -1030,6 +1032,7 @@ namespace Mibelix.Banco.Import
             double dBetrag = 0;
             double dSammelsumme = 0;
             int iKontoID = 0;
+            bool bInTrans = false;
             // With automatic assignment, the batch's account comes from the first order of the
             // batch.
             if (!Global.gbAutoKonto)
@@ -1093,6 +1096,7 @@ namespace Mibelix.Banco.Import
                 // One transaction per batch, so earlier batches stay committed if a later one
                 // fails.
                 Global.gDB.BeginTrans();
+                bInTrans = true;
                 rsBatch.AddNew();
                 rsBatch.SetLong("ID", iSammelID);
                 rsBatch.SetLong("KontoID", iKontoID);
@@ -1176,7 +1180,7 @@ namespace Mibelix.Banco.Import
                     rs.SetValue("Name", sName);
                     rs.SetLong("Turnus", iAnz);
                     rs.SetLong("SammelID", iSammelID);
-                    rs.SetValue("GläubigerID", Global.gAuftraege[iInd][0].GläubigerID);
+                    rs.SetValue("GläubigerID", Global.gAuftraege[iInd][iStart].GläubigerID);
                     rs.SetValue("Datum", MibelixProcs.ConvDateString2HBCI(DateTime.Now.ToShortDateString()));
                     rs.SetValue("Zeit", MibelixProcs.ConvTime2HBCI(DateTime.Now));
                     rs.Update();
@@ -1188,12 +1192,18 @@ namespace Mibelix.Banco.Import
                 rsBatch.SetLong("Anzahl", iAnz);
                 rsBatch.Update();
                 Global.gDB.CommitTrans();
+                bInTrans = false;
                 rs.Close();
                 rsBatchSingle.Close();
                 rsBatch.Close();
             }
             catch (Exception e)
             {
+                if (bInTrans)
+                {
+                    Global.gDB.RollbackTrans();
+                    iAnz = 0;
+                }
                 Global.gDB.Execute("Delete from Aufträge where ID = " + iAId.ToString());
                 Global.gDB.Execute("Delete from Sammeleinzel where SammelID = " + iSammelID.ToString());
                 MessageBox.Show("Es sind Fehler aufgetreten und es wurden keine Aufträge übernommen." + Environment.NewLine + Global.gAuftraege[0].Count.ToString() + ", " + Global.gAuftraege[1].Count.ToString() + Environment.NewLine + e.Message, "Sammelaufträge importieren");
@@ -1300,6 +1310,11 @@ namespace Mibelix.Banco.Import
                                     rs.SetValue("Kontonummer", e.IBAN);
                                     rs.SetValue("Bankleitzahl", e.BIC);
                                 }
+                            }
+                            else
+                            {
+                                rs.SetValue("Kontonummer", e.IBAN);
+                                rs.SetValue("Bankleitzahl", e.BIC);
                             }
                             rs.SetLong("Typ", e.Typ);
                             // The two name lines are stored tab-separated in one field.
