@@ -8,6 +8,7 @@ namespace Mibelix.Banco.Login
     public partial class UserDat : Mibelix.Banco.Wizard.MibelixWizardPage
     {
         int mUserID = 0;
+        bool mDbCreated = false;
         const string DB_PWD = "DB_PASSWORD_PLACEHOLDER";
 
         public UserDat()
@@ -108,8 +109,9 @@ namespace Mibelix.Banco.Login
                 // does not overwrite and would throw.
                 System.IO.File.Delete(txtDb.Text);
             }
+            mDbCreated = false;
             NeueDatenbank();
-            return true;
+            return mDbCreated;
         }
 
         private void txtUserPwd_PasswordChanged(object sender, System.Windows.RoutedEventArgs e)
@@ -132,7 +134,7 @@ namespace Mibelix.Banco.Login
             {
                 // The name is stored trimmed, while the existence check and ChangePassword get it
                 // as typed.
-                Procs.AddUser(mUserID, txtUser.Text.Trim(), txtDb.Text, txtOpt.Text);
+                mDbCreated = Procs.AddUser(mUserID, txtUser.Text.Trim(), txtDb.Text, txtOpt.Text);
             }
         }
 
