@@ -147,7 +147,10 @@ namespace Mibelix.Banco.Login
                                 user.Aktiv = false;
                             }
                             else
+                            {
                                 doneAktiv = true;
+                                ActiveUser = user;
+                            }
                         }
 
                         user.IniFile = MibelixOption.GetFullPath(dir, rs.GetValue("IniDatei"));
