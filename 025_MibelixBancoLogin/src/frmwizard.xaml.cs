@@ -47,6 +47,8 @@ namespace Mibelix.Banco.Login
 
         private bool _DemoDaten;
 
+        private string msNewUserName;
+
         public bool DemoDaten
         {
             get { return _DemoDaten; }
@@ -55,7 +57,7 @@ namespace Mibelix.Banco.Login
 
         public string NewUserName
         {
-            get { return tabUserDat.txtUser.Text; }
+            get { return tabUserDat != null ? tabUserDat.txtUser.Text : msNewUserName; }
         }
 
         private void DoInit()
@@ -100,6 +102,7 @@ namespace Mibelix.Banco.Login
         /// </summary>
         private void CloseAll()
         {
+            if (tabUserDat != null) msNewUserName = tabUserDat.txtUser.Text;
             if (tabStart != null) tabStart.Close();
             tabNeuUser.Close();
             tabPfade.Close();
