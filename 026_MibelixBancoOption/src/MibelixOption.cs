@@ -801,7 +801,7 @@ namespace Mibelix.Banco.Option
         string prgPathCurUser = GetSettDefaultPath(false);
 
         // fehlende Verzeichnisse anlegen
-        if (!System.IO.Directory.Exists(CurUser))
+        if (!string.IsNullOrEmpty(CurUser) && !System.IO.Directory.Exists(CurUser))
         {
             System.IO.Directory.CreateDirectory(CurUser);
         }
@@ -861,7 +861,7 @@ namespace Mibelix.Banco.Option
         string prgPathCurUser = GetSettDefaultPath(false);
 
         // fehlende Verzeichnisse anlegen
-        if (!System.IO.Directory.Exists(CurUser))
+        if (!string.IsNullOrEmpty(CurUser) && !System.IO.Directory.Exists(CurUser))
         {
             System.IO.Directory.CreateDirectory(CurUser);
         }
