@@ -107,6 +107,7 @@ namespace Mibelix.Banco.Parser
 
 			// GetNextXMLBlock keeps its position in mPos between calls. The loop ends when no
 			// further complete <Document>...</Document> block lies after that position.
+			mPos = 0;
 			sCAMTBlock = this.GetNextXMLBlock(sCAMT);
 			while (sCAMTBlock != "")
 			{
@@ -293,6 +294,7 @@ namespace Mibelix.Banco.Parser
 			string sNr = "";
 			bool bCredit = false;
 			string currElementName = "";
+			bool bTxDtls = false;
 
 			ums.Ref = "NONREF";
 
@@ -351,6 +353,7 @@ namespace Mibelix.Banco.Parser
 							break;
 
 						case "Ntry":
+							bTxDtls = false;
 							foreach (XElement xE1 in XElement.Descendants())
 							{
 								// This branch also fires for every nested Amt under the entry. The
@@ -385,6 +388,7 @@ namespace Mibelix.Banco.Parser
 										// are copied into every transaction of this entry.
 										if (xE2.Name.LocalName == "TxDtls")
 										{
+											bTxDtls = true;
 											ums.Konto.IBAN = sIBAN;
 											ums.Konto.BIC = sBIC;
 											ums.Konto.Waehrung = sWaehrung;
@@ -406,6 +410,21 @@ namespace Mibelix.Banco.Parser
 										}
 									}
 								}
+							}
+							if (!bTxDtls)
+							{
+								ums.Konto.IBAN = sIBAN;
+								ums.Konto.BIC = sBIC;
+								ums.Konto.Waehrung = sWaehrung;
+								GetUmsatzDaten053(XElement, ums, bCredit);
+								ums.Buchungsdatum = sVorDate;
+								ums.Wertstellungsdatum = sDate;
+								if (ums.Betrag.Betrag == null || ums.Betrag.Betrag.Trim().Length < 1 || ums.Betrag.Betrag.Trim() == "-")
+									ums.Betrag.Betrag = sBetrag;
+								ums.BetragAsString = ums.Betrag.Betrag;
+								m_Umsaetze.Add(ums);
+								ums = new MibelixUmsatz();
+								ums.Ref = "NONREF";
 							}
 							break;
 					}
@@ -658,7 +677,7 @@ namespace Mibelix.Banco.Parser
 							bCredit = true;
 							bRealCredit = true;
 						}
-						else if (ums.Betrag.Betrag.Trim().Length > 0 && !bRealCredit && ums.Betrag.Betrag != "0,00")
+						else if (!string.IsNullOrEmpty(ums.Betrag.Betrag) && ums.Betrag.Betrag.Trim().Length > 0 && !bRealCredit && ums.Betrag.Betrag != "0,00")
 						{
 							bRealCredit = true;
 							ums.Betrag.Betrag = "-" + ums.Betrag.Betrag;
@@ -700,7 +719,7 @@ namespace Mibelix.Banco.Parser
 						break;
 
 					case "BkTxCd":
-						sPaymInf = clsGlobal.GetInnerText(XElement, "Cd");
+						sPaymInf = clsGlobal.GetInnerText(XElement, "Prtry", "Cd");
 						sCatg = sPaymInf.Split('+');
 						if (sCatg.Count() > 0) ums.Buchungskey = sCatg[0];
 						if (sCatg.Count() > 1) ums.GVCode = sCatg[1];
@@ -717,9 +736,9 @@ namespace Mibelix.Banco.Parser
 				}
 			}
 			ums.GlaubigerID = sGlaeubigerID;
-			// When TxDtls carries no indicator and the entry is not a credit, the amount is
-			// negated here. "0,00" stays unsigned.
-			if (!bCrSet && !bCredit && ums.Betrag.Betrag != "0,00")
+			// When TxDtls carries no indicator, or its indicator came before the amount, and the
+			// entry is not a credit, the amount is negated here. "0,00" stays unsigned.
+			if ((!bCrSet || !bRealCredit) && !bCredit && ums.Betrag.Betrag != "0,00")
 				ums.Betrag.Betrag = "-" + ums.Betrag.Betrag;
 
 			if (bUeberweisung)
@@ -1054,9 +1073,14 @@ namespace Mibelix.Banco.Parser
 						sGID = rs.GetValue("GläubigerID").Trim();
 						if (sGID != "")
 						{
-							// The Cdtr element exists here only if a name was written, because
-							// Element returns null otherwise.
+							// Without a written name no Cdtr element exists yet, so one is added
+							// for the identifier.
 							XElement xECdtr = xERltdPties.Element(xNSCamt + "Cdtr");
+							if (xECdtr == null)
+							{
+								xECdtr = new XElement(xNSCamt + "Cdtr");
+								xERltdPties.Add(xECdtr);
+							}
 							xECdtr.Add(clsGlobal.CreateElement(xNSCamt, "Id", "PrvtId", "Othr", "Id", sGID));
 						}
 
