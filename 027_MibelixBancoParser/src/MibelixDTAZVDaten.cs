@@ -217,9 +217,12 @@ namespace Mibelix.Banco.Parser
             }
             catch
             {
-                // A short or cut-off input throws from Substring and ends here; T or Z may still
-                // be null then, so DTAZV2Data can fail afterwards.
+                // A short or cut-off input throws from Substring and ends here; records not yet
+                // read are created empty so that DTAZV2Data still has objects to read from.
                 zvData = new MibelixDTAZVDaten();
+                if (Q == null) Q = new MibelixDTAZVQRecord();
+                if (T == null) T = new DtazvTRecord();
+                if (Z == null) Z = new DtazvZRecord();
                 return false;
             }
             return true;
@@ -263,7 +266,10 @@ namespace Mibelix.Banco.Parser
             // The date field is yyMMdd; it is rebuilt as dd.MM.20yy, so for example 240315 becomes
             // 15.03.2024, and conversion uses the current culture.
             strYear = Q.Get(DTAZVConstants.DTAZV_Q_8).Substring(4, 2) + "." + Q.Get(DTAZVConstants.DTAZV_Q_8).Substring(2, 2) + ".20" + Q.Get(DTAZVConstants.DTAZV_Q_8).Substring(0, 2);
-            zvData.AusfDatum = Convert.ToDateTime(strYear);
+            // The empty record made for input that could not be parsed has no date and keeps
+            // the default.
+            if (Q.Get(DTAZVConstants.DTAZV_Q_8).Trim() != "")
+                zvData.AusfDatum = Convert.ToDateTime(strYear);
 
             zvData.Konto.Waehrung = T.Get(DTAZVConstants.DTAZV_T_4a);
             zvData.GegenBank.Name = T.Get(DTAZVConstants.DTAZV_T_9b).Substring(0, 35).Trim();
