@@ -10,7 +10,7 @@ namespace Mibelix.Banco.Parser
     public class MibelixHbciText
     {
         private IList<string> sText;
-        private int ind;
+        private int ind = -1;
         public MibelixHbciText() { sText = new List<string>(); }
         public MibelixHbciText(string s)
         {
