@@ -524,10 +524,10 @@ namespace Mibelix.Banco.Parser
                             clsUmsatz.SaldoVor = getSaldo(sLine, 5, true);
                             break;
                         case ":61:":
-                            // ":61:" lines can wrap. The rest is read up to the next ":86:", and
-                            // that ":86:" line is handed back through sTemp so it becomes the next
-                            // line processed.
-                            sLine += GetRestLines(smt940, ref sTemp, ":86:",false);
+                            // ":61:" lines can wrap. The rest is read up to the next ":86:" or
+                            // ":61:", and that line is handed back through sTemp so it becomes the
+                            // next line processed.
+                            sLine += GetRestLines(smt940, ref sTemp, ":86:",true);
                             SetUmsatzData(clsUmsatz, sLine);
                             sLine = sTemp;
                             break;

@@ -184,10 +184,10 @@ namespace Mibelix.Banco.Parser
                         case ":13D:":
                                        break;
 
-                        // The :61: line absorbs its continuation lines up to the next :86:. The
-                        // stopping line comes back in sTemp and becomes the current line, so it is
-                        // not read twice.
-                        case ":61:":   sLine = sLine + GetRestLines(smt942, ref sTemp, ":86:", false);
+                        // The :61: line absorbs its continuation lines up to the next :86: or
+                        // :61:. The stopping line comes back in sTemp and becomes the current
+                        // line, so it is not read twice.
+                        case ":61:":   sLine = sLine + GetRestLines(smt942, ref sTemp, ":86:", true);
                                        SetUmsatzData(ums, sLine);
                                        sLine = sTemp;
                                        break;
