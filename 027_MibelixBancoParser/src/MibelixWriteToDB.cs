@@ -448,8 +448,8 @@ namespace Mibelix.Banco.Parser
                     }
 
                 // When no counter account is given, it is taken from the first 15 purpose lines
-                // that start with "KTO/BLZ" or "SB-UEB.". The line is split at the first "/" or
-                // space.
+                // that start with "KTO/BLZ" or "SB-UEB.". A "KTO/BLZ" line is split at the "/"
+                // after that prefix, an "SB-UEB." line at the first space.
                 if (ums.GegenKonto.Nummer == "" && ums.GegenKonto.BLZ == "")
                 {
                     //max 15 zeilen nach Iban und Kontonr. prüfen
@@ -467,11 +467,11 @@ namespace Mibelix.Banco.Parser
                             {
                                 if (sVWZ.Substring(0, 7) == "KTO/BLZ")
                                 {
-                                    i = sVWZ.IndexOf("/");
+                                    i = sVWZ.IndexOf("/", 7);
                                     if (i > -1)
                                     {
-                                        ums.GegenKonto.Nummer = sVWZ.Substring(0, i);
-                                        ums.GegenKonto.BLZ = sVWZ.Substring(i);
+                                        ums.GegenKonto.Nummer = sVWZ.Substring(7, i - 7).Trim();
+                                        ums.GegenKonto.BLZ = sVWZ.Substring(i + 1).Trim();
                                     }
                                 }
                                 else if (sVWZ.Substring(0, 7) == "SB-UEB.")
@@ -676,7 +676,7 @@ namespace Mibelix.Banco.Parser
             rs.MoveFirst();
             while (!rs.EOF)
             {
-                if (Math.Abs(MibelixProcs.BetragWert(rs.GetValue("Betrag"))) !=
+                if (Math.Abs(MibelixProcs.BetragWert(rs.GetValue("Betrag"))) ==
                         Math.Abs(MibelixProcs.BetragWert(ums.Betrag.Betrag)))
                 {
                     if ((ums.GegenKonto.BLZ != "") & ums.GegenKonto.Nummer != "")
@@ -1206,8 +1206,9 @@ namespace Mibelix.Banco.Parser
                     rs.SetLong("Status", ((int)MibelixEnum.Status.Abgeglichen));
                     rs.Update();
                 }
+                return true;
             }
-            return true;
+            return false;
         }
         /// <summary>
         /// CompareKontoBLZ
