@@ -218,6 +218,7 @@ namespace Mibelix.Syleno.Cardreader
                 oLeser.IsSecoder = MibelixChipcard.IsSecoder();
                 grdReaders.Items.Add(oLeser);
                 Global.WriteLog("AutoErkennung: PC/SC", "Reader added", Global.gReader);
+                bManuel = false;
             }
             catch (Exception ex)
             {
@@ -261,9 +262,8 @@ namespace Mibelix.Syleno.Cardreader
         {
             Timeout oDlg = new Timeout(Global.gTime1, Global.gTime2);
             oDlg.ShowDialog();
-            // Any DialogResult set by the dialog, true or false, takes over the times. Closing it
-            // without a result keeps the old values.
-            if (oDlg.DialogResult != null)
+            // Only OK takes over the times. Cancelling or closing the dialog keeps the old values.
+            if (oDlg.DialogResult == true)
             {
                 Global.gTime1 = oDlg.Time1;
                 Global.gTime2 = oDlg.Time2;
