@@ -341,9 +341,9 @@ namespace Mibelix.Banco.Scraping
             // makes Convert throw here.
             int _temp = Convert.ToInt32(datumJahrTemp[datumTempCounter]);
 
-            // Strips only trailing non-digits, e.g. "14." becomes "14". A single-digit day stays
-            // one digit, so "5." gives "2019035".
-            dateDay = Regex.Replace(dateDay, "[^0-9]+$", "");
+            // Strips only trailing non-digits, e.g. "14." becomes "14". A single-digit day is
+            // padded to two digits, so "5." in March 2019 gives "20190305".
+            dateDay = Regex.Replace(dateDay, "[^0-9]+$", "").PadLeft(2, '0');
 
             // A year later than the current one is replaced by the current year, so no booking
             // date lies in a future year.
@@ -680,6 +680,7 @@ namespace Mibelix.Banco.Scraping
                 Log.Write("DoUmsaetzeSantander: Bis Datum   " + BisDatum);
                 mfrm.DoScrape += new frmBrowser.DoScrapeDelegate(pDoScrapeSantander);
                 mfrm.DocumentComplete += new frmBrowser.DocumentCompleteDelegate(pDocumentCompleteSantander);
+                tmrSantander.Tick -= TmrSantander_Tick;
                 tmrSantander.Tick += TmrSantander_Tick;
 
                 _maxProgress = _formElements.Count;
@@ -808,7 +809,10 @@ namespace Mibelix.Banco.Scraping
                 {
                     if (!last)
                         schritt++;
+                    int akt = schritt;
                     pScrapeSantander(out bool stopTimer);
+                    // In single-step mode only the buttons move the step.
+                    schritt = akt;
                 }
             }
             else
@@ -923,8 +927,8 @@ namespace Mibelix.Banco.Scraping
                 case "umsätze":
                     {
                         // Returns without moving on until at least one transaction has been read.
-                        // There is no retry limit, so this waits forever on an empty list.
-                        if (!ParseUmsaetzeSantander())
+                        // Once the retries run out, an empty list lets the run move on.
+                        if (!ParseUmsaetzeSantander() && timerRetry > 0)
                         {
                             Log.Write("  Element " + element_type + " nicht gefunden - warten");
                             return;
