@@ -341,9 +341,9 @@ namespace Mibelix.Banco.Scraping
 
         private void DoSendKeys(string keys)
         {
-            // SendKeys treats + ^ % ~ ( ) as modifiers or grouping, so each one is wrapped in
+            // SendKeys treats + ^ % ~ ( ) { } [ ] as special characters, so each one is wrapped in
             // braces to be typed literally. For example, "a+b(1)" becomes "a{+}b{(}1{)}".
-            string keys2 = Regex.Replace(keys, @"[+^%~()]", "{$0}");
+            string keys2 = Regex.Replace(keys, @"[+^%~(){}\[\]]", "{$0}");
             // With Caps Lock on, a leading {CAPSLOCK} toggles it off first, so letters arrive in
             // the case they were given.
             if (Control.IsKeyLocked(Keys.CapsLock))
@@ -763,9 +763,9 @@ namespace Mibelix.Banco.Scraping
                     }
                     break;
             }
-            // This is reached only when a step completes. It moves on and gives the next step a
-            // full set of retries.
-            schritt = schritt + 1;
+            // This is reached only when a step completes. Outside single-step mode it moves on, and
+            // the next step gets a full set of retries.
+            if (SingleStepDebug == false) schritt = schritt + 1;
             timerRetry = 30;
 
 
