@@ -908,6 +908,7 @@ namespace Mibelix.Banco.Scraping
                     TanDialogCount++;
                     Log.Write("TANAuswahlDKB: Find RadioButtons");
                     listResults.Clear();
+                    listLabels.Clear();
                     HtmlResult r = _myBrowser.Find(ElementType.RadioButton, FindBy.Class, "radio");
                     Log.Write("TANAuswahlDKB: Find RadioButtons Exists = " + r.Exists.ToString());
                     r.Click();
