@@ -184,9 +184,9 @@ namespace Mibelix.Banco.Scraping
                                     xpathHtmlNodeCollection = rootNode.SelectNodes(xmlPathDynaReplaces);
                                 }
                             }
-                            // If the collection is still null at this point, reading Count throws
-                            // and the outer catch ends parsing for this call.
-                            if (xpathHtmlNodeCollection.Count != myUmsatzListHelper.Count)
+                            // If the collection is still null at this point, the merge is skipped
+                            // and the rule yields no nodes.
+                            if (xpathHtmlNodeCollection != null && xpathHtmlNodeCollection.Count != myUmsatzListHelper.Count)
                             {
                                 string searchby = "";
                                 try
@@ -1027,9 +1027,9 @@ namespace Mibelix.Banco.Scraping
                         }
                     }
 
-                    // This runs once per rule inside the rule loop, each time over the whole
-                    // helper list. The same filter applies: FilteredAmount on the amount, and
-                    // booking date plus amount are required.
+                    // This runs once per rule inside the rule loop, over the rows that rule added
+                    // to the helper list, which is then cleared. The same filter applies:
+                    // FilteredAmount on the amount, and booking date plus amount are required.
                     if (Umsaetze == null)
                     {
                         Umsaetze = new List<Umsatz>();
@@ -1047,6 +1047,7 @@ namespace Mibelix.Banco.Scraping
                                 this.Umsaetze.Add(umsatz);
                             }
                         }
+                        myUmsatzListHelper.Clear();
                     }
                 }
                 // The count includes bookings from earlier calls, because Umsaetze is only ever
@@ -1058,8 +1059,12 @@ namespace Mibelix.Banco.Scraping
                 Log.WriteLog("Fehler ParseUmsaetzeFromHtml", "Message: " + ex.Message + "|" + ex.StackTrace);
                 Log.WriteLog("ParseUmsaetzeFromHtml", _myBrowser.CurrentHtml);
             }
-            // Unlike ParseUmsaetzeFromHtml, the index is not wrapped here.
+            // As in ParseUmsaetzeFromHtml, after the last rule set the next call starts again at set 0.
             counterParserElements++;
+            if (counterParserElements > _parserElements.Count - 1)
+            {
+                counterParserElements = 0;
+            }
         }
         /// <summary>
         /// Sets Betrag only when it is still empty. "S" means debit, a minus is moved to the front,

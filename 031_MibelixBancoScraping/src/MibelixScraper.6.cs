@@ -949,7 +949,9 @@ namespace Mibelix.Banco.Scraping
                         _myBrowser.Find("input", FindBy.Id, "i_nEnde").Value = "0";
                         _myBrowser.Find("form", FindBy.Id, "frm").SubmitForm();
 
-                        counterParserElements--;
+                        // The parsers wrap after the last rule set, so going back from set 0
+                        // gives the last set.
+                        if (--counterParserElements < 0) counterParserElements = _parserElements.Count - 1;
 
                         // After this handler returns, the caller's i++ leaves a net step back of
                         // 2, so the two preceding XML steps run again on the new page.
