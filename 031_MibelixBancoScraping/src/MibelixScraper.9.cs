@@ -174,6 +174,7 @@ namespace Mibelix.Banco.Scraping
             }
             catch(Exception generalEx)
             {
+                Log.WriteLog("searchForAccountUrl Failed", generalEx.ToString());
                 return;
             }
 
@@ -291,7 +292,7 @@ namespace Mibelix.Banco.Scraping
                     var untilChar = '"';
                     if (_valueCheck == "hochkomma")
                     {
-                        untilChar = '"';
+                        untilChar = '\'';
                     }
 
                     // When the search string is not on the page, selected stays empty. In that
@@ -319,9 +320,9 @@ namespace Mibelix.Banco.Scraping
                     }
                 }
 
-               // This assumes currentElement was resolved and that the element already carries the
-               // named attribute. Attribute returns null for a missing attribute.
-               currentElement.XElement.Attribute(_valueCheck).Value = valueToSet;
+               // This assumes currentElement was resolved. A missing attribute is added to the
+               // element.
+               currentElement.XElement.SetAttributeValue(_valueCheck, valueToSet);
             }
 
             #endregion
@@ -343,10 +344,10 @@ namespace Mibelix.Banco.Scraping
 
                             // The readonly attribute is dropped so that a value can be written
                             // into date and similar fields that the page has locked.
-                            var ro = currentElement.XElement.GetAttributeCI("readonly");
-                            if (!string.IsNullOrEmpty(ro))
+                            var ro = currentElement.XElement.Attributes().Any(a => string.Equals(a.Name.LocalName, "readonly", StringComparison.OrdinalIgnoreCase));
+                            if (ro)
                             {
-                                currentElement.XElement.RemoveAttributeCI(ro);
+                                currentElement.XElement.RemoveAttributeCI("readonly");
 
                             }
                         }
@@ -801,8 +802,12 @@ namespace Mibelix.Banco.Scraping
                                                 DownloadFile(url, "", "");
                                             }
                                         }
-                                        catch
+                                        catch (Exception anchorEx)
                                         {
+                                            if (mywayklar)
+                                            {
+                                                Log.WriteLog("anchor pdfAuszug download failed", anchorEx.ToString());
+                                            }
 
 
                                         }
