@@ -240,7 +240,9 @@ namespace Mibelix.Banco.Scraping
                                         this._myBrowser.Find("input", FindBy.Name, "i_nStartzeile").Value = this.startZeile.ToString();
                                         this._myBrowser.Find("input", FindBy.Name, "i_nEnde").Value = "0";
                                         this._myBrowser.Find("form", FindBy.Name, "frm").SubmitForm(null);
-                                        this.counterParserElements--;
+                                        // The parsers wrap after the last rule set, so going
+                                        // back from set 0 gives the last set.
+                                        if (--this.counterParserElements < 0) this.counterParserElements = this._parserElements.Count - 1;
                                         // The loop is wound back so that, after the loop's own
                                         // j++, the two elements before this one and this one run
                                         // again on the new page: net -2. counterParserElements is
@@ -292,7 +294,7 @@ namespace Mibelix.Banco.Scraping
                                     // strFindBy keeps the last "findby" value seen. An element
                                     // without one leaves the earlier value in place for later
                                     // "foreach" elements.
-                                    if (hashtable3.TryGetValue("findby", out strFindBy))
+                                    if (hashtable3.ContainsKey("findby"))
                                     {
                                         strFindBy = hashtable3["findby"];
                                     }
@@ -673,8 +675,8 @@ namespace Mibelix.Banco.Scraping
 
         /// <summary>
         /// Runs the element at index schritt. An early return leaves schritt unchanged, so the same
-        /// step is retried. Reaching the end advances to the next step and resets the retry budget
-        /// to 30.
+        /// step is retried. Reaching the end advances to the next step (in single-step mode the
+        /// buttons do that) and resets the retry budget to 30.
         /// </summary>
         private void pScrapeAdac (out bool stopTimer)
         {
@@ -892,8 +894,8 @@ namespace Mibelix.Banco.Scraping
                         case "umsätze":
                         
                             // When no transactions are found, the step is retried on the next
-                            // tick, again within the retry budget.
-                            if (!ParseUmsaetzeAdac(elementID))
+                            // tick until the retry budget is used up; then the run moves on.
+                            if (!ParseUmsaetzeAdac(elementID) && timerRetry > 0)
                             {
                                 Log.Write("  Element " + elementType + " nicht gefunden - warten Retry = " + timerRetry);
                                 return;
@@ -907,7 +909,8 @@ namespace Mibelix.Banco.Scraping
                     break;
             }
 
-            schritt++;
+            // In single-step mode the buttons move the step.
+            if (!SingleStepDebug) schritt++;
             timerRetry = 30;
         }
 
