@@ -551,6 +551,7 @@ namespace Mibelix.Banco.Sockets
                         HttpWebResponse webResponse = ex.Response as HttpWebResponse;
                         if ((webResponse != null) && (webResponse.StatusCode != HttpStatusCode.OK))
                                  FireOnError(ex, "URL");
+                        ex.Response.Close();
                     }
                     return;
                 }
@@ -793,6 +794,7 @@ namespace Mibelix.Banco.Sockets
 
                 if (read == 0)
                 {
+                    Disconnect();
                     return;
                 }
                 FireOnReceive(mReadBuffer, read);

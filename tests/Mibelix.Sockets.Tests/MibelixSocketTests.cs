@@ -48,5 +48,25 @@ namespace Mibelix.Sockets.Tests
             server.Wait(5000);
             listener.Stop();
         }
+
+        [Fact]
+        public void ServerClosingTheConnection_FiresDisconnect()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            // the server closes the connection at once
+            Task server = Task.Run(() => listener.AcceptTcpClient().Close());
+
+            var socket = new MibelixSocket { URL = "127.0.0.1", Port = port, UseSSL = false };
+            var disconnected = new ManualResetEventSlim();
+            socket.OnDisconnect += () => disconnected.Set();
+
+            socket.Connect();
+            Assert.True(disconnected.Wait(5000));
+            Assert.False(socket.Connected());
+            server.Wait(5000);
+            listener.Stop();
+        }
     }
 }
