@@ -31,6 +31,7 @@ namespace Mibelix.Banco.SQLConvert
         public MibelixSQLConvert(string sDBFile)
         {
             InitializeComponent();
+            Global.gDB = new Mibelix.Banco.Db.Connection(sDBFile, Mibelix.Banco.Db.Connection.DBPasswort);
 
             Init();
         }
