@@ -113,6 +113,10 @@ namespace Mibelix.Banco.Reminder
         /// </summary>
         private void Window_Closing(object sender, CancelEventArgs e)
         {
+            if (mReminder == null)
+            {
+                return;
+            }
             if (mReminder.RunInTray)
             {
                 e.Cancel = true;
