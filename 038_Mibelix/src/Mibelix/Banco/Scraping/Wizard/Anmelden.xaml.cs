@@ -277,7 +277,7 @@ namespace Mibelix.Banco.Scraping.Wizard
                                 {
                                     bool selectFound = false;
                                     HtmlNode currNode = mynode;
-                                    while (!selectFound)
+                                    while (!selectFound && currNode != null)
                                     {
                                         if (currNode.NextSibling != null)
                                         {
