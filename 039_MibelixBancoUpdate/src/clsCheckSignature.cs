@@ -45,7 +45,7 @@ namespace Mibelix.Banco.Update
 
                 Marshal.WriteInt32(data, 0, dataSize);
                 Marshal.WriteInt32(data, 3 * p, 2);      // WTD_UI_NONE
-                Marshal.WriteInt32(data, 3 * p + 4, 0);  // WTD_REVOKE_NONE
+                Marshal.WriteInt32(data, 3 * p + 4, 1);  // WTD_REVOKE_WHOLECHAIN
                 Marshal.WriteInt32(data, 3 * p + 8, 1);  // WTD_CHOICE_FILE
                 Marshal.WriteIntPtr(data, unionOffset, fileInfo);
 
