@@ -91,9 +91,10 @@ namespace Mibelix.Banco.Update
 
         private void lnkInfos_RequestNavigate(object sender, RequestNavigateEventArgs e)
         {
-            // This opens the address through the shell in its default handler, and Handled stops
+            // This opens a web address through the shell in its default handler, and Handled stops
             // further processing of the event.
-            Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri));
+            if (e.Uri.Scheme == Uri.UriSchemeHttp || e.Uri.Scheme == Uri.UriSchemeHttps)
+                Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri));
             e.Handled = true;
         }
     }
