@@ -93,6 +93,12 @@ namespace Mibelix.Banco.Update
 
         public override bool OnLoad()
         {
+            if (mUpdate.FileName != System.IO.Path.GetFileName(mUpdate.FileName) || mUpdate.FileName == "..")
+            {
+                AddText("Ungültiger Dateiname: " + mUpdate.FileName);
+                return false;
+            }
+
             mSock = new MibelixSocket();
             // The handlers are attached before Download starts, so early progress, error or
             // completion events reach this page.
