@@ -299,7 +299,7 @@ namespace Mibelix.Banco.WpfControls
       for(int ix = 0; ix < sInhalt.Length; ix++) {
         if(Start == -1) {
           if(sInhalt[ix] >= 'A' && sInhalt[ix] <= 'Z') {
-            if(sInhalt[ix + 1] >= 'A' && sInhalt[ix + 1] <= 'Z') {
+            if(ix + 1 < sInhalt.Length && sInhalt[ix + 1] >= 'A' && sInhalt[ix + 1] <= 'Z') {
               Start = ix;
             }
           }
