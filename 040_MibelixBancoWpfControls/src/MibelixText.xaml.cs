@@ -415,7 +415,7 @@ namespace Mibelix.Banco.WpfControls
                 if (mDataSource != null)
                     rs.Open("SELECT * FROM bleit7 WHERE BLZ Like '" + SuchText + "%'", mDataSource);
             }
-            else if (mAutoComplete == eAutoCompleteModus.Name || mAutoComplete == eAutoCompleteModus.Umbuch)
+            else if (mAutoComplete == eAutoCompleteModus.Name)
             {
                 string sText = "";
                 // An umlaut at the end also matches the other case, so "Mü" finds names starting
@@ -529,7 +529,7 @@ namespace Mibelix.Banco.WpfControls
                             {
                                 if (rs0 == null)
                                 {
-                                    if (Konten != null)
+                                    if (Konten != null || mAutoComplete == eAutoCompleteModus.Umbuch)
                                         e = new Entry(mAutoComplete, rs, Konten);
                                     else
                                         e = new Entry(mAutoComplete, rs, mKats);
@@ -924,12 +924,14 @@ namespace Mibelix.Banco.WpfControls
             }
             else if (e.Key == Key.Back)
             {
-                if (mAutoComplete != eAutoCompleteModus.None)
+                if (mAutoComplete != eAutoCompleteModus.None && !txtBox.IsReadOnly
+                    && (txtBox.SelectionLength > 0 || txtBox.SelectionStart > 0))
                     mNoChangeEvent = true;
             }
             else if (e.Key == Key.Delete)
             {
-                if (mAutoComplete != eAutoCompleteModus.None)
+                if (mAutoComplete != eAutoCompleteModus.None && !txtBox.IsReadOnly
+                    && (txtBox.SelectionLength > 0 || txtBox.SelectionStart < txtBox.Text.Length))
                     mNoChangeEvent = true;
             }
             else if (e.Key == Key.Tab)
