@@ -86,14 +86,17 @@ namespace Mibelix.Banco.WpfControls
         /// </summary>
         string[] mAuslandWeisung = new string[] { "", "", "", "", "", "", "", "" }; // 7 Weisungscodes, Index 0 frei, dann 1 - 7
         string mAuslandZusatz = "";
+        GridLength mRowNotizHeight;
 
         #region Initialisierung und Öffnen
         public MibelixZahlform()
         {
             // Abfangen unbehandelter Ausnahmen
             this.Dispatcher.UnhandledException += new System.Windows.Threading.DispatcherUnhandledExceptionEventHandler(OnDispatcherUnhandledException);
+            this.Unloaded += (s, e) => this.Dispatcher.UnhandledException -= OnDispatcherUnhandledException;
             // Initialisierung
             InitializeComponent();
+            mRowNotizHeight = RowNotiz.Height;
             dtpAusfDatum.SelectedDate = DateTime.Now;
             dtpDatumBis.SelectedDate = DateTime.Now;
             txtBetrag.SkontoAbzug += new MibelixText.SkontoEventHandler(txtBetrag_SkontoAbzug);
@@ -1593,7 +1596,7 @@ namespace Mibelix.Banco.WpfControls
         {
             if (mModus == MibelixZahlModus.Umbuch || (mModus == MibelixZahlModus.Offline && mTyp == MibelixZahlTyp.Umb))
             {
-                if (grdKonten.Visibility == Visibility.Hidden)
+                if (grdKonten.Visibility != Visibility.Visible)
                     ShowKonten();
                 else
                     grdKonten.Visibility = Visibility.Collapsed;
@@ -1932,6 +1935,7 @@ namespace Mibelix.Banco.WpfControls
                 mbTurnusVisible = true;
                 rowTurnus.Height = new GridLength(1.1, GridUnitType.Star);
                 grdTurnus.Visibility = Visibility.Visible;
+                cboTurnus.Visibility = Visibility.Visible;
                 if (cboTurnus.Items.Count == 0)
                     FillTurnus();
                 if (mModus == MibelixZahlModus.Termin)
@@ -1964,6 +1968,7 @@ namespace Mibelix.Banco.WpfControls
             tbSave.Text = "Speichern";
 
             grdRef.Visibility = Visibility.Visible;
+            RowNotiz.Height = mRowNotizHeight;
             expAusland.Visibility = Visibility.Collapsed;
             txtWährung.Visibility = Visibility.Collapsed;
             txtBetrag.Offline = false;
@@ -2001,6 +2006,9 @@ namespace Mibelix.Banco.WpfControls
                         cmdGID.Visibility = Visibility.Visible;
                     }
                     RowName.Height = new GridLength(1, GridUnitType.Star);
+                    RowIBAN.Height = new GridLength(1, GridUnitType.Star);
+                    RowRef.Height = new GridLength(1, GridUnitType.Star);
+                    ColButtons.Width = new GridLength(110);
                     txtName.Titel = "Name des Zahlungspflichtigen";
                     txtTextSchl.Visibility = Visibility.Collapsed;
                     txtLastArt.Visibility = Visibility.Visible;
@@ -2778,6 +2786,8 @@ namespace Mibelix.Banco.WpfControls
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            this.Dispatcher.UnhandledException -= OnDispatcherUnhandledException;
+            this.Dispatcher.UnhandledException += OnDispatcherUnhandledException;
             // The dates are set here only if nothing has set them since the constructor. Data
             // loaded before Loaded is kept.
             if (dtpAusfDatum.SelectedDate == null)
