@@ -124,6 +124,10 @@ namespace Mibelix.Banco.WpfControls
 
 			sz = Convert.ToString(KontoID);
 			// IDs are compared as whole tokens, so 12 does not match "123".
+			if (string.IsNullOrEmpty(this.Konten))
+			{
+				return ret;
+			}
 			mylist = this.Konten.Split(':');
 			for (i = 0; i <= mylist.Length - 1; i++)
 			{

@@ -112,6 +112,21 @@ namespace Mibelix.WpfControls.Tests
         }
 
         /// <summary>
+        /// An ID stored without accounts (only ID and name) does not hide the ID of the account.
+        /// </summary>
+        [Fact]
+        public void GlaeubigerID_IDOhneKontenVerdecktNichtDieDesKontos()
+        {
+            Connection c = NeueDb();
+            c.Execute("INSERT INTO Daten (ID, Typ, Daten) VALUES (5, 14, 'DE98ZZZ09999999999~Verein\tDE02ZZZ01234567890~Firma~12\t')");
+            clsGlaeubigerID gids = new clsGlaeubigerID();
+            gids.Load(c);
+            Assert.Equal("DE02ZZZ01234567890", gids.GetIDByKonto(12));
+            Assert.Equal("DE98ZZZ09999999999", gids.GetIDByKonto(7));
+            c.Close();
+        }
+
+        /// <summary>
         /// Without the licensed multi-creditor function one bare ID is stored and read back.
         /// </summary>
         [Fact]
