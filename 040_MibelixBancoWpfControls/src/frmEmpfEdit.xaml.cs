@@ -144,10 +144,10 @@ namespace Mibelix.Banco.WpfControls
 			mRs.SetValue("Ort", tabAdre.txtOrt.Text);
 			mRs.SetValue("Telefon", tabAdre.txtTelefon.Text);
 
-			// Written in the layout ShowEmpf splits. SelectedDate.Value requires a date to be
-			// selected.
+			// Written in the layout ShowEmpf splits. Without a selected date, today's date is
+			// written.
 			string mand = tabMand.txtMandatsRef.Text + '\t';
-			mand += MibelixProcs.ConvDate2HBCI(tabMand.dtpMandat.SelectedDate.Value)+ '\t';
+			mand += MibelixProcs.ConvDate2HBCI(tabMand.dtpMandat.SelectedDate.GetValueOrDefault(DateTime.Today))+ '\t';
 			mand += tabMand.cboSequenz.Sequenz;
 			mRs.SetValue("MandatsRef", mand);
 			mRs.Update();
