@@ -9,8 +9,8 @@ namespace Mibelix.Banco.WpfControls {
 	/// </summary>
 	public partial class frmWeisungen : Window {
 		/// <summary>
-		/// Weisung needs at least eight entries. OK always writes slots 1 to 3, writes slots 4 to 7
-		/// only for checked codes, and never writes slot 0.
+		/// Weisung needs at least eight entries. OK always writes slots 1 to 7, fills slots 4 to 7
+		/// with checked codes followed by "00", and never writes slot 0.
 		/// </summary>
 		public bool Result { get; set; } = false;
 		public string[] Weisung { get; set; }
@@ -44,6 +44,8 @@ namespace Mibelix.Banco.WpfControls {
 			CheckWeisung(chk06, ref i);
 			CheckWeisung(chk07, ref i);
 			CheckWeisung(chk09, ref i);
+			while (i < 8)
+				Weisung[i++] = "00";
 			Zusatz = txtZusatz.Text;
 
 			Hide();
