@@ -130,6 +130,7 @@ namespace Mibelix.Banco.WpfControls
             if (CheckInhalt())
             {
                 SaveZahl();
+                Result = true;
                 Close();
             }
         }
