@@ -25,7 +25,9 @@ namespace Mibelix.Banco.WpfControls
 
     public frmZahlungOffNeu() {
       this.InitializeComponent();
-      this.ShowForm();
+      if (zahlForm != null) {
+        this.ShowForm();
+      }
     }
 
     /// <summary>
