@@ -20,7 +20,8 @@ namespace Mibelix.Banco.WpfControls
         public frmZahlungNeu()
         {
             this.InitializeComponent();
-            this.ShowForm();
+            if (this.zahlForm != null)
+                this.ShowForm();
         }
 
         /// <summary>
