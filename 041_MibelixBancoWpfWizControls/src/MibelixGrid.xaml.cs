@@ -13,6 +13,7 @@ using System.Text;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Windows.Data;
+using System.Globalization;
 
 namespace Mibelix.Banco.WpfWizControls
 {
@@ -101,6 +102,12 @@ namespace Mibelix.Banco.WpfWizControls
             // Attached before InitializeComponent. It sees unhandled exceptions from every element
             // on this dispatcher thread and marks them handled, so the application keeps running.
             this.Dispatcher.UnhandledException += OnDispatcherUnhandledException;
+            this.Loaded += (s, e) =>
+            {
+                this.Dispatcher.UnhandledException -= OnDispatcherUnhandledException;
+                this.Dispatcher.UnhandledException += OnDispatcherUnhandledException;
+            };
+            this.Unloaded += (s, e) => this.Dispatcher.UnhandledException -= OnDispatcherUnhandledException;
             InitializeComponent();
             Init();
         }
@@ -299,7 +306,8 @@ namespace Mibelix.Banco.WpfWizControls
                             aSpalte.Name = GetInnerText(el, "Name");
                             aSpalte.Binding = GetInnerText(el, "Binding");
                             aSpalte.Index = GetInnerTextAsInt(el, "Index");
-                            aSpalte.Width = GetInnerTextAsInt(el, "Width");
+                            double dW;
+                            aSpalte.Width = double.TryParse(GetInnerText(el, "Width"), NumberStyles.Float, CultureInfo.InvariantCulture, out dW) ? dW : 0;
                             aSpalte.isVisible = GetInnerTextAsBool(el, "Visible");
                             aSpalte.Align = GetInnerTextAsInt(el, "Align");
                             aSpalte.isDate = GetInnerTextAsBool(el, "Date");
