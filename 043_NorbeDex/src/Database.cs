@@ -157,10 +157,10 @@ public class Database
             SQLiteCommandBuilder cb = new SQLiteCommandBuilder(mAdapter);
             mAdapter.InsertCommand = cb.GetInsertCommand();
             mAdapter.Update(mDt);
-            SQLiteCommand cmd = new SQLiteCommand("SELECT @@IDENTITY", mConn);
+            SQLiteCommand cmd = new SQLiteCommand("SELECT last_insert_rowid()", mConn);
             try
             {
-                int identity = (int)cmd.ExecuteScalar();
+                int identity = Convert.ToInt32(cmd.ExecuteScalar());
                 return identity;
             }
             catch
