@@ -126,7 +126,7 @@ namespace NorbeDex
         }
 
         /// <summary>
-        /// Deletes both the version 7 and version 6 links. Returns true if either existed, and
+        /// Deletes both the version 7 and version 6 links. Returns true if either was deleted, and
         /// false when the folder is missing.
         /// </summary>
         private bool DeleteAuto(string path)
@@ -137,14 +137,26 @@ namespace NorbeDex
             {
                 if (System.IO.File.Exists(path + @"\BanCo-Ticker 7.lnk"))
                 {
-                    System.IO.File.Delete(path + @"\BanCo-Ticker 7.lnk");
-                    found = true;
+                    try
+                    {
+                        System.IO.File.Delete(path + @"\BanCo-Ticker 7.lnk");
+                        found = true;
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                    }
                 }
 
                 if (System.IO.File.Exists(path + @"\BanCo-Ticker 6.lnk"))
                 {
-                    System.IO.File.Delete(path + @"\BanCo-Ticker 6.lnk");
-                    found = true;
+                    try
+                    {
+                        System.IO.File.Delete(path + @"\BanCo-Ticker 6.lnk");
+                        found = true;
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                    }
                 }
             }
 
