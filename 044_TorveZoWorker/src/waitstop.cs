@@ -33,21 +33,30 @@ namespace TorveZoWorker
         {
             if (!mainWindow.isBusy)
             {
-                MessageBox.Show("istrum");
+                System.Diagnostics.Debug.WriteLine("istrum");
                 if (_timer != null)
                 {
                     _timer.Enabled = false;
                 }
                 // checkStop runs off the UI thread, so Close must be marshalled through Invoke.
-                this.Invoke(new MethodInvoker(() =>
+                try
                 {
-                    this.Close();
-                }));
+                    this.Invoke(new MethodInvoker(() =>
+                    {
+                        this.Close();
+                    }));
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+                catch (InvalidOperationException)
+                {
+                }
 
             }
             else
             {
-                MessageBox.Show("zZZzz...");
+                System.Diagnostics.Debug.WriteLine("zZZzz...");
                 System.Threading.Thread.Sleep(1000);
                 checkStop();
             }
