@@ -493,13 +493,14 @@ namespace Bonigateway {
                 req.Method = "GET";
                 var ENCODING = new System.Text.UTF8Encoding();
                 req.Headers.Add(HttpRequestHeader.AcceptLanguage, "en-gb,en;q=0.5");
-                req.Headers.Add(HttpRequestHeader.AcceptEncoding, "gzip, deflate");
+                req.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
                 req.Accept = "text/html,application/xhtml+xml,application/xml;q=0.9,*/*;q=0.8";
                 req.UserAgent = "Mozilla/5.0 (Windows NT 6.1; WOW64; rv:12.0) Gecko/20100101 Firefox/12.0";
-                HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
-                System.IO.Stream stream = resp.GetResponseStream();
-                System.IO.BinaryReader br = new System.IO.BinaryReader(stream);
-                return br.ReadBytes(1000000);
+                using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
+                using (System.IO.Stream stream = resp.GetResponseStream())
+                using (System.IO.BinaryReader br = new System.IO.BinaryReader(stream)) {
+                    return br.ReadBytes(1000000);
+                }
             }
             catch (Exception ex) {
                 MessageBox.Show("Fehler beim Abrufen des PDF Dokumentes \r\n" + ex.Message);
