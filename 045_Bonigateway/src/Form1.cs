@@ -279,7 +279,7 @@ namespace Bonigateway
                 TreeScope.Descendants,
                 new AndCondition(
                     new PropertyCondition(AutomationElement.AutomationIdProperty, paneAutomationId),
-                    new PropertyCondition(AutomationElement.LocalizedControlTypeProperty, "pane")));
+                    new PropertyCondition(AutomationElement.ControlTypeProperty, ControlType.Pane)));
 
             // Find the text element within the pane
             var textElement = pane?.FindFirst(
@@ -510,6 +510,7 @@ Der Vertragspartner ist für die Zulässigkeit des jeweiligen Datenabrufs verant
                 webRequest.Method = "GET";
                 webRequest.Headers.Add(HttpRequestHeader.AcceptLanguage, "en-gb,en;q=0.5");
                 webRequest.Headers.Add(HttpRequestHeader.AcceptEncoding, "gzip, deflate");
+                webRequest.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
                 webRequest.Accept = "text/html,application/xhtml+xml,application/xml;q=0.9,*/*;q=0.8";
                 webRequest.UserAgent = "Mozilla/5.0 (Windows NT 6.1; WOW64; rv:12.0) Gecko/20100101 Firefox/12.0";
                 using (var responseReader = new BinaryReader(webRequest.GetResponse().GetResponseStream()))

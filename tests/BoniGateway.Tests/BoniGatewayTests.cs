@@ -90,6 +90,45 @@ namespace BoniGateway.Tests
             Assert.Equal("%PDF", Encoding.ASCII.GetString(File.ReadAllBytes(pdf), 0, 4));
         }
 
+        [Fact]
+        public void GetPdfFromUrl_GivesThePdfOfACompressedReply()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var url = "http://127.0.0.1:" + ((IPEndPoint) probe.LocalEndpoint).Port + "/bericht.pdf";
+            probe.Stop();
+            var pdf = Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n");
+            using (var server = new HttpListener())
+            {
+                server.Prefixes.Add(url.Substring(0, url.LastIndexOf('/') + 1));
+                server.Start();
+                // a web server compresses the reply when the request accepts gzip
+                server.BeginGetContext(r =>
+                {
+                    var ctx = server.EndGetContext(r);
+                    var body = new MemoryStream();
+                    if ((ctx.Request.Headers["Accept-Encoding"] ?? "").Contains("gzip"))
+                    {
+                        ctx.Response.AddHeader("Content-Encoding", "gzip");
+                        using (var gz = new System.IO.Compression.GZipStream(body, System.IO.Compression.CompressionMode.Compress, true))
+                            gz.Write(pdf, 0, pdf.Length);
+                    }
+                    else
+                        body.Write(pdf, 0, pdf.Length);
+                    ctx.Response.ContentType = "application/pdf";
+                    ctx.Response.ContentLength64 = body.Length;
+                    ctx.Response.OutputStream.Write(body.ToArray(), 0, (int) body.Length);
+                    ctx.Response.Close();
+                }, null);
+
+                byte[] bytes = null;
+                var ui = new UiDriver("pruefer", "Geheim1");
+                ui.Run(() => bytes = new Form1().GetPdfFromUrl(url));
+
+                Assert.Equal(pdf, bytes);
+            }
+        }
+
         private static ToolStripItem Menu(Form form, string name)
         {
             return Items(form.MainMenuStrip.Items).First(i => i.Name == name);
