@@ -30,7 +30,8 @@ namespace Bonigateway
             string str1 = "";
             try
             {
-                SqlConnection sqlConnection1 = new SqlConnection(stringbuilder());
+                using (SqlConnection sqlConnection1 = new SqlConnection(stringbuilder()))
+                {
                 SqlCommand sqlCommand1 = new SqlCommand();
                 sqlCommand1.CommandText = query;
                 sqlCommand1.CommandType = CommandType.Text;
@@ -42,6 +43,7 @@ namespace Bonigateway
                 // alike.
                 str1 = sqlCommand1.ExecuteScalar().ToString();
                 sqlConnection1.Close();
+                }
             }
             catch (Exception) { }
             return str1;
