@@ -132,8 +132,8 @@ namespace RenlaZo
                             logExceptions(ex, false, "tsql_" + NamedTransaction, "0");
                             // The first failing command rolls back everything before it, and the
                             // break keeps the rest from running on a finished transaction.
-                            _SQLTransaction.Rollback();
                             errorOccured = true;
+                            _SQLTransaction.Rollback();
                             break;
                         }
                     }
@@ -148,6 +148,7 @@ namespace RenlaZo
             }
             catch (Exception ex)
             {
+                errorOccured = true;
                 logExceptions(ex, false, "InsertCommandList", "0");
             }
             return errorOccured;
@@ -283,9 +284,9 @@ namespace RenlaZo
             // COL_LENGTH is null when the column is missing, and ISNULL turns that into 0.
             // nZahlungstyp is therefore written only to databases that have the column. This check
             // runs on a separate connection, outside the transaction.
-            wawiHausBank = (Convert.ToInt32(this.getSingleSQLResult("use " + userClass.mandDB + ";SELECT ISNULL(COL_LENGTH('dbo.tZahlung','nZahlungstyp'),0)")) > 0) ? true : false;
             try
             {
+                wawiHausBank = (Convert.ToInt32(this.getSingleSQLResult("use " + userClass.mandDB + ";SELECT ISNULL(COL_LENGTH('dbo.tZahlung','nZahlungstyp'),0)")) > 0) ? true : false;
                 string output = "";
                 SqlCommand cmd1 = new SqlCommand
                     (@"
