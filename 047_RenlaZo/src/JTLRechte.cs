@@ -29,7 +29,7 @@ namespace RenlaZo
         private readonly bool _isAdmin;
         private readonly DataTable _rechteTab;
         /// <summary>
-        /// Stays true unless the count query returns exactly "0".
+        /// Stays true unless the count query returns exactly "0" or reading the rights fails.
         /// </summary>
         private readonly bool _mandRecht = true;//Wenn ein User nicht im Mandanten hinterlegt ist, hat er auch kein Rechte
 
@@ -121,6 +121,7 @@ namespace RenlaZo
             }
             catch (Exception e)
             {
+                _mandRecht = false;
                 MessageBox.Show(e.ToString());
             }
         }
