@@ -30,7 +30,7 @@ namespace RenlaZo
         public DataTable RechteTab;
 
         /// <summary>
-        /// Starts true and becomes false only when the company count comes back as "0".
+        /// Starts true and becomes false when the company count comes back as "0" or reading the rights fails.
         /// </summary>
         public bool mandRecht = true;
 
@@ -90,6 +90,7 @@ namespace RenlaZo
             }
             catch (Exception)
             {
+                this.mandRecht = false;
             }
         }
 
