@@ -343,6 +343,7 @@ namespace RenlaZo
 
                 var rs = new DataTable();
                 rs.Load(cmd.ExecuteReader());
+                conn.Close();
                 foreach (DataRow dr in rs.Rows)
                 {
                     var kMandant = dr[0].ToString();
@@ -459,7 +460,7 @@ namespace RenlaZo
                 {
                     // Column 15 is bDaten. The last row read decides exists, though with TOP 1
                     // there is at most one.
-                    if (r[15].ToString().Length > 20)
+                    if (r[15] is byte[] && ((byte[])r[15]).Length > 20)
                     {
                         ret.exists = true;
                         ret.rs = dttbl;
@@ -492,7 +493,7 @@ namespace RenlaZo
                 {
                     // OpenRead throws while the exporter still holds the file; the catch then
                     // reports false.
-                    f.OpenRead();
+                    f.OpenRead().Close();
                     f = null;
                     return true;
                 }
@@ -542,7 +543,7 @@ namespace RenlaZo
                     var f = new FileInfo(inputDoc);
                     if (f.Length > 5000)
                     {
-                        f.OpenRead();
+                        f.OpenRead().Close();
                         f = null;
                         var bytes = File.ReadAllBytes(inputDoc);
                         // The bytes are stored in the queue row before they are returned, which
@@ -791,7 +792,7 @@ namespace RenlaZo
 
                             if (erg < 1)
                             {
-                                var fName = Path.Combine(pdfDIR, getDocumentFileName(false, kRechnung, kFirma));
+                                var fName = Path.Combine(pdfDIR, getKorrekturFileName(kRechnung, kFirma, kKorrektur));
                                 insertUploadTask(cArt, kMandant, kFirma, cRechnungsNr, kRechnung, kKorrektur, cKorrekturNr, kvopArt);
                                 checkDocumentReady(fName, 0, kRechnung, cArt, kMandant, kFirma, kKorrektur); // das erste Pdf Dokument muss als BLob in der DB landen
                             }
@@ -828,6 +829,29 @@ namespace RenlaZo
                 cmd.ExecuteNonQuery();
                 return null;
             }
+        }
+
+        private string getKorrekturFileName(string kRechnung, string kFirma, string kKorrektur)
+        {
+            var ret = "";
+            var cmd = " use " + userClass.mandDB + " SELECT 'K','_',dbo.tgutschrift.kGutschrift,'_',dbo.tFirma.cName from dbo.trechnung inner join dbo.tfirma on dbo.trechnung.kFirma = dbo.tfirma.kFirma inner join dbo.tgutschrift ON dbo.trechnung.kRechnung = dbo.tgutschrift.kRechnung where dbo.trechnung.kFirma = @kFirma and dbo.trechnung.kRechnung = @kRechnung and dbo.tgutschrift.kGutschrift = @kKorrektur";
+            using (var conn = new SqlConnection(dbconn.stringbuilder()))
+            using (var cmdx = new SqlCommand(cmd, conn))
+            {
+                cmdx.CommandType = CommandType.Text;
+                cmdx.Parameters.AddWithValue("@kFirma", kFirma);
+                cmdx.Parameters.AddWithValue("@kRechnung", kRechnung);
+                cmdx.Parameters.AddWithValue("@kKorrektur", kKorrektur);
+                conn.Open();
+                using (var reader = cmdx.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        ret = reader[0] + reader[1].ToString() + reader[2] + reader[3] + reader[4] + ".pdf";
+                    }
+                }
+            }
+            return ret;
         }
 
         private void insertUploadTask(string cArt, string kMandant, string kFirma, string cRechnungsNr,
