@@ -12,9 +12,9 @@ namespace RenlaZo
             var qry = @"declare @inputVar " + typeName + ";";
             qry += @"insert into @inputVar ";
             var columns = String.Join(",", input.Select(r => r.colName));
-            qry += $@" values (  ";
+            qry += $@" ({columns}) values (  ";
             var values = String.Join(",", input.Select(r => r.colValue));
-            qry += $@" ) ; exec {procedureName} @inputVar," + userClass.userID;
+            qry += $@"{values} ) ; exec {procedureName} @inputVar," + userClass.userID;
             return qry;
         }
 
