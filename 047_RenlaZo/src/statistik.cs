@@ -24,13 +24,14 @@ namespace RenlaZo
                 // not summed.
                 sql += "         dbo.belmefenAuftrag ON dbo.tBestellung.tRechnung_kRechnung = dbo.belmefenAuftrag.kRechnung and dbo.belmefenAuftrag.kMandant = " + userClass.mandID + " ";
                 sql += " WHERE      dbo.belmefenLOG.kMandant = " + userClass.mandID.ToString() + " and (dbo.belmefenLOG.kRechnung > 0) AND (dbo.belmefenLOG.cAction = 'Inkasso') AND (dbo.belmefenLOG.cData = 'Inkasso beauftragt') AND  ";
-                sql += "                       (dbo.belmefenLOG.dErstellt >= CONVERT(datetime, '" + fromvalue.ToString("yyyy-dd-MM") + "', 104)) ";
+                sql += "                       (dbo.belmefenLOG.dErstellt >= CONVERT(datetime, '" + fromvalue.ToString("dd.MM.yyyy") + "', 104)) ";
                 sql += " GROUP BY YEAR(dbo.belmefenLOG.dErstellt), MONTH(dbo.belmefenLOG.dErstellt) ";
                 sql += " ORDER BY year, month ";
                 var dttbl = dbconn.getSQLResults(sql, false);
                 // Each pass adds the first result row. The indexer throws when the query returns
                 // no rows, and the exception reaches the caller.
-                result.Rows.Add(dttbl.Rows[0]);
+                if (result.Columns.Count == 0) result = dttbl.Clone();
+                result.ImportRow(dttbl.Rows[0]);
             }
 
             return result;
@@ -49,7 +50,7 @@ namespace RenlaZo
             sql += "        dbo.tBestellung ON dbo.belmefenLOG.kRechnung = dbo.tBestellung.tRechnung_kRechnung LEFT OUTER JOIN ";
             sql += "         dbo.belmefenAuftrag ON dbo.tBestellung.tRechnung_kRechnung = dbo.belmefenAuftrag.kRechnung ";
             sql += " WHERE        (dbo.belmefenLOG.kRechnung > 0) AND (dbo.belmefenLOG.cAction = 'Inkasso') AND (dbo.belmefenLOG.cData = 'Inkasso beauftragt') AND  ";
-            sql += "                       (dbo.belmefenLOG.dErstellt >= CONVERT(datetime, '" + fromvalue.ToString("yyyy-MM-dd") + "', 104)) ";
+            sql += "                       (dbo.belmefenLOG.dErstellt >= CONVERT(datetime, '" + fromvalue.ToString("dd.MM.yyyy") + "', 104)) ";
             sql += " GROUP BY YEAR(dbo.belmefenLOG.dErstellt), MONTH(dbo.belmefenLOG.dErstellt) ";
             sql += " ORDER BY year, month ";
             var dttbl = dbconn.getSQLResults(sql, false);
