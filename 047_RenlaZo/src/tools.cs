@@ -51,9 +51,10 @@ namespace RenlaZo
                 " VALUES ('" + escapeSql(plugin) + "','" + escapeSql(key) + "','" + escapeSql(standard) + "')"
                 ;
             string value = "";
-            // Only exactly one matching row counts as present; zero rows and also duplicate rows
-            // fall to the insert branch, which adds another row and returns the default.
-            if (dbconn.getSingleSQLResult("use eazybusiness; select count(cPluginName) from dbo.belmefenPlugins where cPluginKey = '" + escapeSql(key) + "' and cPluginName = '" + escapeSql(plugin) + "'") == "1")
+            // One or more matching rows count as present; only zero rows (or a failed count) fall
+            // to the insert branch, which adds the row and returns the default.
+            string count = dbconn.getSingleSQLResult("use eazybusiness; select count(cPluginName) from dbo.belmefenPlugins where cPluginKey = '" + escapeSql(key) + "' and cPluginName = '" + escapeSql(plugin) + "'");
+            if (count != "0" && count != "")
             {
                 value = dbconn.getSingleSQLResult("use eazybusiness; select cPluginValue from dbo.belmefenPlugins where "+
                     "cPluginKey = '" + escapeSql(key) + "' and cPluginName = '" + escapeSql(plugin) + "'");
@@ -270,6 +271,7 @@ namespace RenlaZo
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
         public void updateAnmerkungAuftrag(string kBestellung, string Text)
