@@ -401,7 +401,7 @@ namespace RenlaZo
             }
 
             var extraSQLWhere = "";
-            if (ausgeschlosseneKundenGruppe != null && ausgeschlosseneKundenGruppe.Count > 1)
+            if (ausgeschlosseneKundenGruppe != null && ausgeschlosseneKundenGruppe.Count > 0)
             {
 
                 foreach (var kundenGruppe in ausgeschlosseneKundenGruppe)
@@ -1415,8 +1415,10 @@ namespace RenlaZo
                             {
                                 if(row[1].ToString() == "Korrektur")
                                 {
-                                    xmlData.correction = new belmefenAuftragCorrection[1];
-                                    xmlData.correction[0] = new belmefenAuftragCorrection() { date = Conversion.dateTimeMysql(row[3].ToString()), value = Conversion.getStringFromFloat(Single.Parse(row[27].ToString())), number = row[29].ToString() };
+                                    var korrekturen = xmlData.correction ?? new belmefenAuftragCorrection[0];
+                                    Array.Resize(ref korrekturen, korrekturen.Length + 1);
+                                    korrekturen[korrekturen.Length - 1] = new belmefenAuftragCorrection() { date = Conversion.dateTimeMysql(row[3].ToString()), value = Conversion.getStringFromFloat(Single.Parse(row[27].ToString())), number = row[29].ToString() };
+                                    xmlData.correction = korrekturen;
                                 }
                                 if (row[1].ToString().Contains("kosten") || row[1].ToString().Contains("forderung"))
                                 {
@@ -1848,6 +1850,8 @@ namespace RenlaZo
                                     ausgabe.errMsg = auftragRückgabe.statusmsg;
                                 }
 
+                                if (!ausgabe.isError)
+                                {
                                 foreach (DataRow row in opaArray.sqlRS.Rows)
                                 {
                                     this.fillSave(userClass.mandID.ToString(), userClass.kFirma, kRechnung, row[1].ToString(), row[3].ToString(), row[27].ToString(), row[28].ToString(), row[2].ToString(), row[29].ToString());
@@ -1868,6 +1872,7 @@ namespace RenlaZo
                                         "TorveZo Zahlungserinnerung", userClass.JTLstufeZahlungsziel, userClass.FristZahlungsziel, userClass.JTLkeyZahlungsziel,upload.auftragArt.zahlungserinnerung);
                                 }
                                 this.sperreKunde(Convert.ToInt32(kRechnung), Convert.ToInt32(userClass.Sperre), 0);
+                                }
                             }
                         }
                         catch (System.Exception ex1)
