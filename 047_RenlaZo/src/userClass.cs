@@ -160,7 +160,7 @@ namespace RenlaZo
                     kBenutze = rdr.GetValue(0).ToString();
                     if (Core.GetSHA1Hash(siii.ToUpper() + "JTL" + passwdi).ToUpper() == passwd.ToUpper())
                     {
-                        dbconn.setConnstring(mandDB);
+                        dbconn.setConnstring(scalarObj.ToString());
                         userClass.userID = kBenutze;
                         userClass.mandDB = scalarObj.ToString();
                         userClass.userName = useri;
