@@ -609,6 +609,11 @@ namespace PriveRel
                 buchungsArtlog = "Rundungsdifferenz";
                 _buchungsArt = position.rundungsDifferenz.fWert;
             }
+            else if (art == buchungsArt.Steuererstattung)
+            {
+                buchungsArtlog = "Steuererstattung";
+                _buchungsArt = "-" + position.steuererstattung.fWert;
+            }
 
             string cText = cBuchungsArt + buchungsArtlog + " " + umsatz.kontoName + " " + umsatz.Vzweck;
             // Amounts are kept with '.' and sent with ','. For example "-12.50" becomes "-12,50".
@@ -2335,7 +2340,7 @@ namespace PriveRel
             }
             einstellungen set = new einstellungen();
             set.ShowDialog();
-            settings.felder.getSettings();
+            initSettings();
             getImportedEntrys();
         }
 
@@ -2555,7 +2560,7 @@ namespace PriveRel
                                 umsatz.verbucht = verbucheUmsaetze(umsatz);
                                 if (umsatz.verbucht)
                                 {
-                                    foreach (buchungsDaten bestellung in umsatz.positivBuchung)
+                                    foreach (buchungsDaten bestellung in selectedUmsaetze)
                                     {
                                         resetKreditLimitBoniGateway(bestellung.bestellung, umsatz, loginState);
                                     }
