@@ -234,12 +234,12 @@ namespace PriveRel
                 // example 12.5 becomes "12.50".
                 local.fwert = num.ToString("F2").Replace(",", ".");
                 double num2 = 0.0;
-                // Sum over all assigned rows: payment + fees + tax refund − advance.
+                // Sum over all assigned rows: payment + fees + advance − tax refund.
                 foreach (buchungsDaten local2 in this.umsatz.positivBuchung)
                 {
                     if (local2.zugeordnet)
                     {
-                        num2 += ((double.Parse(local2.fWert, CultureInfo.InvariantCulture) + double.Parse(local2.mahnkosten.fWert, CultureInfo.InvariantCulture)) + double.Parse(local2.steuererstattung.fWert, CultureInfo.InvariantCulture)) - double.Parse(local2.vorschussBuchung.fWert, CultureInfo.InvariantCulture);
+                        num2 += ((double.Parse(local2.fWert, CultureInfo.InvariantCulture) + double.Parse(local2.mahnkosten.fWert, CultureInfo.InvariantCulture)) - double.Parse(local2.steuererstattung.fWert, CultureInfo.InvariantCulture)) + double.Parse(local2.vorschussBuchung.fWert, CultureInfo.InvariantCulture);
                     }
                 }
                 double num3 = 0.0;
@@ -253,14 +253,14 @@ namespace PriveRel
                 }
                 else if (index == 5)
                 {
-                    num3 = double.Parse(tag.steuererstattung.fWert, CultureInfo.InvariantCulture);
+                    num3 = -double.Parse(tag.steuererstattung.fWert, CultureInfo.InvariantCulture);
                 }
                 // The stored value of the edited column is taken out, so that cell is not counted
                 // twice. For example, with bank amount 100.00, rows totalling 80.00 and the edited
                 // payment at 30.00, an input of 40.00 gives 80 − 30 + 40 = 90, which is accepted.
                 num2 -= num3;
                 double num4 = double.Parse(this.bbetrag.Text, CultureInfo.InvariantCulture);
-                double num5 = num2 + num;
+                double num5 = num2 + ((index == 5) ? -num : num);
                 // A sum that is a tiny floating fraction above the bank amount but prints the same
                 // still counts as equal. Only sums that are really higher are rejected.
                 if (num5.ToString() == num4.ToString())
@@ -305,7 +305,7 @@ namespace PriveRel
                 }
                 else if (e.SubItem.Index == 5)
                 {
-                    daten2.ueberzahlung.fWert = @double.fwert;
+                    daten2.steuererstattung.fWert = @double.fwert;
                 }
                 else if (e.SubItem.Index == 6)
                 {
