@@ -198,7 +198,7 @@ namespace PriveRel
                     double num2 = double.Parse(row["fWert"].ToString());
                     num += num2;
                 }
-                string cmd = "use eazybusiness;insert into dbo.belmefenZASalden (kMandant,nKontoID,nKontoIban,fSaldovalue,dSaldo,kUmsatz) values(" + PluginRunner.kMandant + ",'" + this.cbx_konten.SelectedValue?.ToString() + "','" + sqlText(this.cbx_konten.Text) + "',CAST('" + num.ToString() + "' as decimal(18,2)),CONVERT(datetime,'" + date.ToString("yyyy-MM-dd") + " 23:59:59',104),(SELECT TOP 1 kUmsatz FROM eazybusiness.dbo.belmefenZAUmsatz where kMandant = " + PluginRunner.kMandant + " AND nKontoID = " + this.cbx_konten.SelectedValue?.ToString() + "  and dBuchung = CONVERT(datetime,'" + date.ToString("yyyy-dd-MM") + " 00:00:00',104)  order by kUmsatz desc ) )";
+                string cmd = "use eazybusiness;insert into dbo.belmefenZASalden (kMandant,nKontoID,nKontoIban,fSaldovalue,dSaldo,kUmsatz) values(" + PluginRunner.kMandant + ",'" + this.cbx_konten.SelectedValue?.ToString() + "','" + sqlText(this.cbx_konten.Text) + "',CAST('" + num.ToString() + "' as decimal(18,2)),CONVERT(datetime,'" + date.ToString("yyyy-dd-MM") + " 23:59:59',104),(SELECT TOP 1 kUmsatz FROM eazybusiness.dbo.belmefenZAUmsatz where kMandant = " + PluginRunner.kMandant + " AND nKontoID = " + this.cbx_konten.SelectedValue?.ToString() + "  and dBuchung = CONVERT(datetime,'" + date.ToString("yyyy-dd-MM") + " 00:00:00',104)  order by kUmsatz desc ) )";
                 PluginRunner.tool.insertSQL(cmd, log: false, show_error: false);
                 return getSaldoByDate(date).saldovalue;
             }
@@ -557,7 +557,7 @@ namespace PriveRel
 
         private string getBetrag(string input)
         {
-            return double.Parse(input, CultureInfo.InvariantCulture).ToString("F2");
+            return double.Parse(input, CultureInfo.CurrentCulture).ToString("F2");
         }
 
         private void btn_csv_Click(object sender, EventArgs e)
