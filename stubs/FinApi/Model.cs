@@ -12,6 +12,10 @@ namespace IO.Swagger.Model
 
         [JsonProperty("refresh_token")]
         public string RefreshToken { get; set; }
+
+        /// <summary>Seconds the access token stays valid.</summary>
+        [JsonProperty("expires_in")]
+        public int? ExpiresIn { get; set; }
     }
 
     public class AccountInterface

@@ -1,6 +1,7 @@
 // Loopback stand-in for the finAPI REST service (an outside server): serves the calls of the
 // IO.Swagger client stand-in from a JSON data file (users, bank connections, accounts,
-// transactions). The password grant checks the user, every API call the bearer token; daily
+// transactions). The password grant checks the user, every API call the bearer token, which
+// expires after TokenLifetime seconds (expires_in of the token answer); daily
 // balances are worked out from the transactions, an update marks the accounts as fetched now.
 // Start: mono IO.Swagger.exe [port] [datafile]  (default 8099, finapi-daten.json)
 namespace IO.Swagger.StandIn
@@ -28,7 +29,11 @@ namespace IO.Swagger.StandIn
     {
         private readonly HttpListener mListener = new HttpListener();
         private readonly FinApiDaten mDaten;
-        private readonly HashSet<string> mTokens = new HashSet<string>();
+        // issued tokens and when each expires (refresh tokens never)
+        private readonly Dictionary<string, DateTime> mTokens = new Dictionary<string, DateTime>();
+
+        /// <summary>Seconds an issued access token stays valid.</summary>
+        public int TokenLifetime { get; set; } = 3600;
 
         public FinApiServer(int port, FinApiDaten daten)
         {
@@ -93,6 +98,11 @@ namespace IO.Swagger.StandIn
             context.Response.Close();
         }
 
+        private bool Gueltig(string token)
+        {
+            return mTokens.TryGetValue(token, out DateTime bis) && DateTime.Now < bis;
+        }
+
         private static object Fehler(string code, string message)
         {
             return new { errors = new[] { new { code, message } } };
@@ -106,20 +116,20 @@ namespace IO.Swagger.StandIn
             {
                 var form = body.Split('&').Select(x => x.Split('=')).ToDictionary(x => x[0], x => x.Length > 1 ? Uri.UnescapeDataString(x[1]) : "");
                 bool ok = form.TryGetValue("grant_type", out string grant) && grant == "refresh_token"
-                    ? form.TryGetValue("refresh_token", out string refresh) && mTokens.Contains(refresh)
+                    ? form.TryGetValue("refresh_token", out string refresh) && Gueltig(refresh)
                     : mDaten.Users.Any(u => u["username"] == form["username"] && u["password"] == form["password"]);
                 if (!ok)
                 {
                     status = 401;
                     return Fehler("BAD_CREDENTIALS", "Benutzer oder Passwort falsch");
                 }
-                var token = new AccessToken { _AccessToken = Guid.NewGuid().ToString("N"), RefreshToken = Guid.NewGuid().ToString("N") };
-                mTokens.Add(token._AccessToken);
-                mTokens.Add(token.RefreshToken);
+                var token = new AccessToken { _AccessToken = Guid.NewGuid().ToString("N"), RefreshToken = Guid.NewGuid().ToString("N"), ExpiresIn = TokenLifetime };
+                mTokens.Add(token._AccessToken, DateTime.Now.AddSeconds(TokenLifetime));
+                mTokens.Add(token.RefreshToken, DateTime.MaxValue);
                 return token;
             }
             string auth = request.Headers["Authorization"] ?? "";
-            if (!auth.StartsWith("Bearer ") || !mTokens.Contains(auth.Substring(7)))
+            if (!auth.StartsWith("Bearer ") || !Gueltig(auth.Substring(7)))
             {
                 status = 401;
                 return Fehler("UNAUTHORIZED", "Kein gültiges Token");

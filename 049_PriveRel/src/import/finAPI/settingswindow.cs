@@ -23,6 +23,10 @@ namespace PriveRel.import.finAPI
 
         private string _accessToken = "";
 
+        private DateTime _accessTokenExpiry = DateTime.MinValue;
+
+        private bool _retryingConsent;
+
         private string _password = "";
         private string _refreshToken;
 
@@ -119,10 +123,11 @@ namespace PriveRel.import.finAPI
 
         private void ObtainAccessToken(bool displayException = false)
         {
-            // A token is requested only while none is held. After a failed attempt it stays empty,
-            // so every later call tries again.
-            if (string.IsNullOrEmpty(_accessToken))
+            // A token is requested while none is held or the held one has expired. After a failed
+            // attempt it stays empty, so every later call tries again.
+            if (string.IsNullOrEmpty(_accessToken) || DateTime.Now >= _accessTokenExpiry)
             {
+                _accessToken = "";
                 var authAPI = new AuthorizationApi();
                 // Configuration.Default is shared, so the base path and token apply to every Api
                 // instance created without its own configuration.
@@ -138,6 +143,7 @@ namespace PriveRel.import.finAPI
                         _refreshToken = accessToken.RefreshToken;
                         accessToken = authAPI.GetToken("refresh_token", "YOUR_CLIENT_ID", "YOUR_CLIENT_SECRET", _refreshToken, _username, _password);
                         _accessToken = accessToken._AccessToken;
+                        _accessTokenExpiry = DateTime.Now.AddSeconds(Convert.ToDouble(accessToken.ExpiresIn));
                         Configuration.Default.AccessToken = _accessToken;
                     }
                     catch (Exception)
@@ -229,6 +235,7 @@ namespace PriveRel.import.finAPI
         {
             _username = tb_finAPI_user.Text;
             _password = tb_finAPI_password.Text;
+            _accessToken = "";
 
             PluginRunner.tool.setPluginValue("fin_api_usr" + PluginRunner.kMandant, tb_finAPI_user.Text);
             PluginRunner.tool.setPluginValue("fin_api_pwd" + PluginRunner.kMandant, tb_finAPI_password.Text);
@@ -312,11 +319,19 @@ namespace PriveRel.import.finAPI
 
 
                 }
-                else if (errCode.Equals("INVALID_CONSENT"))
+                else if (errCode.Equals("INVALID_CONSENT") && !_retryingConsent)
                 {
-                    // Repeats the same update with the same arguments as long as the service
+                    // Repeats the same update once with the same arguments when the service
                     // answers INVALID_CONSENT.
-                    UpdateBankConnection(account, worker);
+                    _retryingConsent = true;
+                    try
+                    {
+                        UpdateBankConnection(account, worker);
+                    }
+                    finally
+                    {
+                        _retryingConsent = false;
+                    }
                 }
                 else
                 {
