@@ -75,7 +75,7 @@ namespace PriveRel.import
 						  };
 
 						  item.SubItems.Add(bankConnection.UpdateStatus.ToString());
-						  var adjustedDateTime = DateTime.Parse(bankAccount.LastSuccessfulUpdate).AddHours(3);
+						  var adjustedDateTime = string.IsNullOrEmpty(bankAccount.LastSuccessfulUpdate) ? DateTime.MinValue : DateTime.Parse(bankAccount.LastSuccessfulUpdate).AddHours(3);
 						  if (bankConnection.UpdateStatus == BankConnection.UpdateStatusEnum.READY)
 						  {
 							  if (currentAccount != bankAccount && adjustedDateTime <= DateTime.Now && !hasRequestUpdate)
@@ -305,7 +305,7 @@ namespace PriveRel.import
 			  foreach (var saldo in _finApiSalden)
 			  {
 				  var query = "use eazybusiness;"; //keep it 
-				  query += "insert into dbo.belmefenZASalden (kMandant,nKontoID,nKontoIban,fSaldovalue,dSaldo,kUmsatz) values(" + PluginRunner.kMandant + ",'" + saldo.kontoId + "','" + (saldo.kontoNummer + "").Replace("'", "''") + "','" + saldo.saldo.ToString("F2") + "',CONVERT(datetime,'" + DateTime.Now.ToString("yyyy-dd-MM HH:mm:ss") + "',104),(SELECT TOP 1 kUmsatz FROM eazybusiness.dbo.belmefenZAUmsatz where kMandant = " + PluginRunner.kMandant + " AND nKontoID = " + saldo.kontoId + "  order by kUmsatz desc ) )";
+				  query += "insert into dbo.belmefenZASalden (kMandant,nKontoID,nKontoIban,fSaldovalue,dSaldo,kUmsatz) values(" + PluginRunner.kMandant + ",'" + saldo.kontoId + "','" + (saldo.kontoNummer + "").Replace("'", "''") + "','" + saldo.saldo.ToString("F2", System.Globalization.CultureInfo.InvariantCulture) + "',CONVERT(datetime,'" + DateTime.Now.ToString("yyyy-dd-MM HH:mm:ss") + "',104),(SELECT TOP 1 kUmsatz FROM eazybusiness.dbo.belmefenZAUmsatz where kMandant = " + PluginRunner.kMandant + " AND nKontoID = " + saldo.kontoId + "  order by kUmsatz desc ) )";
 
 				  PluginRunner.tool.insertSQL(query, false, false);
 			  }
