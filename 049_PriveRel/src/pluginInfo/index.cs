@@ -518,7 +518,7 @@ namespace pluginInfo{
             bool vOK = false;
 
             string clientVersion = getSingleSQLResult("use " + PluginRunner.dbName + "; select cVersion from dbo.tVersion");
-            if (clientVersion.Substring(0, 1) == "1")
+            if (clientVersion.StartsWith("1"))
             {
                 int[] clVer = Array.ConvertAll(inputVersion.ToString().Split('.'), int.Parse);
                 int[] svVer = Array.ConvertAll(clientVersion.Split('.'), int.Parse);
@@ -619,13 +619,13 @@ namespace pluginInfo{
             {
                 SqlCommand std_query = pluginCommand("use eazybusiness; INSERT INTO [dbo].[belmefenPlugins] ([cPluginName],[cPluginKey],[cPluginValue])" +
                     "     VALUES           (@PluginName, @key, @value)", key, std);
-                // A count of 2 or more also goes to the insert branch, which adds yet another
-                // duplicate row.
-                if (getSingleSQLResult(pluginCommand("use eazybusiness; select count(cPluginName) from dbo.belmefenPlugins where cPluginKey = @key and cPluginName = @PluginName", key, std)) == "1")
+                // Only a count of 0 goes to the insert branch; a failed count query inserts nothing.
+                string count = getSingleSQLResult(pluginCommand("use eazybusiness; select count(cPluginName) from dbo.belmefenPlugins where cPluginKey = @key and cPluginName = @PluginName", key, std));
+                if (count != "0" && count != "")
                 {
                     result = getSingleSQLResult(pluginCommand("use eazybusiness; select cPluginValue from dbo.belmefenPlugins where cPluginKey = @key and cPluginName = @PluginName", key, std));
                 }
-                else
+                else if (count == "0")
                 {
                     insertSQL(std_query);
                 }
