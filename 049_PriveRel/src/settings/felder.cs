@@ -66,9 +66,9 @@ namespace PriveRel.settings
                 if (skonto == "")
                 {
                     PluginRunner.tool.setPluginValue("skontotage", "0");
-                    // The stored value is "0" but this run uses 4, so only the first load after
-                    // the key is created sees 4; later loads read 0 back.
-                    skontotage = 4;
+                    // The stored value is "0" and this run uses 0 as well, so every load sees the
+                    // same discount days.
+                    skontotage = 0;
                 }
                 else
                 {
