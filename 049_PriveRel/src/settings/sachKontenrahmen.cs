@@ -110,8 +110,9 @@ namespace PriveRel.settings
 
             try
             {
-                // A null or empty key gives 0 and skips the load. Any failure in the queries is
-                // swallowed, leaving the fields cleared above.
+                // A null or empty key gives 0 and skips the load. A failure in the queries is
+                // reported and saving stays disabled until a later load succeeds.
+                button1.Enabled = true;
                 int kfirm = Convert.ToInt32(selectedKfirma);
                 int mandant = Convert.ToInt32(PluginRunner.kMandant);
 
@@ -218,9 +219,10 @@ namespace PriveRel.settings
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                button1.Enabled = false;
+                MessageBox.Show("Ladefehler: " + ex.Message);
             }
         }
 
