@@ -158,6 +158,46 @@ namespace Mibelix.Auswertung.Tests
         }
 
         [Fact]
+        public void ShareOfTheParentIsZeroForACategoryWithoutBookings()
+        {
+            AuswDataTable t = new AuswDataTable();
+            AuswDataRow r = new AuswDataRow();
+            r.Add(new AuswDataCell(0, "Kategorie", 0, false, true));
+            r.Add(new AuswDataCell(1, "Januar", 0, false, true));
+            t.Add(r);
+            foreach (string s in new[] { "Auto", "Haus" })
+            {
+                r = new AuswDataRow();
+                r.Add(new AuswDataCell(0, s, 0, false, true));
+                r.Add(new AuswDataCell(1, "", s == "Auto" ? -100 : 0, true, false));
+                t.Add(r);
+            }
+            // the steps of the category comparison with main-category sums
+            t.SummeHorizontal();
+            t.AddEmptyRow();
+            t.SummeVertical(-1, true, 1, false, true, 0);
+            t.BerechneProzentSatzParent();
+
+            Assert.Equal(100.0, t.mRows[1].Data(3).Betrag);
+            Assert.Equal(0.0, t.mRows[2].Data(3).Betrag);
+        }
+
+        [Fact]
+        public void ExpensesAreDrawnOrangeAndIncomeGreen()
+        {
+            Konto(1, "Giro", "0,00");
+            Umsatz(1, new DateTime(2024, 1, 5), "100,00");
+            Umsatz(1, new DateTime(2024, 1, 20), "-30,50");
+            Zeitraum(Global.eVariante.EinAus, 1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31));
+
+            Assert.True(Berechnung.DoAuswertung());
+
+            Assert.Equal("Ausgaben", Global.gAusw.Data(2, 0).Trim());
+            Assert.Equal(System.Drawing.Color.FromArgb(248, 88, 6).ToArgb(), clsAuswColor.GetSeriaColor(2, 0));
+            Assert.Equal(System.Drawing.Color.FromArgb(21, 211, 21).ToArgb(), clsAuswColor.GetSeriaColor(1, 0));
+        }
+
+        [Fact]
         public void KategorieUmsaetzeListsEachBookingWithItsNoteAndSumsTheCategory()
         {
             Konto(1, "Giro", "0,00");
