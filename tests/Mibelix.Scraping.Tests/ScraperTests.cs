@@ -145,6 +145,45 @@ namespace Mibelix.Scraping.Tests
         }
 
         [Fact]
+        public void DoTestUmsaetze_BetragsregelOhneTrefferAufDerSeite_BehaeltDieUebrigenUmsaetze()
+        {
+            // getrennte Regeln für Soll- und Haben-Beträge; im Zeitraum gibt es nur Lastschriften
+            File.WriteAllText(Path.Combine(daten, Blz + ".xml"), "<htmlnodes url=\"http://127.0.0.1/\" version=\"1\"><parserelements>"
+                + "<parserelement umsatzidentifier=\"BUCHUNG\" elementType=\"td\" class=\"buchung\" xpath=\"\" />"
+                + "<parserelement umsatzidentifier=\"AMOUNT\" elementType=\"td\" class=\"soll\" xpath=\"\" />"
+                + "<parserelement umsatzidentifier=\"AMOUNT\" elementType=\"td\" class=\"haben\" xpath=\"\" />"
+                + "</parserelements></htmlnodes>");
+            string seite = Path.Combine(work, "konto.html");
+            File.WriteAllText(seite, "<html><body><table>"
+                + "<tr><td class=\"buchung\">01.04.2024</td><td class=\"soll\">-750,00</td></tr>"
+                + "<tr><td class=\"buchung\">02.04.2024</td><td class=\"soll\">-12,50</td></tr>"
+                + "</table></body></html>");
+            var scraper = Scraper();
+
+            Assert.True(scraper.DoTestUmsaetze(seite));
+
+            Assert.Equal(2, scraper.GetUmsatzCount());
+            Assert.Equal("-12,50", scraper.GetUmsatz(1).Betrag);
+        }
+
+        [Fact]
+        public void DoTestUmsaetze_WertFuerEinFeldOhneValueAttribut_WirdGesetzt()
+        {
+            File.WriteAllText(Path.Combine(daten, Blz + ".xml"), "<htmlnodes url=\"http://127.0.0.1/\" version=\"1\">"
+                + "<element elementType=\"input\" name=\"kontonr\" valuetoset=\"value\" valueset=\"1234567890\" />"
+                + Parser() + "</htmlnodes>");
+            string seite = Path.Combine(work, "konto.html");
+            File.WriteAllText(seite, "<html><body><form><input name=\"kontonr\" /></form><table>"
+                + "<tr><td class=\"buchung\">01.04.2024</td><td class=\"empf\">Vermieter</td><td class=\"vwz\">Miete April</td><td class=\"betrag\">-750,00</td></tr>"
+                + "</table></body></html>");
+            var scraper = Scraper();
+
+            Assert.True(scraper.DoTestUmsaetze(seite));
+
+            Assert.Equal(1, scraper.GetUmsatzCount());
+        }
+
+        [Fact]
         public void GetLog_MaskiertDasPasswort()
         {
             service.Store(Blz, Crypter.Encrypt(Script(1), null), 1);
