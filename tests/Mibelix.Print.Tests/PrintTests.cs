@@ -146,6 +146,62 @@ namespace Mibelix.Print.Tests
             Assert.Equal(2, second.StartPage);
         }
 
+        [Fact]
+        public void PageOrColumnRemoved_ThenAdded_KeepsTheOthers()
+        {
+            PrintDirector director = NewDirector();
+            AddTable(director, director.NewBlock("Umsätze", "umsaetze"), 120);
+            director.CreatePages();
+            int pages = director.Pages.Count;
+
+            director.Pages.Remove(2);
+            DrawPage added = director.NewPage();
+
+            Assert.Equal(pages, director.Pages.Count);
+            Assert.Same(added, director.LastPage);
+
+            Table table = director.CreateTable(1);
+            table.Columns.Add("datum", "Datum", 400, eHorizontalAlignment.Left, eVerticalAlignment.Center);
+            table.Columns.Add("text", "Buchungstext", 1000, eHorizontalAlignment.Left, eVerticalAlignment.Center);
+            table.Columns.Add("betrag", "Betrag", 400, eHorizontalAlignment.Right, eVerticalAlignment.Center);
+            table.Columns.RemoveByIndex(1);
+            table.Columns.Add("waehrung", "Währung", 200, eHorizontalAlignment.Left, eVerticalAlignment.Center);
+
+            Assert.Equal(3, table.Columns.Count);
+            Assert.Equal("Betrag", table.Columns[2].Text);
+        }
+
+        [Fact]
+        public void Footer_ReservesTheHeightOfItsLongerColumn()
+        {
+            PrintDirector director = NewDirector();
+
+            // the footer of NewDirector has four lines on the left and two on the right
+            int[] lines = director.DefaultFooter.drawObjects.OfType<Text>().Select(t => t.Point1.Y).Distinct().OrderBy(y => y).ToArray();
+            Assert.Equal(4, lines.Length);
+            Assert.True(lines[3] + (lines[1] - lines[0]) <= director.DefaultFooter.Height,
+                "last line at " + lines[3] + ", footer height " + director.DefaultFooter.Height);
+        }
+
+        [Fact]
+        public void SaveAsPdf_WithCoverPageAndNoHeaderOrFooter_WritesAllPages()
+        {
+            PrintDirector director = new PrintDirector();
+            director.DesignFilename = Path.Combine(Path.GetDirectoryName(new Uri(typeof(PrintTests).Assembly.CodeBase).LocalPath), "Design.xml");
+            director.DocumentName = "Umsatzliste";
+            director.HasCoverPage = true;
+            AddTable(director, director.NewBlock("Umsätze", "umsaetze"), 120);
+            string pdf = Path.Combine(_dir, "deckblatt.pdf");
+
+            new Printer().SaveAsPdf(director, pdf);
+
+            PdfReader reader = new PdfReader(pdf);
+            Assert.True(director.Pages.Count >= 2);
+            Assert.Equal(director.Pages.Count, reader.NumberOfPages);
+            Assert.Contains("Lastschrift 1120", PageText(reader, reader.NumberOfPages));
+            reader.Close();
+        }
+
         /// <summary>
         /// The strings shown on a page, one a line, read from its content stream.
         /// </summary>
