@@ -230,6 +230,24 @@ namespace Mibelix.Import.Tests
         }
 
         [Fact]
+        public void PayeeCsvWithoutBicKeepsTheIban()
+        {
+            string csv = Datei("empf2.csv", "Name 1;IBAN/Kontonummer;BIC/Bankleitzahl", "Alpha Verein;DE02120300000000202051;");
+            MibelixImport imp = new MibelixImport(mDb, "");
+            imp.s.rbEmpf.PerformClick();
+            Weiter(imp, "Format");
+            Weiter(imp, "Datei");
+            imp.d.txtDatei.Text = csv;
+            Weiter(imp, "Vorschau");
+            Weiter(imp, "Info");
+
+            RecordSet rs = new RecordSet("SELECT * FROM Empfänger", mDb);
+            Assert.Equal(1, rs.RecordCount);
+            Assert.Equal("DE02120300000000202051", rs.GetValue("Kontonummer"));
+            rs.Close();
+        }
+
+        [Fact]
         public void CategoryCsvOfTheProgramsExportKeepsIncomeAndPaths()
         {
             string csv = Datei("kat.csv", "Einnahmen;Kategorie", "Nein;Auto", "Nein;Auto:Tanken", "Ja;Gehalt");
@@ -302,6 +320,30 @@ namespace Mibelix.Import.Tests
         }
 
         [Fact]
+        public void CsvDirectDebitsWithoutTypeGetTheBasicOrderCode()
+        {
+            string csv = Datei("last.csv", "Name;IBAN;BIC;Betrag;Verwendungszweck;Fällig;Mandatsreferenz;Mandatsdatum;Sequenz",
+                "Zeta GmbH;DE89370400440532013000;COBADEFFXXX;100,00;Beitrag;20.05.2030;M-1;10.01.2023;RCUR");
+            MibelixImport imp = new MibelixImport(mDb, "");
+            imp.s.rbZahlungen.PerformClick();
+            Weiter(imp, "Format");
+            Weiter(imp, "Konto");
+            Weiter(imp, "Datei");
+            imp.d.txtDatei.Text = csv;
+            Weiter(imp, "Vorschau");
+            Weiter(imp, "Option");
+            Assert.True(imp.o.rbLas.IsChecked);
+            imp.o.rbSammel.PerformClick();
+            imp.o.txtSammelName.Text = "Beiträge";
+            Weiter(imp, "Info");
+
+            RecordSet rs = new RecordSet("SELECT * FROM Sammelaufträge", mDb);
+            Assert.Equal(1, rs.RecordCount);
+            Assert.Equal("HKDME", rs.GetValue("Kennung"));
+            rs.Close();
+        }
+
+        [Fact]
         public void QifTransactionsGetTheirCategoriesCreated()
         {
             Uebernehmen(Umsatzdatei(Datei("a.qif", "!Type:Bank",
@@ -324,6 +366,39 @@ namespace Mibelix.Import.Tests
             rs = new RecordSet("SELECT * FROM Kategorien WHERE ID = " + gehalt, mDb);
             Assert.Equal("Gehalt", rs.GetValue("Kategorie"));
             Assert.Equal(-1, rs.GetLong("Einnahmen"));
+            rs.Close();
+        }
+
+        [Fact]
+        public void QifSplitRowsDoNotShiftWhichUntickedBookingIsLeftOut()
+        {
+            MibelixImport imp = Umsatzdatei(Datei("split.qif", "!Type:Bank",
+                "D05/03/2024", "T-50.00", "PSupermarkt", "SLebensmittel", "$-30.00", "SHaushalt", "$-20.00", "^",
+                "D06/03/2024", "T-3.20", "PBäckerei", "^",
+                "D07/03/2024", "T-5.00", "PKiosk", "^"), i => i.f.rbQIF);
+            Weiter(imp, "Vorschau");
+            // The two split rows follow their booking, so the bakery is grid row 3.
+            Assert.Equal(5, imp.v.grdVorschau.Items.Count);
+            imp.v.grdVorschau.Klick(3);
+            Weiter(imp, "Option");
+            Weiter(imp, "Info");
+
+            RecordSet rs = new RecordSet("SELECT * FROM Umsätze ORDER BY BuchungsDatum", mDb);
+            Assert.Equal(2, rs.RecordCount);
+            Assert.Equal("Supermarkt", rs.GetValue("Name").Split('\t')[0]);
+            rs.MoveNext();
+            Assert.Equal("Kiosk", rs.GetValue("Name").Split('\t')[0]);
+            rs.Close();
+        }
+
+        [Fact]
+        public void QifAmountWithABlankBeforeItIsKept()
+        {
+            Uebernehmen(Umsatzdatei(Datei("blank.qif", "!Type:Bank", "D05/03/2024", "T -45.10", "PTankstelle", "^"), imp => imp.f.rbQIF));
+
+            RecordSet rs = new RecordSet("SELECT * FROM Umsätze", mDb);
+            Assert.Equal(1, rs.RecordCount);
+            Assert.Equal("-45,10", rs.GetValue("Betrag"));
             rs.Close();
         }
 
