@@ -68,6 +68,20 @@ namespace Mibelix.Hbci.Tests
         }
 
         [Fact]
+        public void Upd_EachLoginKeepsItsOwnAccounts()
+        {
+            MibelixUPD first = new MibelixUPD();
+            first.AddUPD(new MibelixSegment("HIUPD:6:4:3+1234567::280:12030000+KD0815+EUR+Max Muster++Girokonto++HKSAL:1'"));
+            MibelixUPD second = new MibelixUPD();
+            second.AddUPD(new MibelixSegment("HIUPD:6:4:3+7654321::280:37040044+KD4711+EUR+Erika Muster++Sparkonto++HKSAL:1'"));
+
+            Assert.Equal(new[] { "1234567" }, first.Konten.Select(k => k.Nummer));
+            second.Clear();
+            Assert.Empty(second.Konten);
+            Assert.Single(first.Konten);
+        }
+
+        [Fact]
         public void BpdFile_GivesTheHighestSupportedHbciVersion_MissingFileKeepsIt()
         {
             File.WriteAllText(Path.Combine(mDir, "12030000_300.bpd"),
@@ -95,6 +109,21 @@ namespace Mibelix.Hbci.Tests
             Assert.Equal("KSID-1", again.GetKSID("12030000", "user1"));
             Assert.Equal(7, again.GetSigID("12030000", "user1"));
             Assert.Equal(1, again.GetSigID("12030000", "user2"));
+        }
+
+        [Fact]
+        public void ConfigFile_IncrementedSignatureIdIsKept()
+        {
+            MibelixHbciConfigFile cfg = new MibelixHbciConfigFile();
+            cfg.SetXmlPath(mDir);
+            cfg.Load();
+            cfg.SetSigID("12030000", "user1", 7);
+            cfg.IncrementSigID("12030000", "user1");
+
+            Assert.Equal(8, cfg.GetSigID("12030000", "user1"));
+            MibelixHbciConfigFile again = new MibelixHbciConfigFile();
+            again.Load();
+            Assert.Equal(8, again.GetSigID("12030000", "user1"));
         }
     }
 }
