@@ -267,6 +267,77 @@ namespace PriveRel.Tests
         }
 
         [Fact]
+        public void CsvExport_AmountAsTheDatabaseHandsItOver_KeepsItsValue()
+        {
+            var alt = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var tabelle = new DataTable();
+                tabelle.Columns.Add("buchungsBetrag", typeof(decimal));
+                tabelle.Rows.Add(49.90m);
+                var konten = new DataTable();
+                konten.Columns.Add("nKontoIban");
+                konten.Columns.Add("nKontoID");
+                var form = new exportForm(konten);
+                string betrag = (string)typeof(exportForm).GetMethod("getBetrag", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { tabelle.Rows[0]["buchungsBetrag"].ToString() });
+                Assert.Equal("49,90", betrag);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = alt;
+            }
+        }
+
+        [Fact]
+        public void FinApi_NeverUpdatedAccountLoadsAndAnExpiredTokenIsRenewed()
+        {
+            // plug-in values: each key exists and holds "demo" (finAPI user, password, worker accounts)
+            var sql = new RenlaZo.Tests.TdsServer { Antwort = q => q.Contains("count(") || q.Contains("cPluginValue from")
+                ? Tuple.Create(new[] { "n" }, new List<string[]> { new[] { q.Contains("count(") ? "1" : "demo" } }) : null };
+            pluginInfo.PluginRunner.connectionString = sql.ConnectionString;
+            pluginInfo.PluginRunner.tool = new pluginInfo.tools("PRIVERELS");
+            var daten = new IO.Swagger.StandIn.FinApiDaten();
+            daten.Users.Add(new Dictionary<string, string> { { "username", "demo" }, { "password", "demo" } });
+            daten.BankConnections.Add(new IO.Swagger.Model.BankConnection { Id = 1, Bank = new IO.Swagger.Model.Bank { Name = "Musterbank" }, UpdateStatus = IO.Swagger.Model.BankConnection.UpdateStatusEnum.READY, AccountIds = { 1 } });
+            // an account finAPI has never fetched: no last update yet
+            daten.Accounts.Add(new IO.Swagger.Model.Account { Id = 1, BankConnectionId = 1, AccountName = "Girokonto", Iban = "DE89370400440532013000",
+                Interfaces = { new IO.Swagger.Model.AccountInterface { Interface = IO.Swagger.Model.AccountInterface.InterfaceEnum.XS2A } } });
+            var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            var einstellung = (System.Configuration.ApplicationSettingsBase)typeof(ALFmain).Assembly.GetType("PriveRel.Properties.Settings").GetProperty("Default", BindingFlags.Public | BindingFlags.Static).GetValue(null);
+            object basis = einstellung["PriveRel_finAPI_BasePath"];
+            using (var server = new IO.Swagger.StandIn.FinApiServer(port, daten) { TokenLifetime = 3 })
+            {
+                server.Start();
+                einstellung["PriveRel_finAPI_BasePath"] = "http://127.0.0.1:" + port;
+                try
+                {
+                    using (var abruf = new import.finAPIImport(true))
+                    {
+                        typeof(import.finAPIImport).GetMethod("InsertFinApiData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(abruf, null);
+                    }
+                    // the never-fetched account was sent for an update
+                    Assert.NotNull(daten.Accounts[0].LastSuccessfulUpdate);
+
+                    using (var fenster = new import.finAPI.settingswindow())
+                    {
+                        System.Threading.Thread.Sleep(3500);
+                        Assert.Equal("Musterbank", Assert.Single(fenster.GetAllBankConnections().Connections).Bank.Name);
+                    }
+                }
+                finally
+                {
+                    einstellung["PriveRel_finAPI_BasePath"] = basis;
+                    pluginInfo.PluginRunner.tool = null;
+                    sql.Dispose();
+                }
+            }
+        }
+
+        [Fact]
         public void PluginLoader_FindsPluginRunnerUnderTheNameItAsksFor()
         {
             string arbeitsordner = Path.Combine(Path.GetTempPath(), "priverel-" + Guid.NewGuid().ToString("N"));

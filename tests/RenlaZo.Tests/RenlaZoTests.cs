@@ -108,6 +108,45 @@ namespace RenlaZo.Tests
         }
 
         [Fact]
+        public void OrderXmlCarriesEveryCorrection()
+        {
+            sql.Antwort = q => q.Contains("'Auftrag', dbo.tbestellung.cBestellNr")
+                ? tabelle(Enumerable.Range(0, 31).Select(i => i == 27 ? "Betrag" : "c" + i).ToArray(), Zeile("Auftrag", "AU-1", "01.03.2024", "119"), Zeile("Rechnung", "RE-4711", "02.03.2024", "119"),
+                    Zeile("Korrektur", "RE-4711", "05.03.2024", "-10", "0", "GU-1"), Zeile("Korrektur", "RE-4711", "06.03.2024", "-20", "0", "GU-2"))
+                : antwort(q);
+            var xml = new XmlDocument();
+            xml.LoadXml(new upload().createBELMEFENOrderXML(new lvItemData { kRechnung = "4711", zahlartName = "Rechnung" }, orderType.Inkasso));
+
+            Assert.Equal(new[] { "GU-1", "GU-2" }, xml.SelectNodes("/belmefenAuftrag/correction/number").Cast<XmlNode>().Select(n => n.InnerText));
+        }
+
+        [Fact]
+        public void StatistikGraphReturnsTheMonthlyFigures()
+        {
+            sql.Antwort = q => q.Contains("'Inkasso beauftragt'") ? tabelle(new[] { "Expr1", "Expr2", "YEAR", "MONTH" }, new[] { "3", "357", "2024", "3" }) : antwort(q);
+
+            DataTable t = new statistik().getStatistikGraph(0, new DateTime(2024, 1, 15));
+
+            Assert.Equal(new[] { "Expr1", "Expr2", "YEAR", "MONTH" }, t.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            Assert.Equal("357", t.Rows[0]["Expr2"].ToString());
+        }
+
+        [Fact]
+        public void WorkWithoutReachableDatabaseIsReportedAsFailed()
+        {
+            DatabaseAccess.globalConnString = "Data Source=127.0.0.1,1;User ID=sa;Password=x;Initial Catalog=eazybusiness;Connect Timeout=2;Pooling=false";
+            try
+            {
+                Assert.True(new db().insertCommandListTransaction(new List<System.Data.SqlClient.SqlCommand> { new System.Data.SqlClient.SqlCommand("use eazybusiness; update dbo.belmefenWorker set running = 0") }));
+                Assert.False(new db().Zahlungbuchen(4711, 50, "Zahlung", null, null, 1, "Rechnung", DateTime.Today, "", 4711));
+            }
+            finally
+            {
+                DatabaseAccess.globalConnString = sql.ConnectionString;
+            }
+        }
+
+        [Fact]
         public void DunningCaseIsUploadedAndItsStatusSynced()
         {
             var up = new upload();
