@@ -122,5 +122,96 @@ namespace Mibelix.Backup.Tests
             Assert.Equal(sDB, rs.GetValue("Pfad"));
             udb.Close();
         }
+
+        [Fact]
+        public void AllUsersBackup_TakesTheStatementFoldersOfTheDatabaseAndTheManualBackups()
+        {
+            string sAllg = mDir + "Allgemein" + Path.DirectorySeparatorChar;
+            string sAkt = mDir + "Aktuell" + Path.DirectorySeparatorChar;
+            string sAusz = mDir + "Auszug" + Path.DirectorySeparatorChar;
+            string sZweit = mDir + "Zweit" + Path.DirectorySeparatorChar;
+            string sManuell = mDir + "Manuell" + Path.DirectorySeparatorChar;
+            foreach (string s in new[] { sAllg, sAkt, sAusz, sZweit, sManuell })
+                Directory.CreateDirectory(s);
+            File.WriteAllText(sAusz + "1234567_1.sta", ":20:1\r\n");
+            File.WriteAllText(sZweit + "7654321_1.sta", ":20:2\r\n");
+            File.WriteAllText(sZweit + "7654321_1.pdf", "%PDF");
+            File.WriteAllText(sManuell + "BanCo_Backup_20240101_120000.ab7", "db");
+            string sIni = sAllg + "BanCoUser001.aop7";
+            MibelixOption.SetSetting(MibelixOption.mibelixSettings.mibelixSetIniDatei, sIni);
+            MibelixOption.SetSetting(MibelixOption.mibelixSettings.AOSetAuszugsOrdner, sAusz.TrimEnd(Path.DirectorySeparatorChar));
+            MibelixOption.SetSetting(MibelixOption.mibelixSettings.AOSetLastBackupDB, sManuell + "BanCo_Backup_20240101_120000.ab7");
+            string sDB = TestDaten.Datenbank(sAllg, "HbDat001.alfdb7");
+            // statements of the user's accounts: one in the statements folder, one in another
+            Connection db = new Connection(sDB, "");
+            db.Execute("INSERT INTO Auszüge (KontoID, Auszug) VALUES (1, '" + sAusz + "1234567_1.sta'), (2, '" + sZweit + "7654321_1.sta')");
+            db.Close();
+            Global.gfrmBackup.b.grdBenutzer.Items.Add(new clsBenutzer { ID = 1, Benutzer = "Anna Berg", Path = sDB, INIFile = sIni });
+            Global.gsPathCommonData = sAllg;
+            Global.gsPathAppData = sAkt;
+            Global.gSaveAllUsers = true;
+            Global.gSaveAllData = true;
+            Global.gOption1 = true;   // Datensicherungen mitsichern
+            Global.gOption2 = false;
+            Global.gDateiname = mDir + "Sich" + Path.DirectorySeparatorChar;
+
+            Assert.True(Sicherung.BackupAllUsers());
+
+            List<string> lNamen = new List<string>();
+            using (ZipFile zip = new ZipFile(Global.gDateiname + "BanCoSicherung.zip"))
+                foreach (ZipEntry e in zip)
+                    if (e.IsFile && e.Name.StartsWith("Anna~Berg/")) lNamen.Add(e.Name);
+            lNamen.Sort(StringComparer.Ordinal);
+            Assert.Equal(new[] { "Anna~Berg/Auszug/1234567_1.sta", "Anna~Berg/Auszug/7654321_1.pdf", "Anna~Berg/Auszug/7654321_1.sta",
+                                 "Anna~Berg/DB/HbDat001.alfdb7", "Anna~Berg/DatenSich/BanCo_Backup_20240101_120000.ab7",
+                                 "Anna~Berg/Option/BanCoUser001.aop7" }, lNamen);
+        }
+
+        [Fact]
+        public void AllUsersRestore_PutsTheDatabaseBackIntoTheUsersFolderAndRegistersIt()
+        {
+            string sAllg = mDir + "Allgemein" + Path.DirectorySeparatorChar;
+            string sAkt = mDir + "Aktuell" + Path.DirectorySeparatorChar;
+            string sDaten = mDir + "Daten" + Path.DirectorySeparatorChar;
+            foreach (string s in new[] { sAllg, sAkt, sDaten })
+                Directory.CreateDirectory(s);
+            string sIni = sAllg + "BanCoUser001.aop7";
+            File.WriteAllText(sIni, "[Optionen]\r\n");
+            MibelixOption.SetSetting(MibelixOption.mibelixSettings.mibelixSetIniDatei, sIni);
+            string sDB = TestDaten.Datenbank(sDaten, "HbDat001.alfdb7");
+            Connection db = new Connection(sDB, "");
+            TestDaten.Konto(db, 1, 7, "1234567");
+            db.Close();
+            Global.gfrmBackup.b.grdBenutzer.Items.Add(new clsBenutzer { ID = 1, Benutzer = "Anna Berg", Path = sDB, INIFile = sIni });
+            Global.gsPathCommonData = sAllg;
+            Global.gsPathAppData = sAkt;
+            Global.gSaveAllUsers = true;
+            Global.gSaveAllData = true;
+            Global.gOption1 = false;
+            Global.gOption2 = false;
+            Global.gDateiname = mDir + "Sich" + Path.DirectorySeparatorChar;
+            Assert.True(Sicherung.BackupAllUsers());
+            byte[] bDB = File.ReadAllBytes(sDB);
+            File.Delete(sDB);
+
+            // restore on the same PC (Vorschau unzips the backup into the backup folder); no
+            // database folder chosen and no database open: the user's own folder is taken
+            Global.gModus = Global.eModus.Mod_Restore;
+            Global.gsBackupPfad = mDir + "aus" + Path.DirectorySeparatorChar;
+            Assert.True(Zippen.Unzip(Global.gDateiname + "BanCoSicherung.zip", Global.gsBackupPfad));
+            Global.gsPathAppData_Restore = "";
+            Global.gsPathCommonData_Restore = "";
+            Global.gsPathDB_Restore = "";
+            Global.gDBName = "";
+
+            Assert.True(Restore.RestoreAllUsers());
+            Assert.Equal(2, Global.gResult);
+            Assert.Equal(bDB, File.ReadAllBytes(sDB));
+            Connection udb = new Connection(sAkt + "Userdat7.udb", "");
+            RecordSet rs = new RecordSet("SELECT * FROM UserDaten", udb);
+            Assert.Equal("Anna Berg", rs.GetValue("Name"));
+            Assert.Equal(sDB, rs.GetValue("Pfad").Replace('\\', Path.DirectorySeparatorChar));
+            udb.Close();
+        }
     }
 }
