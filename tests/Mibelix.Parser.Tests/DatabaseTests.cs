@@ -77,6 +77,51 @@ namespace Mibelix.Parser.Tests
         }
 
         [Fact]
+        public void WriteToDatabaseTakesCategoryOnlyFromMatchingOpenItemOrHolding()
+        {
+            mDB.Execute("INSERT INTO OffeneUmsätze (ID, KontoID, Typ, Betrag, Kategorie) VALUES (1, 1, 1, '-12,50', 7), (2, 1, 1, '-99,00', 8)");
+            // Bestand eines anderen Gegenkontos
+            mDB.Execute("INSERT INTO Bestand (ID, KontoID, Typ, Status, Betrag, EmpfKonto, EmpfBLZ, Kategorie) VALUES (1, 1, 0, 0, '1500,00', '9999999999', '10000000', 6)");
+            List<MibelixUmsatz> ums = new MibelixMT940(FormatTests.MT940).Umsaetze;
+
+            bool bOk = false;
+            Meldungen(() => bOk = MibelixWriteToDB.WriteToDatabase(1, ums, mDB, (s, p, t) => { }));
+
+            Assert.True(bOk);
+            RecordSet rs = new RecordSet("SELECT * FROM Umsätze WHERE KontoID = 1 ORDER BY BuchungsID", mDB);
+            Assert.Equal(2, rs.RecordCount);
+            Assert.Equal("-12,50", rs.GetValue("Betrag"));
+            Assert.Equal(7, rs.GetLong("Kategorie"));
+            rs.MoveNext();
+            Assert.Equal("1500,00", rs.GetValue("Betrag"));
+            Assert.Equal(0, rs.GetLong("Kategorie"));
+            rs = new RecordSet("SELECT * FROM OffeneUmsätze", mDB);
+            Assert.Equal(1, rs.RecordCount);
+            Assert.Equal("-99,00", rs.GetValue("Betrag"));
+        }
+
+        [Fact]
+        public void CamtExportWritesCreditorIdWithoutCreditorName()
+        {
+            mDB.Execute("INSERT INTO Umsätze (KontoID, KontoNummer, Betrag, Währung, Name, VWZ, BuchungsID, BuchungsDatum, " +
+                "WertstellungsDatum, AuszugNummer, GläubigerID) VALUES " +
+                "(1, 'DE89370400440532013000', '-12,50', 'EUR', '', 'Strom Januar', '202403150000', '20240315', '20240315', 12, 'DE98ZZZ09999999999'), " +
+                "(1, 'DE75512108001245126199', '1500,00', 'EUR', 'Firma Beispiel GmbH', 'Gehalt', '202403150001', '20240315', '20240315', 12, '')");
+            string sDatei = Path.Combine(mDir, "export.xml");
+            RecordSet rs = new RecordSet("SELECT * FROM Umsätze WHERE KontoID = 1 ORDER BY BuchungsID", mDB);
+
+            int n = 0;
+            Assert.Empty(Meldungen(() => n = new MibelixCAMT().Export(sDatei, rs, "", "", true, mDB)));
+
+            Assert.Equal(2, n);
+            MibelixCAMT camt = new MibelixCAMT();
+            Assert.True(camt.doParseCAMTFromFile(sDatei));
+            Assert.Equal(2, camt.Count);
+            Assert.Equal("DE98ZZZ09999999999", camt.Umsatz(0).GlaubigerID);
+            Assert.Equal("1500,00", camt.Umsatz(1).Betrag.Betrag);
+        }
+
+        [Fact]
         public void RulesMoveFirstPurposeLineToEmptyNameAndBookTransferOnTargetAccount()
         {
             mDB.Execute("INSERT INTO Regeln (ID, Nr, Stand, KontoID, KatID, Typ, Regel, Daten) VALUES " +

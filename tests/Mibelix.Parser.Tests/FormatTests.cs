@@ -60,6 +60,30 @@ namespace Mibelix.Parser.Tests
         }
 
         [Fact]
+        public void Mt940AndMt942BookingWithoutPurposeStaysSeparate()
+        {
+            MibelixMT940 mt940 = new MibelixMT940(
+                ":20:STARTUMS\r\n:25:37040044/0532013000\r\n:28C:00012/001\r\n:60F:C240314EUR1000,00\r\n" +
+                ":61:2403150315D12,50NDDTNONREF\r\n" +
+                ":61:2403150315C1500,00NTRFNONREF\r\n:86:166?00GUTSCHRIFT?20Gehalt\r\n" +
+                ":62F:C240315EUR2487,50\r\n-\r\n");
+
+            Assert.Equal(2, mt940.Count);
+            Assert.Equal("-12,50", mt940.GetUmsatz(0).Betrag.Betrag);
+            Assert.Equal("1500,00", mt940.GetUmsatz(1).Betrag.Betrag);
+            Assert.Equal("Gehalt", mt940.GetUmsatz(1).PurposeText.GetFirst());
+
+            Mt942Parser mt942 = new Mt942Parser(
+                ":20:INTRADAY\r\n:25:37040044/0532013000EUR\r\n:28C:1/1\r\n:34F:EURD0,\r\n:13D:2403151200+0100\r\n" +
+                ":61:2403150315D49,90NDDTNONREF\r\n" +
+                ":61:2403150315D10,00NDDTNONREF\r\n:86:105?20EREF+LS-77?21SVWZ+Beitrag\r\n" +
+                ":90D:2EUR59,90\r\n:90C:0EUR0,00\r\n-\r\n");
+            Assert.Equal(2, mt942.Count);
+            Assert.Equal("49,90", mt942.GetTransaction(0).Betrag.Betrag);
+            Assert.Equal("10,00", mt942.GetTransaction(1).Betrag.Betrag);
+        }
+
+        [Fact]
         public void Mt942ParsesTheIntradayBooking()
         {
             Mt942Parser mt942 = new Mt942Parser(
@@ -127,6 +151,37 @@ namespace Mibelix.Parser.Tests
             Assert.Equal("DE75512108001245126199", u.GegenKonto.IBAN);
             Assert.Equal("Gehalt Maerz", u.VWZ.GetAll("|"));
             Assert.Equal("LOHN-03", u.EndToEndID);
+        }
+
+        [Fact]
+        public void Camt053WithIndicatorBeforeAmountParsesOnEveryCall()
+        {
+            // Reihenfolge von camt.053.001.04: Amt und CdtDbtInd der Transaktion vor AmtDtls
+            string camt = "<Document xmlns=\"urn:iso:std:iso:20022:tech:xsd:camt.053.001.04\"><BkToCstmrStmt><Stmt>" +
+                "<Acct><Id><IBAN>DE02120300000000202051</IBAN></Id></Acct>" +
+                "<Ntry><Amt Ccy=\"EUR\">12.50</Amt><CdtDbtInd>DBIT</CdtDbtInd>" +
+                "<BookgDt><Dt>2024-03-15</Dt></BookgDt><ValDt><Dt>2024-03-15</Dt></ValDt><NtryDtls><TxDtls>" +
+                "<Refs><EndToEndId>RG-4711</EndToEndId></Refs><Amt Ccy=\"EUR\">12.50</Amt><CdtDbtInd>DBIT</CdtDbtInd>" +
+                "<AmtDtls><TxAmt><Amt Ccy=\"EUR\">12.50</Amt></TxAmt></AmtDtls>" +
+                "<BkTxCd><Domn><Cd>PMNT</Cd><Fmly><Cd>IDDT</Cd><SubFmlyCd>ESDD</SubFmlyCd></Fmly></Domn>" +
+                "<Prtry><Cd>NDDT+105+9310</Cd><Issr>DK</Issr></Prtry></BkTxCd>" +
+                "<RltdPties><Cdtr><Nm>Stadtwerke Musterstadt</Nm></Cdtr></RltdPties>" +
+                "<RmtInf><Ustrd>Strom Januar</Ustrd></RmtInf></TxDtls></NtryDtls></Ntry>" +
+                "</Stmt></BkToCstmrStmt></Document>";
+
+            MibelixCAMT parser = new MibelixCAMT();
+            Assert.True(parser.doParseCAMT(camt));
+            Assert.True(parser.doParseCAMT(camt));
+
+            Assert.Equal(2, parser.Count);
+            foreach (MibelixUmsatz u in parser.Umsaetze)
+            {
+                Assert.Equal("-12,50", u.Betrag.Betrag);
+                Assert.Equal("NDDT", u.Buchungskey);
+                Assert.Equal("105", u.GVCode);
+                Assert.Equal("9310", u.Primanota);
+                Assert.Equal("Stadtwerke Musterstadt", u.NameAsString);
+            }
         }
 
         [Fact]
@@ -297,6 +352,20 @@ namespace Mibelix.Parser.Tests
             Assert.Equal("GB", r.Empfaenger.Land);
             Assert.Equal("INVOICE 2024-17", r.VWZ.GetFirst().Trim());
             Assert.Equal(new DateTime(2024, 3, 15), r.AusfDatum);
+        }
+
+        [Fact]
+        public void DtazvCutOffFileGivesTheDataReadSoFar()
+        {
+            string q = "0256Q" + "37040044" + "0532013000" + "MAX MUELLER".PadRight(140) + "240314" + "00" + "240315" + "".PadRight(79);
+
+            MibelixDTAZVDaten r = new MibelixDTAZV(q + "0768T00000000", false).Data;
+            Assert.Equal("37040044", r.Konto.BLZ);
+            Assert.Equal("MAX MUELLER", r.Auftraggeber.Name);
+            Assert.Equal(new DateTime(2024, 3, 15), r.AusfDatum);
+
+            r = new MibelixDTAZV(q.Substring(0, 100), false).Data;
+            Assert.Equal("", r.Konto.BLZ.Trim());
         }
     }
 }
