@@ -151,7 +151,7 @@ namespace NorbeDex
                 // startup does not expand the details or load transactions.
                 grdKonten.SelectionChanged += new EventHandler(grdKonten_SelectionChanged);
                 Show();
-                clsCounter.AddFuncCount("TIC");
+                clsCounter.AddFuncCount(clsCounter.BC_TIC);
             }
         }
         private void grdKonten_SelectionChanged(object sender, EventArgs e)
