@@ -21,8 +21,7 @@ namespace Bonigateway
         /// </summary>
         public string stringbuilder()
         {
-            string str = this.connectionString;
-            return str;
+            return this.connectionString;
         }
 
         public string getSingleSQLResult(string query)
@@ -65,7 +64,7 @@ namespace Bonigateway
                
                 SqlDataReader sqlDataReader1 = sqlCommand1.ExecuteReader();
                 // Load reads the reader to the end, building the columns from the result schema.
-                dataTable.Load((IDataReader)sqlDataReader1);
+                dataTable.Load(sqlDataReader1);
                 sqlDataReader1.Close();
             }
             catch (Exception ex)
