@@ -150,15 +150,15 @@ namespace RenlaZo
                 SqlDataReader rdr = cmd.ExecuteReader();
 
                 int z = 0;
-                string siii = "";
+                string salt = "";
                 string passwd = "";
                 string kBenutze = "";
                 while (rdr.Read()) {
                     z++;
-                    siii = rdr.GetValue(2).ToString();
+                    salt = rdr.GetValue(2).ToString();
                     passwd = rdr.GetValue(1).ToString();
                     kBenutze = rdr.GetValue(0).ToString();
-                    if (Core.GetSHA1Hash(siii.ToUpper() + "JTL" + passwdi).ToUpper() == passwd.ToUpper())
+                    if (Core.GetSHA1Hash(salt.ToUpper() + "JTL" + passwdi).ToUpper() == passwd.ToUpper())
                     {
                         dbconn.setConnstring(scalarObj.ToString());
                         userClass.userID = kBenutze;
