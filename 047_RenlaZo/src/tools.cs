@@ -83,7 +83,7 @@ namespace RenlaZo
             string string_insertcommand = "use " + userClass.mandDB;
             //IN DB MANDANTENINDIPENDENT SPEICHER
            string logmsg = "Mahnstop ";
-            if ((int)art == (int)mahnstopp.auftrag)
+            if (art == mahnstopp.auftrag)
             {
                 logmsg += "Auftrag ";
                 string_insertcommand += "; update dbo.trechnung set nMahnstop = " + lvl.ToString() + " where kRechnung = " + sqlNumber(kRechnung) + "";
