@@ -60,8 +60,7 @@ namespace PriveRel
 				int num = 0;
 				foreach (buchungsDaten current in umsatz.positivBuchung.OrderByDescending((buchungsDaten o) => o.MatchValue))
 				{
-					bool flag = num == 0;
-					if (flag)
+					if (num == 0)
 					{
 						this.setJTLBestellung(current.bestellung);
 					}
@@ -78,8 +77,7 @@ namespace PriveRel
 				comboBox1.ValueMember = "value";
 				// A booked or excluded turnover disables all assignment controls and menus. The
 				// message appears on every run of LoadALL.
-				bool flag2 = umsatz.verbucht || umsatz.nichtVerbuchen;
-				if (flag2)
+				if (umsatz.verbucht || umsatz.nichtVerbuchen)
 				{
 					checkBox1.Enabled = false;
 					button3.Enabled = false;
@@ -105,9 +103,8 @@ namespace PriveRel
 			parsedDouble parsedDouble = new parsedDouble();
 			// Only the exact literal "0.00" skips the total check; "0" or "0,00" take the normal
 			// path.
-			bool flag = input == "0.00";
 			parsedDouble result;
-			if (flag)
+			if (input == "0.00")
 			{
 				parsedDouble.error = false;
 				parsedDouble.fwert = "0.00";
@@ -117,8 +114,7 @@ namespace PriveRel
 			{
 				// Any minus sign stops here, and the object is returned as constructed, without
 				// parsing.
-				bool flag2 = input.Contains("-");
-				if (flag2)
+				if (input.Contains("-"))
 				{
 					MessageBox.Show("Es können keine Negativen Beträge verbucht werden");
 					result = parsedDouble;
@@ -139,8 +135,7 @@ namespace PriveRel
 						double num2 = 0.0;
 						foreach (buchungsDaten current in umsatz.positivBuchung)
 						{
-							bool zugeordnet = current.zugeordnet;
-							if (zugeordnet)
+							if (current.zugeordnet)
 							{
 								// The total of the assigned rows counts payment, dunning fees and
 								// overpayment. Skonto is not part of it, the same as the total in
@@ -149,29 +144,25 @@ namespace PriveRel
 							}
 						}
 						double num3 = 0.0;
-						bool flag3 = index == 3;
-						if (flag3)
+						if (index == 3)
 						{
 							num3 = double.Parse(tag.fWert, CultureInfo.InvariantCulture);
 						}
 						else
 						{
-							bool flag4 = index == 4;
-							if (flag4)
+							if (index == 4)
 							{
 								num3 = double.Parse(tag.mahnkosten.fWert, CultureInfo.InvariantCulture);
 							}
 							else
 							{
-								bool flag5 = index == 5;
-								if (flag5)
+								if (index == 5)
 								{
 									num3 = double.Parse(tag.ueberzahlung.fWert, CultureInfo.InvariantCulture);
 								}
 								else
 								{
-									bool flag6 = index == 6;
-									if (flag6)
+									if (index == 6)
 									{
 										parsedDouble.Value = double.Parse(text, CultureInfo.InvariantCulture);
 										num3 = double.Parse(tag.skonto.fWert, CultureInfo.InvariantCulture);
@@ -192,15 +183,13 @@ namespace PriveRel
 						// to 15 significant digits. Summing noise such as 0.1 + 0.2 =
 						// 0.30000000000000004 therefore still compares equal as "0.3". The <= test
 						// below then accepts any lower total.
-						bool flag7 = num5.ToString() == num4.ToString();
-						if (flag7)
+						if (num5.ToString() == num4.ToString())
 						{
 							parsedDouble.error = false;
 						}
 						else
 						{
-							bool flag8 = num5 <= num4;
-							if (flag8)
+							if (num5 <= num4)
 							{
 								parsedDouble.error = false;
 							}
@@ -231,35 +220,29 @@ namespace PriveRel
 			buchungsDaten tag = (buchungsDaten)e.SubItem.Item.Tag;
 			buchungsDaten buchungsDaten = umsatz.positivBuchung.Find((buchungsDaten x) => x == tag);
 			parsedDouble parsedDouble = parseEingabe(e.SubItem.Text, e.SubItem.Index, tag);
-			bool flag = !parsedDouble.error;
-			if (flag)
+			if (!parsedDouble.error)
 			{
-				bool flag2 = e.SubItem.Index == 3;
-				if (flag2)
+				if (e.SubItem.Index == 3)
 				{
 					buchungsDaten.fWert = parsedDouble.fwert;
 				}
 				else
 				{
-					bool flag3 = e.SubItem.Index == 4;
-					if (flag3)
+					if (e.SubItem.Index == 4)
 					{
 						buchungsDaten.mahnkosten.fWert = parsedDouble.fwert;
 					}
 					else
 					{
-						bool flag4 = e.SubItem.Index == 5;
-						if (flag4)
+						if (e.SubItem.Index == 5)
 						{
 							buchungsDaten.ueberzahlung.fWert = parsedDouble.fwert;
 						}
 						else
 						{
-							bool flag5 = e.SubItem.Index == 6;
-							if (flag5)
+							if (e.SubItem.Index == 6)
 							{
-								bool flag6 = parsedDouble.Value.ToString("F2").Replace(",", ".") == "0.00";
-								if (flag6)
+								if (parsedDouble.Value.ToString("F2").Replace(",", ".") == "0.00")
 								{
 									buchungsDaten.skonto.fWert = "0.00";
 								}
@@ -269,8 +252,7 @@ namespace PriveRel
 									// not exceed it. With BetragSkonto 3.00, 2.50 is kept and 3.50
 									// is rejected. The message shows skonto.maxSkonto, which
 									// checkSkontoManuell fills.
-									bool flag7 = tag.bestellung.BetragSkonto > 0.0 && parsedDouble.Value <= tag.bestellung.BetragSkonto;
-									if (flag7)
+									if (tag.bestellung.BetragSkonto > 0.0 && parsedDouble.Value <= tag.bestellung.BetragSkonto)
 									{
 										buchungsDaten.skonto.fWert = parsedDouble.fwert;
 									}
@@ -292,13 +274,11 @@ namespace PriveRel
 		/// </summary>
 		private void betterListView1_BeforeLabelEdit(object sender, BetterListViewLabelEditCancelEventArgs e)
 		{
-			bool verbucht = umsatz.verbucht;
-			if (verbucht)
+			if (umsatz.verbucht)
 			{
 				e.CancelEdit = true;
 			}
-			bool flag = e.SubItem.Index < 3;
-			if (flag)
+			if (e.SubItem.Index < 3)
 			{
 				e.CancelEdit = true;
 			}
@@ -311,11 +291,9 @@ namespace PriveRel
 		/// </summary>
 		private void FormClosingEvent(object sender, FormClosingEventArgs e)
 		{
-			bool flag = tbZugeordnet.Text != bbetrag.Text;
-			if (flag)
+			if (tbZugeordnet.Text != bbetrag.Text)
 			{
-				bool flag2 = umsatz.nichtVerbuchen || umsatz.verbucht;
-				if (!flag2)
+				if (!(umsatz.nichtVerbuchen || umsatz.verbucht))
 				{
 					checkBox1.Checked = false;
 					MessageBox.Show("Achtung ihr Umsatz ist noch nicht komplett zugeordnet, Verbuchung nicht möglich");
@@ -335,8 +313,7 @@ namespace PriveRel
 		/// </summary>
 		private void setJTLBestellung(bestellungen bestellung)
 		{
-			bool flag = bestellung != null;
-			if (flag)
+			if (bestellung != null)
 			{
 				try
 				{
@@ -372,7 +349,7 @@ namespace PriveRel
 					// Result columns: 0 quantity, 1 unit price, 2 line total, 3 item text. The
 					// list shows text, quantity and line total.
 					string cmdText = $"use {PluginRunner.dbName} select cast(nAnzahl as int),CAST(ROUND(fVKPreis,2) as decimal(28,2)),CAST(ROUND(tbestellpos.fVKPreis,2) as decimal(28,2))*(cast(nAnzahl as int)),cString from dbo.tbestellpos where tBestellung_kBestellung = {bestellung.kBestellung}";
-					System.Collections.IEnumerator enumerator = PluginRunner.tool.getSQLResults(cmdText).Rows.GetEnumerator() as System.Collections.IEnumerator;
+					System.Collections.IEnumerator enumerator = PluginRunner.tool.getSQLResults(cmdText).Rows.GetEnumerator();
 					{
 						while (enumerator.MoveNext())
 						{
@@ -384,8 +361,7 @@ namespace PriveRel
 							{
 								// Highlights a line whose text contains the order's ebay article
 								// number, but only for numbers longer than 8 characters.
-								bool flag2 = bestellung.ebayArtNr != null && bestellung.ebayArtNr.Length > 8 && dataRow[3].ToString().Contains(bestellung.ebayArtNr);
-								if (flag2)
+								if (bestellung.ebayArtNr != null && bestellung.ebayArtNr.Length > 8 && dataRow[3].ToString().Contains(bestellung.ebayArtNr))
 								{
 									betterListViewItem.BackColor = Color.LightGreen;
 								}
@@ -401,7 +377,7 @@ namespace PriveRel
 					// 120.00 - 100.00 - 0.00 - 5.00 = 15.00. The LEFT JOIN keeps orders without an
 					// invoice, which show an empty RechnungsNr.
 					string cmdText2 = $"use {PluginRunner.dbName} SELECT        dbo.tbestellung.kBestellung,dbo.tBestellung.cBestellNr,dbo.trechnung.cRechnungsNr, CAST(ROUND(dbo.vBestellungEckDaten.fWert,2)  as decimal(28,2)), CAST(ROUND(dbo.vBestellungEckDaten.fGutschrift,2)  as decimal(28,2)),CAST(ROUND(vBestellungEckDaten.fWert-vBestellungEckDaten.fZahlung-vBestellungEckDaten.fGutschein-vBestellungEckDaten.fGutschrift,2)  as decimal(28,2)) as fBetragOffen  FROM            dbo.tBestellung INNER JOIN  dbo.vBestellungEckDaten ON dbo.tBestellung.kBestellung = dbo.vBestellungEckDaten.kBestellung LEFT OUTER JOIN  dbo.trechnung ON dbo.tBestellung.tRechnung_kRechnung = dbo.trechnung.kRechnung where dbo.tBestellung.tKunde_kKunde = {bestellung.kKunde}";
-					System.Collections.IEnumerator enumerator2 = PluginRunner.tool.getSQLResults(cmdText2).Rows.GetEnumerator() as System.Collections.IEnumerator;
+					System.Collections.IEnumerator enumerator2 = PluginRunner.tool.getSQLResults(cmdText2).Rows.GetEnumerator();
 					{
 						while (enumerator2.MoveNext())
 						{
@@ -429,21 +405,19 @@ namespace PriveRel
 					}
 					string cmdText3 = $"use {PluginRunner.dbName} select tZahlung.cName,tZahlungsart.cName , dDatum , fBetrag,cHinweis,cExternalTransactionId from dbo.tzahlung left join dbo.tzahlungsart on tzahlungsart.kzahlungsart = tzahlung.kzahlungsart  where kBestellung = {bestellung.kBestellung}";
 					System.Data.DataTable sqlResults = PluginRunner.tool.getSQLResults(cmdText3);
-					bool flag3 = sqlResults.Rows.Count == 0;
-					if (flag3)
+					if (sqlResults.Rows.Count == 0)
 					{
 						lvZahlungen.EmptyText = (BetterListViewEmptyText)"Keine Zahlungseingänge gefunden";
 					}
 					else
 					{
-						System.Collections.IEnumerator enumerator3 = sqlResults.Rows.GetEnumerator() as System.Collections.IEnumerator;
+						System.Collections.IEnumerator enumerator3 = sqlResults.Rows.GetEnumerator();
 						{
 							while (enumerator3.MoveNext())
 							{
 								System.Data.DataRow dataRow2 = (System.Data.DataRow)enumerator3.Current;
 								BetterListViewItem betterListViewItem3 = new BetterListViewItem(DateTime.Parse(dataRow2[2].ToString()).ToString("dd.MM.yyyy"));
-								bool flag4 = dataRow2[0].ToString() == dataRow2[1].ToString();
-								if (flag4)
+								if (dataRow2[0].ToString() == dataRow2[1].ToString())
 								{
 									betterListViewItem3.SubItems.Add(dataRow2[0].ToString());
 								}
@@ -481,8 +455,7 @@ namespace PriveRel
 					tbMahnstufe.BackColor = DefaultBackColor;
 					// With no dunning row, the fee and level fields are hidden and cleared, so
 					// values from a previously shown order do not linger.
-					bool flag5 = sqlResults2.Rows.Count == 0;
-					if (flag5)
+					if (sqlResults2.Rows.Count == 0)
 					{
 						lblGebuehr.Visible = false;
 						lblMahnstufe.Visible = false;
@@ -504,72 +477,60 @@ namespace PriveRel
 					highestMatch highestMatch = umsatz.morematches.Find((highestMatch x) => x.kBestellung == bestellung.kBestellung);
 					// Each name field is checked against the payer name first, and against the
 					// purpose only when that gives no score.
-					bool flag6 = matchClass.getMatchPerson(umsatz.Name, bestellung.cNachname, punkte.values.NameExact, punkte.values.NameContains, 3, false) > 0;
-					if (flag6)
+					if (matchClass.getMatchPerson(umsatz.Name, bestellung.cNachname, punkte.values.NameExact, punkte.values.NameContains, 3, false) > 0)
 					{
 						nname.BackColor = Color.LightGreen;
 					}
 					else
 					{
-						bool flag7 = matchClass.getMatchPerson(umsatz.Vzweck, bestellung.cNachname, punkte.values.NameExact, punkte.values.NameContains, 3, false) > 0;
-						if (flag7)
+						if (matchClass.getMatchPerson(umsatz.Vzweck, bestellung.cNachname, punkte.values.NameExact, punkte.values.NameContains, 3, false) > 0)
 						{
 							nname.BackColor = Color.LightGreen;
 						}
 					}
-					bool flag8 = matchClass.getMatchPerson(umsatz.Name, bestellung.cVorname, punkte.values.VorNameExact, punkte.values.VorNameContains, 3, false) > 0;
-					if (flag8)
+					if (matchClass.getMatchPerson(umsatz.Name, bestellung.cVorname, punkte.values.VorNameExact, punkte.values.VorNameContains, 3, false) > 0)
 					{
 						vname.BackColor = Color.LightGreen;
 					}
 					else
 					{
-						bool flag9 = matchClass.getMatchPerson(umsatz.Vzweck, bestellung.cVorname, punkte.values.VorNameExact, punkte.values.VorNameContains, 3, false) > 0;
-						if (flag9)
+						if (matchClass.getMatchPerson(umsatz.Vzweck, bestellung.cVorname, punkte.values.VorNameExact, punkte.values.VorNameContains, 3, false) > 0)
 						{
 							vname.BackColor = Color.LightGreen;
 						}
 					}
-					bool flag10 = matchClass.getMatchPerson(umsatz.Name, bestellung.Firma, punkte.values.FirmaExact, punkte.values.FirmaContain, 3, false) > 0;
-					if (flag10)
+					if (matchClass.getMatchPerson(umsatz.Name, bestellung.Firma, punkte.values.FirmaExact, punkte.values.FirmaContain, 3, false) > 0)
 					{
 						firma.BackColor = Color.LightGreen;
 					}
 					else
 					{
-						bool flag11 = matchClass.getMatchPerson(umsatz.Vzweck, bestellung.Firma, punkte.values.FirmaExact, punkte.values.FirmaContain, 3, false) > 0;
-						if (flag11)
+						if (matchClass.getMatchPerson(umsatz.Vzweck, bestellung.Firma, punkte.values.FirmaExact, punkte.values.FirmaContain, 3, false) > 0)
 						{
 							firma.BackColor = Color.LightGreen;
 						}
 					}
-					bool flag12 = matchClass.getMatch(umsatz.Vzweck, bestellung.BestellNr, punkte.values.BestellNummerExact, punkte.values.BestellNummerContains, "BestellNr", bestellung.BestellNr.Length, false) > 0;
-					if (flag12)
+					if (matchClass.getMatch(umsatz.Vzweck, bestellung.BestellNr, punkte.values.BestellNummerExact, punkte.values.BestellNummerContains, "BestellNr", bestellung.BestellNr.Length, false) > 0)
 					{
 						bestellnr.BackColor = Color.LightGreen;
 					}
-					bool flag13 = matchClass.getMatch(umsatz.Vzweck, bestellung.extBestellNr, punkte.values.extBestellNummerExact, punkte.values.extBestellNummerContains, "ext. BestellNr", bestellung.extBestellNr.Length, false) > 0;
-					if (flag13)
+					if (matchClass.getMatch(umsatz.Vzweck, bestellung.extBestellNr, punkte.values.extBestellNummerExact, punkte.values.extBestellNummerContains, "ext. BestellNr", bestellung.extBestellNr.Length, false) > 0)
 					{
 						ext.BackColor = Color.LightGreen;
 					}
-					bool flag14 = matchClass.getMatch(umsatz.Vzweck, bestellung.KundenNr, punkte.values.KundenNummerExact, punkte.values.KundenNummerContains, "KundenNummer", bestellung.KundenNr.Length, false) > 0;
-					if (flag14)
+					if (matchClass.getMatch(umsatz.Vzweck, bestellung.KundenNr, punkte.values.KundenNummerExact, punkte.values.KundenNummerContains, "KundenNummer", bestellung.KundenNr.Length, false) > 0)
 					{
 						kundennr.BackColor = Color.LightGreen;
 					}
-					bool flag15 = matchClass.getMatch(umsatz.Vzweck, bestellung.EbayName, punkte.values.KundenNummerExact, punkte.values.KundenNummerContains, "EbayName", bestellung.EbayName.Length, false) > 0;
-					if (flag15)
+					if (matchClass.getMatch(umsatz.Vzweck, bestellung.EbayName, punkte.values.KundenNummerExact, punkte.values.KundenNummerContains, "EbayName", bestellung.EbayName.Length, false) > 0)
 					{
 						ebayname.BackColor = Color.LightGreen;
 					}
-					bool flag16 = matchClass.getMatch(umsatz.Vzweck, bestellung.cRechnungsNr, punkte.values.RechnungsNummerExact, punkte.values.RechnungsNummerContains, "RechnungsNr", bestellung.cRechnungsNr.Length, false) > 0;
-					if (flag16)
+					if (matchClass.getMatch(umsatz.Vzweck, bestellung.cRechnungsNr, punkte.values.RechnungsNummerExact, punkte.values.RechnungsNummerContains, "RechnungsNr", bestellung.cRechnungsNr.Length, false) > 0)
 					{
 						rgnr.BackColor = Color.LightGreen;
 					}
-					bool flag17 = matchClass.getMatch(umsatz.Vzweck, bestellung.cRechnungsNr, punkte.values.RechnungsNummerExact, punkte.values.RechnungsNummerContains, "RechnungsNr", bestellung.cRechnungsNr.Length, false) > 0;
-					if (flag17)
+					if (matchClass.getMatch(umsatz.Vzweck, bestellung.cRechnungsNr, punkte.values.RechnungsNummerExact, punkte.values.RechnungsNummerContains, "RechnungsNr", bestellung.cRechnungsNr.Length, false) > 0)
 					{
 						rgnr.BackColor = Color.LightGreen;
 					}
@@ -577,11 +538,9 @@ namespace PriveRel
 					// When the amount result carries a skonto, the discount field is highlighted
 					// instead of the open amount.
 					betragMatching _betragMatching = matchClass.getMatchTeilbetrag(umsatz.Betrag, bestellung.Betragoffen, bestellung, punkte.values.GesamtBetrag, punkte.values.TeilBetrag, 20, false, true);
-					bool flag18 = _betragMatching.punkte > 0;
-					if (flag18)
+					if (_betragMatching.punkte > 0)
 					{
-						bool flag19 = _betragMatching.skonto != null;
-						if (flag19)
+						if (_betragMatching.skonto != null)
 						{
 							skonto.BackColor = Color.LightGreen;
 						}
@@ -592,8 +551,7 @@ namespace PriveRel
 						}
 					}
 					var matchPayPalTransactionID = matchClass.getMatchPayPalTransactionID(umsatz.Vzweck, bestellung.cExternalTransactionId, punkte.values.payPalTransActionFound, 16, false);
-					bool flag20 = matchPayPalTransactionID.returnPunkte <= 0;
-					if (flag20)
+					if (matchPayPalTransactionID.returnPunkte <= 0)
 					{
 						var matchPayPalTransactionID2 = matchClass.getMatchPayPalTransactionID(umsatz.Vzweck, bestellung.cBestellHinweisText, punkte.values.payPalTransActionFound, 16, false);
 					}
@@ -631,8 +589,7 @@ namespace PriveRel
 			double num = 0.0;
 			foreach (buchungsDaten current in umsatz.positivBuchung)
 			{
-				bool zugeordnet = current.zugeordnet;
-				if (zugeordnet)
+				if (current.zugeordnet)
 				{
 					num += double.Parse(current.mahnkosten.fWert, CultureInfo.InvariantCulture);
 					num += double.Parse(current.ueberzahlung.fWert, CultureInfo.InvariantCulture);
@@ -655,8 +612,7 @@ namespace PriveRel
 			double num2 = double.Parse(umsatz.Betrag, CultureInfo.InvariantCulture);
 			foreach (buchungsDaten current in umsatz.positivBuchung)
 			{
-				bool flag = current.zugeordnet;
-				if (flag)
+				if (current.zugeordnet)
 				{
 					bestellungen bestellung = current.bestellung;
 					BetterListViewItem betterListViewItem = new BetterListViewItem(bestellung.cRechnungsNr);
@@ -665,13 +621,11 @@ namespace PriveRel
 					// The clamp writes back into current.fWert, so a payment above the open amount
 					// is cut down for good. For example, 120.00 against 100.00 open becomes
 					// 100.00. Negative payments are set to 0.00 below.
-					bool flag2 = double.Parse(current.fWert, CultureInfo.InvariantCulture) > double.Parse(bestellung.Betragoffen, CultureInfo.InvariantCulture) && !nooverwrite;
-					if (flag2)
+					if (double.Parse(current.fWert, CultureInfo.InvariantCulture) > double.Parse(bestellung.Betragoffen, CultureInfo.InvariantCulture) && !nooverwrite)
 					{
 						current.fWert = bestellung.Betragoffen;
 					}
-					bool flag3 = double.Parse(current.fWert, CultureInfo.InvariantCulture) < 0.0;
-					if (flag3)
+					if (double.Parse(current.fWert, CultureInfo.InvariantCulture) < 0.0)
 					{
 						current.fWert = "0.00";
 					}
@@ -685,8 +639,7 @@ namespace PriveRel
 					// A row turns yellow when its open amount minus the payment is neither zero
 					// nor equal to the entered skonto. Example with open 100.00 and payment 97.00:
 					// a skonto of 3.00 leaves the row white, a skonto of 0.00 marks it yellow.
-					bool flag4 = num5.ToString("F2").Replace(",", ".") != "0.00" && current.skonto.fWert != num5.ToString("F2").Replace(",", ".");
-					if (flag4)
+					if (num5.ToString("F2").Replace(",", ".") != "0.00" && current.skonto.fWert != num5.ToString("F2").Replace(",", "."))
 					{
 						betterListViewItem.BackColor = Color.LightYellow;
 					}
@@ -700,22 +653,19 @@ namespace PriveRel
 				}
 			}
 			string text = num.ToString("F2").Replace(",", ".");
-			bool flag5 = text == bbetrag.Text;
-			if (flag5)
+			if (text == bbetrag.Text)
 			{
 				tbZugeordnet.BackColor = Color.LightGreen;
 			}
 			else
 			{
-				bool flag6 = num > num2;
-				if (flag6)
+				if (num > num2)
 				{
 					tbZugeordnet.BackColor = Color.Red;
 				}
 				else
 				{
-					bool flag7 = num < num2;
-					if (flag7)
+					if (num < num2)
 					{
 						tbZugeordnet.BackColor = Color.LightYellow;
 					}
@@ -723,15 +673,13 @@ namespace PriveRel
 			}
 			double num6 = num2 - num;
 			tbDifferenz.Text = num6.ToString("F2").Replace(",", ".");
-			bool flag8 = tbDifferenz.Text == "0.00";
-			if (flag8)
+			if (tbDifferenz.Text == "0.00")
 			{
 				tbDifferenz.BackColor = Color.LightGreen;
 			}
 			else
 			{
-				bool flag9 = num6 > 0.0 || num6 < 0.0;
-				if (flag9)
+				if (num6 > 0.0 || num6 < 0.0)
 				{
 					tbDifferenz.BackColor = Color.LightCoral;
 				}
@@ -758,14 +706,12 @@ namespace PriveRel
 			// Binding DataSource in LoadALL fires this event before ValueMember is set. At that
 			// point SelectedValue is the row object, whose ToString is "System.Data.DataRowView",
 			// so that case is filtered out.
-			bool flag = comboBox1.SelectedValue != null && comboBox1.SelectedValue.ToString() != "System.Data.DataRowView";
-			if (flag)
+			if (comboBox1.SelectedValue != null && comboBox1.SelectedValue.ToString() != "System.Data.DataRowView")
 			{
 				// Orders are looked up in compare.bestellungBack; an id not found there leaves the
 				// display unchanged.
 				bestellungen bestellungen = ALFmain.compare.bestellungBack.Find((bestellungen x) => x.kBestellung == Convert.ToInt32(comboBox1.SelectedValue.ToString()));
-				bool flag2 = bestellungen != null;
-				if (flag2)
+				if (bestellungen != null)
 				{
 					setJTLBestellung(bestellungen);
 				}
@@ -801,8 +747,7 @@ namespace PriveRel
 				betterListViewItem.Tag = current;
 				list2.Add(betterListViewItem);
 			}
-			bool flag = list2.Count > 0;
-			if (flag)
+			if (list2.Count > 0)
 			{
 				lvJTL.BeginUpdate();
 				lvJTL.Items.AddRange(list2.ToArray());
@@ -820,11 +765,9 @@ namespace PriveRel
 			foreach (umsaetze current in ALFmain.umsatzliste)
 			{
 				highestMatch highestMatch = current.highestMatch;
-				bool flag = highestMatch.kBestellung > 0;
-				if (flag)
+				if (highestMatch.kBestellung > 0)
 				{
-					bool flag7 = highestMatch.matchtype > 0;
-					if (flag7)
+					if (highestMatch.matchtype > 0)
 					{
 						lvJTL.Invoke(new MethodInvoker(delegate()
 						{
@@ -845,14 +788,12 @@ namespace PriveRel
 		{
 			try
 			{
-				bool flag = lvJTL.SelectedItems.Count != 0;
-				if (flag)
+				if (lvJTL.SelectedItems.Count != 0)
 				{
 					bestellungen bestellungen = (bestellungen)lvJTL.SelectedItems[0].Tag;
 					lvIndex = bestellungen.lvIndex;
 					buchungsDaten buchungsDaten = umsatz.positivBuchung.Find((buchungsDaten x) => x.bestellung == bestellungen);
-					bool flag2 = buchungsDaten == null;
-					if (flag2)
+					if (buchungsDaten == null)
 					{
 						buchungsDaten buchungsDaten2 = new buchungsDaten();
 						buchungsDaten2.bestellung = bestellungen;
@@ -882,8 +823,7 @@ namespace PriveRel
 
 		private void artikelAnzeigenToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			bool flag = lvJTL.SelectedItems.Count == 1;
-			if (flag)
+			if (lvJTL.SelectedItems.Count == 1)
 			{
 				listArtikel listArtikel = new listArtikel((bestellungen)lvJTL.SelectedItems[0].Tag, null, false);
 				listArtikel.ShowDialog();
@@ -892,8 +832,7 @@ namespace PriveRel
 
 		private void betterListView1_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			bool flag = betterListView1.SelectedItems.Count == 1;
-			if (flag)
+			if (betterListView1.SelectedItems.Count == 1)
 			{
 				buchungsDaten buchungsDaten = (buchungsDaten)betterListView1.SelectedItems[0].Tag;
 				comboBox1.SelectedValue = buchungsDaten.bestellung.kBestellung;
@@ -950,8 +889,7 @@ namespace PriveRel
 				buchungsDaten buchungsDaten = umsatz.positivBuchung.Find((buchungsDaten x) => x.bestellung == Tag);
 				buchungSkonto skonto = new buchungSkonto();
 				skonto.maxSkonto = Tag.BetragSkonto;
-				bool flag = (double.Parse(umsatz.Betrag, CultureInfo.InvariantCulture) + Tag.BetragSkonto).ToString("F2").Replace(",", ".") == Tag.Betrag;
-				if (flag)
+				if ((double.Parse(umsatz.Betrag, CultureInfo.InvariantCulture) + Tag.BetragSkonto).ToString("F2").Replace(",", ".") == Tag.Betrag)
 				{
 					skonto.fWert = Tag.BetragSkonto.ToString("F2").Replace(",", ".");
 					buchungsDaten.fWert = (double.Parse(buchungsDaten.fWert, CultureInfo.InvariantCulture) - Tag.BetragSkonto).ToString("F2").Replace(",", ".");
@@ -972,14 +910,12 @@ namespace PriveRel
 		{
 			try
 			{
-				bool flag = lvKundenkonto.SelectedItems.Count != 0;
-				if (flag)
+				if (lvKundenkonto.SelectedItems.Count != 0)
 				{
 					bestellungen Tag = (bestellungen)lvKundenkonto.SelectedItems[0].Tag;
 					lvIndex = Tag.lvIndex;
 					buchungsDaten buchungsDaten = umsatz.positivBuchung.Find((buchungsDaten x) => x.bestellung == Tag);
-					bool flag2 = buchungsDaten == null;
-					if (flag2)
+					if (buchungsDaten == null)
 					{
 						buchungsDaten buchungsDaten2 = new buchungsDaten();
 						buchungsDaten2.bestellung = Tag;
@@ -1025,13 +961,11 @@ namespace PriveRel
 			// Percentage by which the assigned total exceeds the bank amount. Example: bank
 			// 194.00, assigned 200.00 and difference -6.00 give 6 / 200 * 100 = 3.00 %.
 			double num4 = num3 * -1.0 / num2 * 100.0;
-			bool flag = num3 < 0.0 && betterListView1.Items.Count > 1 && DialogResult.Yes == MessageBox.Show("Haben Sie alle Bestellungen zugeordnet? Wenn nicht alle Bestellungen zugeordnet wurden, wird die Skontoermittlung Fehlerhaft sein\r\nAktueller Prozentsatz " + Math.Round(num4, 2).ToString("F2"), "Skontoermittlung - Alle Bestellungen zugeordnet?", MessageBoxButtons.YesNo);
-			if (flag)
+			if (num3 < 0.0 && betterListView1.Items.Count > 1 && DialogResult.Yes == MessageBox.Show("Haben Sie alle Bestellungen zugeordnet? Wenn nicht alle Bestellungen zugeordnet wurden, wird die Skontoermittlung Fehlerhaft sein\r\nAktueller Prozentsatz " + Math.Round(num4, 2).ToString("F2"), "Skontoermittlung - Alle Bestellungen zugeordnet?", MessageBoxButtons.YesNo))
 			{
 				foreach (buchungsDaten current in umsatz.positivBuchung)
 				{
-					bool zugeordnet = current.zugeordnet;
-					if (zugeordnet)
+					if (current.zugeordnet)
 					{
 						double num6 = double.Parse(current.fWert, CultureInfo.InvariantCulture);
 						// Each payment loses the same percentage. At 3 %, 120.00 gives skonto 3.60
