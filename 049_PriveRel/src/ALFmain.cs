@@ -2077,7 +2077,7 @@ namespace PriveRel
                 if (umsatz.highestMatch.matchtype >= punkte.values.eindeutig) { sMatch = "Ja"; }
                 newitem.SubItems.Add(sMatch);
                 newitem.SubItems.Add((umsatz.morematches.Count).ToString());
-                newitem.SubItems.Add((string)"");
+                newitem.SubItems.Add("");
                 newitem.Tag = umsatz;
                 newItems.Add(newitem);
             }

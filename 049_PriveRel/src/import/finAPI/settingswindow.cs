@@ -348,7 +348,7 @@ namespace PriveRel.import.finAPI
         private string GetErrorCode(ApiException exception)
         {
             string errCode = string.Empty;
-            bool parsed = JObject.Parse((string)exception.ErrorContent.ToString()).TryGetValue("errors", out JToken errors);
+            bool parsed = JObject.Parse(exception.ErrorContent.ToString()).TryGetValue("errors", out JToken errors);
             if (parsed)
             {
                 foreach (JObject error in (JArray)errors)
