@@ -172,18 +172,18 @@ namespace PriveRel
                 table.Columns.Add("value", typeof(string));
                 int num = 0;
                 // OrderByDescending is stable, so entries with equal MatchValue keep list order.
-                foreach (buchungsDaten local3 in umsatz.positivBuchung.OrderByDescending(o => o.MatchValue))
+                foreach (buchungsDaten current in umsatz.positivBuchung.OrderByDescending(o => o.MatchValue))
                 {
                     if (num == 0)
                     {
-                        this.setJTLBestellung(local3.bestellung);
+                        this.setJTLBestellung(current.bestellung);
                     }
                     // The invoice number is shown when present, otherwise the order number. For
                     // example, "<Vorname> <Nachname> <Nr> ( 80 )".
-                    string str = (local3.bestellung.cRechnungsNr.Length > 0) ? local3.bestellung.cRechnungsNr : local3.bestellung.BestellNr;
+                    string str = (current.bestellung.cRechnungsNr.Length > 0) ? current.bestellung.cRechnungsNr : current.bestellung.BestellNr;
                     // kBestellung is stored as text and converted back in
                     // comboBox1_SelectedIndexChanged.
-                    table.Rows.Add(local3.bestellung.cVorname + " " + local3.bestellung.cNachname + " " + str + " ( " + local3.MatchValue.ToString() + " )", local3.bestellung.kBestellung);
+                    table.Rows.Add(current.bestellung.cVorname + " " + current.bestellung.cNachname + " " + str + " ( " + current.MatchValue.ToString() + " )", current.bestellung.kBestellung);
                     num++;
                 }
                 // Binding the DataSource before DisplayMember and ValueMember raises
@@ -235,11 +235,11 @@ namespace PriveRel
                 local.fwert = num.ToString("F2").Replace(",", ".");
                 double num2 = 0.0;
                 // Sum over all assigned rows: payment + fees + advance − tax refund.
-                foreach (buchungsDaten local2 in this.umsatz.positivBuchung)
+                foreach (buchungsDaten current in this.umsatz.positivBuchung)
                 {
-                    if (local2.zugeordnet)
+                    if (current.zugeordnet)
                     {
-                        num2 += ((double.Parse(local2.fWert, CultureInfo.InvariantCulture) + double.Parse(local2.mahnkosten.fWert, CultureInfo.InvariantCulture)) - double.Parse(local2.steuererstattung.fWert, CultureInfo.InvariantCulture)) + double.Parse(local2.vorschussBuchung.fWert, CultureInfo.InvariantCulture);
+                        num2 += ((double.Parse(current.fWert, CultureInfo.InvariantCulture) + double.Parse(current.mahnkosten.fWert, CultureInfo.InvariantCulture)) - double.Parse(current.steuererstattung.fWert, CultureInfo.InvariantCulture)) + double.Parse(current.vorschussBuchung.fWert, CultureInfo.InvariantCulture);
                     }
                 }
                 double num3 = 0.0;
@@ -459,35 +459,35 @@ namespace PriveRel
             this.fVorsteuerGesamt = 0.0;
             double num = 0.0;
             double num2 = double.Parse(this.umsatz.Betrag, CultureInfo.InvariantCulture);
-            foreach (buchungsDaten local2 in this.umsatz.positivBuchung)
+            foreach (buchungsDaten current in this.umsatz.positivBuchung)
             {
-                if (local2.zugeordnet)
+                if (current.zugeordnet)
                 {
-                    bestellungen bestellung = local2.bestellung;
+                    bestellungen bestellung = current.bestellung;
                     BetterListViewItem item = new BetterListViewItem(bestellung.cRechnungsNr);
                     item.SubItems.Add(bestellung.BestellNr);
                     item.SubItems.Add(bestellung.Betragoffen);
-                    BetterListViewSubItem item2 = new BetterListViewSubItem(local2.fWert);
-                    item.Tag = local2;
+                    BetterListViewSubItem item2 = new BetterListViewSubItem(current.fWert);
+                    item.Tag = current;
                     item.SubItems.Add(item2);
                     this.betterListView1.Items.Add(item);
-                    double num3 = double.Parse(local2.fWert, CultureInfo.InvariantCulture);
-                    double num4 = double.Parse(local2.skonto.fWert, CultureInfo.InvariantCulture);
-                    double num5 = double.Parse(bestellung.Betragoffen, CultureInfo.InvariantCulture) - double.Parse(local2.fWert, CultureInfo.InvariantCulture);
+                    double num3 = double.Parse(current.fWert, CultureInfo.InvariantCulture);
+                    double num4 = double.Parse(current.skonto.fWert, CultureInfo.InvariantCulture);
+                    double num5 = double.Parse(bestellung.Betragoffen, CultureInfo.InvariantCulture) - double.Parse(current.fWert, CultureInfo.InvariantCulture);
                     // A row turns yellow when open amount minus payment is neither zero nor the
                     // stored skonto. For example, open 100.00 and payment 97.00 stay white with
                     // skonto "3.00" and turn yellow with "0.00".
-                    if ((num5.ToString("F2").Replace(",", ".") != "0.00") && (local2.skonto.fWert != num5.ToString("F2").Replace(",", ".")))
+                    if ((num5.ToString("F2").Replace(",", ".") != "0.00") && (current.skonto.fWert != num5.ToString("F2").Replace(",", ".")))
                     {
                         item.BackColor = Color.LightYellow;
                     }
-                    num += double.Parse(local2.mahnkosten.fWert, CultureInfo.InvariantCulture);
-                    item.SubItems.Add(local2.mahnkosten.fWert);
-                    item.SubItems.Add(local2.steuererstattung.fWert);
-                    item.SubItems.Add(local2.vorschussBuchung.fWert);
-                    num += double.Parse(local2.fWert, CultureInfo.InvariantCulture);
-                    this.fVorsteuerGesamt += double.Parse(local2.steuererstattung.fWert, CultureInfo.InvariantCulture);
-                    num += double.Parse(local2.vorschussBuchung.fWert, CultureInfo.InvariantCulture);
+                    num += double.Parse(current.mahnkosten.fWert, CultureInfo.InvariantCulture);
+                    item.SubItems.Add(current.mahnkosten.fWert);
+                    item.SubItems.Add(current.steuererstattung.fWert);
+                    item.SubItems.Add(current.vorschussBuchung.fWert);
+                    num += double.Parse(current.fWert, CultureInfo.InvariantCulture);
+                    this.fVorsteuerGesamt += double.Parse(current.steuererstattung.fWert, CultureInfo.InvariantCulture);
+                    num += double.Parse(current.vorschussBuchung.fWert, CultureInfo.InvariantCulture);
                 }
             }
             // Tax refunds are taken out only after the loop, once fVorsteuerGesamt holds all of
@@ -562,18 +562,18 @@ namespace PriveRel
             this.lvJTL.Items.Clear();
             List<bestellungen> list = ALFmain.compare.bestellung.FindAll(x => (((((((x.cRechnungsNr == this.suche_feld.Text) || (x.BestellNr == this.suche_feld.Text)) || (x.EbayName == this.suche_feld.Text)) || (x.extBestellNr == this.suche_feld.Text)) || (x.Firma.ToUpper().Contains(this.suche_feld.Text.ToUpper()) || x.cNachname.ToUpper().Contains(this.suche_feld.Text.ToUpper()))) || (x.cVorname.ToUpper().Contains(this.suche_feld.Text.ToUpper()) || (x.KundenNr == this.suche_feld.Text)))));
             List<BetterListViewItem> itemsList = new List<BetterListViewItem>();
-            foreach (bestellungen local2 in list)
+            foreach (bestellungen bestellung in list)
             {
-                BetterListViewItem item = new BetterListViewItem(local2.cRechnungsNr);
-                item.SubItems.Add(local2.BestellNr);
-                item.SubItems.Add(local2.extBestellNr);
-                item.SubItems.Add(local2.Firma);
-                item.SubItems.Add(local2.cVorname);
-                item.SubItems.Add(local2.cNachname);
-                item.SubItems.Add(local2.KundenNr);
-                item.SubItems.Add(local2.Betragoffen);
-                item.SubItems.Add(local2.EbayName);
-                item.Tag = local2;
+                BetterListViewItem item = new BetterListViewItem(bestellung.cRechnungsNr);
+                item.SubItems.Add(bestellung.BestellNr);
+                item.SubItems.Add(bestellung.extBestellNr);
+                item.SubItems.Add(bestellung.Firma);
+                item.SubItems.Add(bestellung.cVorname);
+                item.SubItems.Add(bestellung.cNachname);
+                item.SubItems.Add(bestellung.KundenNr);
+                item.SubItems.Add(bestellung.Betragoffen);
+                item.SubItems.Add(bestellung.EbayName);
+                item.Tag = bestellung;
                 itemsList.Add(item);
             }
             // Items are added in one batch between BeginUpdate and EndUpdate.
@@ -1694,8 +1694,8 @@ namespace PriveRel
                             this.skonto.BackColor = SystemColors.Control;
                         }
                     }
-                    payPalMatching matching5 = PriveRel.matchClass.getMatchPayPalTransactionID(this.umsatz.Vzweck, bestellung.cExternalTransactionId, PriveRel.punkte.values.payPalTransActionFound, 0x10, false);
-                    if (matching5.returnPunkte <= 0)
+                    payPalMatching matchPayPalTransactionID = PriveRel.matchClass.getMatchPayPalTransactionID(this.umsatz.Vzweck, bestellung.cExternalTransactionId, PriveRel.punkte.values.payPalTransActionFound, 0x10, false);
+                    if (matchPayPalTransactionID.returnPunkte <= 0)
                     {
                         PriveRel.matchClass.getMatchPayPalTransactionID(this.umsatz.Vzweck, bestellung.cBestellHinweisText, PriveRel.punkte.values.payPalTransActionFound, 0x10, false);
                     }
