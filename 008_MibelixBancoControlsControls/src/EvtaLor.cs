@@ -446,12 +446,12 @@ namespace Mibelix.Banco.Controls.Controls
       {
          try
          {
-            if (m.Msg == 7)
+            if (m.Msg == ActiveXControlHelpers.WM_SETFOCUS)
             {
                // Got focus !
                this.OnEnter(EventArgs.Empty);
             }
-            else if (m.Msg == 528 && (m.WParam.ToInt32() == 513 || m.WParam.ToInt32() == 516))
+            else if (m.Msg == ActiveXControlHelpers.WM_PARENTNOTIFY && (m.WParam.ToInt32() == ActiveXControlHelpers.WM_LBUTTONDOWN || m.WParam.ToInt32() == ActiveXControlHelpers.WM_RBUTTONDOWN))
             {
                // Got focus !
                if (!this.ContainsFocus)
