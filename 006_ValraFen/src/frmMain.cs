@@ -249,14 +249,14 @@ namespace ValraFen
             this.fehlerCommandExecute = false;
 
             //Prüfung ob checkgelistboxpunkte angewählt sind
-            bool falgcheckStatesForUnSelectedItems = false;
+            bool atLeastOneChecked = false;
             // A run needs at least one checked item. With an empty list neither branch below runs,
             // and the click only resets the status.
             for (int i = 0; i < cbListDlls.Items.Count; i++)
             {
                if (cbListDlls.GetItemCheckState(i) == CheckState.Checked)
                   {
-                      falgcheckStatesForUnSelectedItems = true;
+                      atLeastOneChecked = true;
                      }
                }
 
@@ -269,7 +269,7 @@ namespace ValraFen
             cmdAusgaben.Add( System.Environment.NewLine ); 
 
 
-            if( falgcheckStatesForUnSelectedItems )
+            if( atLeastOneChecked )
                {
                try
                   {
@@ -340,7 +340,7 @@ namespace ValraFen
                    }
                }
             
-            if( !falgcheckStatesForUnSelectedItems && cbListDlls.Items.Count > 0 )
+            if( !atLeastOneChecked && cbListDlls.Items.Count > 0 )
                 {
                     MessageBox.Show( "Bitte mindestens eine DLL auswählen.", "DLL auswählen", MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
                 }
@@ -854,13 +854,11 @@ namespace ValraFen
                 }
                 if( mode == Mode.Multi || mode == Mode.Register )
                   {
-                      var outPutText = "Registrierung erfolgreich abgeschlossen.";
-                      lblVorgang.Text = outPutText;
+                      lblVorgang.Text = "Registrierung erfolgreich abgeschlossen.";
                   }
                 if( mode == Mode.Unregister )
                   {
-                       var outPutText = "Deregistrierung erfolgreich abgeschlossen.";
-                       lblVorgang.Text = outPutText;
+                       lblVorgang.Text = "Deregistrierung erfolgreich abgeschlossen.";
                   }
                 pictureBox1.Image = ValraFen.Properties.Resources.ok;
 
@@ -1029,8 +1027,6 @@ namespace ValraFen
                         if (File.Exists(dlls[i]))
                         {
                             Log.WriteValue("Lade DLL: " + dlls[i]);
-                            FileSecurity FileSicherheit = new FileSecurity();
-
                             Assembly a = Assembly.LoadFrom(dlls[i]);
                             filePaths.Add( dlls[i] );
                             befehleGefunden.Add( listBefehle[i] );
@@ -1152,7 +1148,7 @@ namespace ValraFen
              }
 
            // Programm anhand der DLL-Pfade zuordnen
-           System.Text.RegularExpressions.Regex regOptifi = new System.Text.RegularExpressions.Regex("Mibelix.Bas");
+           System.Text.RegularExpressions.Regex regBas = new System.Text.RegularExpressions.Regex("Mibelix.Bas");
            System.Text.RegularExpressions.Regex regBanco  = new System.Text.RegularExpressions.Regex("Mibelix.Banco", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
            Boolean foundGARROLOR    = false;
@@ -1160,7 +1156,7 @@ namespace ValraFen
 
            for( int i = 0; i < filePaths.Count; i++ )
               {
-              System.Text.RegularExpressions.Match m = regOptifi.Match( filePaths[i] );
+              System.Text.RegularExpressions.Match m = regBas.Match( filePaths[i] );
               System.Text.RegularExpressions.Match m2 = regBanco.Match(filePaths[i]);
 
               // Each pattern sets programm only at its first matching path. If both match, the one
