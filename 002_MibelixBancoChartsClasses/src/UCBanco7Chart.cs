@@ -154,7 +154,7 @@ namespace Mibelix.Banco.Charts.Controls
                     s.Label = "#PERCENT{P0}";
                 foreach (DataPoint p in seria.Points)
                 {
-                    DataPoint punkt = (DataPoint)p.Clone();
+                    DataPoint punkt = p.Clone();
                     if (!p.Color.IsEmpty)
                         punkt.Color = Farbe(p.Color.ToArgb());
                     s.Points.Add(punkt);

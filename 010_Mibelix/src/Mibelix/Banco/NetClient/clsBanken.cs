@@ -63,12 +63,12 @@ namespace Mibelix.Banco.NetClient
 
         public IEnumerator<clsBankDaten> GetEnumerator()
         {
-            return (IEnumerator<clsBankDaten>)mBanken.GetEnumerator();
+            return mBanken.GetEnumerator();
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return (System.Collections.IEnumerator)mBanken.GetEnumerator();
+            return mBanken.GetEnumerator();
         }
 
         public void Add(clsBankDaten item)

@@ -143,7 +143,7 @@ namespace Mibelix.Banco.NetClient
                                     daten.BIC = row["BIC"].ToString();
                                     daten.UnterKonto = row["Unterkonto"].ToString();
                                     daten.Flags = (int)row["Flags"];
-                                    daten.Saldo = (string)row["Saldo"].ToString();
+                                    daten.Saldo = row["Saldo"].ToString();
                                     // A SaldoDatum that cannot be parsed is ignored, and SaldoStand
                                     // keeps its default value.
                                     try
@@ -158,7 +158,7 @@ namespace Mibelix.Banco.NetClient
                                     catch
                                     {
                                     }
-                                    daten.KontoWährung = (string)row["Kontowährung"].ToString();
+                                    daten.KontoWährung = row["Kontowährung"].ToString();
                                     daten.Medien = row["Medien"].ToString();
                                     mKonten.Add(daten);
                                 }
@@ -194,7 +194,7 @@ namespace Mibelix.Banco.NetClient
                     mibelixKontoTyp kontotyp = (mibelixKontoTyp)rsKonten.GetLong("Kontotyp");
                     string kontonummer = rsKonten.GetValue("Kontonummer");
                     string kontoname = rsKonten.GetValue("Kontoname");
-                    int kontoid = (int)rsKonten.GetLong("ID");
+                    int kontoid = rsKonten.GetLong("ID");
                     pos = "ID = " + kontoid.ToString() + " Typ = " + kontotyp.ToString() + kontonummer;
                     if (!bNurEBICS && kontotyp == mibelixKontoTyp.mibelixKontoPayPal)
                     {
@@ -215,13 +215,13 @@ namespace Mibelix.Banco.NetClient
                         // an empty value instead.
                         if (rsKonten.GetLong("BankID") != 0)
                         {
-                            bankid = (int)rsKonten.GetLong("BankID");
+                            bankid = rsKonten.GetLong("BankID");
                             rsBanken.MoveFirst();
                             while (!rsBanken.EOF)
                             {
                                 if (bankid == rsBanken.GetLong("ID"))
                                 {
-                                    Int32 sicherheitsmodus = (int)rsBanken.GetLong("Sicherheitsmodus");
+                                    Int32 sicherheitsmodus = rsBanken.GetLong("Sicherheitsmodus");
                                     if (bAlleKonten || sicherheitsmodus == 0x1e)
                                     {
                                         pos += " EBICS";
@@ -233,7 +233,7 @@ namespace Mibelix.Banco.NetClient
                                         daten.BIC = rsKonten.GetValue("BIC");
                                         daten.UnterKonto = rsKonten.GetValue("Unterkonto");
                                         daten.Flags = rsKonten.GetLong("Flags");
-                                        daten.Saldo = (string)rsKonten.GetValue("Saldo");
+                                        daten.Saldo = rsKonten.GetValue("Saldo");
                                         try
                                         {
                                             string c = rsKonten.GetValue("SaldoDatum");
@@ -246,7 +246,7 @@ namespace Mibelix.Banco.NetClient
                                         catch
                                         {
                                         }
-                                        daten.KontoWährung = (string)rsKonten.GetValue("Kontowährung");
+                                        daten.KontoWährung = rsKonten.GetValue("Kontowährung");
                                         daten.Medien = rsKonten.GetValue("Medien");
                                         mKonten.Add(daten);
                                     }
@@ -287,12 +287,12 @@ namespace Mibelix.Banco.NetClient
 
         public IEnumerator<KontoDaten> GetEnumerator()
         {
-            return (IEnumerator<KontoDaten>)mKonten.GetEnumerator();
+            return mKonten.GetEnumerator();
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return (System.Collections.IEnumerator)mKonten.GetEnumerator();
+            return mKonten.GetEnumerator();
         }
 
         public void Add(KontoDaten item)

@@ -212,7 +212,7 @@ namespace Mibelix.Banco.Print.Drawing
 
 				// The column reaches from the start to the page's right edge, and up to 2 points
 				// above the start point.
-				col.SetSimpleColumn(pdfpt.X, pdfpt.Y - height, ((iTextSharp.text.Document)cb.PdfDocument).PageSize.Width, pdfpt.Y + 2);
+				col.SetSimpleColumn(pdfpt.X, pdfpt.Y - height, cb.PdfDocument.PageSize.Width, pdfpt.Y + 2);
 				col.Go();
 			}
 			else

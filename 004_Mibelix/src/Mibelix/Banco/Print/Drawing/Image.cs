@@ -64,8 +64,8 @@ namespace Mibelix.Banco.Print.Drawing.Primitives
         point = TensMMToPdfPoints (m_Rect.Location);
         // The rectangle's size is in the same layout units as its location, so it is converted
         // too.
-        y = TensMMToPdfPoints ((float)m_Rect.Height);
-        x = TensMMToPdfPoints ((float)m_Rect.Width);
+        y = TensMMToPdfPoints (m_Rect.Height);
+        x = TensMMToPdfPoints (m_Rect.Width);
         image.SetAbsolutePosition(point.X, point.Y - y);
         image.ScaleAbsoluteHeight(y);
         image.ScaleAbsoluteWidth(x);

@@ -90,7 +90,7 @@ namespace Mibelix.Banco.Print.Drawing
 		{
 			get
 			{
-				return (TableRow)m_Rows[i];
+				return m_Rows[i];
 			}
 		}
 
