@@ -169,7 +169,6 @@ namespace TorreDor
         {
             // Root zu MibelixNetComm hinzufügen
             String f = "";
-            System.Reflection.Assembly result = null;
 
             // Resource lookups return null, so the runtime falls back to neutral resources instead
             // of loading a file.
@@ -189,8 +188,7 @@ namespace TorreDor
             if (!File.Exists(f))
                 return null;
             
-            result = System.Reflection.Assembly.LoadFrom(f);
-            return result;
+            return System.Reflection.Assembly.LoadFrom(f);
 
         }
 

@@ -33,7 +33,6 @@ public static class Conv
     public static string FormatBetrag(string Betrag)
     {
         string mBetrag = "";
-        string mStrRet = "";
         string mstrVZ = "";
         string mstrNK = "";
         string mStrVK = "";
@@ -69,7 +68,6 @@ public static class Conv
             mStrVK = mStrVK.Insert(mStrVK.Length - 3, ".");
         }
 
-        mStrRet = mstrVZ + mStrVK + mstrNK;
-        return mStrRet;
+        return mstrVZ + mStrVK + mstrNK;
     }
 }

@@ -168,7 +168,7 @@ namespace BelviBex
         private static void DoThreadException(object sender, ThreadExceptionEventArgs t)
         {
             // The full exception text, including the stack trace, is shown.
-            DialogResult result = MessageBox.Show("Fehler:\n" + t.Exception, "MibelixNet");
+            MessageBox.Show("Fehler:\n" + t.Exception, "MibelixNet");
         }
 
         /// <summary>
