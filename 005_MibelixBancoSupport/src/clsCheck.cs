@@ -344,7 +344,7 @@ namespace Mibelix.Banco.Support
                 {
                     // A serial above int.MaxValue is reinterpreted as a negative int; 3000000000
                     // becomes -1294967296, which is what gets printed as the decimal value.
-                    if (serialNum > 2147483647)
+                    if (serialNum > int.MaxValue)
                     {
                         // unchecked keeps the cast from throwing in a checked build; the bit
                         // pattern is kept and only the sign changes.
@@ -359,7 +359,7 @@ namespace Mibelix.Banco.Support
 
                 // serialNum stays unset if GetVolumeInformation fails, so this test reads whatever
                 // the out parameter holds in that case.
-                if(serialNum > 2147483647)
+                if(serialNum > int.MaxValue)
                 {
                     // The hex text comes from the absolute value of the negative int, not from the
                     // unsigned serial, so the two forms differ for these volumes.
