@@ -48,9 +48,9 @@ namespace Mibelix.Banco.Scraping
                     int nodeCounter = 1;
                     try
                     {
-                        if (!string.IsNullOrEmpty(((XmlNode)parseElement).Attributes["startindex"].Value))
+                        if (!string.IsNullOrEmpty(parseElement.Attributes["startindex"].Value))
                         {
-                            startIndex = Convert.ToInt32(((XmlNode)parseElement).Attributes["startindex"].Value);
+                            startIndex = Convert.ToInt32(parseElement.Attributes["startindex"].Value);
                         }
                     }
                     catch
@@ -59,9 +59,9 @@ namespace Mibelix.Banco.Scraping
                     }
                     try
                     {
-                        if (!string.IsNullOrEmpty(((XmlNode)parseElement).Attributes["nodecounter"].Value))
+                        if (!string.IsNullOrEmpty(parseElement.Attributes["nodecounter"].Value))
                         {
-                            nodeCounter = Convert.ToInt32(((XmlNode)parseElement).Attributes["nodecounter"].Value);
+                            nodeCounter = Convert.ToInt32(parseElement.Attributes["nodecounter"].Value);
                         }
                     }
                     catch
@@ -70,14 +70,14 @@ namespace Mibelix.Banco.Scraping
                     }
                     HtmlNodeCollection xpathHtmlNodeCollection = null;
                     string xmlPathDynaReplaces = "";
-                    string umsatzidentifier = ((XmlNode)parseElement).Attributes["umsatzidentifier"].Value;
+                    string umsatzidentifier = parseElement.Attributes["umsatzidentifier"].Value;
 
                     // The "*counter*" token in xpath is replaced by a running number. With
                     // startindex 2 and nodecounter 3, the queries use 2, 5, 8 and so on until a
                     // query returns nothing.
-                    if (((XmlNode)parseElement).Attributes["xpath"].Value.Contains("counter"))
+                    if (parseElement.Attributes["xpath"].Value.Contains("counter"))
                     {
-                        xmlPathDynaReplaces = ((XmlNode)parseElement).Attributes["xpath"].Value;
+                        xmlPathDynaReplaces = parseElement.Attributes["xpath"].Value;
                         xmlPathDynaReplaces = xmlPathDynaReplaces.Replace("*counter*", startIndex.ToString());
                         startIndex += nodeCounter;
                         // The first match becomes the collection that all later matches are
@@ -91,7 +91,7 @@ namespace Mibelix.Banco.Scraping
                         bool StillCounting = true;
                         while (hltmNode != null)
                         {
-                            xmlPathDynaReplaces = ((XmlNode)parseElement).Attributes["xpath"].Value;
+                            xmlPathDynaReplaces = parseElement.Attributes["xpath"].Value;
                             xmlPathDynaReplaces = xmlPathDynaReplaces.Replace("*counter*", startIndex.ToString());
                             hltmNode = htmlDoc.DocumentNode.SelectNodes(xmlPathDynaReplaces);
                             startIndex += nodeCounter;
@@ -100,7 +100,7 @@ namespace Mibelix.Banco.Scraping
                                 if (StillCounting)
                                 {
                                     StillCounting = false;
-                                    xmlPathDynaReplaces = ((XmlNode)parseElement).Attributes["xpath"].Value;
+                                    xmlPathDynaReplaces = parseElement.Attributes["xpath"].Value;
                                     xmlPathDynaReplaces = xmlPathDynaReplaces.Replace("*counter*", startIndex.ToString());
                                     hltmNode = htmlDoc.DocumentNode.SelectNodes(xmlPathDynaReplaces);
                                     startIndex += nodeCounter;
@@ -130,16 +130,16 @@ namespace Mibelix.Banco.Scraping
                             // "xpath" means the xpath attribute is used verbatim. If the class
                             // attribute is missing, the access throws and the catch matches on the
                             // headers attribute instead.
-                            xmlPathDynaReplaces = "//" + ((XmlNode)parseElement).Attributes["elementType"].Value + "[@class='" + ((XmlNode)parseElement).Attributes["class"].Value + "']";
-                            if (((XmlNode)parseElement).Attributes["class"].Value == "xpath")
+                            xmlPathDynaReplaces = "//" + parseElement.Attributes["elementType"].Value + "[@class='" + parseElement.Attributes["class"].Value + "']";
+                            if (parseElement.Attributes["class"].Value == "xpath")
                             {
-                                xmlPathDynaReplaces = ((XmlNode)parseElement).Attributes["xpath"].Value;
+                                xmlPathDynaReplaces = parseElement.Attributes["xpath"].Value;
                             }
 
                         }
                         catch
                         {
-                            xmlPathDynaReplaces = "//" + ((XmlNode)parseElement).Attributes["elementType"].Value + "[@headers='" + ((XmlNode)parseElement).Attributes["headers"].Value + "']";
+                            xmlPathDynaReplaces = "//" + parseElement.Attributes["elementType"].Value + "[@headers='" + parseElement.Attributes["headers"].Value + "']";
 
                         }
                         xpathHtmlNodeCollection = rootNode.SelectNodes(xmlPathDynaReplaces);
@@ -156,7 +156,7 @@ namespace Mibelix.Banco.Scraping
                                 string searchby = "";
                                 try
                                 {
-                                    searchby = ((XmlNode)parseElement).Attributes["searchby"].Value;
+                                    searchby = parseElement.Attributes["searchby"].Value;
                                 }
                                 catch
                                 {
@@ -169,16 +169,16 @@ namespace Mibelix.Banco.Scraping
                                         // The same class/xpath/headers selection as above, but
                                         // with the searchby value in place of the class or headers
                                         // value.
-                                        xmlPathDynaReplaces = "//" + ((XmlNode)parseElement).Attributes["elementType"].Value + "[@class='" + searchby + "']";
-                                        if (((XmlNode)parseElement).Attributes["class"].Value == "xpath")
+                                        xmlPathDynaReplaces = "//" + parseElement.Attributes["elementType"].Value + "[@class='" + searchby + "']";
+                                        if (parseElement.Attributes["class"].Value == "xpath")
                                         {
-                                            xmlPathDynaReplaces = ((XmlNode)parseElement).Attributes["xpath"].Value;
+                                            xmlPathDynaReplaces = parseElement.Attributes["xpath"].Value;
                                         }
 
                                     }
                                     catch
                                     {
-                                        xmlPathDynaReplaces = "//" + ((XmlNode)parseElement).Attributes["elementType"].Value + "[@headers='" + searchby + "']";
+                                        xmlPathDynaReplaces = "//" + parseElement.Attributes["elementType"].Value + "[@headers='" + searchby + "']";
 
                                     }
                                     xpathHtmlNodeCollection = rootNode.SelectNodes(xmlPathDynaReplaces);
@@ -191,7 +191,7 @@ namespace Mibelix.Banco.Scraping
                                 string searchby = "";
                                 try
                                 {
-                                    searchby = ((XmlNode)parseElement).Attributes["searchby"].Value;
+                                    searchby = parseElement.Attributes["searchby"].Value;
                                 }
                                 catch
                                 {
@@ -201,16 +201,16 @@ namespace Mibelix.Banco.Scraping
                                 {
                                     try
                                     {
-                                        xmlPathDynaReplaces = "//" + ((XmlNode)parseElement).Attributes["elementType"].Value + "[@class='" + searchby + "']";
-                                        if (((XmlNode)parseElement).Attributes["class"].Value == "xpath")
+                                        xmlPathDynaReplaces = "//" + parseElement.Attributes["elementType"].Value + "[@class='" + searchby + "']";
+                                        if (parseElement.Attributes["class"].Value == "xpath")
                                         {
-                                            xmlPathDynaReplaces = ((XmlNode)parseElement).Attributes["xpath"].Value;
+                                            xmlPathDynaReplaces = parseElement.Attributes["xpath"].Value;
                                         }
 
                                     }
                                     catch
                                     {
-                                        xmlPathDynaReplaces = "//" + ((XmlNode)parseElement).Attributes["elementType"].Value + "[@headers='" + searchby + "']";
+                                        xmlPathDynaReplaces = "//" + parseElement.Attributes["elementType"].Value + "[@headers='" + searchby + "']";
 
                                     }
                                     HtmlNodeCollection xpathHtmlNodeCollectionHelper = rootNode.SelectNodes(xmlPathDynaReplaces);
@@ -535,10 +535,6 @@ namespace Mibelix.Banco.Scraping
                                         c = c - 1;
                                         for (int cc = 0; cc < c; cc++)
                                         {
-                                            string Tdoru = item.ParentNode.XPath;
-                                            string o = item.OuterHtml;
-                                            string ii = item.InnerHtml;
-
                                             HtmlNode emptyNode = HtmlNode.CreateNode("<td></td>");
                                             // The cell is located again by its XPath before each
                                             // insert, so each new empty cell lands directly after
