@@ -694,7 +694,7 @@ namespace Mibelix.Banco.Import
                         }
                         // Progress is updated every 10 orders. For example, order 30 of 120 shows
                         // 25%.
-                        if ((++mAnz % 10) == 0) Global.gfrmImport.SetProgress((int)((mAnz * 100) / mAnzGes), "");
+                        if ((++mAnz % 10) == 0) Global.gfrmImport.SetProgress((mAnz * 100) / mAnzGes, "");
                         // The count goes to credits only for list 0 while no debit has been seen.
                         // Every other order counts as a debit.
                         if (i < 1 && !bLas) iAnzG++;
@@ -1107,7 +1107,7 @@ namespace Mibelix.Banco.Import
                     sName = Global.gOptions.SammelName + mNameIndex.ToString();
                 rsBatch.SetValue("Name", sName);
                 mNameIndex++;
-                rsBatch.SetLong("Flags", (int)BanCoKonstanten.SAV_TYP_SEPA);
+                rsBatch.SetLong("Flags", BanCoKonstanten.SAV_TYP_SEPA);
                 rsBatch.SetValue("Währung", "EUR");
                 rsBatch.SetValue("RefNr", Global.gAuftraege[iInd][iStart].PmtInfId);
                 // HKCCM batches get no execution date. With a form date, that date replaces the
