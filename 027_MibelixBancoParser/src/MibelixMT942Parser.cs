@@ -66,7 +66,7 @@ namespace Mibelix.Banco.Parser
 
         private MibelixUmsatz getUmsatz
         {
-            get { return (MibelixUmsatz)m_Umsaetze[mIndex]; }
+            get { return m_Umsaetze[mIndex]; }
             set { m_Umsaetze.Add(value); }
         }
 

@@ -54,7 +54,7 @@ namespace Mibelix.Banco.Parser
                 regel.RegelID = rs.GetLong("ID");
                 regel.Nr = rs.GetLong("Nr");
                 regel.KontoID = rs.GetLong("KontoID");
-                regel.KatID = (int)rs.GetLong("KatID");
+                regel.KatID = rs.GetLong("KatID");
                 regel.Typ = rs.GetLong("Typ");
                 regel.Regel = rs.GetValue("Regel");
                 regel.Daten = rs.GetValue("Daten");
@@ -344,7 +344,7 @@ namespace Mibelix.Banco.Parser
                     rs.SetValue("KontoNummer", "");
                     rs.SetValue("BLZ_Konto", "");
                     rs.SetValue("Buchungstext", "");
-                    rs.SetLong("KontoID", (int)KontoID);
+                    rs.SetLong("KontoID", KontoID);
                     // The counter-booking carries the negated amount, as the check above expects.
                     rs.SetValue("Betrag", MibelixProcs.Betrag2String(-MibelixProcs.BetragWert(ums.Betrag.Betrag)));
                     rs.SetValue("VWZ", "Automat. Gegenbuchung\t" + ums.PurposeText.GetText(1) + "\t" + ums.PurposeText.GetText(2) + "\t" + ums.PurposeText.GetText(3));

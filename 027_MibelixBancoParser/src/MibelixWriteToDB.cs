@@ -439,7 +439,7 @@ namespace Mibelix.Banco.Parser
             {
                 // Progress is reported only when the integer percentage lands on a multiple of 10
                 // that differs from the last one reported, so each step is sent at most once.
-                n = (int)(iCount++ * 100 / iMax);
+                n = iCount++ * 100 / iMax;
                 if (n % 10 == 0)
                     if (n != iPcntCount)
                     {
@@ -555,7 +555,7 @@ namespace Mibelix.Banco.Parser
 
                     i2++;
 
-                    n = (int)(iCount++ * 100 / iMax);
+                    n = iCount++ * 100 / iMax;
                     if (n % 10 == 0)
                         if (n != iPcntCount)
                         {
@@ -826,7 +826,7 @@ namespace Mibelix.Banco.Parser
                 
                 foreach (MibelixUmsatz ums in m_Umsaetze)
                 {
-                    n = (int)(iCount * 100 / iNum);
+                    n = iCount * 100 / iNum;
                     if (n % 10 == 0) 
                         if (n != iPcntCount)
                         {
