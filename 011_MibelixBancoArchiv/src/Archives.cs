@@ -78,7 +78,7 @@ namespace Mibelix.Banco.Archiv
             String[] Files = Directory.GetFiles(txtDatei.Text, "*" + BanCoKonstanten.ARCHIV_EXTENSION.Substring(1));
             for (int i = 0; i < Files.Length; i++)
             {
-                sFile = (String)Files[i];
+                sFile = Files[i];
                 if (lstArchiv.Items.IndexOf(sFile) < 0)
                     lstArchiv.Items.Add(sFile);
             }
@@ -86,7 +86,7 @@ namespace Mibelix.Banco.Archiv
             Files = Directory.GetFiles(txtDatei.Text, "*.aba");
             for (int i = 0; i < Files.Length; i++)
             {
-                sFile = (String)Files[i];
+                sFile = Files[i];
                 if (lstArchiv.Items.IndexOf(sFile) < 0)
                     lstArchiv.Items.Add(sFile);
             }
@@ -135,7 +135,7 @@ namespace Mibelix.Banco.Archiv
                 isCrypted = true;
                 recK.Close();
             }
-            recDaten = new RecordSet("Select * from Daten where Typ = 99", dbArchiv);
+            recDaten = new RecordSet("Select * from Daten where Typ = " + Archiv.DATEN_TYP_ARCHIV, dbArchiv);
             recDaten.MoveFirst();
             while (!recDaten.EOF)
             {
@@ -322,7 +322,7 @@ namespace Mibelix.Banco.Archiv
 
         public override Boolean OnLoad()
         {
-            lblSich.Content = Path.GetDirectoryName(Global.gDBName) + "\\" + Path.GetFileName(Global.gDBName) + ".bka7";
+            lblSich.Content = Path.GetDirectoryName(Global.gDBName) + "\\" + Path.GetFileName(Global.gDBName) + BanCoKonstanten.ARCHIV_BACKUP_EXTENSION;
             dtVon.SelectedDate = DateTime.Now;
             dtVon.DisplayDate = DateTime.Now;
             return true;
