@@ -192,8 +192,8 @@ namespace Mibelix.Banco.Auswertung
 
             // RowKey -3 marks the spacer. Because its key is negative, SummeVertical skips it and
             // BerechneProzentSatzSumme gives it an empty cell.
-            mRows[Count - 1].RowKey = -3;
-            mRows[Count - 1].RowKey = -3;
+            mRows[Count - 1].RowKey = Global.ROWKEY_EMPTY;
+            mRows[Count - 1].RowKey = Global.ROWKEY_EMPTY;
         }
 
         #region Summe horizontal
@@ -258,7 +258,7 @@ namespace Mibelix.Banco.Auswertung
                                 sumAusNeg[i] += mRows[ii].Data(i).Betrag;
                             else
                             {
-                                if (@mRows[ii].RowKey != -2 && @mRows[ii].RowKey != -4)
+                                if (@mRows[ii].RowKey != Global.ROWKEY_SALDO && @mRows[ii].RowKey != Global.ROWKEY_SUMME)
                                     sumAusNeg[i] += mRows[ii].Data(i).Betrag;
                             }
 
@@ -270,7 +270,7 @@ namespace Mibelix.Banco.Auswertung
                                 sumEinPos[i] += mRows[ii].Data(i).Betrag;
                             else
                             {
-                                if (@mRows[ii].RowKey != -2 && @mRows[ii].RowKey != -4)
+                                if (@mRows[ii].RowKey != Global.ROWKEY_SALDO && @mRows[ii].RowKey != Global.ROWKEY_SUMME)
                                     sumEinPos[i] += mRows[ii].Data(i).Betrag;
                             }
                         }
@@ -302,7 +302,7 @@ namespace Mibelix.Banco.Auswertung
                         rcData.Add(rc1Data);
                     }
                     //--------------------------
-                    rcData.RowKey = -4;
+                    rcData.RowKey = Global.ROWKEY_SUMME;
                     Add(rcData);
                 }
 
@@ -322,7 +322,7 @@ namespace Mibelix.Banco.Auswertung
                         rcData.Add(rc1Data);
                     }
                     //--------------------------
-                    rcData.RowKey = -4;
+                    rcData.RowKey = Global.ROWKEY_SUMME;
                     Add(rcData);
                 }
 
@@ -340,7 +340,7 @@ namespace Mibelix.Banco.Auswertung
                         rcData.Add(rc1Data);
                     }
                     // RowKey -2 marks a balance row.
-                    rcData.RowKey = -2;
+                    rcData.RowKey = Global.ROWKEY_SALDO;
                     Add(rcData);
                 }
 
@@ -357,7 +357,7 @@ namespace Mibelix.Banco.Auswertung
                         rcData.Add(rc1Data);
                     }
                     //--------------------------
-                    rcData.RowKey = -4;
+                    rcData.RowKey = Global.ROWKEY_SUMME;
                     Add(rcData);
                 }
             }
@@ -375,7 +375,7 @@ namespace Mibelix.Banco.Auswertung
                 // With no explicit iRowKey, a "Summe" row gets -4 and a "Saldo" row gets -2.
                 if (iRowKey == 0)
                 {
-                    if (bSummeText) rcData.RowKey = -4; else rcData.RowKey = -2;
+                    if (bSummeText) rcData.RowKey = Global.ROWKEY_SUMME; else rcData.RowKey = Global.ROWKEY_SALDO;
                 }
                 else
                     rcData.RowKey = iRowKey;

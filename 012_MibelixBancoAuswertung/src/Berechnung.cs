@@ -593,7 +593,7 @@ namespace Mibelix.Banco.Auswertung
                 clsD.Add(dRowAus);
                 // After each account's income and expense rows, a difference row for those two
                 // rows is added.
-                clsD.SummeVertical(-1, false, clsD.Count - 2, true, false, -5);
+                clsD.SummeVertical(-1, false, clsD.Count - 2, true, false, Global.ROWKEY_ZWISCH_SALDO);
                 clsD.AddEmptyRow();
             }
 
@@ -987,7 +987,7 @@ namespace Mibelix.Banco.Auswertung
                             // when parendID < 1 then insert a summarow before
                             if (dRowZeit.ParentID < 1 && clsD.Count > 0)
                             {
-                                clsD.SummeVertical(-1, false, iSpalte, true, false, -5);
+                                clsD.SummeVertical(-1, false, iSpalte, true, false, Global.ROWKEY_ZWISCH_SALDO);
                                 // The next group's subtotal starts after the row that was just
                                 // added.
                                 iSpalte = clsD.Count; // iSpalte gleich letzten datarow
@@ -1016,7 +1016,7 @@ namespace Mibelix.Banco.Auswertung
             // The last group has no following top-level row, so its subtotal is added here.
             if (!Global.gfrmAusw.a.chkSumme.IsChecked.Value)
             {
-                clsD.SummeVertical(-1, false, iSpalte, true, false, -5);
+                clsD.SummeVertical(-1, false, iSpalte, true, false, Global.ROWKEY_ZWISCH_SALDO);
                 clsD.Data(clsD.Count - 1).Data(0).Data = "Gesamt " + sNamePar_First;
             }
             clsD.Insert(0, dRow);

@@ -104,14 +104,14 @@ namespace Mibelix.Banco.Auswertung
             {
                 DataContainerBanco newData = new DataContainerBanco();
                 DataItemBancoSeria newSeria = new DataItemBancoSeria();
-                int mTransparent = 0;
+                int iSpalte = 0;
 
                 if (c != null)
-                    mTransparent = c.Index;
+                    iSpalte = c.Index;
 
                 Color mColor = new Color();
                 mColor = System.Drawing.Color.FromArgb(255, 0, 0);
-                newSeria = newData.createDataSeria(Global.gAusw.Data(0, mTransparent), mColor.ToArgb());
+                newSeria = newData.createDataSeria(Global.gAusw.Data(0, iSpalte), mColor.ToArgb());
                 
                 int mKey = 0;
                 int mColorInt = 0;
@@ -126,12 +126,12 @@ namespace Mibelix.Banco.Auswertung
                         mKey = Global.gAusw.cData.mRows[r].RowKey;
                         // Rows with key 0 or above, or with key -2, are charted. Keys -1, -3 and
                         // below -3 are left out.
-                        if ((mKey > -1 && mKey != -3) || mKey == -2)
+                        if ((mKey > -1 && mKey != Global.ROWKEY_EMPTY) || mKey == Global.ROWKEY_SALDO)
                         {
                             mColorInt = clsAuswColor.GetSeriaColor(r, 0);
                             // Values are plotted as absolute amounts, so expenses show as positive
                             // bars.
-                            mValue = Math.Abs(Global.gAusw.Value(r, mTransparent));
+                            mValue = Math.Abs(Global.gAusw.Value(r, iSpalte));
                             newSeria.addDataPointWithColor(r, mValue, Global.gAusw.Data(r, 0), mColorInt);
                         }
                     }
@@ -177,7 +177,7 @@ namespace Mibelix.Banco.Auswertung
                             // with a non-negative key are drawn, or every row for balance and
                             // selection variants. Key -2 rows are drawn in both cases.
                             if (((!Global.gAusw.NurSumme) && (mKey > -1 || Global.gAusw.Variante == Global.eVariante.Kontostand || Global.gAusw.Variante == Global.eVariante.Auswahl)) ||
-                                ((Global.gAusw.NurSumme) && mKey == -4) || mKey == -2 /* Saldo/ Summe ist ohne Knot belegt */)
+                                ((Global.gAusw.NurSumme) && mKey == Global.ROWKEY_SUMME) || mKey == Global.ROWKEY_SALDO /* Saldo/ Summe ist ohne Knot belegt */)
                             {
                                 // In income/expense views with NoSaldo set, the "Saldo" and
                                 // "Summe" rows are dropped entirely.

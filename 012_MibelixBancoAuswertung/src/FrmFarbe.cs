@@ -128,7 +128,7 @@ namespace Mibelix.Banco.Auswertung
                 // && binds tighter than ||. Key -3 is never listed and -2 always is. -4 is listed
                 // only when NurSumme is set. Otherwise, keys of 0 or more are listed when NurSumme
                 // is false, and in the Kontostand and Standard variants any other key is too.
-                if (lKey != -3 && (!Global.gAusw.NurSumme && (lKey > -1 || Global.gAusw.Variante == Global.eVariante.Kontostand || Global.gAusw.Variante == Global.eVariante.Standard) || Global.gAusw.NurSumme && lKey == -4 || lKey == -2))
+                if (lKey != Global.ROWKEY_EMPTY && (!Global.gAusw.NurSumme && (lKey > -1 || Global.gAusw.Variante == Global.eVariante.Kontostand || Global.gAusw.Variante == Global.eVariante.Standard) || Global.gAusw.NurSumme && lKey == Global.ROWKEY_SUMME || lKey == Global.ROWKEY_SALDO))
                 {
                     var newRow = new FarbeRow();
                     newRow.Bezeichnung = lName;
