@@ -328,7 +328,7 @@ namespace Mibelix.Banco.Auswertung
                         if (tmp[0].Trim() != Global.gAusw.cData.mRows[i - 1].Data(0).Data) return false;
                 }
 
-                string dimm = "";
+                string sZelle = "";
 
                 // Number of stored columns after the last calculated period, minus one. With 10
                 // entries in the header row and colMax 6, bis is 10 - 6 - 2 = 2. A negative result
@@ -361,12 +361,12 @@ namespace Mibelix.Banco.Auswertung
                         if (buffer.Count() > bis)
                         {
 
-                            dimm = buffer[w];
+                            sZelle = buffer[w];
                             ts = w < tsBuffer.Count() ?  tsBuffer[w] : "";
-                            if (Double.TryParse(dimm, out val))
+                            if (Double.TryParse(sZelle, out val))
                                cell = new AuswDataCell(colCount++, "", val, true,false,ts,0);
                             else
-                                cell = new AuswDataCell(colCount++, dimm, 0, false,false, ts,0);
+                                cell = new AuswDataCell(colCount++, sZelle, 0, false,false, ts,0);
                         }
                         else
                             cell = new AuswDataCell(colCount++, "", 0, false, false, "", 0);

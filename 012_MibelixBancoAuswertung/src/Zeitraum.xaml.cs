@@ -286,9 +286,9 @@ namespace Mibelix.Banco.Auswertung
             Global.gAuswData += sHelp2 + ";";
             Global.gAuswData += sHelp3 + ";";
             Global.gAuswData += Global.gAusw.Kostenstelle + ";";
-            Global.gAuswData += (bool)Global.gAusw.AnzeigeUms == true ? "1;" : "0;";
-            Global.gAuswData += (bool)Global.gAusw.AktMonth == true ? "1;" : "0;";
-            Global.gAuswData += (bool)Global.gAusw.NoSaldo == true ? "1;" : "0;";
+            Global.gAuswData += Global.gAusw.AnzeigeUms == true ? "1;" : "0;";
+            Global.gAuswData += Global.gAusw.AktMonth == true ? "1;" : "0;";
+            Global.gAuswData += Global.gAusw.NoSaldo == true ? "1;" : "0;";
             Global.GetChartLookAndFeel();
             // ';' inside the graph settings is changed to '~' so it cannot split the record
             // fields.
