@@ -196,7 +196,7 @@ namespace Mibelix.Banco.Backup
                                 {
                                     sMyDBName = sMyDBName.Replace(" ", "_");
                                     sMyDBName = sMyDBName.Replace(".", "");
-                                    BackupSQLServer(sMyDB, "BANCO_BACKUP_MANUELL_" + sMyDBName.Replace(" ", "_").Replace(".", "") + "_" + MibelixProcs.TodayHbci() + "_" + MibelixProcs.NowHbci());
+                                    BackupSQLServer(sMyDB, Global.MSSQLSERVER_MAN_BACKUP_PREFIX + sMyDBName.Replace(" ", "_").Replace(".", "") + "_" + MibelixProcs.TodayHbci() + "_" + MibelixProcs.NowHbci());
                                 }
                                 else
                                 {

@@ -154,7 +154,7 @@ namespace Mibelix.Banco.Backup
 
                 // The comparison ignores case; names with this prefix are kept for automatic
                 // backups, which the restore list reads back under that prefix.
-                if (sName.ToLower().StartsWith("BANCO_BACKUP_AUTO_".ToLower()))
+                if (sName.ToLower().StartsWith(Global.MSSQLSERVER_AUTO_BACKUP_PREFIX.ToLower()))
                 {
                     MessageBox.Show("Der Name der Sicherung beginnt mit dem geschützen Prefix des Autobackups BANCO_BACKUP_AUTO_. Bitte wählen Sie einen anderen Namen.", "Dateiname eingeben");
                     return false;
@@ -305,7 +305,7 @@ namespace Mibelix.Banco.Backup
                         if (Global.gSaveAllUsers)
                             lblSQLServer.Content = "BANCO_BACKUP_MANUELL_Benutzername_";
                         else
-                            lblSQLServer.Content = "BANCO_BACKUP_MANUELL_" + Global.gUserName.Replace(" ", "_").Replace(".", "") + "_";
+                            lblSQLServer.Content = Global.MSSQLSERVER_MAN_BACKUP_PREFIX + Global.gUserName.Replace(" ", "_").Replace(".", "") + "_";
 
                         txtDatei.Text = MibelixProcs.TodayHbci() + "_" + MibelixProcs.NowHbci();
                         // The left margin of 275 places the suffix box after the prefix label.
@@ -329,7 +329,6 @@ namespace Mibelix.Banco.Backup
                     break;
 
                 case Global.eModus.Mod_Restore:
-                    Global.gDBSQLServer = new Connection();
                     Global.gDBSQLServer = Global.gDB;
                     String sPath = clsSQLServer.GetBackupPath();
                     txtDatei.Text = sPath;
@@ -680,7 +679,6 @@ namespace Mibelix.Banco.Backup
                 
                 if (Global.gDBSQLServer == null)
                 {
-                    Global.gDBSQLServer = new Connection();
                     Global.gDBSQLServer = Global.gDB;
                 }
 
@@ -691,7 +689,7 @@ namespace Mibelix.Banco.Backup
 
 
 
-                List<string> ArrayList = clsSQLServer.GetSQLServerBackups("BANCO_BACKUP_MANUELL_");
+                List<string> ArrayList = clsSQLServer.GetSQLServerBackups(Global.MSSQLSERVER_MAN_BACKUP_PREFIX);
                 mbSQLServer = true;
                 
                 mbSQLServer = false ;
@@ -707,7 +705,7 @@ namespace Mibelix.Banco.Backup
                 }
 
 
-                ArrayList = clsSQLServer.GetSQLServerBackups("BANCO_BACKUP_AUTO_");
+                ArrayList = clsSQLServer.GetSQLServerBackups(Global.MSSQLSERVER_AUTO_BACKUP_PREFIX);
                 foreach (string s in ArrayList)
                 {
                     AutoRestore row = new AutoRestore();
@@ -719,7 +717,7 @@ namespace Mibelix.Banco.Backup
                 }
 
 
-                ArrayList = clsSQLServer.GetSQLServerBackups("BANCO_BACKUP_DECRYPT_");
+                ArrayList = clsSQLServer.GetSQLServerBackups(Global.MSSQLSERVER_DECRYPT_BACKUP_PREFIX);
                 foreach (string s in ArrayList)
                 {
                     AutoRestore row = new AutoRestore();

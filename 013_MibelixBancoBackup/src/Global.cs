@@ -210,11 +210,10 @@ namespace Mibelix.Banco.Backup
         public static DateTime GetDateTimeFromName(string sName)
         {
             //........................................................................................
-            int iLen = sName.LastIndexOf("_");
             // "BANCO_BACKUP_AUTO_d" splits into 4 parts and gives the date only.
             // "BANCO_BACKUP_AUTO_d_t" gives 5 parts, date plus time. Any other count keeps
             // DateTime.Now, and a failed TryParse returns DateTime.MinValue.
-            string[] sParts = sName.Split('_').ToArray();
+            string[] sParts = sName.Split('_');
             DateTime dt = DateTime.Now;
             //........................................................................................
             if (sParts.Length == 5)

@@ -52,8 +52,7 @@ namespace Mibelix.Banco.Backup
         }
         private static string getServerData()
         {
-            string serverVersion = Global.gDBSQLServer.conserver.ServerVersion;
-            return serverVersion;
+            return Global.gDBSQLServer.conserver.ServerVersion;
         }
         #endregion
         #region public Functions
