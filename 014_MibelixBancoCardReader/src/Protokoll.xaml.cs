@@ -68,7 +68,7 @@ namespace Mibelix.Banco.CardReader
          short iProt = 0;
          // The ini value is parsed as a number and cast to the enum. If it is unreadable, CT-API
          // is used. Any value other than ctapi checks the PC/SC button.
-         if(Int16.TryParse(MibelixOption.ReadIni("CT-StandardReader", "usePCSC", true),  out iProt))
+         if(Int16.TryParse(MibelixOption.ReadIni(Global.INI_SECTION, "usePCSC", true),  out iProt))
             Global.gProtokoll = (Global.eProtokoll)iProt;
          else
             Global.gProtokoll = Global.eProtokoll.ctapi;
