@@ -135,8 +135,8 @@ namespace Mibelix.Banco
             public static string CompXor(string input)
             {
                 int num = 0;
-                int num2 = input.Length;
-                for (int i = 0; i < num2; i++)
+                int length = input.Length;
+                for (int i = 0; i < length; i++)
                 {
                     num ^= Convert.ToInt32(input.Substring(i, (i + 1) - i), 0x10);
                 }
@@ -171,7 +171,7 @@ namespace Mibelix.Banco
                 {
                     if (input[i] < 0x80)
                     {
-                        str = str + IntToHex((int)input[i]);
+                        str = str + IntToHex(input[i]);
                     }
                 }
                 return str;
@@ -193,43 +193,43 @@ namespace Mibelix.Banco
             {
                 get
                 {
-                    string input = "";
-                    string str2 = "";
-                    string str3 = "";
-                    string str4 = "";
+                    string dataStartCode = "";
+                    string dataBde1 = "";
+                    string dataBde2 = "";
+                    string length = "";
 
                     // Caps of 8 and 12 keep each element's length to one hex nibble.
-                    input = toData(startCode, 8);
-                    str2 = toData(bde1, 12);
-                    str3 = toData(bde2, 12);
+                    dataStartCode = toData(startCode, 8);
+                    dataBde1 = toData(bde1, 12);
+                    dataBde2 = toData(bde2, 12);
 
-                    string str5 = input + str2 + str3;
+                    string dataSection = dataStartCode + dataBde1 + dataBde2;
 
                     // Version 1 counts only data bytes. Later versions add one byte for the Luhn
                     // and XOR nibbles.
                     switch (version)
                     {
                         case 1:
-                            str4 = Helper.IntToHex(str5.Length / 2);
+                            length = Helper.IntToHex(dataSection.Length / 2);
                             break;
                         default:
-                            str4 = Helper.IntToHex((str5.Length / 2) + 1);
+                            length = Helper.IntToHex((dataSection.Length / 2) + 1);
                             break;
                     }
-                    if (str4.Length == 1) str4 = "0" + str4;
+                    if (length.Length == 1) length = "0" + length;
                     // XOR covers the length field, Luhn does not.
-                    string str6 = Helper.CompXor(str4 + str5);
+                    string xor = Helper.CompXor(length + dataSection);
 
                     // Luhn runs over element data without the two-character headers. An empty
                     // start code makes this Substring throw.
-                    string str7 = input.Substring(2, input.Length - 2);
-                    if (str2.Length > 2) str7 += str2.Substring(2, str2.Length - 2);
-                    if (str3.Length > 2) str7 += str3.Substring(2, str3.Length - 2);
+                    string luhnInput = dataStartCode.Substring(2, dataStartCode.Length - 2);
+                    if (dataBde1.Length > 2) luhnInput += dataBde1.Substring(2, dataBde1.Length - 2);
+                    if (dataBde2.Length > 2) luhnInput += dataBde2.Substring(2, dataBde2.Length - 2);
 
                     // For version 3, start code "1234" and no BDEs give data "021234", length
                     // "04", Luhn "4" and XOR "2", so the code is "0402123442".
-                    string str8 = Helper.CompLuhn(str7, version);
-                    return str4 + str5 + str8 + str6;
+                    string luhn = Helper.CompLuhn(luhnInput, version);
+                    return length + dataSection + luhn + xor;
                 }
             }
 
@@ -263,21 +263,21 @@ namespace Mibelix.Banco
 
             private string toAscii(string input)
             {
-                string str1 = "1";
-                string str2 = null;
-                string str3 = null;
+                string type = "1";
+                string length = null;
+                string data = null;
 
-                str3 = Helper.ToHex(input);
-                str2 = Helper.IntToHex(input.Length);
+                data = Helper.ToHex(input);
+                length = Helper.IntToHex(input.Length);
 
-                return str1 + str2 + str3;
+                return type + length + data;
             }
 
             private string toBcd(string input)
             {
-                string str1 = "0";
-                string str2 = null;
-                string str3 = null;
+                string type = "0";
+                string length = null;
+                string data = null;
 
                 // Versions 1 and 2 pad odd digit counts in front, and later versions pad at the
                 // end.
@@ -285,17 +285,17 @@ namespace Mibelix.Banco
                 {
                     case 1:
                     case 2:
-                        str3 = Helper.Lfill(input, "F");
+                        data = Helper.Lfill(input, "F");
                         break;
                     default:
-                        str3 = Helper.Rfill(input, "F");
+                        data = Helper.Rfill(input, "F");
                         break;
                 }
 
                 // BCD length counts bytes, while text length counts characters.
-                str2 = Helper.IntToHex(str3.Length / 2);
+                length = Helper.IntToHex(data.Length / 2);
 
-                return str1 + str2 + str3;
+                return type + length + data;
             }
         }
 
