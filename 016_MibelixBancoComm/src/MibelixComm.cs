@@ -260,7 +260,7 @@ namespace Mibelix.Banco.Comm
 		private void SendAKPIC()
 		{
 			string Str;
-			Str = "ALFMSG:2:AKPIC:" + mPicIt.Code + MSG_END;
+			Str = MSG_START + "AKPIC:" + mPicIt.Code + MSG_END;
 			SocketSend(Str);
 		}
 		
