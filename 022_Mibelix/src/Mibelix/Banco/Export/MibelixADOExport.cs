@@ -176,13 +176,13 @@ namespace Mibelix.Banco.Export {
                                                 sFld = ss; break;
                                         }
                                         switch (iTyp) {
-                                            case 1:
+                                            case (int)col_Types.sdc_integer:
                                                 AdoSet.SetLong(sFld, rs.GetLong(ss));
                                                 break;
-                                            case 2:
+                                            case (int)col_Types.sdc_boolean:
                                                 AdoSet.SetBool(sFld, rs.GetBool(ss));
                                                 break;
-                                            case 3:
+                                            case (int)col_Types.sdc_time:
                                                 sDate = rs.GetValue(ss);
                                                 // An empty date becomes today. Values containing '.'
                                                 // or ':' are copied as they are. Anything else is
@@ -279,13 +279,13 @@ namespace Mibelix.Banco.Export {
                                                 sFld = ss; break;
                                         }
                                         switch (iTyp) {
-                                            case 1:
+                                            case (int)col_Types.sdc_integer:
                                                 AdoSet.SetLong(sFld, rs.GetLong(ss));
                                                 break;
-                                            case 2:
+                                            case (int)col_Types.sdc_boolean:
                                                 AdoSet.SetBool(sFld, rs.GetBool(ss));
                                                 break;
-                                            case 3:
+                                            case (int)col_Types.sdc_time:
                                                 sDate = rs.GetValue(ss);
                                                 if (sDate == "")
                                                     BufStr = DateTime.Now.ToShortDateString();
@@ -482,13 +482,13 @@ namespace Mibelix.Banco.Export {
                                             sFld = ss; break;
                                     }
                                     switch (iTyp) {
-                                        case 1:
+                                        case (int)col_Types.sdc_integer:
                                             rsZiel.SetLong(sFld, rsQuell.GetLong(ss));
                                             break;
-                                        case 2:
+                                        case (int)col_Types.sdc_boolean:
                                             rsZiel.SetBool(sFld, rsQuell.GetBool(ss));
                                             break;
-                                        case 3:
+                                        case (int)col_Types.sdc_time:
                                             sDate = rsQuell.GetValue(ss);
                                             if (sDate == "")
                                                 BufStr = DateTime.Now.ToShortDateString();
@@ -581,13 +581,13 @@ namespace Mibelix.Banco.Export {
                                             sFld = ss; break;
                                     }
                                     switch (iTyp) {
-                                        case 1:
+                                        case (int)col_Types.sdc_integer:
                                             rsZiel.SetLong(sFld, rsQuell.GetLong(ss));
                                             break;
-                                        case 2:
+                                        case (int)col_Types.sdc_boolean:
                                             rsZiel.SetBool(sFld, rsQuell.GetBool(ss));
                                             break;
-                                        case 3:
+                                        case (int)col_Types.sdc_time:
                                             sDate = rsQuell.GetValue(ss);
                                             if (sDate == "")
                                                 BufStr = DateTime.Now.ToShortDateString();
@@ -674,13 +674,13 @@ namespace Mibelix.Banco.Export {
                                                 sFld = ss; break;
                                         }
                                         switch (iTyp) {
-                                            case 1:
+                                            case (int)col_Types.sdc_integer:
                                                 rsZiel.SetLong(sFld, rsQuell.GetLong(ss));
                                                 break;
-                                            case 2:
+                                            case (int)col_Types.sdc_boolean:
                                                 rsZiel.SetBool(sFld, rsQuell.GetBool(ss));
                                                 break;
-                                            case 3:
+                                            case (int)col_Types.sdc_time:
                                                 sDate = rsQuell.GetValue(ss);
                                                 if (sDate == "")
                                                     BufStr = DateTime.Now.ToShortDateString();
@@ -858,19 +858,19 @@ namespace Mibelix.Banco.Export {
                                 }
                                 Start = Start + sFld + ",";
                                 switch (iTyp) {
-                                    case 1:
+                                    case (int)col_Types.sdc_integer:
                                         lLong = rs.GetLong(ss);
                                         if ( lLong.ToString().Trim().Length < 1 )
                                             lLong = 0;
                                         sZwi = sZwi + lLong.ToString() + ",";
                                         break;
-                                    case 2:
+                                    case (int)col_Types.sdc_boolean:
                                         bTemp = rs.GetBool(ss);
                                         if ( bTemp.ToString().Trim().Length < 1 )
                                             bTemp = false;
                                         sZwi = sZwi + bTemp.ToString() + ",";
                                         break;
-                                    case 3:
+                                    case (int)col_Types.sdc_time:
                                         sDate = rs.GetValue(ss);
                                         if (sDate == "")
                                             sBLZ = DateTime.Now.ToShortDateString();
