@@ -18,15 +18,15 @@ namespace Mibelix.Banco.Controls.Customization
         private Label lblFrage;
         private PictureBox picLeiste;
         private CheckBox chkShow;
-        private bool k;
+        private bool mbResult;
         /// <summary>
         /// Stays false unless Ja is clicked. Closing with Nein or the window's close box leaves it
         /// false, so callers should read false as no.
         /// </summary>
         public bool Result
         {
-            get { return k; }
-            set { k = value; }
+            get { return mbResult; }
+            set { mbResult = value; }
         }
         #region " Windows Form Designer generated code "
 

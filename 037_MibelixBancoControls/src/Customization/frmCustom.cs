@@ -34,14 +34,14 @@ namespace Mibelix.Banco.Controls.Customization {
         private ComboBox cboIcons;
         private Label lblIcons;
 
-        private bool j;
+        private bool mbResult;
         /// <summary>
         /// True only after Ok has stored the choices; Cancel sets false. Callers read it once the
         /// dialog has closed to decide whether to apply the new settings.
         /// </summary>
         public bool Result {
-            get => j;
-            set => j = value;
+            get => mbResult;
+            set => mbResult = value;
         }
 
         /// <summary>
