@@ -83,7 +83,7 @@ namespace Mibelix.Banco.Update
                 // Button "Weiter" sperren 
                 mWiz.RemoveAllButFirstPage();
                 // With no update available, only the first page remains.
-                mWiz.EnableButton(1, false);
+                mWiz.EnableButton((int)MibelixWizard.Buttons.Forward, false);
             }
         }
 
