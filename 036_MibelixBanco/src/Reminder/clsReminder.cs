@@ -335,18 +335,12 @@ namespace Mibelix.Banco.Reminder
                 StreamWriter sw = new StreamWriter(neu, false, Encoding.GetEncoding(1252));
                 foreach (clsAuftragsDaten ad in mFaellig)
                 {
-                    var pos = ad;
-                    var line = GetEntry(pos);
-
-                    sw.WriteLine(line);
+                    sw.WriteLine(GetEntry(ad));
                 }
 
                 foreach (clsAuftragsDaten ad in mVorschau)
                 {
-                    var pos = ad;
-                    var line = GetEntry(pos);
-
-                    sw.WriteLine(line);
+                    sw.WriteLine(GetEntry(ad));
                 }
 
                 sw.Close();
@@ -373,8 +367,8 @@ namespace Mibelix.Banco.Reminder
                                    item.AuftrID.ToString(),
                                    item.SubTyp.ToString(),
                                    item.Username}; 
-            line[1] = item.HbciDatum;
-            line[3] = item.Typ;
+            line[POS_DATE] = item.HbciDatum;
+            line[POS_HTYP] = item.Typ;
 
             return string.Join(";", line);
         }
