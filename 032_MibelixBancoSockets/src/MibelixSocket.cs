@@ -350,8 +350,7 @@ namespace Mibelix.Banco.Sockets
 
                 if (request.Proxy != null) request.Proxy.Credentials = System.Net.CredentialCache.DefaultNetworkCredentials;
 
-                byte[] postData = data;
-                request.BeginGetRequestStream(GetRequestStreamCallback, new StateObject { HttpWebRequest = (HttpWebRequest)request, PostData = postData });
+                request.BeginGetRequestStream(GetRequestStreamCallback, new StateObject { HttpWebRequest = (HttpWebRequest)request, PostData = data });
             }
             catch (Exception ex)
             {

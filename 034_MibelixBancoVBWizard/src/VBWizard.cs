@@ -98,7 +98,6 @@ namespace Mibelix.Banco.VBWizard
         private string DoStartWizard(string sWizard, string option, UCBanco7Chart mChart)                       
         {
             string sResult = "";
-            int selectedIndex = 0;
 
             switch(sWizard)
             {
@@ -123,8 +122,7 @@ namespace Mibelix.Banco.VBWizard
                     {
                         frmBackup.ShowDialog();
                     }
-                    selectedIndex = frmBackup.Result;
-                    sResult = selectedIndex.ToString();
+                    sResult = frmBackup.Result.ToString();
                     frmBackup.Close();
                     break;
 
@@ -146,16 +144,14 @@ namespace Mibelix.Banco.VBWizard
                     {
                         frmImport.ShowDialog();
                     }
-                    selectedIndex = frmImport.Result;
-                    sResult = selectedIndex.ToString();
+                    sResult = frmImport.Result.ToString();
                     frmImport.Close();
                     break;
 
                 case "SQLConvert":
                     Mibelix.Banco.SQLConvert.MibelixSQLConvert frmConvert = new Mibelix.Banco.SQLConvert.MibelixSQLConvert(mDB);
                     frmConvert.ShowDialog();
-                    selectedIndex = frmConvert.Result;
-                    sResult = selectedIndex.ToString();
+                    sResult = frmConvert.Result.ToString();
                     frmConvert.Close();
                     break;
 

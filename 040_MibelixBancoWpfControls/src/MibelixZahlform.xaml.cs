@@ -1494,8 +1494,7 @@ namespace Mibelix.Banco.WpfControls
                     txtBIC.Text = rs.GetValue("Bankleitzahl");
                     mEmpfBankName = rs.GetValue("BankName");
                     mEmpfBankOrt = rs.GetValue("BankOrt");
-                    string mSkonto = rs.GetValue("Skonto");
-                    txtBetrag.Skonto = mSkonto;
+                    txtBetrag.Skonto = rs.GetValue("Skonto");
                     MandatsRef = rs.GetValue("MandatsRef");
                     mEmpfID = empfId;
                     rs.Close();

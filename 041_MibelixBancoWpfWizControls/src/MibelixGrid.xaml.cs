@@ -331,8 +331,7 @@ namespace Mibelix.Banco.WpfWizControls
 
                 // Columns are added in saved Index order and also get that Index as DisplayIndex.
                 // Equal indexes keep their file order.
-                var liS = ilSpalte.OrderBy(si => si.Index).ToList();
-                ilSpalte = liS;
+                ilSpalte = ilSpalte.OrderBy(si => si.Index).ToList();
                 for (int i = 0; i < ilSpalte.Count(); i++)
                 {
                     var dCol = new DataGridTextColumn();

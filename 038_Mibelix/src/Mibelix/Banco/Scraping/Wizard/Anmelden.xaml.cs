@@ -113,8 +113,7 @@ namespace Mibelix.Banco.Scraping.Wizard
                 {
                     _htmlDoc = new HtmlAgilityPack.HtmlDocument();
                     _htmlDoc.LoadHtml(myBrowser.DocumentText);
-                    System.Windows.Forms.HtmlDocument hdocument2 = myBrowser.Document;
-                    htmlDocument2 = hdocument2;
+                    htmlDocument2 = myBrowser.Document;
                     seitenZahl++;
                     myBrowser.Document.MouseOver += new HtmlElementEventHandler(Document_MouseOver);
                     myBrowser.Document.MouseLeave += new HtmlElementEventHandler(Document_MouseLeave);
@@ -132,8 +131,7 @@ namespace Mibelix.Banco.Scraping.Wizard
                                             {
                                                 currWindow.Document.MouseOver += new HtmlElementEventHandler(Document_MouseOver);
                                                 currWindow.Document.MouseLeave += new HtmlElementEventHandler(Document_MouseLeave);
-                                                hdocument2 = currWindow.Document;
-                                                htmlDocument2 = hdocument2;
+                                                htmlDocument2 = currWindow.Document;
                                             }
                             }
                         }
