@@ -16,22 +16,22 @@ namespace Mibelix.Banco.VBWizard
         /// Dispatch IDs are fixed so late-bound callers keep resolving the same members; changing
         /// or reusing one breaks existing macros.
         /// </summary>
-        [DispId(unchecked((int)0x60040000))]
+        [DispId(0x60040000)]
         String Start(string sWizard, Connection db, string sOption);
 
-        [DispId(unchecked((int)0x60040001))]
+        [DispId(0x60040001)]
         void SetValue(string Tag, string Value);
 
-        [DispId(unchecked((int)0x60040002))]
+        [DispId(0x60040002)]
         string GetValue(string Tag);
 
-        [DispId(unchecked((int)0x60040003))]
+        [DispId(0x60040003)]
         int Count();
 
-        [DispId(unchecked((int)0x60040004))]
+        [DispId(0x60040004)]
         void Clear();
 
-        [DispId(unchecked((int)0x60040005))]
+        [DispId(0x60040005)]
         void ExportUmsaetze(Connection db, string sParam, string sID, int KontoID);
     }
 }

@@ -23,7 +23,7 @@ namespace Mibelix.Banco.WpfWizControls
             this.mChart = new UCBanco7Chart();
             this.mChart.ChartTypeAsInt = 0;
             this.mChart.BackColor = System.Drawing.Color.CadetBlue;
-            this.host.Child = (System.Windows.Forms.Control)this.mChart;
+            this.host.Child = this.mChart;
             this.mChart.ShowLegend = true;
             this.mChart.WithoutGradient = true;
         }
@@ -50,7 +50,7 @@ namespace Mibelix.Banco.WpfWizControls
                 // The chart is taken from the dialog whatever the result was. Only AuswData
                 // depends on "OK".
                 this.mChart = ds.GetChart();
-                this.host.Child = (System.Windows.Forms.Control)this.mChart;
+                this.host.Child = this.mChart;
                 ds.Close();
 
                 return sResult;
@@ -71,7 +71,7 @@ namespace Mibelix.Banco.WpfWizControls
             // variants string.
             var ad = new MibelixAuswertung(db, "LoadStart", mChart);
             string sResult = ad.VariantenString;
-            this.host.Child = (System.Windows.Forms.Control)this.mChart;
+            this.host.Child = this.mChart;
             ad.Close();
             return sResult;
         }
@@ -85,7 +85,7 @@ namespace Mibelix.Banco.WpfWizControls
             if (ds.Result == "OK")
             {
                 this.mChart = ds.GetChart();
-                this.host.Child = (System.Windows.Forms.Control)this.mChart;
+                this.host.Child = this.mChart;
                 this.host.Visibility = System.Windows.Visibility.Visible;
                 return ds.VariantenString;
             }
@@ -110,7 +110,7 @@ namespace Mibelix.Banco.WpfWizControls
         {
             this.mChart = new UCBanco7Chart();
             this.mChart = chart;
-            this.host.Child = (System.Windows.Forms.Control)this.mChart;
+            this.host.Child = this.mChart;
         }
 
         /// <summary>
