@@ -170,21 +170,21 @@ namespace PriveRel
                 DataTable table = new DataTable();
                 table.Columns.Add("text", typeof(string));
                 table.Columns.Add("value", typeof(string));
-                int num = 0;
+                int rowIndex = 0;
                 // OrderByDescending is stable, so entries with equal MatchValue keep list order.
                 foreach (buchungsDaten current in umsatz.positivBuchung.OrderByDescending(o => o.MatchValue))
                 {
-                    if (num == 0)
+                    if (rowIndex == 0)
                     {
                         this.setJTLBestellung(current.bestellung);
                     }
                     // The invoice number is shown when present, otherwise the order number. For
                     // example, "<Vorname> <Nachname> <Nr> ( 80 )".
-                    string str = (current.bestellung.cRechnungsNr.Length > 0) ? current.bestellung.cRechnungsNr : current.bestellung.BestellNr;
+                    string belegNr = (current.bestellung.cRechnungsNr.Length > 0) ? current.bestellung.cRechnungsNr : current.bestellung.BestellNr;
                     // kBestellung is stored as text and converted back in
                     // comboBox1_SelectedIndexChanged.
-                    table.Rows.Add(current.bestellung.cVorname + " " + current.bestellung.cNachname + " " + str + " ( " + current.MatchValue.ToString() + " )", current.bestellung.kBestellung);
-                    num++;
+                    table.Rows.Add(current.bestellung.cVorname + " " + current.bestellung.cNachname + " " + belegNr + " ( " + current.MatchValue.ToString() + " )", current.bestellung.kBestellung);
+                    rowIndex++;
                 }
                 // Binding the DataSource before DisplayMember and ValueMember raises
                 // SelectedIndexChanged while SelectedValue is still a DataRowView.
@@ -217,70 +217,70 @@ namespace PriveRel
         /// </summary>
         private parsedDouble parseEingabe(string input, int index, buchungsDaten tag)
         {
-            parsedDouble local = new parsedDouble();
+            parsedDouble result = new parsedDouble();
             // Any minus sign rejects the input before it is parsed.
             if (input.Contains("-"))
             {
                 MessageBox.Show("Es können keine Negativen Beträge verbucht werden");
-                return local;
+                return result;
             }
             try
             {
                 // A comma is read as the decimal point, so "12,5" and "12.5" both give 12.5.
                 // "1.234,56" turns into "1.234.56", which fails and shows "Fehler bei der
                 // Eingabe".
-                double num = double.Parse(input.Replace(",", "."), CultureInfo.InvariantCulture);
+                double eingabeWert = double.Parse(input.Replace(",", "."), CultureInfo.InvariantCulture);
                 // F2 may use the culture's comma. Amounts are always stored with a dot, for
                 // example 12.5 becomes "12.50".
-                local.fwert = num.ToString("F2").Replace(",", ".");
-                double num2 = 0.0;
+                result.fwert = eingabeWert.ToString("F2").Replace(",", ".");
+                double zugeordnetGesamt = 0.0;
                 // Sum over all assigned rows: payment + fees + advance − tax refund.
                 foreach (buchungsDaten current in this.umsatz.positivBuchung)
                 {
                     if (current.zugeordnet)
                     {
-                        num2 += ((double.Parse(current.fWert, CultureInfo.InvariantCulture) + double.Parse(current.mahnkosten.fWert, CultureInfo.InvariantCulture)) - double.Parse(current.steuererstattung.fWert, CultureInfo.InvariantCulture)) + double.Parse(current.vorschussBuchung.fWert, CultureInfo.InvariantCulture);
+                        zugeordnetGesamt += ((double.Parse(current.fWert, CultureInfo.InvariantCulture) + double.Parse(current.mahnkosten.fWert, CultureInfo.InvariantCulture)) - double.Parse(current.steuererstattung.fWert, CultureInfo.InvariantCulture)) + double.Parse(current.vorschussBuchung.fWert, CultureInfo.InvariantCulture);
                     }
                 }
-                double num3 = 0.0;
+                double alterWert = 0.0;
                 if (index == 3)
                 {
-                    num3 = double.Parse(tag.fWert, CultureInfo.InvariantCulture);
+                    alterWert = double.Parse(tag.fWert, CultureInfo.InvariantCulture);
                 }
                 else if (index == 4)
                 {
-                    num3 = double.Parse(tag.mahnkosten.fWert, CultureInfo.InvariantCulture);
+                    alterWert = double.Parse(tag.mahnkosten.fWert, CultureInfo.InvariantCulture);
                 }
                 else if (index == 5)
                 {
-                    num3 = -double.Parse(tag.steuererstattung.fWert, CultureInfo.InvariantCulture);
+                    alterWert = -double.Parse(tag.steuererstattung.fWert, CultureInfo.InvariantCulture);
                 }
                 // The stored value of the edited column is taken out, so that cell is not counted
                 // twice. For example, with bank amount 100.00, rows totalling 80.00 and the edited
                 // payment at 30.00, an input of 40.00 gives 80 − 30 + 40 = 90, which is accepted.
-                num2 -= num3;
-                double num4 = double.Parse(this.bbetrag.Text, CultureInfo.InvariantCulture);
-                double num5 = num2 + ((index == 5) ? -num : num);
+                zugeordnetGesamt -= alterWert;
+                double bankBetrag = double.Parse(this.bbetrag.Text, CultureInfo.InvariantCulture);
+                double neuerGesamt = zugeordnetGesamt + ((index == 5) ? -eingabeWert : eingabeWert);
                 // A sum that is a tiny floating fraction above the bank amount but prints the same
                 // still counts as equal. Only sums that are really higher are rejected.
-                if (num5.ToString() == num4.ToString())
+                if (neuerGesamt.ToString() == bankBetrag.ToString())
                 {
-                    local.error = false;
-                    return local;
+                    result.error = false;
+                    return result;
                 }
-                if (num5 <= num4)
+                if (neuerGesamt <= bankBetrag)
                 {
-                    local.error = false;
-                    return local;
+                    result.error = false;
+                    return result;
                 }
-                local.error = true;
+                result.error = true;
                 MessageBox.Show("Zuviel zugeordnet");
             }
             catch (Exception)
             {
                 MessageBox.Show("Fehler bei der Eingabe");
             }
-            return local;
+            return result;
         }
 
         /// <summary>
@@ -291,34 +291,34 @@ namespace PriveRel
         {
             buchungsDaten tag = (buchungsDaten)e.SubItem.Item.Tag;
             // Reference match: the tag is the same object alleZugeordneten put into item.Tag.
-            buchungsDaten daten2 = this.umsatz.positivBuchung.Find(x => x == tag);
-            parsedDouble @double = this.parseEingabe(e.SubItem.Text, e.SubItem.Index, tag);
-            if (!@double.error)
+            buchungsDaten daten = this.umsatz.positivBuchung.Find(x => x == tag);
+            parsedDouble eingabe = this.parseEingabe(e.SubItem.Text, e.SubItem.Index, tag);
+            if (!eingabe.error)
             {
                 if (e.SubItem.Index == 3)
                 {
-                    daten2.fWert = @double.fwert;
+                    daten.fWert = eingabe.fwert;
                 }
                 else if (e.SubItem.Index == 4)
                 {
-                    daten2.mahnkosten.fWert = @double.fwert;
+                    daten.mahnkosten.fWert = eingabe.fwert;
                 }
                 else if (e.SubItem.Index == 5)
                 {
-                    daten2.steuererstattung.fWert = @double.fwert;
+                    daten.steuererstattung.fWert = eingabe.fwert;
                 }
                 else if (e.SubItem.Index == 6)
                 {
                     // Sub-item 6 always accepts 0.00. Any other value is stored only when the
                     // order has a positive BetragSkonto and the value does not exceed it.
                     // Otherwise nothing is stored and the user sees maxSkonto.
-                    if (@double.Value.ToString("F2").Replace(",", ".") == "0.00")
+                    if (eingabe.Value.ToString("F2").Replace(",", ".") == "0.00")
                     {
-                        daten2.skonto.fWert = "0.00";
+                        daten.skonto.fWert = "0.00";
                     }
-                    else if ((tag.bestellung.BetragSkonto > 0.0) && (@double.Value <= tag.bestellung.BetragSkonto))
+                    else if ((tag.bestellung.BetragSkonto > 0.0) && (eingabe.Value <= tag.bestellung.BetragSkonto))
                     {
-                        daten2.skonto.fWert = @double.fwert;
+                        daten.skonto.fWert = eingabe.fwert;
                     }
                     else
                     {
@@ -381,9 +381,9 @@ namespace PriveRel
             foreach (BetterListViewItem item  in this.betterListView1.SelectedItems)
             {
                 buchungsDaten tagvalue = (buchungsDaten)item.Tag;
-                buchungsDaten daten2 = this.umsatz.positivBuchung.Find(x => x.bestellung == tagvalue.bestellung);
-                daten2.fWert = daten2.fWertOrig;
-                daten2.zugeordnet = false;
+                buchungsDaten daten = this.umsatz.positivBuchung.Find(x => x.bestellung == tagvalue.bestellung);
+                daten.fWert = daten.fWertOrig;
+                daten.zugeordnet = false;
             }
             this.alleZugeordneten();
         }
@@ -402,14 +402,14 @@ namespace PriveRel
                 {
                     // TOP 1 gives at most one row. With no row for this kMandant, nothing is
                     // fetched and nothing is shown.
-                    DataTable sQLResults = pluginInfo.PluginRunner.tool.getSQLResults("use eazybusiness; SELECT top 1 iInternID1,iInternID2,cAuthCode from eazybusiness.dbo.belmefenFirma where kMandant = " + pluginInfo.PluginRunner.kMandant);
-                    if (sQLResults.Rows.Count == 1)
+                    DataTable firmaDaten = pluginInfo.PluginRunner.tool.getSQLResults("use eazybusiness; SELECT top 1 iInternID1,iInternID2,cAuthCode from eazybusiness.dbo.belmefenFirma where kMandant = " + pluginInfo.PluginRunner.kMandant);
+                    if (firmaDaten.Rows.Count == 1)
                     {
                         VOPservice service = new VOPservice();
                         Steuerdatei steuerdatai = new Steuerdatei();
                         // The login is "iInternID1:iInternID2", and the auth code is sent only as
                         // its MD5 hash.
-                        steuerdatai = service.getPaymentFile(sQLResults.Rows[0][0].ToString() + ":" + sQLResults.Rows[0][1].ToString(), pluginInfo.PluginRunner.tool.getMD5Hash(sQLResults.Rows[0][2].ToString()), umsatz.BELMEFENSteuerDateiSVZW, umsatz.Betrag);
+                        steuerdatai = service.getPaymentFile(firmaDaten.Rows[0][0].ToString() + ":" + firmaDaten.Rows[0][1].ToString(), pluginInfo.PluginRunner.tool.getMD5Hash(firmaDaten.Rows[0][2].ToString()), umsatz.BELMEFENSteuerDateiSVZW, umsatz.Betrag);
                         // Only the exact text "OK" counts as success. bFile holds the XML as
                         // Base64 of UTF-8 bytes.
                         if (steuerdatai.Error == "OK")
@@ -457,8 +457,8 @@ namespace PriveRel
         {
             this.betterListView1.Items.Clear();
             this.fVorsteuerGesamt = 0.0;
-            double num = 0.0;
-            double num2 = double.Parse(this.umsatz.Betrag, CultureInfo.InvariantCulture);
+            double zugeordnetGesamt = 0.0;
+            double bankBetrag = double.Parse(this.umsatz.Betrag, CultureInfo.InvariantCulture);
             foreach (buchungsDaten current in this.umsatz.positivBuchung)
             {
                 if (current.zugeordnet)
@@ -467,60 +467,60 @@ namespace PriveRel
                     BetterListViewItem item = new BetterListViewItem(bestellung.cRechnungsNr);
                     item.SubItems.Add(bestellung.BestellNr);
                     item.SubItems.Add(bestellung.Betragoffen);
-                    BetterListViewSubItem item2 = new BetterListViewSubItem(current.fWert);
+                    BetterListViewSubItem betragSubItem = new BetterListViewSubItem(current.fWert);
                     item.Tag = current;
-                    item.SubItems.Add(item2);
+                    item.SubItems.Add(betragSubItem);
                     this.betterListView1.Items.Add(item);
-                    double num3 = double.Parse(current.fWert, CultureInfo.InvariantCulture);
-                    double num4 = double.Parse(current.skonto.fWert, CultureInfo.InvariantCulture);
-                    double num5 = double.Parse(bestellung.Betragoffen, CultureInfo.InvariantCulture) - double.Parse(current.fWert, CultureInfo.InvariantCulture);
+                    double zahlbetrag = double.Parse(current.fWert, CultureInfo.InvariantCulture);
+                    double skontoBetrag = double.Parse(current.skonto.fWert, CultureInfo.InvariantCulture);
+                    double restOffen = double.Parse(bestellung.Betragoffen, CultureInfo.InvariantCulture) - double.Parse(current.fWert, CultureInfo.InvariantCulture);
                     // A row turns yellow when open amount minus payment is neither zero nor the
                     // stored skonto. For example, open 100.00 and payment 97.00 stay white with
                     // skonto "3.00" and turn yellow with "0.00".
-                    if ((num5.ToString("F2").Replace(",", ".") != "0.00") && (current.skonto.fWert != num5.ToString("F2").Replace(",", ".")))
+                    if ((restOffen.ToString("F2").Replace(",", ".") != "0.00") && (current.skonto.fWert != restOffen.ToString("F2").Replace(",", ".")))
                     {
                         item.BackColor = Color.LightYellow;
                     }
-                    num += double.Parse(current.mahnkosten.fWert, CultureInfo.InvariantCulture);
+                    zugeordnetGesamt += double.Parse(current.mahnkosten.fWert, CultureInfo.InvariantCulture);
                     item.SubItems.Add(current.mahnkosten.fWert);
                     item.SubItems.Add(current.steuererstattung.fWert);
                     item.SubItems.Add(current.vorschussBuchung.fWert);
-                    num += double.Parse(current.fWert, CultureInfo.InvariantCulture);
+                    zugeordnetGesamt += double.Parse(current.fWert, CultureInfo.InvariantCulture);
                     this.fVorsteuerGesamt += double.Parse(current.steuererstattung.fWert, CultureInfo.InvariantCulture);
-                    num += double.Parse(current.vorschussBuchung.fWert, CultureInfo.InvariantCulture);
+                    zugeordnetGesamt += double.Parse(current.vorschussBuchung.fWert, CultureInfo.InvariantCulture);
                 }
             }
             // Tax refunds are taken out only after the loop, once fVorsteuerGesamt holds all of
             // them.
-            num = (num - this.fVorsteuerGesamt);
-            string str = num.ToString("F2").Replace(",", ".");
+            zugeordnetGesamt = (zugeordnetGesamt - this.fVorsteuerGesamt);
+            string zugeordnetText = zugeordnetGesamt.ToString("F2").Replace(",", ".");
             this.tb_Vorsteuer.Text = this.fVorsteuerGesamt.ToString("F2").Replace(",", ".");
             // Equality is judged on the formatted text, above and below on the numbers.
-            if (str == this.bbetrag.Text)
+            if (zugeordnetText == this.bbetrag.Text)
             {
                 this.tbZugeordnet.BackColor = Color.LightGreen;
             }
-            else if (num > num2)
+            else if (zugeordnetGesamt > bankBetrag)
             {
                 this.tbZugeordnet.BackColor = Color.Red;
             }
-            else if (num < num2)
+            else if (zugeordnetGesamt < bankBetrag)
             {
                 this.tbZugeordnet.BackColor = Color.LightYellow;
             }
             // Difference = bank amount − assigned total. A positive value means something is still
             // unassigned.
-            double num6 = num2 - num;
-            this.tbDifferenz.Text = num6.ToString("F2").Replace(",", ".");
+            double differenz = bankBetrag - zugeordnetGesamt;
+            this.tbDifferenz.Text = differenz.ToString("F2").Replace(",", ".");
             if (this.tbDifferenz.Text == "0.00")
             {
                 this.tbDifferenz.BackColor = Color.LightGreen;
             }
-            else if ((num6 > 0.0) || (num6 < 0.0))
+            else if ((differenz > 0.0) || (differenz < 0.0))
             {
                 this.tbDifferenz.BackColor = Color.LightCoral;
             }
-            this.tbZugeordnet.Text = str;
+            this.tbZugeordnet.Text = zugeordnetText;
         }
 
         /// <summary>
@@ -651,22 +651,22 @@ namespace PriveRel
 
         private double getZugeordnetGesamtBetrag()
         {
-            double num = 0.0;
-            foreach (buchungsDaten local in this.umsatz.positivBuchung)
+            double zugeordnetGesamt = 0.0;
+            foreach (buchungsDaten current in this.umsatz.positivBuchung)
             {
-                if (local.zugeordnet)
+                if (current.zugeordnet)
                 {
-                    num += double.Parse(local.mahnkosten.fWert, CultureInfo.InvariantCulture);
-                    num += double.Parse(local.ueberzahlung.fWert, CultureInfo.InvariantCulture);
-                    num += double.Parse(local.fWert, CultureInfo.InvariantCulture);
+                    zugeordnetGesamt += double.Parse(current.mahnkosten.fWert, CultureInfo.InvariantCulture);
+                    zugeordnetGesamt += double.Parse(current.ueberzahlung.fWert, CultureInfo.InvariantCulture);
+                    zugeordnetGesamt += double.Parse(current.fWert, CultureInfo.InvariantCulture);
                 }
             }
-            return num;
+            return zugeordnetGesamt;
         }
 
         private void highlightRowsJTL()
         {
-            Color beige = Color.Empty;
+            Color farbe = Color.Empty;
             foreach (umsaetze umsatze in ALFmain.umsatzliste)
             {
                 highestMatch match = umsatze.highestMatch;
@@ -674,23 +674,23 @@ namespace PriveRel
                 {
                     if (match.matchtype > 9)
                     {
-                        beige = Color.Beige;
+                        farbe = Color.Beige;
                     }
                     if (match.matchtype > 0x13)
                     {
-                        beige = Color.LightYellow;
+                        farbe = Color.LightYellow;
                     }
                     if (match.matchtype > 0x1d)
                     {
-                        beige = Color.Bisque;
+                        farbe = Color.Bisque;
                     }
                     if (match.matchtype > 0x27)
                     {
-                        beige = Color.PaleGreen;
+                        farbe = Color.PaleGreen;
                     }
                     if (match.matchtype > 0x31)
                     {
-                        beige = Color.Green;
+                        farbe = Color.Green;
                     }
                     if (match.matchtype > 0)
                     {
@@ -1540,25 +1540,25 @@ namespace PriveRel
                     selcommand = selcommand + " FROM            dbo.tBestellung INNER JOIN ";
                     selcommand = selcommand + " dbo.vBestellungEckDaten ON dbo.tBestellung.kBestellung = dbo.vBestellungEckDaten.kBestellung LEFT OUTER JOIN ";
                     selcommand = selcommand + " dbo.trechnung ON dbo.tBestellung.tRechnung_kRechnung = dbo.trechnung.kRechnung where dbo.tBestellung.tKunde_kKunde = " + bestellung.kKunde;
-                    foreach (DataRow row2 in pluginInfo.PluginRunner.tool.getSQLResults(selcommand).Rows)
+                    foreach (DataRow kundenkontoRow in pluginInfo.PluginRunner.tool.getSQLResults(selcommand).Rows)
                     {
-                        BetterListViewItem item2 = new BetterListViewItem(row2[1].ToString());
-                        item2.SubItems.Add(row2[2].ToString());
-                        item2.SubItems.Add(row2[3].ToString());
+                        BetterListViewItem kundenkontoItem = new BetterListViewItem(kundenkontoRow[1].ToString());
+                        kundenkontoItem.SubItems.Add(kundenkontoRow[2].ToString());
+                        kundenkontoItem.SubItems.Add(kundenkontoRow[3].ToString());
                         // Column 5 (open) comes before column 4 (credit) to follow the headers
                         // Betrag, Offen, Gutschrift.
-                        item2.SubItems.Add(row2[5].ToString());
-                        item2.SubItems.Add(row2[4].ToString());
+                        kundenkontoItem.SubItems.Add(kundenkontoRow[5].ToString());
+                        kundenkontoItem.SubItems.Add(kundenkontoRow[4].ToString());
                         try
                         {
                             // When the order is not in compare.bestellung, Tag stays null.
-                            bestellungen item = ALFmain.compare.bestellung.Find(x => x.kBestellung == Convert.ToInt32(row2[0].ToString()));
-                            item2.Tag = item;
+                            bestellungen matchedBestellung = ALFmain.compare.bestellung.Find(x => x.kBestellung == Convert.ToInt32(kundenkontoRow[0].ToString()));
+                            kundenkontoItem.Tag = matchedBestellung;
                         }
                         catch (Exception)
                         {
                         }
-                        this.lvKundenkonto.Items.Add(item2);
+                        this.lvKundenkonto.Items.Add(kundenkontoItem);
                     }
                     DataTable table = pluginInfo.PluginRunner.tool.getSQLResults("use " + pluginInfo.PluginRunner.dbName + " select tZahlung.cName,tZahlungsart.cName , dDatum , fBetrag,cHinweis,cExternalTransactionId from dbo.tzahlung left join dbo.tzahlungsart on tzahlungsart.kzahlungsart = tzahlung.kzahlungsart  where kBestellung = " + bestellung.kBestellung);
                     if (table.Rows.Count == 0)
@@ -1567,45 +1567,45 @@ namespace PriveRel
                     }
                     else
                     {
-                        foreach (DataRow row3 in table.Rows)
+                        foreach (DataRow zahlungRow in table.Rows)
                         {
-                            BetterListViewItem item3 = new BetterListViewItem(DateTime.Parse(row3[2].ToString()).ToString("dd.MM.yyyy"));
+                            BetterListViewItem zahlungItem = new BetterListViewItem(DateTime.Parse(zahlungRow[2].ToString()).ToString("dd.MM.yyyy"));
                             // The payment name is shown alone when it equals the payment-method
                             // name, otherwise as "name ( method )".
-                            if (row3[0].ToString() == row3[1].ToString())
+                            if (zahlungRow[0].ToString() == zahlungRow[1].ToString())
                             {
-                                item3.SubItems.Add(row3[0].ToString());
+                                zahlungItem.SubItems.Add(zahlungRow[0].ToString());
                             }
                             else
                             {
-                                item3.SubItems.Add(row3[0]?.ToString() + " ( " + row3[1]?.ToString() + " )");
+                                zahlungItem.SubItems.Add(zahlungRow[0]?.ToString() + " ( " + zahlungRow[1]?.ToString() + " )");
                             }
                             try
                             {
                                 // Both the text and the parse use the current culture, so the
                                 // round trip works. A value that cannot be parsed leaves the cell
                                 // empty.
-                                item3.SubItems.Add(double.Parse(row3[3].ToString()).ToString("F2").Replace(",", "."));
+                                zahlungItem.SubItems.Add(double.Parse(zahlungRow[3].ToString()).ToString("F2").Replace(",", "."));
                             }
                             catch (Exception)
                             {
-                                item3.SubItems.Add("");
+                                zahlungItem.SubItems.Add("");
                             }
-                            item3.SubItems.Add(row3[4].ToString());
-                            item3.SubItems.Add(row3[5].ToString());
-                            this.lvZahlungen.Items.Add(item3);
+                            zahlungItem.SubItems.Add(zahlungRow[4].ToString());
+                            zahlungItem.SubItems.Add(zahlungRow[5].ToString());
+                            this.lvZahlungen.Items.Add(zahlungItem);
                         }
                     }
                     // Highest reminder level of the invoice, joined with a fixed
                     // collection-service row at nStufe 100. The row is added only while belmefenAuftrag
                     // has status 55 or 59, and it wins TOP 1 over any ordinary level below 100.
-                    string str4 = "use " + pluginInfo.PluginRunner.dbName + " ;  select TOP 1 cName,fGebuehrPauschal , nStufe from( ";
-                    str4 = ((str4 + "               select tMahnstufe.cName,tMahnstufe.fGebuehrPauschal ,tMahnstufe.nStufe from dbo.tRechnung left outer join dbo.tZahlungsErinnerung on dbo.tZahlungsErinnerung.kRechnung = dbo.tRechnung.kRechnung left join dbo.tMahnstufe on dbo.tMahnstufe.kMahnstufe = dbo.tZahlungsErinnerung.kMahnstufe where tBestellung_kBestellung = " + bestellung.kBestellung + " group by tMahnstufe.cName,tMahnstufe.fGebuehrPauschal,tMahnstufe.nStufe ") + "                union all select 'V.O.P Mahnservice' , '7.50',100 as nStufe from eazybusiness.dbo.belmefenAuftrag left outer join dbo.trechnung on dbo.trechnung.tBestellung_kBestellung = " + bestellung.kBestellung + " and eazybusiness.dbo.belmefenAuftrag.kRechnung = dbo.trechnung.kRechnung and eazybusiness.dbo.belmefenAuftrag.kMandant = " + pluginInfo.PluginRunner.kMandant + " where(nBELMEFENStatus = 55 or nBELMEFENStatus = 59 ) and dbo.trechnung.tBestellung_kBestellung = " + bestellung.kBestellung + " and kMandant = " + pluginInfo.PluginRunner.kMandant + " ) a where nStufe is not null order by nStufe DESC  ");
-                    DataTable sQLResults = pluginInfo.PluginRunner.tool.getSQLResults(str4);
+                    string mahnstufeSql = "use " + pluginInfo.PluginRunner.dbName + " ;  select TOP 1 cName,fGebuehrPauschal , nStufe from( ";
+                    mahnstufeSql = ((mahnstufeSql + "               select tMahnstufe.cName,tMahnstufe.fGebuehrPauschal ,tMahnstufe.nStufe from dbo.tRechnung left outer join dbo.tZahlungsErinnerung on dbo.tZahlungsErinnerung.kRechnung = dbo.tRechnung.kRechnung left join dbo.tMahnstufe on dbo.tMahnstufe.kMahnstufe = dbo.tZahlungsErinnerung.kMahnstufe where tBestellung_kBestellung = " + bestellung.kBestellung + " group by tMahnstufe.cName,tMahnstufe.fGebuehrPauschal,tMahnstufe.nStufe ") + "                union all select 'V.O.P Mahnservice' , '7.50',100 as nStufe from eazybusiness.dbo.belmefenAuftrag left outer join dbo.trechnung on dbo.trechnung.tBestellung_kBestellung = " + bestellung.kBestellung + " and eazybusiness.dbo.belmefenAuftrag.kRechnung = dbo.trechnung.kRechnung and eazybusiness.dbo.belmefenAuftrag.kMandant = " + pluginInfo.PluginRunner.kMandant + " where(nBELMEFENStatus = 55 or nBELMEFENStatus = 59 ) and dbo.trechnung.tBestellung_kBestellung = " + bestellung.kBestellung + " and kMandant = " + pluginInfo.PluginRunner.kMandant + " ) a where nStufe is not null order by nStufe DESC  ");
+                    DataTable mahnstufeTable = pluginInfo.PluginRunner.tool.getSQLResults(mahnstufeSql);
                     this.tbMahngebuehr.BackColor = SystemColors.Control;
                     this.tbMahnstufe.BackColor = SystemColors.Control;
                     // No dunning row hides the fee and level fields.
-                    if (sQLResults.Rows.Count == 0)
+                    if (mahnstufeTable.Rows.Count == 0)
                     {
                         this.lblGebuehr.Visible = false;
                         this.lblMahnstufe.Visible = false;
@@ -1620,8 +1620,8 @@ namespace PriveRel
                         this.lblMahnstufe.Visible = true;
                         this.tbMahngebuehr.Visible = true;
                         this.tbMahnstufe.Visible = true;
-                        this.tbMahnstufe.Text = sQLResults.Rows[0][0].ToString();
-                        this.tbMahngebuehr.Text = double.Parse(sQLResults.Rows[0][1].ToString()).ToString("F2").Replace(",", ".");
+                        this.tbMahnstufe.Text = mahnstufeTable.Rows[0][0].ToString();
+                        this.tbMahngebuehr.Text = double.Parse(mahnstufeTable.Rows[0][1].ToString()).ToString("F2").Replace(",", ".");
                     }
                     this.checkBox1.Visible = true;
                     highestMatch match = this.umsatz.morematches.Find(x => x.kBestellung == bestellung.kBestellung);
@@ -1679,12 +1679,12 @@ namespace PriveRel
                     }
                     // With a skonto match, the computed skonto is shown in green. Otherwise the
                     // open amount turns green and the skonto field is cleared.
-                    betragMatching matching4 = PriveRel.matchClass.getMatchTeilbetrag(this.umsatz.Betrag, bestellung.Betragoffen, bestellung, PriveRel.punkte.values.GesamtBetrag, PriveRel.punkte.values.TeilBetrag, 20, false, true);
-                    if (matching4.punkte > 0)
+                    betragMatching betragMatch = PriveRel.matchClass.getMatchTeilbetrag(this.umsatz.Betrag, bestellung.Betragoffen, bestellung, PriveRel.punkte.values.GesamtBetrag, PriveRel.punkte.values.TeilBetrag, 20, false, true);
+                    if (betragMatch.punkte > 0)
                     {
-                        if (matching4.skonto != null)
+                        if (betragMatch.skonto != null)
                         {
-                            this.skonto.Text = matching4.skonto.ausgerechnet;
+                            this.skonto.Text = betragMatch.skonto.ausgerechnet;
                             this.skonto.BackColor = Color.LightGreen;
                         }
                         else
@@ -1737,11 +1737,11 @@ namespace PriveRel
                 {
                     document.LoadXml(xml);
                 }
-                XmlNodeList elementsByTagName = document.GetElementsByTagName("rechnung");
+                XmlNodeList rechnungNodes = document.GetElementsByTagName("rechnung");
                 List<steuerDatei> list = new List<steuerDatei>();
-                if (elementsByTagName.Count > 0)
+                if (rechnungNodes.Count > 0)
                 {
-                    foreach (XmlNode node in elementsByTagName)
+                    foreach (XmlNode node in rechnungNodes)
                     {
                         steuerDatei item = new steuerDatei();
                         // kRechnung is a comma-separated list of invoice keys, so one element can
@@ -1760,37 +1760,37 @@ namespace PriveRel
                         item.vorschuss = (node["vorschuss"] != null) ? double.Parse(node["vorschuss"].InnerText, CultureInfo.InvariantCulture) : 0.0;
                         list.Add(item);
                     }
-                    double num = 0.0;
-                    foreach (steuerDatei datei2 in list)
+                    double dateiSumme = 0.0;
+                    foreach (steuerDatei steuerEintrag in list)
                     {
-                        num += datei2.fZahlbetrag;
+                        dateiSumme += steuerEintrag.fZahlbetrag;
                     }
                     // The file's total payment is compared with the transaction as two-decimal
                     // text. On a mismatch the user decides: "No" stops the import, "Yes" goes on
                     // with the file's figures.
-                    if ((num.ToString("F2") != this.umsatz.double_betrag.ToString("F2")) && (DialogResult.No == MessageBox.Show("Achtung, Steuerdatei passt nicht mit Umsatz überein. Umsatzbetrag " + this.umsatz.double_betrag.ToString("F2").Replace(",", ".") + " Betrag Steuerdatei " + num.ToString("F2").Replace(",", ".") + " , Trotzdem Fortfahren?", "Achtung", MessageBoxButtons.YesNo)))
+                    if ((dateiSumme.ToString("F2") != this.umsatz.double_betrag.ToString("F2")) && (DialogResult.No == MessageBox.Show("Achtung, Steuerdatei passt nicht mit Umsatz überein. Umsatzbetrag " + this.umsatz.double_betrag.ToString("F2").Replace(",", ".") + " Betrag Steuerdatei " + dateiSumme.ToString("F2").Replace(",", ".") + " , Trotzdem Fortfahren?", "Achtung", MessageBoxButtons.YesNo)))
                     {
                         return;
                     }
                     this.umsatz.positivBuchung = new List<buchungsDaten>();
-                    foreach (steuerDatei datei3 in list)
+                    foreach (steuerDatei steuerEintrag in list)
                     {
                         // Amount to spread over this element's invoices is the payment plus input
                         // tax minus fees and advance. For example, 110.00 + 10.00 − 7.50 − 0.00
                         // gives 112.50.
-                        double num2 = ((datei3.fZahlbetrag + datei3.fVorsteuer) - datei3.fMahnkosten) - datei3.vorschuss;
+                        double restBetrag = ((steuerEintrag.fZahlbetrag + steuerEintrag.fVorsteuer) - steuerEintrag.fMahnkosten) - steuerEintrag.vorschuss;
                         List<bestellungen> source = new List<bestellungen>();
-                        int num3 = 1;
-                        foreach (string str2 in datei3.kRechnung)
+                        int keyPosition = 1;
+                        foreach (string rechnungKey in steuerEintrag.kRechnung)
                         {
-                            bestellungen matchedBestellung = ALFmain.compare.bestellung.Find(x => x.kRechnung == str2);
+                            bestellungen matchedBestellung = ALFmain.compare.bestellung.Find(x => x.kRechnung == rechnungKey);
                             if (matchedBestellung != null)
                             {
-                                matchedBestellung.belmefenBeleg_RechJahr = datei3.nRechJahr;
-                                matchedBestellung.belmefenBeleg_RechNr = datei3.nRechNr;
+                                matchedBestellung.belmefenBeleg_RechJahr = steuerEintrag.nRechJahr;
+                                matchedBestellung.belmefenBeleg_RechNr = steuerEintrag.nRechNr;
                                 source.Add(matchedBestellung);
-                                double num4 = double.Parse(matchedBestellung.Betragoffen, CultureInfo.InvariantCulture);
-                                double num5 = num2;
+                                double offenerBetrag = double.Parse(matchedBestellung.Betragoffen, CultureInfo.InvariantCulture);
+                                double anteilBetrag = restBetrag;
                                 // The amount is capped at an invoice's open amount only when the
                                 // element lists several invoices, and the rest carries on to the
                                 // next key. For example, 112.50 over open amounts 60.00 and 80.00
@@ -1798,30 +1798,30 @@ namespace PriveRel
                                 // 0.00, or a negative value if the carry has gone below zero. With
                                 // a single invoice, the whole amount goes to it even above its
                                 // open amount.
-                                if (((num5 > 0.0) && (num4 > 0.0)) && ((datei3.kRechnung.Length > 1) && (num5 > num4)))
+                                if (((anteilBetrag > 0.0) && (offenerBetrag > 0.0)) && ((steuerEintrag.kRechnung.Length > 1) && (anteilBetrag > offenerBetrag)))
                                 {
-                                    num5 = num4;
+                                    anteilBetrag = offenerBetrag;
                                 }
-                                buchungsDaten daten2 = this.umsatz.positivBuchung.Find(x => x.bestellung == matchedBestellung);
+                                buchungsDaten daten = this.umsatz.positivBuchung.Find(x => x.bestellung == matchedBestellung);
                                 this.lvIndex = matchedBestellung.lvIndex;
                                 buchungsDaten item = new buchungsDaten {
                                     bestellung = matchedBestellung,
-                                    fWert = num5.ToString("F2").Replace(",", "."),
-                                    fWertOrig = num5.ToString("F2").Replace(",", ".")
+                                    fWert = anteilBetrag.ToString("F2").Replace(",", "."),
+                                    fWertOrig = anteilBetrag.ToString("F2").Replace(",", ".")
                                 };
                                 // Fees, input tax and advance go only to the first key of the
-                                // element. num3 also counts keys that were not found, so if the
+                                // element. keyPosition also counts keys that were not found, so if the
                                 // first key is missing, no row gets them.
-                                if (num3 == 1)
+                                if (keyPosition == 1)
                                 {
-                                    item.steuererstattung.fWert = datei3.fVorsteuer.ToString("F2").Replace(",", ".");
+                                    item.steuererstattung.fWert = steuerEintrag.fVorsteuer.ToString("F2").Replace(",", ".");
                                     // Zero fees leave mahnkosten at whatever buchungsDaten starts
                                     // with.
-                                    if ((datei3.fMahnkosten > 0.0) || (datei3.fMahnkosten < 0.0))
+                                    if ((steuerEintrag.fMahnkosten > 0.0) || (steuerEintrag.fMahnkosten < 0.0))
                                     {
-                                        item.mahnkosten.fWert = datei3.fMahnkosten.ToString("F2").Replace(",", ".");
+                                        item.mahnkosten.fWert = steuerEintrag.fMahnkosten.ToString("F2").Replace(",", ".");
                                     }
-                                    item.vorschussBuchung.fWert = datei3.vorschuss.ToString("F2").Replace(",", ".");
+                                    item.vorschussBuchung.fWert = steuerEintrag.vorschuss.ToString("F2").Replace(",", ".");
                                 }
                                 // Every imported row gets the same MatchValue. LoadALL's stable
                                 // descending sort keeps file order, so the first imported invoice
@@ -1829,13 +1829,13 @@ namespace PriveRel
                                 item.MatchValue = 100;
                                 item.zugeordnet = true;
                                 this.umsatz.positivBuchung.Add(item);
-                                num2 -= num5;
+                                restBetrag -= anteilBetrag;
                             }
                             else
                             {
-                                MessageBox.Show("nicht gefunden" + str2);
+                                MessageBox.Show("nicht gefunden" + rechnungKey);
                             }
-                            num3++;
+                            keyPosition++;
                         }
                     }
                 }
@@ -1870,22 +1870,22 @@ namespace PriveRel
                 {
                     bestellungen tag = (bestellungen)this.lvJTL.SelectedItems[0].Tag;
                     this.lvIndex = tag.lvIndex;
-                    buchungsDaten daten2 = this.umsatz.positivBuchung.Find(x => x.bestellung == tag);
-                    if (daten2 == null)
+                    buchungsDaten daten = this.umsatz.positivBuchung.Find(x => x.bestellung == tag);
+                    if (daten == null)
                     {
-                        buchungsDaten daten3 = new buchungsDaten {
+                        buchungsDaten neueDaten = new buchungsDaten {
                             bestellung = tag,
                             fWert = double.Parse(tag.Betragoffen, CultureInfo.InvariantCulture).ToString("F2").Replace(",", "."),
                             fWertOrig = double.Parse(tag.Betragoffen, CultureInfo.InvariantCulture).ToString("F2").Replace(",", ".")
                         };
-                        daten3.MatchValue = 100;
-                        daten3.zugeordnet = true;
-                        this.umsatz.positivBuchung.Add(daten3);
+                        neueDaten.MatchValue = 100;
+                        neueDaten.zugeordnet = true;
+                        this.umsatz.positivBuchung.Add(neueDaten);
                         this.checkSkontoManuell(tag);
                     }
                     else
                     {
-                        daten2.zugeordnet = true;
+                        daten.zugeordnet = true;
                     }
                     // The booking flag is set even when the totals do not match yet. FormClosing
                     // clears it again in that case.
@@ -1916,22 +1916,22 @@ namespace PriveRel
                 {
                     bestellungen tag = (bestellungen)this.lvKundenkonto.SelectedItems[0].Tag;
                     this.lvIndex = tag.lvIndex;
-                    buchungsDaten daten2 = this.umsatz.positivBuchung.Find(x => x.bestellung == tag);
-                    if (daten2 == null)
+                    buchungsDaten daten = this.umsatz.positivBuchung.Find(x => x.bestellung == tag);
+                    if (daten == null)
                     {
-                        buchungsDaten daten3 = new buchungsDaten {
+                        buchungsDaten neueDaten = new buchungsDaten {
                             bestellung = tag,
                             fWert = double.Parse(tag.Betragoffen, CultureInfo.InvariantCulture).ToString("F2").Replace(",", "."),
                             fWertOrig = double.Parse(tag.Betragoffen, CultureInfo.InvariantCulture).ToString("F2").Replace(",", ".")
                         };
-                        daten3.MatchValue = 100;
-                        daten3.zugeordnet = true;
-                        this.umsatz.positivBuchung.Add(daten3);
+                        neueDaten.MatchValue = 100;
+                        neueDaten.zugeordnet = true;
+                        this.umsatz.positivBuchung.Add(neueDaten);
                         this.checkSkontoManuell(tag);
                     }
                     else
                     {
-                        daten2.zugeordnet = true;
+                        daten.zugeordnet = true;
                     }
                     this.checkBox1.Checked = true;
                 }

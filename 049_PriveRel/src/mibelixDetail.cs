@@ -57,20 +57,20 @@ namespace PriveRel
 				System.Data.DataTable dataTable = new System.Data.DataTable();
 				dataTable.Columns.Add("text", typeof(string));
 				dataTable.Columns.Add("value", typeof(string));
-				int num = 0;
+				int anzahl = 0;
 				foreach (buchungsDaten current in umsatz.positivBuchung.OrderByDescending((buchungsDaten o) => o.MatchValue))
 				{
-					if (num == 0)
+					if (anzahl == 0)
 					{
 						this.setJTLBestellung(current.bestellung);
 					}
-					string arg = (current.bestellung.cRechnungsNr.Length > 0) ? current.bestellung.cRechnungsNr : current.bestellung.BestellNr;
+					string rg = (current.bestellung.cRechnungsNr.Length > 0) ? current.bestellung.cRechnungsNr : current.bestellung.BestellNr;
 					dataTable.Rows.Add(new object[]
 					{
-						current.bestellung.cVorname + " " + current.bestellung.cNachname + " " + arg + " ( " + current.MatchValue.ToString() + " )",
+						current.bestellung.cVorname + " " + current.bestellung.cNachname + " " + rg + " ( " + current.MatchValue.ToString() + " )",
 						current.bestellung.kBestellung
 					});
-					num++;
+					anzahl++;
 				}
 				comboBox1.DataSource = dataTable;
 				comboBox1.DisplayMember = "text";
@@ -127,12 +127,12 @@ namespace PriveRel
 						// invariant parse. Input with a thousands dot such as "1.234,50" becomes
 						// "1.234.50" and lands in the catch.
 						string text = input.Replace(",", ".");
-						double num = double.Parse(text, CultureInfo.InvariantCulture);
+						double eingabeWert = double.Parse(text, CultureInfo.InvariantCulture);
 						// F2 formats with the current culture, so the Replace turns a comma back
 						// into a dot. Every fWert string is parsed with InvariantCulture
 						// elsewhere, so this dot form has to be kept.
-						parsedDouble.fwert = num.ToString("F2").Replace(",", ".");
-						double num2 = 0.0;
+						parsedDouble.fwert = eingabeWert.ToString("F2").Replace(",", ".");
+						double zugeordnetGesamt = 0.0;
 						foreach (buchungsDaten current in umsatz.positivBuchung)
 						{
 							if (current.zugeordnet)
@@ -140,32 +140,32 @@ namespace PriveRel
 								// The total of the assigned rows counts payment, dunning fees and
 								// overpayment. Skonto is not part of it, the same as the total in
 								// alleZugeordneten.
-								num2 = num2 + (double.Parse(current.fWert, CultureInfo.InvariantCulture) + double.Parse(current.mahnkosten.fWert, CultureInfo.InvariantCulture)) + double.Parse(current.ueberzahlung.fWert, CultureInfo.InvariantCulture);
+								zugeordnetGesamt = zugeordnetGesamt + (double.Parse(current.fWert, CultureInfo.InvariantCulture) + double.Parse(current.mahnkosten.fWert, CultureInfo.InvariantCulture)) + double.Parse(current.ueberzahlung.fWert, CultureInfo.InvariantCulture);
 							}
 						}
-						double num3 = 0.0;
+						double alterWert = 0.0;
 						if (index == 3)
 						{
-							num3 = double.Parse(tag.fWert, CultureInfo.InvariantCulture);
+							alterWert = double.Parse(tag.fWert, CultureInfo.InvariantCulture);
 						}
 						else
 						{
 							if (index == 4)
 							{
-								num3 = double.Parse(tag.mahnkosten.fWert, CultureInfo.InvariantCulture);
+								alterWert = double.Parse(tag.mahnkosten.fWert, CultureInfo.InvariantCulture);
 							}
 							else
 							{
 								if (index == 5)
 								{
-									num3 = double.Parse(tag.ueberzahlung.fWert, CultureInfo.InvariantCulture);
+									alterWert = double.Parse(tag.ueberzahlung.fWert, CultureInfo.InvariantCulture);
 								}
 								else
 								{
 									if (index == 6)
 									{
 										parsedDouble.Value = double.Parse(text, CultureInfo.InvariantCulture);
-										num3 = double.Parse(tag.skonto.fWert, CultureInfo.InvariantCulture);
+										alterWert = double.Parse(tag.skonto.fWert, CultureInfo.InvariantCulture);
 										parsedDouble.error = false;
 										return parsedDouble;
 									}
@@ -176,20 +176,20 @@ namespace PriveRel
 						// 100.00 with two assigned rows at 60.00 and 30.00, and the second is
 						// edited to 45.00. The new total is 90.00 - 30.00 + 45.00 = 105.00, which
 						// is rejected as "Zuviel zugeordnet".
-						num2 -= num3;
-						double num4 = double.Parse(bbetrag.Text, CultureInfo.InvariantCulture);
-						double num5 = num2 + num;
+						zugeordnetGesamt -= alterWert;
+						double bankBetrag = double.Parse(bbetrag.Text, CultureInfo.InvariantCulture);
+						double neuerGesamt = zugeordnetGesamt + eingabeWert;
 						// Both sides go through double.ToString(), which on .NET Framework rounds
 						// to 15 significant digits. Summing noise such as 0.1 + 0.2 =
 						// 0.30000000000000004 therefore still compares equal as "0.3". The <= test
 						// below then accepts any lower total.
-						if (num5.ToString() == num4.ToString())
+						if (neuerGesamt.ToString() == bankBetrag.ToString())
 						{
 							parsedDouble.error = false;
 						}
 						else
 						{
-							if (num5 <= num4)
+							if (neuerGesamt <= bankBetrag)
 							{
 								parsedDouble.error = false;
 							}
@@ -348,82 +348,82 @@ namespace PriveRel
 					lvArtikel.Items.Clear();
 					// Result columns: 0 quantity, 1 unit price, 2 line total, 3 item text. The
 					// list shows text, quantity and line total.
-					string cmdText = $"use {PluginRunner.dbName} select cast(nAnzahl as int),CAST(ROUND(fVKPreis,2) as decimal(28,2)),CAST(ROUND(tbestellpos.fVKPreis,2) as decimal(28,2))*(cast(nAnzahl as int)),cString from dbo.tbestellpos where tBestellung_kBestellung = {bestellung.kBestellung}";
-					System.Collections.IEnumerator enumerator = PluginRunner.tool.getSQLResults(cmdText).Rows.GetEnumerator();
+					string artikelSql = $"use {PluginRunner.dbName} select cast(nAnzahl as int),CAST(ROUND(fVKPreis,2) as decimal(28,2)),CAST(ROUND(tbestellpos.fVKPreis,2) as decimal(28,2))*(cast(nAnzahl as int)),cString from dbo.tbestellpos where tBestellung_kBestellung = {bestellung.kBestellung}";
+					System.Collections.IEnumerator artikelEnumerator = PluginRunner.tool.getSQLResults(artikelSql).Rows.GetEnumerator();
 					{
-						while (enumerator.MoveNext())
+						while (artikelEnumerator.MoveNext())
 						{
-							System.Data.DataRow dataRow = (System.Data.DataRow)enumerator.Current;
-							BetterListViewItem betterListViewItem = new BetterListViewItem(dataRow[3].ToString());
-							betterListViewItem.SubItems.Add(dataRow[0].ToString());
-							betterListViewItem.SubItems.Add(dataRow[2].ToString());
+							System.Data.DataRow artikelRow = (System.Data.DataRow)artikelEnumerator.Current;
+							BetterListViewItem artikelItem = new BetterListViewItem(artikelRow[3].ToString());
+							artikelItem.SubItems.Add(artikelRow[0].ToString());
+							artikelItem.SubItems.Add(artikelRow[2].ToString());
 							try
 							{
 								// Highlights a line whose text contains the order's ebay article
 								// number, but only for numbers longer than 8 characters.
-								if (bestellung.ebayArtNr != null && bestellung.ebayArtNr.Length > 8 && dataRow[3].ToString().Contains(bestellung.ebayArtNr))
+								if (bestellung.ebayArtNr != null && bestellung.ebayArtNr.Length > 8 && artikelRow[3].ToString().Contains(bestellung.ebayArtNr))
 								{
-									betterListViewItem.BackColor = Color.LightGreen;
+									artikelItem.BackColor = Color.LightGreen;
 								}
 							}
 							catch (Exception)
 							{
 							}
-							lvArtikel.Items.Add(betterListViewItem);
+							lvArtikel.Items.Add(artikelItem);
 						}
 					}
 					// Columns: 0 kBestellung, 1 BestellNr, 2 RechnungsNr, 3 value, 4 credit, 5
 					// open amount. The open amount is value - payments - voucher - credit, e.g.
 					// 120.00 - 100.00 - 0.00 - 5.00 = 15.00. The LEFT JOIN keeps orders without an
 					// invoice, which show an empty RechnungsNr.
-					string cmdText2 = $"use {PluginRunner.dbName} SELECT        dbo.tbestellung.kBestellung,dbo.tBestellung.cBestellNr,dbo.trechnung.cRechnungsNr, CAST(ROUND(dbo.vBestellungEckDaten.fWert,2)  as decimal(28,2)), CAST(ROUND(dbo.vBestellungEckDaten.fGutschrift,2)  as decimal(28,2)),CAST(ROUND(vBestellungEckDaten.fWert-vBestellungEckDaten.fZahlung-vBestellungEckDaten.fGutschein-vBestellungEckDaten.fGutschrift,2)  as decimal(28,2)) as fBetragOffen  FROM            dbo.tBestellung INNER JOIN  dbo.vBestellungEckDaten ON dbo.tBestellung.kBestellung = dbo.vBestellungEckDaten.kBestellung LEFT OUTER JOIN  dbo.trechnung ON dbo.tBestellung.tRechnung_kRechnung = dbo.trechnung.kRechnung where dbo.tBestellung.tKunde_kKunde = {bestellung.kKunde}";
-					System.Collections.IEnumerator enumerator2 = PluginRunner.tool.getSQLResults(cmdText2).Rows.GetEnumerator();
+					string kundenkontoSql = $"use {PluginRunner.dbName} SELECT        dbo.tbestellung.kBestellung,dbo.tBestellung.cBestellNr,dbo.trechnung.cRechnungsNr, CAST(ROUND(dbo.vBestellungEckDaten.fWert,2)  as decimal(28,2)), CAST(ROUND(dbo.vBestellungEckDaten.fGutschrift,2)  as decimal(28,2)),CAST(ROUND(vBestellungEckDaten.fWert-vBestellungEckDaten.fZahlung-vBestellungEckDaten.fGutschein-vBestellungEckDaten.fGutschrift,2)  as decimal(28,2)) as fBetragOffen  FROM            dbo.tBestellung INNER JOIN  dbo.vBestellungEckDaten ON dbo.tBestellung.kBestellung = dbo.vBestellungEckDaten.kBestellung LEFT OUTER JOIN  dbo.trechnung ON dbo.tBestellung.tRechnung_kRechnung = dbo.trechnung.kRechnung where dbo.tBestellung.tKunde_kKunde = {bestellung.kKunde}";
+					System.Collections.IEnumerator kundenkontoEnumerator = PluginRunner.tool.getSQLResults(kundenkontoSql).Rows.GetEnumerator();
 					{
-						while (enumerator2.MoveNext())
+						while (kundenkontoEnumerator.MoveNext())
 						{
-							System.Data.DataRow row_kundenkonto = (System.Data.DataRow)enumerator2.Current;
-							BetterListViewItem betterListViewItem2 = new BetterListViewItem(row_kundenkonto[1].ToString());
-							betterListViewItem2.SubItems.Add(row_kundenkonto[2].ToString());
-							betterListViewItem2.SubItems.Add(row_kundenkonto[3].ToString());
+							System.Data.DataRow row_kundenkonto = (System.Data.DataRow)kundenkontoEnumerator.Current;
+							BetterListViewItem kundenkontoItem = new BetterListViewItem(row_kundenkonto[1].ToString());
+							kundenkontoItem.SubItems.Add(row_kundenkonto[2].ToString());
+							kundenkontoItem.SubItems.Add(row_kundenkonto[3].ToString());
 							// The open amount (column 5) goes before the credit (column 4) to
 							// follow the Offen, Gutschrift header order.
-							betterListViewItem2.SubItems.Add(row_kundenkonto[5].ToString());
-							betterListViewItem2.SubItems.Add(row_kundenkonto[4].ToString());
+							kundenkontoItem.SubItems.Add(row_kundenkonto[5].ToString());
+							kundenkontoItem.SubItems.Add(row_kundenkonto[4].ToString());
 							try
 							{
 								// Tag stays null for an account order that is missing from
 								// ALFmain.compare.bestellung. The Zuordnen menu on such a row then
 								// ends in its catch.
 								bestellungen bestellungen = ALFmain.compare.bestellung.Find((bestellungen x) => x.kBestellung == Convert.ToInt32(row_kundenkonto[0].ToString()));
-								betterListViewItem2.Tag = bestellungen;
+								kundenkontoItem.Tag = bestellungen;
 							}
 							catch (Exception)
 							{
 							}
-							lvKundenkonto.Items.Add(betterListViewItem2);
+							lvKundenkonto.Items.Add(kundenkontoItem);
 						}
 					}
-					string cmdText3 = $"use {PluginRunner.dbName} select tZahlung.cName,tZahlungsart.cName , dDatum , fBetrag,cHinweis,cExternalTransactionId from dbo.tzahlung left join dbo.tzahlungsart on tzahlungsart.kzahlungsart = tzahlung.kzahlungsart  where kBestellung = {bestellung.kBestellung}";
-					System.Data.DataTable sqlResults = PluginRunner.tool.getSQLResults(cmdText3);
-					if (sqlResults.Rows.Count == 0)
+					string zahlungenSql = $"use {PluginRunner.dbName} select tZahlung.cName,tZahlungsart.cName , dDatum , fBetrag,cHinweis,cExternalTransactionId from dbo.tzahlung left join dbo.tzahlungsart on tzahlungsart.kzahlungsart = tzahlung.kzahlungsart  where kBestellung = {bestellung.kBestellung}";
+					System.Data.DataTable zahlungen = PluginRunner.tool.getSQLResults(zahlungenSql);
+					if (zahlungen.Rows.Count == 0)
 					{
 						lvZahlungen.EmptyText = (BetterListViewEmptyText)"Keine Zahlungseingänge gefunden";
 					}
 					else
 					{
-						System.Collections.IEnumerator enumerator3 = sqlResults.Rows.GetEnumerator();
+						System.Collections.IEnumerator zahlungenEnumerator = zahlungen.Rows.GetEnumerator();
 						{
-							while (enumerator3.MoveNext())
+							while (zahlungenEnumerator.MoveNext())
 							{
-								System.Data.DataRow dataRow2 = (System.Data.DataRow)enumerator3.Current;
-								BetterListViewItem betterListViewItem3 = new BetterListViewItem(DateTime.Parse(dataRow2[2].ToString()).ToString("dd.MM.yyyy"));
-								if (dataRow2[0].ToString() == dataRow2[1].ToString())
+								System.Data.DataRow zahlungRow = (System.Data.DataRow)zahlungenEnumerator.Current;
+								BetterListViewItem zahlungItem = new BetterListViewItem(DateTime.Parse(zahlungRow[2].ToString()).ToString("dd.MM.yyyy"));
+								if (zahlungRow[0].ToString() == zahlungRow[1].ToString())
 								{
-									betterListViewItem3.SubItems.Add(dataRow2[0].ToString());
+									zahlungItem.SubItems.Add(zahlungRow[0].ToString());
 								}
 								else
 								{
-									betterListViewItem3.SubItems.Add(dataRow2[0]?.ToString() + " ( " + dataRow2[1]?.ToString() + " )");
+									zahlungItem.SubItems.Add(zahlungRow[0]?.ToString() + " ( " + zahlungRow[1]?.ToString() + " )");
 								}
 								try
 								{
@@ -431,15 +431,15 @@ namespace PriveRel
 									// the current culture and is shown with a dot. An unparsable
 									// value leaves an empty cell so the later columns keep their
 									// place.
-									betterListViewItem3.SubItems.Add(double.Parse(dataRow2[3].ToString()).ToString("F2").Replace(",", "."));
+									zahlungItem.SubItems.Add(double.Parse(zahlungRow[3].ToString()).ToString("F2").Replace(",", "."));
 								}
 								catch (Exception)
 								{
-									betterListViewItem3.SubItems.Add("");
+									zahlungItem.SubItems.Add("");
 								}
-								betterListViewItem3.SubItems.Add(dataRow2[4].ToString());
-								betterListViewItem3.SubItems.Add(dataRow2[5].ToString());
-								lvZahlungen.Items.Add(betterListViewItem3);
+								zahlungItem.SubItems.Add(zahlungRow[4].ToString());
+								zahlungItem.SubItems.Add(zahlungRow[5].ToString());
+								lvZahlungen.Items.Add(zahlungItem);
 							}
 						}
 					}
@@ -449,13 +449,13 @@ namespace PriveRel
 					// PluginRunner.kMandant has status 55 or 59. That entry sorts first whenever
 					// the reminder levels are below 100. Rows without a reminder have a null level
 					// and drop out.
-					string cmdText4 = $"use {PluginRunner.dbName} ;  select TOP 1 cName,fGebuehrPauschal , nStufe from(                select tMahnstufe.cName,tMahnstufe.fGebuehrPauschal ,tMahnstufe.nStufe from dbo.tRechnung left outer join dbo.tZahlungsErinnerung on dbo.tZahlungsErinnerung.kRechnung = dbo.tRechnung.kRechnung left join dbo.tMahnstufe on dbo.tMahnstufe.kMahnstufe = dbo.tZahlungsErinnerung.kMahnstufe where tBestellung_kBestellung = " + bestellung.kBestellung + " group by tMahnstufe.cName,tMahnstufe.fGebuehrPauschal,tMahnstufe.nStufe                 union all select 'V.O.P Mahnservice' , '7.50',100 as nStufe from eazybusiness.dbo.belmefenAuftrag left outer join dbo.trechnung on dbo.trechnung.tBestellung_kBestellung = " + bestellung.kBestellung + " and eazybusiness.dbo.belmefenAuftrag.kRechnung = dbo.trechnung.kRechnung and eazybusiness.dbo.belmefenAuftrag.kMandant = " + PluginRunner.kMandant + " where(nBELMEFENStatus = 55 or nBELMEFENStatus = 59 ) and dbo.trechnung.tBestellung_kBestellung = " + bestellung.kBestellung + " and kMandant = " + PluginRunner.kMandant + " ) a where nStufe is not null order by nStufe DESC  ";
-					System.Data.DataTable sqlResults2 = PluginRunner.tool.getSQLResults(cmdText4);
+					string mahnstufeSql = $"use {PluginRunner.dbName} ;  select TOP 1 cName,fGebuehrPauschal , nStufe from(                select tMahnstufe.cName,tMahnstufe.fGebuehrPauschal ,tMahnstufe.nStufe from dbo.tRechnung left outer join dbo.tZahlungsErinnerung on dbo.tZahlungsErinnerung.kRechnung = dbo.tRechnung.kRechnung left join dbo.tMahnstufe on dbo.tMahnstufe.kMahnstufe = dbo.tZahlungsErinnerung.kMahnstufe where tBestellung_kBestellung = " + bestellung.kBestellung + " group by tMahnstufe.cName,tMahnstufe.fGebuehrPauschal,tMahnstufe.nStufe                 union all select 'V.O.P Mahnservice' , '7.50',100 as nStufe from eazybusiness.dbo.belmefenAuftrag left outer join dbo.trechnung on dbo.trechnung.tBestellung_kBestellung = " + bestellung.kBestellung + " and eazybusiness.dbo.belmefenAuftrag.kRechnung = dbo.trechnung.kRechnung and eazybusiness.dbo.belmefenAuftrag.kMandant = " + PluginRunner.kMandant + " where(nBELMEFENStatus = 55 or nBELMEFENStatus = 59 ) and dbo.trechnung.tBestellung_kBestellung = " + bestellung.kBestellung + " and kMandant = " + PluginRunner.kMandant + " ) a where nStufe is not null order by nStufe DESC  ";
+					System.Data.DataTable mahnstufe = PluginRunner.tool.getSQLResults(mahnstufeSql);
 					tbMahngebuehr.BackColor = DefaultBackColor;
 					tbMahnstufe.BackColor = DefaultBackColor;
 					// With no dunning row, the fee and level fields are hidden and cleared, so
 					// values from a previously shown order do not linger.
-					if (sqlResults2.Rows.Count == 0)
+					if (mahnstufe.Rows.Count == 0)
 					{
 						lblGebuehr.Visible = false;
 						lblMahnstufe.Visible = false;
@@ -470,8 +470,8 @@ namespace PriveRel
 						lblMahnstufe.Visible = true;
 						tbMahngebuehr.Visible = true;
 						tbMahnstufe.Visible = true;
-						tbMahnstufe.Text = sqlResults2.Rows[0][0].ToString();
-						tbMahngebuehr.Text = double.Parse(sqlResults2.Rows[0][1].ToString()).ToString("F2").Replace(",", ".");
+						tbMahnstufe.Text = mahnstufe.Rows[0][0].ToString();
+						tbMahngebuehr.Text = double.Parse(mahnstufe.Rows[0][1].ToString()).ToString("F2").Replace(",", ".");
 					}
 					checkBox1.Visible = true;
 					highestMatch highestMatch = umsatz.morematches.Find((highestMatch x) => x.kBestellung == bestellung.kBestellung);
@@ -553,7 +553,7 @@ namespace PriveRel
 					var matchPayPalTransactionID = matchClass.getMatchPayPalTransactionID(umsatz.Vzweck, bestellung.cExternalTransactionId, punkte.values.payPalTransActionFound, 16, false);
 					if (matchPayPalTransactionID.returnPunkte <= 0)
 					{
-						var matchPayPalTransactionID2 = matchClass.getMatchPayPalTransactionID(umsatz.Vzweck, bestellung.cBestellHinweisText, punkte.values.payPalTransActionFound, 16, false);
+						var matchPayPalHinweis = matchClass.getMatchPayPalTransactionID(umsatz.Vzweck, bestellung.cBestellHinweisText, punkte.values.payPalTransActionFound, 16, false);
 					}
 					zahlart.Text = bestellung.cNameZahlart;
 					zahlart.BackColor = DefaultBackColor;
@@ -586,17 +586,17 @@ namespace PriveRel
 
 		private double getZugeordnetGesamtBetrag()
 		{
-			double num = 0.0;
+			double zugeordnetGesamt = 0.0;
 			foreach (buchungsDaten current in umsatz.positivBuchung)
 			{
 				if (current.zugeordnet)
 				{
-					num += double.Parse(current.mahnkosten.fWert, CultureInfo.InvariantCulture);
-					num += double.Parse(current.ueberzahlung.fWert, CultureInfo.InvariantCulture);
-					num += double.Parse(current.fWert, CultureInfo.InvariantCulture);
+					zugeordnetGesamt += double.Parse(current.mahnkosten.fWert, CultureInfo.InvariantCulture);
+					zugeordnetGesamt += double.Parse(current.ueberzahlung.fWert, CultureInfo.InvariantCulture);
+					zugeordnetGesamt += double.Parse(current.fWert, CultureInfo.InvariantCulture);
 				}
 			}
-			return num;
+			return zugeordnetGesamt;
 		}
 
 		/// <summary>
@@ -608,8 +608,8 @@ namespace PriveRel
 		private void alleZugeordneten(bool nooverwrite = false)
 		{
 			betterListView1.Items.Clear();
-			double num = 0.0;
-			double num2 = double.Parse(umsatz.Betrag, CultureInfo.InvariantCulture);
+			double zugeordnetGesamt = 0.0;
+			double bankBetrag = double.Parse(umsatz.Betrag, CultureInfo.InvariantCulture);
 			foreach (buchungsDaten current in umsatz.positivBuchung)
 			{
 				if (current.zugeordnet)
@@ -633,53 +633,53 @@ namespace PriveRel
 					betterListViewItem.Tag = current;
 					betterListViewItem.SubItems.Add(betterListViewSubItem);
 					betterListView1.Items.Add(betterListViewItem);
-					double num3 = double.Parse(current.fWert, CultureInfo.InvariantCulture);
-					double num4 = double.Parse(current.skonto.fWert, CultureInfo.InvariantCulture);
-					double num5 = double.Parse(bestellung.Betragoffen, CultureInfo.InvariantCulture) - double.Parse(current.fWert, CultureInfo.InvariantCulture);
+					double zahlbetrag = double.Parse(current.fWert, CultureInfo.InvariantCulture);
+					double skontoBetrag = double.Parse(current.skonto.fWert, CultureInfo.InvariantCulture);
+					double restOffen = double.Parse(bestellung.Betragoffen, CultureInfo.InvariantCulture) - double.Parse(current.fWert, CultureInfo.InvariantCulture);
 					// A row turns yellow when its open amount minus the payment is neither zero
 					// nor equal to the entered skonto. Example with open 100.00 and payment 97.00:
 					// a skonto of 3.00 leaves the row white, a skonto of 0.00 marks it yellow.
-					if (num5.ToString("F2").Replace(",", ".") != "0.00" && current.skonto.fWert != num5.ToString("F2").Replace(",", "."))
+					if (restOffen.ToString("F2").Replace(",", ".") != "0.00" && current.skonto.fWert != restOffen.ToString("F2").Replace(",", "."))
 					{
 						betterListViewItem.BackColor = Color.LightYellow;
 					}
-					num += double.Parse(current.mahnkosten.fWert, CultureInfo.InvariantCulture);
-					num += double.Parse(current.ueberzahlung.fWert, CultureInfo.InvariantCulture);
+					zugeordnetGesamt += double.Parse(current.mahnkosten.fWert, CultureInfo.InvariantCulture);
+					zugeordnetGesamt += double.Parse(current.ueberzahlung.fWert, CultureInfo.InvariantCulture);
 					betterListViewItem.SubItems.Add(current.mahnkosten.fWert);
 					betterListViewItem.SubItems.Add(current.ueberzahlung.fWert);
 					betterListViewItem.SubItems.Add(current.skonto.fWert);
 					betterListViewItem.SubItems[betterListViewItem.SubItems.Count - 1].ToolTips.Add((BetterListViewToolTipInfo)("Maximal " + current.bestellung.BetragSkonto.ToString() + " bis " + current.bestellung.SkontoDate.ToString("dd.MM.yyyy")));
-					num += double.Parse(current.fWert, CultureInfo.InvariantCulture);
+					zugeordnetGesamt += double.Parse(current.fWert, CultureInfo.InvariantCulture);
 				}
 			}
-			string text = num.ToString("F2").Replace(",", ".");
+			string text = zugeordnetGesamt.ToString("F2").Replace(",", ".");
 			if (text == bbetrag.Text)
 			{
 				tbZugeordnet.BackColor = Color.LightGreen;
 			}
 			else
 			{
-				if (num > num2)
+				if (zugeordnetGesamt > bankBetrag)
 				{
 					tbZugeordnet.BackColor = Color.Red;
 				}
 				else
 				{
-					if (num < num2)
+					if (zugeordnetGesamt < bankBetrag)
 					{
 						tbZugeordnet.BackColor = Color.LightYellow;
 					}
 				}
 			}
-			double num6 = num2 - num;
-			tbDifferenz.Text = num6.ToString("F2").Replace(",", ".");
+			double differenz = bankBetrag - zugeordnetGesamt;
+			tbDifferenz.Text = differenz.ToString("F2").Replace(",", ".");
 			if (tbDifferenz.Text == "0.00")
 			{
 				tbDifferenz.BackColor = Color.LightGreen;
 			}
 			else
 			{
-				if (num6 > 0.0 || num6 < 0.0)
+				if (differenz > 0.0 || differenz < 0.0)
 				{
 					tbDifferenz.BackColor = Color.LightCoral;
 				}
@@ -730,9 +730,9 @@ namespace PriveRel
 		private void button2_Click_1(object sender, EventArgs e)
 		{
 			lvJTL.Items.Clear();
-			List<bestellungen> list = ALFmain.compare.bestellung.FindAll((bestellungen x) => x.cRechnungsNr == suche_feld.Text || x.BestellNr == suche_feld.Text || x.EbayName == suche_feld.Text || x.extBestellNr == suche_feld.Text || x.Firma.ToUpper().Contains(suche_feld.Text.ToUpper()) || x.cNachname.ToUpper().Contains(suche_feld.Text.ToUpper()) || x.cVorname.ToUpper().Contains(suche_feld.Text.ToUpper()) || x.KundenNr == suche_feld.Text);
-			List<BetterListViewItem> list2 = new List<BetterListViewItem>();
-			foreach (bestellungen current in list)
+			List<bestellungen> treffer = ALFmain.compare.bestellung.FindAll((bestellungen x) => x.cRechnungsNr == suche_feld.Text || x.BestellNr == suche_feld.Text || x.EbayName == suche_feld.Text || x.extBestellNr == suche_feld.Text || x.Firma.ToUpper().Contains(suche_feld.Text.ToUpper()) || x.cNachname.ToUpper().Contains(suche_feld.Text.ToUpper()) || x.cVorname.ToUpper().Contains(suche_feld.Text.ToUpper()) || x.KundenNr == suche_feld.Text);
+			List<BetterListViewItem> trefferItems = new List<BetterListViewItem>();
+			foreach (bestellungen current in treffer)
 			{
 				BetterListViewItem betterListViewItem = new BetterListViewItem(current.dErstellt.ToString("dd.MM.yyyy"));
 				betterListViewItem.SubItems.Add(current.cRechnungsNr);
@@ -745,12 +745,12 @@ namespace PriveRel
 				betterListViewItem.SubItems.Add(current.Betragoffen);
 				betterListViewItem.SubItems.Add(current.EbayName);
 				betterListViewItem.Tag = current;
-				list2.Add(betterListViewItem);
+				trefferItems.Add(betterListViewItem);
 			}
-			if (list2.Count > 0)
+			if (trefferItems.Count > 0)
 			{
 				lvJTL.BeginUpdate();
-				lvJTL.Items.AddRange(list2.ToArray());
+				lvJTL.Items.AddRange(trefferItems.ToArray());
 				lvJTL.EndUpdate();
 				highlightRowsJTL();
 			}
@@ -795,13 +795,13 @@ namespace PriveRel
 					buchungsDaten buchungsDaten = umsatz.positivBuchung.Find((buchungsDaten x) => x.bestellung == bestellungen);
 					if (buchungsDaten == null)
 					{
-						buchungsDaten buchungsDaten2 = new buchungsDaten();
-						buchungsDaten2.bestellung = bestellungen;
-						buchungsDaten2.fWert = ((double.Parse(bestellungen.Betragoffen, CultureInfo.InvariantCulture) > 0.0) ? double.Parse(bestellungen.Betragoffen, CultureInfo.InvariantCulture).ToString("F2").Replace(",", ".") : "0.00");
-						buchungsDaten2.fWertOrig = ((double.Parse(bestellungen.Betragoffen, CultureInfo.InvariantCulture) > 0.0) ? double.Parse(bestellungen.Betragoffen, CultureInfo.InvariantCulture).ToString("F2").Replace(",", ".") : "0.00");
-						buchungsDaten2.MatchValue = 100;
-						buchungsDaten2.zugeordnet = true;
-						umsatz.positivBuchung.Add(buchungsDaten2);
+						buchungsDaten neueZuordnung = new buchungsDaten();
+						neueZuordnung.bestellung = bestellungen;
+						neueZuordnung.fWert = ((double.Parse(bestellungen.Betragoffen, CultureInfo.InvariantCulture) > 0.0) ? double.Parse(bestellungen.Betragoffen, CultureInfo.InvariantCulture).ToString("F2").Replace(",", ".") : "0.00");
+						neueZuordnung.fWertOrig = ((double.Parse(bestellungen.Betragoffen, CultureInfo.InvariantCulture) > 0.0) ? double.Parse(bestellungen.Betragoffen, CultureInfo.InvariantCulture).ToString("F2").Replace(",", ".") : "0.00");
+						neueZuordnung.MatchValue = 100;
+						neueZuordnung.zugeordnet = true;
+						umsatz.positivBuchung.Add(neueZuordnung);
 						checkSkontoManuell(bestellungen);
 					}
 					else
@@ -917,13 +917,13 @@ namespace PriveRel
 					buchungsDaten buchungsDaten = umsatz.positivBuchung.Find((buchungsDaten x) => x.bestellung == Tag);
 					if (buchungsDaten == null)
 					{
-						buchungsDaten buchungsDaten2 = new buchungsDaten();
-						buchungsDaten2.bestellung = Tag;
-						buchungsDaten2.fWert = double.Parse(Tag.Betragoffen, CultureInfo.InvariantCulture).ToString("F2").Replace(",", ".");
-						buchungsDaten2.fWertOrig = double.Parse(Tag.Betragoffen, CultureInfo.InvariantCulture).ToString("F2").Replace(",", ".");
-						buchungsDaten2.MatchValue = 100;
-						buchungsDaten2.zugeordnet = true;
-						umsatz.positivBuchung.Add(buchungsDaten2);
+						buchungsDaten neueZuordnung = new buchungsDaten();
+						neueZuordnung.bestellung = Tag;
+						neueZuordnung.fWert = double.Parse(Tag.Betragoffen, CultureInfo.InvariantCulture).ToString("F2").Replace(",", ".");
+						neueZuordnung.fWertOrig = double.Parse(Tag.Betragoffen, CultureInfo.InvariantCulture).ToString("F2").Replace(",", ".");
+						neueZuordnung.MatchValue = 100;
+						neueZuordnung.zugeordnet = true;
+						umsatz.positivBuchung.Add(neueZuordnung);
 						checkSkontoManuell(Tag);
 					}
 					else
@@ -955,25 +955,25 @@ namespace PriveRel
 		/// </summary>
 		private void skontoermittlungToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			double num = double.Parse(bbetrag.Text);
-			double num2 = double.Parse(tbZugeordnet.Text);
-			double num3 = double.Parse(tbDifferenz.Text);
+			double bankBetrag = double.Parse(bbetrag.Text);
+			double zugeordnetGesamt = double.Parse(tbZugeordnet.Text);
+			double differenz = double.Parse(tbDifferenz.Text);
 			// Percentage by which the assigned total exceeds the bank amount. Example: bank
 			// 194.00, assigned 200.00 and difference -6.00 give 6 / 200 * 100 = 3.00 %.
-			double num4 = num3 * -1.0 / num2 * 100.0;
-			if (num3 < 0.0 && betterListView1.Items.Count > 1 && DialogResult.Yes == MessageBox.Show("Haben Sie alle Bestellungen zugeordnet? Wenn nicht alle Bestellungen zugeordnet wurden, wird die Skontoermittlung Fehlerhaft sein\r\nAktueller Prozentsatz " + Math.Round(num4, 2).ToString("F2"), "Skontoermittlung - Alle Bestellungen zugeordnet?", MessageBoxButtons.YesNo))
+			double prozentsatz = differenz * -1.0 / zugeordnetGesamt * 100.0;
+			if (differenz < 0.0 && betterListView1.Items.Count > 1 && DialogResult.Yes == MessageBox.Show("Haben Sie alle Bestellungen zugeordnet? Wenn nicht alle Bestellungen zugeordnet wurden, wird die Skontoermittlung Fehlerhaft sein\r\nAktueller Prozentsatz " + Math.Round(prozentsatz, 2).ToString("F2"), "Skontoermittlung - Alle Bestellungen zugeordnet?", MessageBoxButtons.YesNo))
 			{
 				foreach (buchungsDaten current in umsatz.positivBuchung)
 				{
 					if (current.zugeordnet)
 					{
-						double num6 = double.Parse(current.fWert, CultureInfo.InvariantCulture);
+						double zahlbetrag = double.Parse(current.fWert, CultureInfo.InvariantCulture);
 						// Each payment loses the same percentage. At 3 %, 120.00 gives skonto 3.60
 						// and payment 116.40, and 80.00 gives 2.40 and 77.60. Rounding per row can
 						// leave a cent in Differenz. Any earlier skonto on the row is overwritten.
-						double num7 = num6 / 100.0 * num4;
-						current.fWert = Math.Round(num6 - num7, 2).ToString("F2").Replace(",", ".");
-						current.skonto.fWert = Math.Round(num7, 2).ToString("F2").Replace(",", ".");
+						double skontoBetrag = zahlbetrag / 100.0 * prozentsatz;
+						current.fWert = Math.Round(zahlbetrag - skontoBetrag, 2).ToString("F2").Replace(",", ".");
+						current.skonto.fWert = Math.Round(skontoBetrag, 2).ToString("F2").Replace(",", ".");
 					}
 				}
 				alleZugeordneten(true);
