@@ -100,8 +100,8 @@ namespace PriveRel
             }
             if (row["typeBuchung"].ToString().Length > 0)
             {
-                int num = Convert.ToInt32(row["typeBuchung"].ToString());
-                switch (num)
+                int typeBuchung = Convert.ToInt32(row["typeBuchung"].ToString());
+                switch (typeBuchung)
                 {
                     case 0:
                         return "Zahlung auf Auftrag" + checkPreviousYear(row);
@@ -124,7 +124,7 @@ namespace PriveRel
                     case 9:
                         return "Steuererstattung" + checkPreviousYear(row);
                     default:
-                        return "Unbekannt " + num + checkPreviousYear(row);
+                        return "Unbekannt " + typeBuchung + checkPreviousYear(row);
                 }
             }
             else
@@ -169,21 +169,21 @@ namespace PriveRel
         /// </summary>
         private DataTable getPaymentsByDate(DateTime date, int kUmsatz = 0)
         {
-            string text = "use eazybusiness; select * from dbo.belmefenZAumsatz where  kMandant = " + PluginRunner.kMandant + " and nKontoID = " + this.cbx_konten.SelectedValue?.ToString() + " AND CAST(dBuchung as date) = CONVERT(datetime,'" + date.ToString("dd.MM.yyyy") + "',104) ";
+            string sql = "use eazybusiness; select * from dbo.belmefenZAumsatz where  kMandant = " + PluginRunner.kMandant + " and nKontoID = " + this.cbx_konten.SelectedValue?.ToString() + " AND CAST(dBuchung as date) = CONVERT(datetime,'" + date.ToString("dd.MM.yyyy") + "',104) ";
             if (kUmsatz > 0)
             {
-                text = text + " AND kUmsatz > " + kUmsatz;
+                sql = sql + " AND kUmsatz > " + kUmsatz;
             }
-            text += " order by kUmsatz ASC ";
-            DataTable dataTable = PluginRunner.tool.getSQLResults(text);
+            sql += " order by kUmsatz ASC ";
+            DataTable dataTable = PluginRunner.tool.getSQLResults(sql);
             return dataTable;
         }
 
         private double checkMissingPayments(DateTime date, bool insertMissingStartValue = false, double saldo = 0.0)
         {
             date = date.AddDays(1.0);
-            string text = "use eazybusiness; select TOP 1 kUmsatz,fSaldovalue from dbo.belmefenZASalden where kMandant = " + PluginRunner.kMandant + " and nKontoID = " + this.cbx_konten.SelectedValue?.ToString() + " AND CAST(dSaldo as date) = CONVERT(datetime,'" + date.ToString("dd.MM.yyyy") + "',104) order by kSaldo DESC ";
-            DataTable dataTable = PluginRunner.tool.getSQLResults(text);
+            string sql = "use eazybusiness; select TOP 1 kUmsatz,fSaldovalue from dbo.belmefenZASalden where kMandant = " + PluginRunner.kMandant + " and nKontoID = " + this.cbx_konten.SelectedValue?.ToString() + " AND CAST(dSaldo as date) = CONVERT(datetime,'" + date.ToString("dd.MM.yyyy") + "',104) order by kSaldo DESC ";
+            DataTable dataTable = PluginRunner.tool.getSQLResults(sql);
             if (dataTable.Rows.Count == 0)
             {
                 MessageBox.Show("kein Saldo gefunden");
@@ -192,13 +192,13 @@ namespace PriveRel
             DataTable paymentsByDate = getPaymentsByDate(date, Convert.ToInt32(dataTable.Rows[0]["kUmsatz"].ToString()));
             if (paymentsByDate.Rows.Count > 0)
             {
-                double num = double.Parse(dataTable.Rows[0]["fSaldovalue"].ToString());
+                double runningSaldo = double.Parse(dataTable.Rows[0]["fSaldovalue"].ToString());
                 foreach (DataRow row in paymentsByDate.Rows)
                 {
-                    double num2 = double.Parse(row["fWert"].ToString());
-                    num += num2;
+                    double paymentValue = double.Parse(row["fWert"].ToString());
+                    runningSaldo += paymentValue;
                 }
-                string cmd = "use eazybusiness;insert into dbo.belmefenZASalden (kMandant,nKontoID,nKontoIban,fSaldovalue,dSaldo,kUmsatz) values(" + PluginRunner.kMandant + ",'" + this.cbx_konten.SelectedValue?.ToString() + "','" + sqlText(this.cbx_konten.Text) + "',CAST('" + num.ToString() + "' as decimal(18,2)),CONVERT(datetime,'" + date.ToString("yyyy-dd-MM") + " 23:59:59',104),(SELECT TOP 1 kUmsatz FROM eazybusiness.dbo.belmefenZAUmsatz where kMandant = " + PluginRunner.kMandant + " AND nKontoID = " + this.cbx_konten.SelectedValue?.ToString() + "  and dBuchung = CONVERT(datetime,'" + date.ToString("yyyy-dd-MM") + " 00:00:00',104)  order by kUmsatz desc ) )";
+                string cmd = "use eazybusiness;insert into dbo.belmefenZASalden (kMandant,nKontoID,nKontoIban,fSaldovalue,dSaldo,kUmsatz) values(" + PluginRunner.kMandant + ",'" + this.cbx_konten.SelectedValue?.ToString() + "','" + sqlText(this.cbx_konten.Text) + "',CAST('" + runningSaldo.ToString() + "' as decimal(18,2)),CONVERT(datetime,'" + date.ToString("yyyy-dd-MM") + " 23:59:59',104),(SELECT TOP 1 kUmsatz FROM eazybusiness.dbo.belmefenZAUmsatz where kMandant = " + PluginRunner.kMandant + " AND nKontoID = " + this.cbx_konten.SelectedValue?.ToString() + "  and dBuchung = CONVERT(datetime,'" + date.ToString("yyyy-dd-MM") + " 00:00:00',104)  order by kUmsatz desc ) )";
                 PluginRunner.tool.insertSQL(cmd, log: false, show_error: false);
                 return getSaldoByDate(date).saldovalue;
             }
@@ -225,34 +225,34 @@ namespace PriveRel
         /// </summary>
         private void getMissingPayments()
         {
-            string text = "use eazybusiness";
-            text += " select MAX(dbo.belmefenZASalden.kUmsatz),convert(date,dSaldo) as dSaldo,convert(date,dBuchung),MAX(dbo.belmefenZAUmsatz.kUmsatz) from dbo.belmefenZASalden LEFT JOIN ";
-            text += " dbo.belmefenZAUmsatz on dbo.belmefenZASalden.kMandant = dbo.belmefenZAUmsatz.kMandant AND dbo.belmefenZASalden.nKontoId = dbo.belmefenZAUmsatz.nKontoID and dbo.belmefenZAUmsatz.nType IN (3,4) ";
-            text += " and CONVERT(date,dSaldo) = convert(date,dBuchung) ";
-            text = text + " where dbo.belmefenZASalden.nKontoId = " + this.cbx_konten.SelectedValue?.ToString() + " and dbo.belmefenZASalden.kMandant = " + PluginRunner.kMandant;
-            text += " group by convert(date,dSaldo),convert(date,dBuchung) ";
-            string text2 = text;
-            text = text2 + " HAVING MAX(dbo.belmefenZAUmsatz.kUmsatz) > MAX(dbo.belmefenZASalden.kUmsatz) AND CAST(CONVERT(date,dbo.belmefenZASalden.dSaldo) as varchar) !=  '" + DateTime.Now.ToString("yyyy-MM-dd") + "'";
-            DataTable sQLResults = PluginRunner.tool.getSQLResults(text);
+            string sql = "use eazybusiness";
+            sql += " select MAX(dbo.belmefenZASalden.kUmsatz),convert(date,dSaldo) as dSaldo,convert(date,dBuchung),MAX(dbo.belmefenZAUmsatz.kUmsatz) from dbo.belmefenZASalden LEFT JOIN ";
+            sql += " dbo.belmefenZAUmsatz on dbo.belmefenZASalden.kMandant = dbo.belmefenZAUmsatz.kMandant AND dbo.belmefenZASalden.nKontoId = dbo.belmefenZAUmsatz.nKontoID and dbo.belmefenZAUmsatz.nType IN (3,4) ";
+            sql += " and CONVERT(date,dSaldo) = convert(date,dBuchung) ";
+            sql = sql + " where dbo.belmefenZASalden.nKontoId = " + this.cbx_konten.SelectedValue?.ToString() + " and dbo.belmefenZASalden.kMandant = " + PluginRunner.kMandant;
+            sql += " group by convert(date,dSaldo),convert(date,dBuchung) ";
+            string baseSql = sql;
+            sql = baseSql + " HAVING MAX(dbo.belmefenZAUmsatz.kUmsatz) > MAX(dbo.belmefenZASalden.kUmsatz) AND CAST(CONVERT(date,dbo.belmefenZASalden.dSaldo) as varchar) !=  '" + DateTime.Now.ToString("yyyy-MM-dd") + "'";
+            DataTable sQLResults = PluginRunner.tool.getSQLResults(sql);
             foreach (DataRow row in sQLResults.Rows)
             {
-                DateTime dateTime = DateTime.Parse(row["dSaldo"].ToString());
-                saldoResponse saldoByDate = getSaldoByDate(dateTime);
-                DataTable paymentsByDate = getPaymentsByDate(dateTime, saldoByDate.kUmsatz);
-                double num = saldoByDate.saldovalue;
+                DateTime saldoDate = DateTime.Parse(row["dSaldo"].ToString());
+                saldoResponse saldoByDate = getSaldoByDate(saldoDate);
+                DataTable paymentsByDate = getPaymentsByDate(saldoDate, saldoByDate.kUmsatz);
+                double runningSaldo = saldoByDate.saldovalue;
                 if (paymentsByDate.Rows.Count <= 0)
                 {
                     continue;
                 }
                 int kUmsatz = saldoByDate.kUmsatz;
-                foreach (DataRow row2 in paymentsByDate.Rows)
+                foreach (DataRow paymentRow in paymentsByDate.Rows)
                 {
                     // Payments arrive in ascending kUmsatz order, so the loop ends on the highest
                     // id for the new saldo row.
-                    kUmsatz = Convert.ToInt32(row2["kUmsatz"].ToString());
-                    num += double.Parse(row2["fWert"].ToString());
+                    kUmsatz = Convert.ToInt32(paymentRow["kUmsatz"].ToString());
+                    runningSaldo += double.Parse(paymentRow["fWert"].ToString());
                 }
-                string cmd = "use eazybusiness;insert into dbo.belmefenZASalden (kMandant,nKontoID,nKontoIban,fSaldovalue,dSaldo,kUmsatz) values(" + PluginRunner.kMandant + ",'" + this.cbx_konten.SelectedValue?.ToString() + "','" + sqlText(this.cbx_konten.Text) + "','" + num.ToString("F2") + "',CONVERT(datetime,'" + dateTime.ToString("yyyy-dd-MM") + " 23:59:59',104)," + kUmsatz + " )";
+                string cmd = "use eazybusiness;insert into dbo.belmefenZASalden (kMandant,nKontoID,nKontoIban,fSaldovalue,dSaldo,kUmsatz) values(" + PluginRunner.kMandant + ",'" + this.cbx_konten.SelectedValue?.ToString() + "','" + sqlText(this.cbx_konten.Text) + "','" + runningSaldo.ToString("F2") + "',CONVERT(datetime,'" + saldoDate.ToString("yyyy-dd-MM") + " 23:59:59',104)," + kUmsatz + " )";
                 richTextBox1.Text += cmd;
                 PluginRunner.tool.insertSQL(cmd, log: false, show_error: false);
             }
@@ -265,59 +265,59 @@ namespace PriveRel
         /// </summary>
         private void MissingSaldenReversed(DateTime _d)
         {
-            string text = "use eazybusiness; SELECT MAX(dSaldo) as erg from dbo.belmefenZASalden where dbo.belmefenZASalden.kMandant = " + PluginRunner.kMandant + " and dbo.belmefenZASalden.nKontoId = " + this.cbx_konten.SelectedValue?.ToString() + "  AND CONVERT(date,dSaldo) < CONVERT(date,'" + this.limitDate.ToString("yyyy-MM-dd") + "')";
-            richTextBox1.Text += text;
-            DataTable sQLResults = PluginRunner.tool.getSQLResults(text);
-            string cmd = "use eazybusiness; SELECT MIN(dSaldo) as erg from dbo.belmefenZASalden where dbo.belmefenZASalden.kMandant = " + PluginRunner.kMandant + " and dbo.belmefenZASalden.nKontoId = " + this.cbx_konten.SelectedValue?.ToString() + " AND CONVERT(date,dSaldo) < CONVERT(date,'" + this.limitDate.ToString("yyyy-MM-dd") + "')";
-            richTextBox1.Text += cmd;
-            DataTable sQLResults2 = PluginRunner.tool.getSQLResults(cmd);
-            string cmd2 = "use eazybusiness; SELECT MIN(dBuchung) as erg from dbo.belmefenZAUmsatz where dbo.belmefenZAUmsatz.kMandant = " + PluginRunner.kMandant + " and dbo.belmefenZAUmsatz.nKontoId = " + this.cbx_konten.SelectedValue?.ToString() + "  AND  CONVERT(date,dBuchung) < CONVERT(date,'" + this.limitDate.ToString("yyyy-MM-dd") + "')";
-            richTextBox1.Text += cmd2;
-            DataTable sQLResults3 = PluginRunner.tool.getSQLResults(cmd2);
-            if (sQLResults.Rows.Count == 0 || sQLResults2.Rows.Count == 0 || sQLResults3.Rows.Count == 0)
+            string lastSaldoSql = "use eazybusiness; SELECT MAX(dSaldo) as erg from dbo.belmefenZASalden where dbo.belmefenZASalden.kMandant = " + PluginRunner.kMandant + " and dbo.belmefenZASalden.nKontoId = " + this.cbx_konten.SelectedValue?.ToString() + "  AND CONVERT(date,dSaldo) < CONVERT(date,'" + this.limitDate.ToString("yyyy-MM-dd") + "')";
+            richTextBox1.Text += lastSaldoSql;
+            DataTable lastSaldoResults = PluginRunner.tool.getSQLResults(lastSaldoSql);
+            string firstSaldoSql = "use eazybusiness; SELECT MIN(dSaldo) as erg from dbo.belmefenZASalden where dbo.belmefenZASalden.kMandant = " + PluginRunner.kMandant + " and dbo.belmefenZASalden.nKontoId = " + this.cbx_konten.SelectedValue?.ToString() + " AND CONVERT(date,dSaldo) < CONVERT(date,'" + this.limitDate.ToString("yyyy-MM-dd") + "')";
+            richTextBox1.Text += firstSaldoSql;
+            DataTable firstSaldoResults = PluginRunner.tool.getSQLResults(firstSaldoSql);
+            string firstBuchungSql = "use eazybusiness; SELECT MIN(dBuchung) as erg from dbo.belmefenZAUmsatz where dbo.belmefenZAUmsatz.kMandant = " + PluginRunner.kMandant + " and dbo.belmefenZAUmsatz.nKontoId = " + this.cbx_konten.SelectedValue?.ToString() + "  AND  CONVERT(date,dBuchung) < CONVERT(date,'" + this.limitDate.ToString("yyyy-MM-dd") + "')";
+            richTextBox1.Text += firstBuchungSql;
+            DataTable firstBuchungResults = PluginRunner.tool.getSQLResults(firstBuchungSql);
+            if (lastSaldoResults.Rows.Count == 0 || firstSaldoResults.Rows.Count == 0 || firstBuchungResults.Rows.Count == 0)
             {
                 MessageBox.Show("Keine Saldenberechnung möglich");
                 return;
             }
             // MIN and MAX always return one row. A NULL result fails TryParse and leaves
             // DateTime.MinValue.
-            DateTime.TryParse(sQLResults.Rows[0]["erg"].ToString(), out var result);
-            DateTime.TryParse(sQLResults2.Rows[0]["erg"].ToString(), out var result2);
-            DateTime.TryParse(sQLResults3.Rows[0]["erg"].ToString(), out var result3);
-            int num = Convert.ToInt32((result2 - result3).TotalDays);
-            if (result3 < result2)
+            DateTime.TryParse(lastSaldoResults.Rows[0]["erg"].ToString(), out var lastSaldoDate);
+            DateTime.TryParse(firstSaldoResults.Rows[0]["erg"].ToString(), out var firstSaldoDate);
+            DateTime.TryParse(firstBuchungResults.Rows[0]["erg"].ToString(), out var firstBuchungDate);
+            int dayCount = Convert.ToInt32((firstSaldoDate - firstBuchungDate).TotalDays);
+            if (firstBuchungDate < firstSaldoDate)
             {
-                saldoResponse saldoByDate = getSaldoByDate(result2);
-                string text2 = "use eazybusiness; SELECT SUM(fWert)  as erg from dbo.belmefenZAUmsatz where dbo.belmefenZAUmsatz.kMandant = " + PluginRunner.kMandant + " and dbo.belmefenZAUmsatz.nKontoId = " + this.cbx_konten.SelectedValue?.ToString() + "  AND  CONVERT(date,dBuchung) < CONVERT(date,'" + DateTime.Parse(sQLResults2.Rows[0]["erg"].ToString()).ToString("yyyy-MM-dd") + "') ";
-                DataTable sQLResults4 = PluginRunner.tool.getSQLResults(text2);
-                double num2 = saldoByDate.saldovalue;
-                if (num <= 0)
+                saldoResponse saldoByDate = getSaldoByDate(firstSaldoDate);
+                string sumBeforeSql = "use eazybusiness; SELECT SUM(fWert)  as erg from dbo.belmefenZAUmsatz where dbo.belmefenZAUmsatz.kMandant = " + PluginRunner.kMandant + " and dbo.belmefenZAUmsatz.nKontoId = " + this.cbx_konten.SelectedValue?.ToString() + "  AND  CONVERT(date,dBuchung) < CONVERT(date,'" + DateTime.Parse(firstSaldoResults.Rows[0]["erg"].ToString()).ToString("yyyy-MM-dd") + "') ";
+                DataTable sumBeforeResults = PluginRunner.tool.getSQLResults(sumBeforeSql);
+                double runningSaldo = saldoByDate.saldovalue;
+                if (dayCount <= 0)
                 {
                     return;
                 }
-                // At most num+1 steps; the running balance num2 carries over from one step to the
+                // At most dayCount+1 steps; the running balance runningSaldo carries over from one step to the
                 // next. Example: first saldo 1000, payments of 150 on the day before it, so 850 is
                 // stored one day earlier still.
-                for (int i = 1; i <= num + 1; i++)
+                for (int i = 1; i <= dayCount + 1; i++)
                 {
-                    int num3 = i - 1;
+                    int baseDayOffset = i - 1;
                     // Steps whose base day is on or before 01.08.2018 write nothing.
-                    if (result2.AddDays(-num3) <= DateTime.Parse("01.08.2018"))
+                    if (firstSaldoDate.AddDays(-baseDayOffset) <= DateTime.Parse("01.08.2018"))
                     {
                         continue;
                     }
-                    double num4 = num2;
-                    DateTime dateTime = result2.AddDays(-i);
-                    DataTable paymentsByDate = getPaymentsByDate(dateTime);
-                    double num5 = 0.0;
+                    double newSaldo = runningSaldo;
+                    DateTime paymentDate = firstSaldoDate.AddDays(-i);
+                    DataTable paymentsByDate = getPaymentsByDate(paymentDate);
+                    double paymentsSum = 0.0;
                     foreach (DataRow row in paymentsByDate.Rows)
                     {
-                        num5 += double.Parse(row["fWert"].ToString());
+                        paymentsSum += double.Parse(row["fWert"].ToString());
                     }
-                    num4 -= num5;
-                    num2 = num4;
-                    int highestkUmsatzNearDate = getHighestkUmsatzNearDate(dateTime);
-                    insertSaldo(dateTime.AddDays(-1.0), num4, highestkUmsatzNearDate);
+                    newSaldo -= paymentsSum;
+                    runningSaldo = newSaldo;
+                    int highestkUmsatzNearDate = getHighestkUmsatzNearDate(paymentDate);
+                    insertSaldo(paymentDate.AddDays(-1.0), newSaldo, highestkUmsatzNearDate);
                 }
             }
         }
@@ -335,34 +335,34 @@ namespace PriveRel
             {
                 return;
             }
-            string text = "use eazybusiness";
-            text += " SELECT CONVERT(date,ISNULL(sub.dSaldo,DATEADD(day,1,dbo.belmefenZASalden.dSaldo))) as missingDate,CONVERT(date,dbo.belmefenZASalden.dSaldo) as firstDate,dbo.belmefenZASalden.nKontoID from dbo.belmefenZASalden ";
-            text = text + " LEFT OUTER JOIN ( SELECT dSaldo,format(dSaldo,'D','de-DE') as nextDate,nKontoID from dbo.belmefenZASalden  where nKontoId = " + this.cbx_konten.SelectedValue?.ToString() + " and kMandant = " + PluginRunner.kMandant + " ) as sub on sub.nKontoID = dbo.belmefenZASalden.nKontoId and (sub.dSaldo > dbo.belmefenZASalden.dSaldo AND ( datediff(day,dbo.belmefenZASalden.dSaldo,sub.dSaldo) = 1 ) ) ";
-            text = text + " LEFT OUTER JOIN ( SELECT MAX( dSaldo) as dSaldo,nKontoId from dbo.belmefenZASalden where nKontoId = " + this.cbx_konten.SelectedValue?.ToString() + " and kMandant = " + PluginRunner.kMandant + " group by nKontoId,kMandant) as highestEntry on highestEntry.nKontoID = dbo.belmefenZASalden.nKontoID ";
-            text = text + " where dbo.belmefenZASalden.kMandant = " + PluginRunner.kMandant + " and dbo.belmefenZASalden.nKontoId = " + this.cbx_konten.SelectedValue?.ToString() + " and sub.dSaldo IS NULL and highestEntry.dSaldo > ISNULL(sub.dSaldo,DATEADD(day,1,dbo.belmefenZASalden.dSaldo)) ";
-            text += " group by CONVERT(date,ISNULL(sub.dSaldo,DATEADD(day,1,dbo.belmefenZASalden.dSaldo))),CONVERT(date,dbo.belmefenZASalden.dSaldo),dbo.belmefenZASalden.nKontoID order by  convert(date,dbo.belmefenZASalden.dSaldo)  DESC ";
-            DataTable sQLResults = PluginRunner.tool.getSQLResults(text);
+            string sql = "use eazybusiness";
+            sql += " SELECT CONVERT(date,ISNULL(sub.dSaldo,DATEADD(day,1,dbo.belmefenZASalden.dSaldo))) as missingDate,CONVERT(date,dbo.belmefenZASalden.dSaldo) as firstDate,dbo.belmefenZASalden.nKontoID from dbo.belmefenZASalden ";
+            sql = sql + " LEFT OUTER JOIN ( SELECT dSaldo,format(dSaldo,'D','de-DE') as nextDate,nKontoID from dbo.belmefenZASalden  where nKontoId = " + this.cbx_konten.SelectedValue?.ToString() + " and kMandant = " + PluginRunner.kMandant + " ) as sub on sub.nKontoID = dbo.belmefenZASalden.nKontoId and (sub.dSaldo > dbo.belmefenZASalden.dSaldo AND ( datediff(day,dbo.belmefenZASalden.dSaldo,sub.dSaldo) = 1 ) ) ";
+            sql = sql + " LEFT OUTER JOIN ( SELECT MAX( dSaldo) as dSaldo,nKontoId from dbo.belmefenZASalden where nKontoId = " + this.cbx_konten.SelectedValue?.ToString() + " and kMandant = " + PluginRunner.kMandant + " group by nKontoId,kMandant) as highestEntry on highestEntry.nKontoID = dbo.belmefenZASalden.nKontoID ";
+            sql = sql + " where dbo.belmefenZASalden.kMandant = " + PluginRunner.kMandant + " and dbo.belmefenZASalden.nKontoId = " + this.cbx_konten.SelectedValue?.ToString() + " and sub.dSaldo IS NULL and highestEntry.dSaldo > ISNULL(sub.dSaldo,DATEADD(day,1,dbo.belmefenZASalden.dSaldo)) ";
+            sql += " group by CONVERT(date,ISNULL(sub.dSaldo,DATEADD(day,1,dbo.belmefenZASalden.dSaldo))),CONVERT(date,dbo.belmefenZASalden.dSaldo),dbo.belmefenZASalden.nKontoID order by  convert(date,dbo.belmefenZASalden.dSaldo)  DESC ";
+            DataTable sQLResults = PluginRunner.tool.getSQLResults(sql);
             if (sQLResults.Rows.Count > 0)
             {
                 foreach (DataRow row in sQLResults.Rows)
                 {
-                    DateTime dateTime = DateTime.Parse(row["missingDate"].ToString());
-                    DateTime dateTime2 = DateTime.Parse(row["firstDate"].ToString());
-                    saldoResponse saldoByDate = getSaldoByDate(dateTime2);
-                    double num = saldoByDate.saldovalue;
+                    DateTime missingDate = DateTime.Parse(row["missingDate"].ToString());
+                    DateTime firstDate = DateTime.Parse(row["firstDate"].ToString());
+                    saldoResponse saldoByDate = getSaldoByDate(firstDate);
+                    double firstSaldo = saldoByDate.saldovalue;
                     int kUmsatz = saldoByDate.kUmsatz;
-                    DataTable paymentsByDate = getPaymentsByDate(dateTime);
-                    double num2 = 0.0;
+                    DataTable paymentsByDate = getPaymentsByDate(missingDate);
+                    double paymentsSum = 0.0;
                     // Starts at the saldo's kUmsatz and ends at the last payment's, since payments
                     // come in ascending order.
-                    string text2 = kUmsatz.ToString();
-                    foreach (DataRow row2 in paymentsByDate.Rows)
+                    string lastKUmsatz = kUmsatz.ToString();
+                    foreach (DataRow paymentRow in paymentsByDate.Rows)
                     {
-                        num2 += double.Parse(row2["fWert"].ToString());
-                        text2 = row2["kUmsatz"].ToString();
+                        paymentsSum += double.Parse(paymentRow["fWert"].ToString());
+                        lastKUmsatz = paymentRow["kUmsatz"].ToString();
                     }
-                    double num3 = num + num2;
-                    string cmd = "use eazybusiness;insert into dbo.belmefenZASalden (kMandant,nKontoID,nKontoIban,fSaldovalue,dSaldo,kUmsatz) values(" + PluginRunner.kMandant + ",'" + this.cbx_konten.SelectedValue?.ToString() + "','" + sqlText(this.cbx_konten.Text) + "','" + num3.ToString("F2") + "',CONVERT(datetime,'" + dateTime.ToString("yyyy-dd-MM") + " 23:58:58',104)," + text2 + " )";
+                    double newSaldo = firstSaldo + paymentsSum;
+                    string cmd = "use eazybusiness;insert into dbo.belmefenZASalden (kMandant,nKontoID,nKontoIban,fSaldovalue,dSaldo,kUmsatz) values(" + PluginRunner.kMandant + ",'" + this.cbx_konten.SelectedValue?.ToString() + "','" + sqlText(this.cbx_konten.Text) + "','" + newSaldo.ToString("F2") + "',CONVERT(datetime,'" + missingDate.ToString("yyyy-dd-MM") + " 23:58:58',104)," + lastKUmsatz + " )";
                     PluginRunner.tool.insertSQL(cmd, log: false, show_error: false);
                 }
             }
@@ -381,9 +381,9 @@ namespace PriveRel
         /// </summary>
         private int getHighestkUmsatzNearDate(DateTime dt)
         {
-            string text = "use eazybusiness;select TOP 1 kUmsatz from eazybusiness.dbo.belmefenZAUmsatz where eazybusiness.dbo.belmefenZAumsatz.nType IN (3,4) AND eazybusiness.dbo.belmefenZAumsatz.nKontoID  = " + this.cbx_konten.SelectedValue?.ToString() + " AND eazybusiness.dbo.belmefenZAUmsatz.kMandant = " + PluginRunner.kMandant + " and CONVERT(date,dBuchung) < CONVERT(date,'" + dt.ToString("yyyy-MM-dd") + "') order by kUmsatz desc";
-            DataTable sQLResults = PluginRunner.tool.getSQLResults(text);
-            richTextBox1.Text += text;
+            string sql = "use eazybusiness;select TOP 1 kUmsatz from eazybusiness.dbo.belmefenZAUmsatz where eazybusiness.dbo.belmefenZAumsatz.nType IN (3,4) AND eazybusiness.dbo.belmefenZAumsatz.nKontoID  = " + this.cbx_konten.SelectedValue?.ToString() + " AND eazybusiness.dbo.belmefenZAUmsatz.kMandant = " + PluginRunner.kMandant + " and CONVERT(date,dBuchung) < CONVERT(date,'" + dt.ToString("yyyy-MM-dd") + "') order by kUmsatz desc";
+            DataTable sQLResults = PluginRunner.tool.getSQLResults(sql);
+            richTextBox1.Text += sql;
             if (sQLResults.Rows.Count > 0)
             {
                 return Convert.ToInt32(sQLResults.Rows[0]["kUmsatz"].ToString());
@@ -398,12 +398,12 @@ namespace PriveRel
         private saldoResponse getSaldoByDate(DateTime date)
         {
             saldoResponse saldoResponse = new saldoResponse();
-            string text = "use eazybusiness; select TOP 1 kUmsatz,fSaldovalue from dbo.belmefenZASalden where kMandant = " + PluginRunner.kMandant + " and nKontoID = " + this.cbx_konten.SelectedValue?.ToString() + " AND CAST(dSaldo as date) = CONVERT(datetime,'" + date.ToString("dd.MM.yyyy") + "',104) order by kSaldo DESC ";
-            DataTable sQLResults = PluginRunner.tool.getSQLResults(text);
+            string sql = "use eazybusiness; select TOP 1 kUmsatz,fSaldovalue from dbo.belmefenZASalden where kMandant = " + PluginRunner.kMandant + " and nKontoID = " + this.cbx_konten.SelectedValue?.ToString() + " AND CAST(dSaldo as date) = CONVERT(datetime,'" + date.ToString("dd.MM.yyyy") + "',104) order by kSaldo DESC ";
+            DataTable sQLResults = PluginRunner.tool.getSQLResults(sql);
             if (sQLResults.Rows.Count > 0)
             {
-                double num = double.Parse(sQLResults.Rows[0]["fSaldovalue"].ToString());
-                saldoResponse.saldovalue = num;
+                double saldo = double.Parse(sQLResults.Rows[0]["fSaldovalue"].ToString());
+                saldoResponse.saldovalue = saldo;
                 saldoResponse.kUmsatz = Convert.ToInt32(sQLResults.Rows[0]["kUmsatz"].ToString());
             }
             return saldoResponse;
@@ -417,34 +417,34 @@ namespace PriveRel
             // First branch: assigned payments, one row per assignment amount. The nType != 100
             // filter also drops transactions with no assignment at all, because a NULL type never
             // compares true. The third branch brings those back.
-            string text = "use " + PluginRunner.dbName + ";select ISNULL(dbo.tBestellung.kBestellung,0) as kBestellung,ROUND(CAST((ISNULL(eazybusiness.dbo.belmefenZAbgleich.betrag,dbo.belmefenZAUmsatz.fWert)) as decimal(18,2)),2) as buchungsBetrag,ktodaten.nKontoIban,eazybusiness.dbo.belmefenZAbgleich.nType as typeBuchung,dbo.tZahlung.cSKRManuell,eazybusiness.dbo.belmefenZAUmsatz.*,dbo.tBestellung.kFirma  " + " , dbo.tGutschrift.cGutschriftNr,ROUND(CAST(dbo.vBestellungEckDaten.fWert as decimal(18,2)),2) as Betrag,ROUND(CAST(dbo.vBestellungEckDaten.fGutschrift as decimal(18,2)),2) as fGutschrift, dbo.tKunde.cKundenNr,dbo.tRechnung.cRechnungsNr,dbo.tRechnung.dErstellt as belegDatum," + " ISNULL(YEAR(dbo.tRechnung.dErstellt),YEAR(GETDATE())) as rechnungsJahr  , ROUND(CAST(ISNULL(skonto.betrag,'0.00') as decimal(18,2)),2) as skonto,dbo.tKunde.cKundenNr from eazybusiness.dbo.belmefenZAUmsatz " + " LEFT JOIN eazybusiness.dbo.belmefenZAbgleich on eazybusiness.dbo.belmefenZAbgleich.kUmsatz = eazybusiness.dbo.belmefenZAUmsatz.kUmsatz " + " LEFT  JOIN dbo.tZahlung on dbo.tZahlung.kZahlung = eazybusiness.dbo.belmefenZAbgleich.kZahlung " + " LEFT JOIN dbo.tBestellung on dbo.tZahlung.kBestellung = dbo.tBestellung.kBestellung " + " LEFT JOIN (select DISTINCT(nKontoId),nKontoIban from dbo.belmefenZASalden where kMandant = " + PluginRunner.kMandant + " ) ktodaten on ktodaten.nKontoId = eazybusiness.dbo.belmefenZAUmsatz.nKontoId " + " LEFT OUTER JOIN dbo.tRechnung on dbo.tRechnung.tBestellung_kBestellung = dbo.tBestellung.kBestellung " + " LEFT OUTER JOIN dbo.tKunde on dbo.tBestellung.tKunde_kKunde = dbo.tKunde.kKunde " + " LEFT OUTER JOIN dbo.vBestellungEckDaten on dbo.vBestellungEckDaten.kBestellung = dbo.tBestellung.kBestellung" + " LEFT OUTER JOIN eazybusiness.dbo.belmefenRechnung on  eazybusiness.dbo.belmefenRechnung.kUmsatz = eazybusiness.dbo.belmefenZAUmsatz.kUmsatz and  eazybusiness.dbo.belmefenRechnung.kRechnung = dbo.tRechnung.kRechnung" + " LEFT OUTER JOIN eazybusiness.dbo.belmefenZAbgleich skonto on skonto.nType = 2 and skonto.kBestellung = dbo.tBestellung.kBestellung and skonto.kUmsatz = eazybusiness.dbo.belmefenZAUmsatz.kUmsatz " + " LEFT OUTER JOIN dbo.tgutschrift on dbo.tGutschrift.kGutschrift = ( SELECT TOP 1 kGutschrift from dbo.tgutschrift where kRechnung = dbo.tRechnung.kRechnung order by dErstellt DESC ) " + "  where eazybusiness.dbo.belmefenZAbgleich.nType != 100 AND eazybusiness.dbo.belmefenZAumsatz.nType IN (3,4) AND eazybusiness.dbo.belmefenZAumsatz.nKontoID  = " + this.cbx_konten.SelectedValue?.ToString() + " AND eazybusiness.dbo.belmefenZAUmsatz.kMandant = " + PluginRunner.kMandant + " AND eazybusiness.dbo.belmefenZAUmsatz.dBuchung = CONVERT(datetime,'" + this.dateTimePicker1.Value.ToString("dd.MM.yyyy") + "',104) ";
-            text += " UNION ALL ";
+            string sql = "use " + PluginRunner.dbName + ";select ISNULL(dbo.tBestellung.kBestellung,0) as kBestellung,ROUND(CAST((ISNULL(eazybusiness.dbo.belmefenZAbgleich.betrag,dbo.belmefenZAUmsatz.fWert)) as decimal(18,2)),2) as buchungsBetrag,ktodaten.nKontoIban,eazybusiness.dbo.belmefenZAbgleich.nType as typeBuchung,dbo.tZahlung.cSKRManuell,eazybusiness.dbo.belmefenZAUmsatz.*,dbo.tBestellung.kFirma  " + " , dbo.tGutschrift.cGutschriftNr,ROUND(CAST(dbo.vBestellungEckDaten.fWert as decimal(18,2)),2) as Betrag,ROUND(CAST(dbo.vBestellungEckDaten.fGutschrift as decimal(18,2)),2) as fGutschrift, dbo.tKunde.cKundenNr,dbo.tRechnung.cRechnungsNr,dbo.tRechnung.dErstellt as belegDatum," + " ISNULL(YEAR(dbo.tRechnung.dErstellt),YEAR(GETDATE())) as rechnungsJahr  , ROUND(CAST(ISNULL(skonto.betrag,'0.00') as decimal(18,2)),2) as skonto,dbo.tKunde.cKundenNr from eazybusiness.dbo.belmefenZAUmsatz " + " LEFT JOIN eazybusiness.dbo.belmefenZAbgleich on eazybusiness.dbo.belmefenZAbgleich.kUmsatz = eazybusiness.dbo.belmefenZAUmsatz.kUmsatz " + " LEFT  JOIN dbo.tZahlung on dbo.tZahlung.kZahlung = eazybusiness.dbo.belmefenZAbgleich.kZahlung " + " LEFT JOIN dbo.tBestellung on dbo.tZahlung.kBestellung = dbo.tBestellung.kBestellung " + " LEFT JOIN (select DISTINCT(nKontoId),nKontoIban from dbo.belmefenZASalden where kMandant = " + PluginRunner.kMandant + " ) ktodaten on ktodaten.nKontoId = eazybusiness.dbo.belmefenZAUmsatz.nKontoId " + " LEFT OUTER JOIN dbo.tRechnung on dbo.tRechnung.tBestellung_kBestellung = dbo.tBestellung.kBestellung " + " LEFT OUTER JOIN dbo.tKunde on dbo.tBestellung.tKunde_kKunde = dbo.tKunde.kKunde " + " LEFT OUTER JOIN dbo.vBestellungEckDaten on dbo.vBestellungEckDaten.kBestellung = dbo.tBestellung.kBestellung" + " LEFT OUTER JOIN eazybusiness.dbo.belmefenRechnung on  eazybusiness.dbo.belmefenRechnung.kUmsatz = eazybusiness.dbo.belmefenZAUmsatz.kUmsatz and  eazybusiness.dbo.belmefenRechnung.kRechnung = dbo.tRechnung.kRechnung" + " LEFT OUTER JOIN eazybusiness.dbo.belmefenZAbgleich skonto on skonto.nType = 2 and skonto.kBestellung = dbo.tBestellung.kBestellung and skonto.kUmsatz = eazybusiness.dbo.belmefenZAUmsatz.kUmsatz " + " LEFT OUTER JOIN dbo.tgutschrift on dbo.tGutschrift.kGutschrift = ( SELECT TOP 1 kGutschrift from dbo.tgutschrift where kRechnung = dbo.tRechnung.kRechnung order by dErstellt DESC ) " + "  where eazybusiness.dbo.belmefenZAbgleich.nType != 100 AND eazybusiness.dbo.belmefenZAumsatz.nType IN (3,4) AND eazybusiness.dbo.belmefenZAumsatz.nKontoID  = " + this.cbx_konten.SelectedValue?.ToString() + " AND eazybusiness.dbo.belmefenZAUmsatz.kMandant = " + PluginRunner.kMandant + " AND eazybusiness.dbo.belmefenZAUmsatz.dBuchung = CONVERT(datetime,'" + this.dateTimePicker1.Value.ToString("dd.MM.yyyy") + "',104) ";
+            sql += " UNION ALL ";
             // Second branch: one type-9 row per invoice linked to the transaction. It carries the
             // invoice's fUSt and the type-9 account of the invoice's firm.
-            text = text + "  select ISNULL(dbo.tBestellung.kBestellung,0) as kBestellung,ROUND(CAST((ISNULL(eazybusiness.dbo.belmefenRechnung.fUSt,0)) as decimal(18,2)),2) as buchungsBetrag,ktodaten.nKontoIban,9 as typeBuchung,eazybusiness.dbo.belmefenSachkontenRahmen.SKR as cSKRManuell,eazybusiness.dbo.belmefenZAUmsatz.*,dbo.tBestellung.kFirma  " + " , dbo.tGutschrift.cGutschriftNr,ROUND(CAST(dbo.vBestellungEckDaten.fWert as decimal(18, 2)), 2) as Betrag,ROUND(CAST(dbo.vBestellungEckDaten.fGutschrift as decimal(18, 2)), 2) as fGutschrift, dbo.tKunde.cKundenNr,dbo.tRechnung.cRechnungsNr,dbo.tRechnung.dErstellt as belegDatum," + " ISNULL(YEAR(dbo.tRechnung.dErstellt), YEAR(GETDATE())) as rechnungsJahr    , ROUND(CAST(ISNULL(skonto.betrag, '0.00') as decimal(18, 2)), 2) as skonto,dbo.tKunde.cKundenNr from eazybusiness.dbo.belmefenRechnung   " + "    left join eazybusiness.dbo.belmefenZAUmsatz on dbo.belmefenZAUmsatz.kUmsatz = eazybusiness.dbo.belmefenRechnung.kUmsatz " + "   LEFT JOIN dbo.tBestellung on dbo.belmefenRechnung.kRechnung = dbo.tBestellung.tRechnung_kRechnung" + "   LEFT JOIN(select DISTINCT(nKontoId), nKontoIban from dbo.belmefenZASalden where kMandant = " + PluginRunner.kMandant + ") ktodaten on ktodaten.nKontoId = eazybusiness.dbo.belmefenZAUmsatz.nKontoId " + "   LEFT OUTER JOIN dbo.tRechnung on dbo.tRechnung.tBestellung_kBestellung = dbo.tBestellung.kBestellung" + "  LEFT OUTER JOIN dbo.tKunde on dbo.tBestellung.tKunde_kKunde = dbo.tKunde.kKunde" + "  LEFT OUTER JOIN dbo.vBestellungEckDaten on dbo.vBestellungEckDaten.kBestellung = dbo.tBestellung.kBestellung" + "  LEFT OUTER JOIN eazybusiness.dbo.belmefenSachkontenRahmen on eazybusiness.dbo.belmefenSachkontenRahmen.nType = 9 and eazybusiness.dbo.belmefenSachkontenRahmen.kFirma = dbo.tRechnung.kFirma and eazybusiness.dbo.belmefenSachkontenRahmen.kMandant =" + PluginRunner.kMandant + "    " + " LEFT OUTER JOIN eazybusiness.dbo.belmefenZAbgleich skonto on skonto.nType = 2 and skonto.kBestellung = dbo.tBestellung.kBestellung and skonto.kUmsatz = eazybusiness.dbo.belmefenZAUmsatz.kUmsatz " + " LEFT OUTER JOIN dbo.tgutschrift on dbo.tGutschrift.kGutschrift = (SELECT TOP 1 kGutschrift from dbo.tgutschrift where kRechnung = dbo.tRechnung.kRechnung order by dErstellt DESC ) " + "   where   eazybusiness.dbo.belmefenZAumsatz.nType IN (3,4) AND eazybusiness.dbo.belmefenZAumsatz.nKontoID  = " + this.cbx_konten.SelectedValue?.ToString() + " AND eazybusiness.dbo.belmefenZAUmsatz.kMandant = " + PluginRunner.kMandant + " AND eazybusiness.dbo.belmefenZAUmsatz.dBuchung = CONVERT(datetime,'" + this.dateTimePicker1.Value.ToString("dd.MM.yyyy") + "',104) and eazybusiness.dbo.belmefenRechnung.kRechnung > 0 ";
+            sql = sql + "  select ISNULL(dbo.tBestellung.kBestellung,0) as kBestellung,ROUND(CAST((ISNULL(eazybusiness.dbo.belmefenRechnung.fUSt,0)) as decimal(18,2)),2) as buchungsBetrag,ktodaten.nKontoIban,9 as typeBuchung,eazybusiness.dbo.belmefenSachkontenRahmen.SKR as cSKRManuell,eazybusiness.dbo.belmefenZAUmsatz.*,dbo.tBestellung.kFirma  " + " , dbo.tGutschrift.cGutschriftNr,ROUND(CAST(dbo.vBestellungEckDaten.fWert as decimal(18, 2)), 2) as Betrag,ROUND(CAST(dbo.vBestellungEckDaten.fGutschrift as decimal(18, 2)), 2) as fGutschrift, dbo.tKunde.cKundenNr,dbo.tRechnung.cRechnungsNr,dbo.tRechnung.dErstellt as belegDatum," + " ISNULL(YEAR(dbo.tRechnung.dErstellt), YEAR(GETDATE())) as rechnungsJahr    , ROUND(CAST(ISNULL(skonto.betrag, '0.00') as decimal(18, 2)), 2) as skonto,dbo.tKunde.cKundenNr from eazybusiness.dbo.belmefenRechnung   " + "    left join eazybusiness.dbo.belmefenZAUmsatz on dbo.belmefenZAUmsatz.kUmsatz = eazybusiness.dbo.belmefenRechnung.kUmsatz " + "   LEFT JOIN dbo.tBestellung on dbo.belmefenRechnung.kRechnung = dbo.tBestellung.tRechnung_kRechnung" + "   LEFT JOIN(select DISTINCT(nKontoId), nKontoIban from dbo.belmefenZASalden where kMandant = " + PluginRunner.kMandant + ") ktodaten on ktodaten.nKontoId = eazybusiness.dbo.belmefenZAUmsatz.nKontoId " + "   LEFT OUTER JOIN dbo.tRechnung on dbo.tRechnung.tBestellung_kBestellung = dbo.tBestellung.kBestellung" + "  LEFT OUTER JOIN dbo.tKunde on dbo.tBestellung.tKunde_kKunde = dbo.tKunde.kKunde" + "  LEFT OUTER JOIN dbo.vBestellungEckDaten on dbo.vBestellungEckDaten.kBestellung = dbo.tBestellung.kBestellung" + "  LEFT OUTER JOIN eazybusiness.dbo.belmefenSachkontenRahmen on eazybusiness.dbo.belmefenSachkontenRahmen.nType = 9 and eazybusiness.dbo.belmefenSachkontenRahmen.kFirma = dbo.tRechnung.kFirma and eazybusiness.dbo.belmefenSachkontenRahmen.kMandant =" + PluginRunner.kMandant + "    " + " LEFT OUTER JOIN eazybusiness.dbo.belmefenZAbgleich skonto on skonto.nType = 2 and skonto.kBestellung = dbo.tBestellung.kBestellung and skonto.kUmsatz = eazybusiness.dbo.belmefenZAUmsatz.kUmsatz " + " LEFT OUTER JOIN dbo.tgutschrift on dbo.tGutschrift.kGutschrift = (SELECT TOP 1 kGutschrift from dbo.tgutschrift where kRechnung = dbo.tRechnung.kRechnung order by dErstellt DESC ) " + "   where   eazybusiness.dbo.belmefenZAumsatz.nType IN (3,4) AND eazybusiness.dbo.belmefenZAumsatz.nKontoID  = " + this.cbx_konten.SelectedValue?.ToString() + " AND eazybusiness.dbo.belmefenZAUmsatz.kMandant = " + PluginRunner.kMandant + " AND eazybusiness.dbo.belmefenZAUmsatz.dBuchung = CONVERT(datetime,'" + this.dateTimePicker1.Value.ToString("dd.MM.yyyy") + "',104) and eazybusiness.dbo.belmefenRechnung.kRechnung > 0 ";
             // Third branch: transactions whose assignment has no kZahlung, each using the
             // assignment's own SKR.
-            text = text + " UNION ALL select ISNULL(dbo.tBestellung.kBestellung,0) as kBestellung,ROUND(CAST((ISNULL(eazybusiness.dbo.belmefenZAbgleich.betrag, dbo.belmefenZAUmsatz.fWert)) as decimal(18, 2)), 2) as buchungsBetrag,ktodaten.nKontoIban,eazybusiness.dbo.belmefenZAbgleich.nType as typeBuchung,dbo.belmefenZAbgleich.SKRkZahlung as cSKRManuell,eazybusiness.dbo.belmefenZAUmsatz.*,dbo.tBestellung.kFirma  " + " , dbo.tGutschrift.cGutschriftNr,ROUND(CAST(dbo.vBestellungEckDaten.fWert as decimal(18,2)),2) as Betrag,ROUND(CAST(dbo.vBestellungEckDaten.fGutschrift as decimal(18,2)),2) as fGutschrift, dbo.tKunde.cKundenNr,dbo.tRechnung.cRechnungsNr,dbo.tRechnung.dErstellt as belegDatum," + " ISNULL(YEAR(dbo.tRechnung.dErstellt),YEAR(GETDATE())) as rechnungsJahr  , ROUND(CAST(ISNULL(skonto.betrag,'0.00') as decimal(18,2)),2) as skonto,dbo.tKunde.cKundenNr from eazybusiness.dbo.belmefenZAUmsatz " + " LEFT JOIN eazybusiness.dbo.belmefenZAbgleich on eazybusiness.dbo.belmefenZAbgleich.kUmsatz = eazybusiness.dbo.belmefenZAUmsatz.kUmsatz  " + "  LEFT JOIN dbo.tBestellung on dbo.belmefenZAbgleich.kBestellung = dbo.tBestellung.kBestellung " + " LEFT JOIN (select DISTINCT(nKontoId),nKontoIban from dbo.belmefenZASalden where kMandant = " + PluginRunner.kMandant + " ) ktodaten on ktodaten.nKontoId = eazybusiness.dbo.belmefenZAUmsatz.nKontoId " + " LEFT OUTER JOIN dbo.tRechnung on dbo.tRechnung.tBestellung_kBestellung = dbo.tBestellung.kBestellung " + " LEFT OUTER JOIN dbo.tKunde on dbo.tBestellung.tKunde_kKunde = dbo.tKunde.kKunde " + " LEFT OUTER JOIN dbo.vBestellungEckDaten on dbo.vBestellungEckDaten.kBestellung = dbo.tBestellung.kBestellung" + " LEFT OUTER JOIN eazybusiness.dbo.belmefenRechnung on  eazybusiness.dbo.belmefenRechnung.kUmsatz = eazybusiness.dbo.belmefenZAUmsatz.kUmsatz and  eazybusiness.dbo.belmefenRechnung.kRechnung = dbo.tRechnung.kRechnung" + " LEFT OUTER JOIN eazybusiness.dbo.belmefenZAbgleich skonto on skonto.nType = 2 and skonto.kBestellung = dbo.tBestellung.kBestellung and skonto.kUmsatz = eazybusiness.dbo.belmefenZAUmsatz.kUmsatz " + " LEFT OUTER JOIN dbo.tgutschrift on dbo.tGutschrift.kGutschrift = ( SELECT TOP 1 kGutschrift from dbo.tgutschrift where kRechnung = dbo.tRechnung.kRechnung order by dErstellt DESC ) " + "  where  eazybusiness.dbo.belmefenZABgleich.kZahlung IS NULL AND eazybusiness.dbo.belmefenZAumsatz.nType IN (3,4) AND eazybusiness.dbo.belmefenZAumsatz.nKontoID  = " + this.cbx_konten.SelectedValue?.ToString() + " AND eazybusiness.dbo.belmefenZAUmsatz.kMandant = " + PluginRunner.kMandant + "  AND  eazybusiness.dbo.belmefenZAUmsatz.dBuchung = CONVERT(datetime,'" + this.dateTimePicker1.Value.ToString("dd.MM.yyyy") + "',104) ";
+            sql = sql + " UNION ALL select ISNULL(dbo.tBestellung.kBestellung,0) as kBestellung,ROUND(CAST((ISNULL(eazybusiness.dbo.belmefenZAbgleich.betrag, dbo.belmefenZAUmsatz.fWert)) as decimal(18, 2)), 2) as buchungsBetrag,ktodaten.nKontoIban,eazybusiness.dbo.belmefenZAbgleich.nType as typeBuchung,dbo.belmefenZAbgleich.SKRkZahlung as cSKRManuell,eazybusiness.dbo.belmefenZAUmsatz.*,dbo.tBestellung.kFirma  " + " , dbo.tGutschrift.cGutschriftNr,ROUND(CAST(dbo.vBestellungEckDaten.fWert as decimal(18,2)),2) as Betrag,ROUND(CAST(dbo.vBestellungEckDaten.fGutschrift as decimal(18,2)),2) as fGutschrift, dbo.tKunde.cKundenNr,dbo.tRechnung.cRechnungsNr,dbo.tRechnung.dErstellt as belegDatum," + " ISNULL(YEAR(dbo.tRechnung.dErstellt),YEAR(GETDATE())) as rechnungsJahr  , ROUND(CAST(ISNULL(skonto.betrag,'0.00') as decimal(18,2)),2) as skonto,dbo.tKunde.cKundenNr from eazybusiness.dbo.belmefenZAUmsatz " + " LEFT JOIN eazybusiness.dbo.belmefenZAbgleich on eazybusiness.dbo.belmefenZAbgleich.kUmsatz = eazybusiness.dbo.belmefenZAUmsatz.kUmsatz  " + "  LEFT JOIN dbo.tBestellung on dbo.belmefenZAbgleich.kBestellung = dbo.tBestellung.kBestellung " + " LEFT JOIN (select DISTINCT(nKontoId),nKontoIban from dbo.belmefenZASalden where kMandant = " + PluginRunner.kMandant + " ) ktodaten on ktodaten.nKontoId = eazybusiness.dbo.belmefenZAUmsatz.nKontoId " + " LEFT OUTER JOIN dbo.tRechnung on dbo.tRechnung.tBestellung_kBestellung = dbo.tBestellung.kBestellung " + " LEFT OUTER JOIN dbo.tKunde on dbo.tBestellung.tKunde_kKunde = dbo.tKunde.kKunde " + " LEFT OUTER JOIN dbo.vBestellungEckDaten on dbo.vBestellungEckDaten.kBestellung = dbo.tBestellung.kBestellung" + " LEFT OUTER JOIN eazybusiness.dbo.belmefenRechnung on  eazybusiness.dbo.belmefenRechnung.kUmsatz = eazybusiness.dbo.belmefenZAUmsatz.kUmsatz and  eazybusiness.dbo.belmefenRechnung.kRechnung = dbo.tRechnung.kRechnung" + " LEFT OUTER JOIN eazybusiness.dbo.belmefenZAbgleich skonto on skonto.nType = 2 and skonto.kBestellung = dbo.tBestellung.kBestellung and skonto.kUmsatz = eazybusiness.dbo.belmefenZAUmsatz.kUmsatz " + " LEFT OUTER JOIN dbo.tgutschrift on dbo.tGutschrift.kGutschrift = ( SELECT TOP 1 kGutschrift from dbo.tgutschrift where kRechnung = dbo.tRechnung.kRechnung order by dErstellt DESC ) " + "  where  eazybusiness.dbo.belmefenZABgleich.kZahlung IS NULL AND eazybusiness.dbo.belmefenZAumsatz.nType IN (3,4) AND eazybusiness.dbo.belmefenZAumsatz.nKontoID  = " + this.cbx_konten.SelectedValue?.ToString() + " AND eazybusiness.dbo.belmefenZAUmsatz.kMandant = " + PluginRunner.kMandant + "  AND  eazybusiness.dbo.belmefenZAUmsatz.dBuchung = CONVERT(datetime,'" + this.dateTimePicker1.Value.ToString("dd.MM.yyyy") + "',104) ";
             if (gutschriftOhneRechnung > 0)
             {
-                text += "  UNION ALL ";
+                sql += "  UNION ALL ";
                 // Fourth branch, only when a payment type for credits without invoice is
                 // configured: tZahlung rows of that type on the chosen day, amount negated, typed
                 // 999. Every branch must keep the same column count and order, or the UNION ALL
                 // fails.
-                text = text + " select tZahlung.kBestellung,ROUND(CAST(tZahlung.fBetrag as decimal(18, 2)), 2)*-1 as buchungsBetrag,'" + sqlText(cbx_konten.Text) + "' as nKontoIban , " + typeBuchungGSOhneRechnung + " as typeBuchung,tZahlung.cSKRManuell,eazybusiness.dbo.belmefenZAUmsatz.*,dbo.tBestellung.kFirma  " + " , dbo.tGutschrift.cGutschriftNr,ROUND(CAST(dbo.vBestellungEckDaten.fWert as decimal(18, 2)), 2) as Betrag, ";
-                text += " ROUND(CAST(dbo.vBestellungEckDaten.fGutschrift as decimal(18, 2)), 2) as fGutschrift, dbo.tKunde.cKundenNr,dbo.tRechnung.cRechnungsNr,dbo.tRechnung.dErstellt as belegDatum " + " ,ISNULL(YEAR(dbo.tRechnung.dErstellt),YEAR(GETDATE())) as rechnungsJahr,'0.00' as skonto,dbo.tKunde.cKundenNr " + " from dbo.tZahlung " + " LEFT OUTER JOIN eazybusiness.dbo.belmefenZAUmsatz on eazybusiness.dbo.belmefenZAUmsatz.kUmsatz = -100000   " + " LEFT JOIN dbo.tBestellung on dbo.tZahlung.kBestellung = dbo.tBestellung.kBestellung ";
-                text += " LEFT OUTER JOIN dbo.tRechnung on dbo.tRechnung.tBestellung_kBestellung = dbo.tBestellung.kBestellung" + " LEFT OUTER JOIN dbo.tKunde on dbo.tBestellung.tKunde_kKunde = dbo.tKunde.kKunde" + " LEFT OUTER JOIN dbo.vBestellungEckDaten on dbo.vBestellungEckDaten.kBestellung = dbo.tBestellung.kBestellung " + " LEFT OUTER JOIN dbo.tgutschrift on dbo.tGutschrift.kGutschrift = ( SELECT TOP 1 kGutschrift from dbo.tgutschrift where kRechnung = dbo.tRechnung.kRechnung order by dErstellt DESC ) " + "  where dbo.tZahlung.kZahlungsart = " + gutschriftOhneRechnung + " and CAST(dbo.tZahlung.dDatum as date) = CONVERT(datetime, '" + this.dateTimePicker1.Value.ToString("dd.MM.yyyy") + "', 104)";
+                sql = sql + " select tZahlung.kBestellung,ROUND(CAST(tZahlung.fBetrag as decimal(18, 2)), 2)*-1 as buchungsBetrag,'" + sqlText(cbx_konten.Text) + "' as nKontoIban , " + typeBuchungGSOhneRechnung + " as typeBuchung,tZahlung.cSKRManuell,eazybusiness.dbo.belmefenZAUmsatz.*,dbo.tBestellung.kFirma  " + " , dbo.tGutschrift.cGutschriftNr,ROUND(CAST(dbo.vBestellungEckDaten.fWert as decimal(18, 2)), 2) as Betrag, ";
+                sql += " ROUND(CAST(dbo.vBestellungEckDaten.fGutschrift as decimal(18, 2)), 2) as fGutschrift, dbo.tKunde.cKundenNr,dbo.tRechnung.cRechnungsNr,dbo.tRechnung.dErstellt as belegDatum " + " ,ISNULL(YEAR(dbo.tRechnung.dErstellt),YEAR(GETDATE())) as rechnungsJahr,'0.00' as skonto,dbo.tKunde.cKundenNr " + " from dbo.tZahlung " + " LEFT OUTER JOIN eazybusiness.dbo.belmefenZAUmsatz on eazybusiness.dbo.belmefenZAUmsatz.kUmsatz = -100000   " + " LEFT JOIN dbo.tBestellung on dbo.tZahlung.kBestellung = dbo.tBestellung.kBestellung ";
+                sql += " LEFT OUTER JOIN dbo.tRechnung on dbo.tRechnung.tBestellung_kBestellung = dbo.tBestellung.kBestellung" + " LEFT OUTER JOIN dbo.tKunde on dbo.tBestellung.tKunde_kKunde = dbo.tKunde.kKunde" + " LEFT OUTER JOIN dbo.vBestellungEckDaten on dbo.vBestellungEckDaten.kBestellung = dbo.tBestellung.kBestellung " + " LEFT OUTER JOIN dbo.tgutschrift on dbo.tGutschrift.kGutschrift = ( SELECT TOP 1 kGutschrift from dbo.tgutschrift where kRechnung = dbo.tRechnung.kRechnung order by dErstellt DESC ) " + "  where dbo.tZahlung.kZahlungsart = " + gutschriftOhneRechnung + " and CAST(dbo.tZahlung.dDatum as date) = CONVERT(datetime, '" + this.dateTimePicker1.Value.ToString("dd.MM.yyyy") + "', 104)";
             }
-            text += " order by dbo.tKunde.cKundenNr desc ";
-            DataTable sQLResults = PluginRunner.tool.getSQLResults(text);
-            richTextBox1.Text = text;
+            sql += " order by dbo.tKunde.cKundenNr desc ";
+            DataTable sQLResults = PluginRunner.tool.getSQLResults(sql);
+            richTextBox1.Text = sql;
             // On an empty result, pdfRows and exportResultSet keep their earlier contents, but the
             // export button stays disabled.
             if (sQLResults.Rows.Count > 0)
             {
                 this.pdfRows = new List<pdfRow>();
-                List<BetterListViewItem> list = new List<BetterListViewItem>();
+                List<BetterListViewItem> listItems = new List<BetterListViewItem>();
                 foreach (DataRow row in sQLResults.Rows)
                 {
                     BetterListViewItem betterListViewItem = new BetterListViewItem(row["cVorname"]?.ToString() + " " + row["cNachname"]);
@@ -458,10 +458,10 @@ namespace PriveRel
                     // BodyContent and getPaymentDetail read each pdfRow back from the list items.
                     // Items and pdfRows are filled in the same loop so they stay one to one.
                     betterListViewItem.Tag = pdfRow;
-                    list.Add(betterListViewItem);
+                    listItems.Add(betterListViewItem);
                 }
                 this.betterListView1.BeginUpdate();
-                this.betterListView1.Items.AddRange(list.ToArray());
+                this.betterListView1.Items.AddRange(listItems.ToArray());
                 this.betterListView1.EndUpdate();
                 this.btn_csv.Enabled = true;
                 exportResultSet = sQLResults;
@@ -477,8 +477,8 @@ namespace PriveRel
             // The start balance is the stored balance of the previous day, the end balance that of
             // the chosen day. endSaldo feeds the PDF check sum.
             lbl_startsaldo.Text = getSaldoByDate(this.dateTimePicker1.Value.AddDays(-1.0)).saldovalue.ToString();
-            double num = (endSaldo = getSaldoByDate(this.dateTimePicker1.Value).saldovalue);
-            lbl_endsaldo.Text = num.ToString();
+            double endSaldoValue = (endSaldo = getSaldoByDate(this.dateTimePicker1.Value).saldovalue);
+            lbl_endsaldo.Text = endSaldoValue.ToString();
         }
 
         private pdfRow setPDFRows(DataRow s)
@@ -573,44 +573,44 @@ namespace PriveRel
             if (DialogResult.OK == saveFileDialog.ShowDialog())
             {
                 string fileName = saveFileDialog.FileName;
-                string text = "";
+                string csv = "";
                 // Semicolon-separated, with values unquoted. Three columns are replaced: the
                 // amount in two decimals, the payment type text, and the resolved SKR. Unlike in
                 // the list, "!REMOVE!" stays in place here.
                 foreach (DataColumn column in exportResultSet.Columns)
                 {
-                    text = text + column.ColumnName + ";";
+                    csv = csv + column.ColumnName + ";";
                 }
-                text += "\r\n";
-                foreach (DataRow row2 in exportResultSet.Rows)
+                csv += "\r\n";
+                foreach (DataRow row in exportResultSet.Rows)
                 {
-                    foreach (DataColumn column2 in exportResultSet.Columns)
+                    foreach (DataColumn column in exportResultSet.Columns)
                     {
-                        if (column2.ColumnName == "buchungsBetrag")
+                        if (column.ColumnName == "buchungsBetrag")
                         {
-                            text = text + getBetrag(row2[column2].ToString()) + ";";
+                            csv = csv + getBetrag(row[column].ToString()) + ";";
                         }
-                        else if (column2.ColumnName == "typeBuchung")
+                        else if (column.ColumnName == "typeBuchung")
                         {
-                            text = text + getArtZahlung(row2) + ";";
+                            csv = csv + getArtZahlung(row) + ";";
                         }
-                        else if (column2.ColumnName == "cSKRManuell")
+                        else if (column.ColumnName == "cSKRManuell")
                         {
-                            text = text + checkSKRValue(row2) + ";";
+                            csv = csv + checkSKRValue(row) + ";";
                         }
                         else
                         {
-                            text = text + row2[column2]?.ToString() + ";";
+                            csv = csv + row[column]?.ToString() + ";";
                         }
                     }
-                    text += "\r\n";
+                    csv += "\r\n";
                 }
                 // The balances are appended only when both labels differ from "0.00".
                 if (this.lbl_endsaldo.Text != "0.00" && this.lbl_startsaldo.Text != "0.00")
                 {
-                    text = text + "Anfangssaldo " + this.lbl_startsaldo.Text + ";Endsaldo : " + this.lbl_endsaldo.Text;
+                    csv = csv + "Anfangssaldo " + this.lbl_startsaldo.Text + ";Endsaldo : " + this.lbl_endsaldo.Text;
                 }
-                File.WriteAllText(fileName, text);
+                File.WriteAllText(fileName, csv);
                 MessageBox.Show("Export ausgeführt");
             }
         }
@@ -622,44 +622,44 @@ namespace PriveRel
 
         public string getPaymentDetail(pdfRow s, DataRow row)
         {
-            string text = "";
-            double num = 0.0;
+            string html = "";
+            double gsOhneRechnungSum = 0.0;
             // These are the credits without invoice for this order. SQL already negates their
-            // amounts, so num is zero or below.
-            foreach (pdfRow item in pdfRows.FindAll((pdfRow x) => x.typeBuchung == typeBuchungGSOhneRechnung && x.kBestellung == s.kBestellung))
+            // amounts, so gsOhneRechnungSum is zero or below.
+            foreach (pdfRow gsOhneRechnungRow in pdfRows.FindAll((pdfRow x) => x.typeBuchung == typeBuchungGSOhneRechnung && x.kBestellung == s.kBestellung))
             {
-                num += item.value;
+                gsOhneRechnungSum += gsOhneRechnungRow.value;
             }
             // Codes of 0 or above get the full order line. The negative codes from setPDFRows (-1,
             // -99, -100) get a short line: the payment type text sits in the BelegDat. column and
             // the amount in the Differenz column.
             if (s.typeBuchung > -1)
             {
-                text = text + "<tr><td>" + s.kundenNr + "</td><td>" + s.name + "</td><td>" + s.belegNr + "</td><td>" + s.belegDatum + "</td><td  class='col-right'>" + s.belegValue.ToString("0.00") + "</td><td class='col-right'>" + s.value.ToString("0.00") + "</td><td></td><td></td><td>" + checkSKRValue(s.row) + "</td></tr>";
+                html = html + "<tr><td>" + s.kundenNr + "</td><td>" + s.name + "</td><td>" + s.belegNr + "</td><td>" + s.belegDatum + "</td><td  class='col-right'>" + s.belegValue.ToString("0.00") + "</td><td class='col-right'>" + s.value.ToString("0.00") + "</td><td></td><td></td><td>" + checkSKRValue(s.row) + "</td></tr>";
             }
             else if (s.typeBuchung != 9)
             {
-                text = text + "<tr><td></td><td>" + s.name + "</td><td></td><td>" + getArtZahlung(s.row) + "</td><td></td><td class='col-right'></td><td></td><td  class='col-right'>" + s.value.ToString("0.00") + "</td><td>" + checkSKRValue(s.row).Replace("!REMOVE!", "") + "</td></tr>";
+                html = html + "<tr><td></td><td>" + s.name + "</td><td></td><td>" + getArtZahlung(s.row) + "</td><td></td><td class='col-right'></td><td></td><td  class='col-right'>" + s.value.ToString("0.00") + "</td><td>" + checkSKRValue(s.row).Replace("!REMOVE!", "") + "</td></tr>";
             }
             _ = s.typeBuchung;
-            double num2 = s.belegValue;
-            double num3 = 0.0;
+            double belegValue = s.belegValue;
+            double paidSum = 0.0;
             if (s.gutschriftvalue > 0.0)
             {
-                text = text + "<tr><td class='noborder'></td><td class='noborder'></td><td>" + s.gutschriftNr + "</td><td></td><td class='col-right'>-" + s.gutschriftvalue.ToString("0.00") + "</td><td></td><td></td><td></td><td>" + checkSKRValue(s.row) + "</td></tr>";
+                html = html + "<tr><td class='noborder'></td><td class='noborder'></td><td>" + s.gutschriftNr + "</td><td></td><td class='col-right'>-" + s.gutschriftvalue.ToString("0.00") + "</td><td></td><td></td><td></td><td>" + checkSKRValue(s.row) + "</td></tr>";
                 // orderAmountSum is a running field. A credit note lowers the OP total here, and
                 // the invoice amount raises it further down.
                 orderAmountSum -= s.gutschriftvalue;
             }
-            foreach (BetterListViewItem item2 in betterListView1.Items)
+            foreach (BetterListViewItem listItem in betterListView1.Items)
             {
-                pdfRow pdfRow = (pdfRow)item2.Tag;
+                pdfRow pdfRow = (pdfRow)listItem.Tag;
                 // A row belongs to this order block in two cases: it shares both the order and the
                 // bank transaction, or it is a credit without invoice for the same order, whatever
                 // its transaction.
                 if ((s.kBestellung == pdfRow.kBestellung && s.kUmsatz == pdfRow.kUmsatz) || (s.kBestellung == pdfRow.kBestellung && pdfRow.typeBuchung == typeBuchungGSOhneRechnung))
                 {
-                    num3 += pdfRow.value;
+                    paidSum += pdfRow.value;
                     // Type 0 and the negative codes only add to the paid sum. Every positive type
                     // gets its own detail line and feeds the skonto or difference totals, and that
                     // includes 999.
@@ -670,36 +670,36 @@ namespace PriveRel
                     if (pdfRow.typeBuchung == 2)
                     {
                         skontovalue += pdfRow.value;
-                        text = text + "<tr><td class='noborder'></td><td class='noborder'></td><td class='noborder'></td><td>" + getArtZahlung(pdfRow.row) + "</td><td></td><td></td><td class='col-right'>" + pdfRow.value.ToString("0.00") + "</td><td class='col-right'></td><td>" + checkSKRValue(pdfRow.row) + "</td></tr>";
+                        html = html + "<tr><td class='noborder'></td><td class='noborder'></td><td class='noborder'></td><td>" + getArtZahlung(pdfRow.row) + "</td><td></td><td></td><td class='col-right'>" + pdfRow.value.ToString("0.00") + "</td><td class='col-right'></td><td>" + checkSKRValue(pdfRow.row) + "</td></tr>";
                     }
                     else if (pdfRow.typeBuchung == 9)
                     {
                         // Tax refund lines are shown and totalled with their sign inverted.
                         differenzvalue += -1.0 * pdfRow.value;
-                        text = text + "<tr><td class='noborder'></td><td class='noborder'></td><td class='noborder'></td><td>" + getArtZahlung(pdfRow.row) + "</td><td></td><td></td><td class='col-right'></td><td class='col-right'>" + (-1.0 * pdfRow.value).ToString("0.00") + "</td><td>" + checkSKRValue(pdfRow.row) + "</td></tr>";
+                        html = html + "<tr><td class='noborder'></td><td class='noborder'></td><td class='noborder'></td><td>" + getArtZahlung(pdfRow.row) + "</td><td></td><td></td><td class='col-right'></td><td class='col-right'>" + (-1.0 * pdfRow.value).ToString("0.00") + "</td><td>" + checkSKRValue(pdfRow.row) + "</td></tr>";
                     }
                     else
                     {
                         differenzvalue += pdfRow.value;
-                        text = text + "<tr><td class='noborder'></td><td class='noborder'></td><td class='noborder'></td><td>" + getArtZahlung(pdfRow.row) + "</td><td></td><td></td><td class='col-right'></td><td class='col-right'>" + pdfRow.value.ToString("0.00") + "</td><td>" + checkSKRValue(pdfRow.row) + "</td></tr>";
+                        html = html + "<tr><td class='noborder'></td><td class='noborder'></td><td class='noborder'></td><td>" + getArtZahlung(pdfRow.row) + "</td><td></td><td></td><td class='col-right'></td><td class='col-right'>" + pdfRow.value.ToString("0.00") + "</td><td>" + checkSKRValue(pdfRow.row) + "</td></tr>";
                     }
                 }
             }
 
-            // Remainder of the order = belegValue + num - gutschriftvalue - num3 + num. Here num
-            // holds this order's credits without invoice, and num3 holds every matched row, those
-            // credits included. Example: invoice 100, no credit note, one payment of 80 gives num3
-            // = 80, num = 0 and a remainder of 20, shown as Rest-OP -20.
-            double num4 = num2 + num - s.gutschriftvalue - (num3 + num * -1.0);
-            orderAmountSum += num2;
+            // Remainder of the order = belegValue + gsOhneRechnungSum - gutschriftvalue - paidSum + gsOhneRechnungSum. Here gsOhneRechnungSum
+            // holds this order's credits without invoice, and paidSum holds every matched row, those
+            // credits included. Example: invoice 100, no credit note, one payment of 80 gives paidSum
+            // = 80, gsOhneRechnungSum = 0 and a remainder of 20, shown as Rest-OP -20.
+            double restBetrag = belegValue + gsOhneRechnungSum - s.gutschriftvalue - (paidSum + gsOhneRechnungSum * -1.0);
+            orderAmountSum += belegValue;
             // Rest-OP appears only in the block of a plain order payment (type 0) and only when
             // something is still open. It also lowers the OP total.
-            if (s.typeBuchung == 0 && num4.ToString("0.00") != "0,00" && num4 > 0.0)
+            if (s.typeBuchung == 0 && restBetrag.ToString("0.00") != "0,00" && restBetrag > 0.0)
             {
-                text += $"<tr><td class='noborder'></td><td class='noborder'></td><td class='noborder'></td><td>Rest-OP</td><td class='col-right'>{(num4 * -1.0).ToString("0.00")}</td><td></td><td class='col-right'></td><td class='col-right'></td><td></td></tr>";
-                orderAmountSum -= num4;
+                html += $"<tr><td class='noborder'></td><td class='noborder'></td><td class='noborder'></td><td>Rest-OP</td><td class='col-right'>{(restBetrag * -1.0).ToString("0.00")}</td><td></td><td class='col-right'></td><td class='col-right'></td><td></td></tr>";
+                orderAmountSum -= restBetrag;
             }
-            return text;
+            return html;
         }
 
         public string BodyContent()
@@ -710,26 +710,26 @@ namespace PriveRel
             differenzvalue = 0.0;
             skontovalue = 0.0;
             restOP = 0.0;
-            double num = double.Parse(lbl_startsaldo.Text);
-            string text = "";
-            string text2 = "<p>&nbsp;</p>";
-            string text3 = "<style type='text/css'>.col-right{ text-align:right;}.border tr td {     border:1px solid black;font-size:8pt;    padding-left:5px;padding-right:5px;padding-top:3px;padding-bottom:3px;  }.font10 { font-size:10pt;} .ptop15 { padding-top:15px;}.noborder {border:0 !important;} </style>";
-            string text4 = "";
-            text4 += getHead("Buchungsliste");
-            double num2 = 0.0;
+            double startSaldo = double.Parse(lbl_startsaldo.Text);
+            string abstimmungHtml = "";
+            string spacerHtml = "<p>&nbsp;</p>";
+            string styleHtml = "<style type='text/css'>.col-right{ text-align:right;}.border tr td {     border:1px solid black;font-size:8pt;    padding-left:5px;padding-right:5px;padding-top:3px;padding-bottom:3px;  }.font10 { font-size:10pt;} .ptop15 { padding-top:15px;}.noborder {border:0 !important;} </style>";
+            string buchungslisteHtml = "";
+            buchungslisteHtml += getHead("Buchungsliste");
+            double opBetragSum = 0.0;
             double num3 = 0.0;
-            double num4 = 0.0;
-            double num5 = 0.0;
-            text4 = text4 + text2 + "<table cellpadding='2' cellspacing='0' width='100%' class='border font10 ptop15'>";
-            text4 += "<tr><td>KundenNr</td><td>Name</td><td>BelegNr</td><td>BelegDat.</td><td>OP-Betrag</td><td>Bank</td><td>Skonto</td><td>Differenz</td><td>Konto</td></tr>";
-            double num6 = 0.0;
-            double num7 = 0.0;
-            foreach (BetterListViewItem item in betterListView1.Items)
+            double bankPositiveSum = 0.0;
+            double bankNegativeSum = 0.0;
+            buchungslisteHtml = buchungslisteHtml + spacerHtml + "<table cellpadding='2' cellspacing='0' width='100%' class='border font10 ptop15'>";
+            buchungslisteHtml += "<tr><td>KundenNr</td><td>Name</td><td>BelegNr</td><td>BelegDat.</td><td>OP-Betrag</td><td>Bank</td><td>Skonto</td><td>Differenz</td><td>Konto</td></tr>";
+            double unprocessedSum = 0.0;
+            double nonOrderDifferenz = 0.0;
+            foreach (BetterListViewItem listItem in betterListView1.Items)
             {
-                pdfRow pdfRow = (pdfRow)item.Tag;
+                pdfRow pdfRow = (pdfRow)listItem.Tag;
                 try
                 {
-                    num2 = num2 + pdfRow.belegValue - pdfRow.gutschriftvalue;
+                    opBetragSum = opBetragSum + pdfRow.belegValue - pdfRow.gutschriftvalue;
                 }
                 catch
                 {
@@ -744,136 +744,136 @@ namespace PriveRel
                     {
                         if (value > 0.0)
                         {
-                            num4 += value;
+                            bankPositiveSum += value;
                         }
                         else if (value < 0.0)
                         {
-                            num5 += value;
+                            bankNegativeSum += value;
                         }
                     }
                     else if (pdfRow.typeBuchung != 2 && pdfRow.typeBuchung != 9)
                     {
-                        num7 += value;
+                        nonOrderDifferenz += value;
                     }
                 }
                 catch
                 {
                 }
-                num3 += num4 + num5;
+                num3 += bankPositiveSum + bankNegativeSum;
                 if (pdfRow.row.IsNull("typeBuchung") || pdfRow.row["typeBuchung"].ToString() == "0")
                 {
                     // Only rows with no type or type 0 start an order block. Skonto, refund and
                     // other typed rows are printed inside the block of their order by
                     // getPaymentDetail.
-                    text4 += getPaymentDetail(pdfRow, pdfRow.row);
+                    buchungslisteHtml += getPaymentDetail(pdfRow, pdfRow.row);
                 }
             }
-            // Differenz total = non-order rows (num7) plus the differences collected per order in
+            // Differenz total = non-order rows (nonOrderDifferenz) plus the differences collected per order in
             // getPaymentDetail.
-            text4 = text4 + "<tr><td></td><td></td><td></td><td>Gesamt</td><td class='col-right'>" + orderAmountSum.ToString("F2") + "</td><td  class='col-right'>" + (num4 + num5).ToString("0.00") + "</td><td class='col-right'>" + skontovalue.ToString("F2") + "</td><td class='col-right'>" + (num7 + differenzvalue).ToString("F2") + "</td><td></td></tr>";
-            text4 += "</table>";
-            text += getHead("Abstimmungsbeleg");
-            text = text + text2 + "<table><tr><td width='100px'></td><td width='400px'><table style='left:150px' class='border ptop15' cellpadding='2' cellspacing='0'> <tr><td style='border:1px solid black'>Bezeichnung</td><td style='border:1px solid black'>Konto</td><td style='border:1px solid black'>Eingang</td><td style='border:1px solid black'>Ausgang</td> </tr>";
+            buchungslisteHtml = buchungslisteHtml + "<tr><td></td><td></td><td></td><td>Gesamt</td><td class='col-right'>" + orderAmountSum.ToString("F2") + "</td><td  class='col-right'>" + (bankPositiveSum + bankNegativeSum).ToString("0.00") + "</td><td class='col-right'>" + skontovalue.ToString("F2") + "</td><td class='col-right'>" + (nonOrderDifferenz + differenzvalue).ToString("F2") + "</td><td></td></tr>";
+            buchungslisteHtml += "</table>";
+            abstimmungHtml += getHead("Abstimmungsbeleg");
+            abstimmungHtml = abstimmungHtml + spacerHtml + "<table><tr><td width='100px'></td><td width='400px'><table style='left:150px' class='border ptop15' cellpadding='2' cellspacing='0'> <tr><td style='border:1px solid black'>Bezeichnung</td><td style='border:1px solid black'>Konto</td><td style='border:1px solid black'>Eingang</td><td style='border:1px solid black'>Ausgang</td> </tr>";
             // One summary line per distinct pair of SKR and invoice year, sorted by SKR. The same
             // account therefore shows up more than once when its payments span several invoice
             // years.
-            List<SkrYearKey<string, string>> list = pdfRows.Select((pdfRow x) => new SkrYearKey<string, string>(x.SKR, x.rechnungsJahr)).Distinct().OrderBy((SkrYearKey<string, string> x) => x.SKR)
+            List<SkrYearKey<string, string>> skrYearKeys = pdfRows.Select((pdfRow x) => new SkrYearKey<string, string>(x.SKR, x.rechnungsJahr)).Distinct().OrderBy((SkrYearKey<string, string> x) => x.SKR)
                 .ToList();
-            double num8 = 0.0;
-            double num9 = 0.0;
-            foreach (SkrYearKey<string, string> item2 in list)
+            double summeAusgang = 0.0;
+            double summeEingang = 0.0;
+            foreach (SkrYearKey<string, string> skrYearKey in skrYearKeys)
             {
-                double num10 = 0.0;
-                double num11 = 0.0;
-                double num12 = 0.0;
-                pdfRow pdfRow2 = null;
-                foreach (pdfRow item3 in pdfRows.FindAll((pdfRow x) => x.SKR == item2.SKR && x.rechnungsJahr == item2.rechnungsJahr))
+                double ausgang = 0.0;
+                double eingang = 0.0;
+                double steuererstattung = 0.0;
+                pdfRow lastGroupRow = null;
+                foreach (pdfRow groupRow in pdfRows.FindAll((pdfRow x) => x.SKR == skrYearKey.SKR && x.rechnungsJahr == skrYearKey.rechnungsJahr))
                 {
                     // Ausgang sums are negative. Skonto and tax refund rows are added with flipped
                     // sign, and negative amounts are added as they are. Positive amounts go to
                     // Eingang.
-                    if (item3.typeBuchung == 2)
+                    if (groupRow.typeBuchung == 2)
                     {
-                        num10 += item3.value * -1.0;
+                        ausgang += groupRow.value * -1.0;
                     }
-                    else if (item3.typeBuchung == 9)
+                    else if (groupRow.typeBuchung == 9)
                     {
-                        num12 += item3.value;
-                        num10 += item3.value * -1.0;
+                        steuererstattung += groupRow.value;
+                        ausgang += groupRow.value * -1.0;
                     }
-                    else if (item3.value > 0.0)
+                    else if (groupRow.value > 0.0)
                     {
-                        if (item3.typeBuchung == 0)
+                        if (groupRow.typeBuchung == 0)
                         {
-                            bool flag = false;
+                            bool takeBelegValue = false;
                             // Eingang takes the full invoice amount in two cases: payment plus
                             // skonto equals the invoice, or it falls short but the order has a
                             // credit without invoice. The skonto row then shows as outgoing.
                             // Example: invoice 100, paid 98, skonto 2 gives Eingang 100 and
                             // Ausgang -2, so the net 98 matches the bank.
-                            if (item3.skontovalue > 0.0)
+                            if (groupRow.skontovalue > 0.0)
                             {
-                                if (item3.value + item3.skontovalue < item3.belegValue)
+                                if (groupRow.value + groupRow.skontovalue < groupRow.belegValue)
                                 {
-                                    if (pdfRows.FindAll((pdfRow x) => x.kBestellung == item3.kBestellung && x.typeBuchung == typeBuchungGSOhneRechnung).Count > 0)
+                                    if (pdfRows.FindAll((pdfRow x) => x.kBestellung == groupRow.kBestellung && x.typeBuchung == typeBuchungGSOhneRechnung).Count > 0)
                                     {
-                                        flag = true;
+                                        takeBelegValue = true;
                                     }
                                 }
-                                else if (item3.value + item3.skontovalue == item3.belegValue)
+                                else if (groupRow.value + groupRow.skontovalue == groupRow.belegValue)
                                 {
-                                    flag = true;
+                                    takeBelegValue = true;
                                 }
                             }
-                            if (flag)
+                            if (takeBelegValue)
                             {
-                                num11 += item3.belegValue;
+                                eingang += groupRow.belegValue;
                             }
                             else
                             {
                                 // Otherwise Eingang takes the payment plus any skonto recorded on
                                 // the same row.
-                                num11 += item3.value;
-                                if (item3.skontovalue > 0.0)
+                                eingang += groupRow.value;
+                                if (groupRow.skontovalue > 0.0)
                                 {
-                                    num11 += item3.skontovalue;
+                                    eingang += groupRow.skontovalue;
                                 }
                             }
                         }
                         else
                         {
-                            num11 += item3.value;
+                            eingang += groupRow.value;
                         }
                     }
-                    else if (item3.value < 0.0)
+                    else if (groupRow.value < 0.0)
                     {
-                        num10 += item3.value;
+                        ausgang += groupRow.value;
                     }
-                    pdfRow2 = item3;
+                    lastGroupRow = groupRow;
                 }
-                if (pdfRow2 != null)
+                if (lastGroupRow != null)
                 {
-                    num8 += num10;
-                    num9 += num11;
-                    if (pdfRow2.SKR == "!REMOVE!")
+                    summeAusgang += ausgang;
+                    summeEingang += eingang;
+                    if (lastGroupRow.SKR == "!REMOVE!")
                     {
-                        num6 += num10 + num11;
+                        unprocessedSum += ausgang + eingang;
                     }
                     // "!REMOVE!" marks unprocessed payments. It is blanked in the account column,
                     // but it still keeps those rows in a group of their own.
-                    text = text + "<tr><td style='border:1px solid black'>" + getArtZahlung(pdfRow2.row) + "</td><td>" + pdfRow2.SKR.Replace("!REMOVE!", "") + "</td><td class='col-right' style='border:1px solid black'>" + num11.ToString("0.00") + "</td><td class='col-right' style='border:1px solid black'>" + num10.ToString("0.00") + "</td></tr>";
+                    abstimmungHtml = abstimmungHtml + "<tr><td style='border:1px solid black'>" + getArtZahlung(lastGroupRow.row) + "</td><td>" + lastGroupRow.SKR.Replace("!REMOVE!", "") + "</td><td class='col-right' style='border:1px solid black'>" + eingang.ToString("0.00") + "</td><td class='col-right' style='border:1px solid black'>" + ausgang.ToString("0.00") + "</td></tr>";
                 }
             }
-            text = text + "<tr><td style='border:1px solid black'>Gesamt</td><td></td><td  class='col-right' style='border:1px solid black'>" + num9.ToString("0.00") + "</td><td   class='col-right' style='border:1px solid black'>" + num8.ToString("0.00") + "</td></tr>";
+            abstimmungHtml = abstimmungHtml + "<tr><td style='border:1px solid black'>Gesamt</td><td></td><td  class='col-right' style='border:1px solid black'>" + summeEingang.ToString("0.00") + "</td><td   class='col-right' style='border:1px solid black'>" + summeAusgang.ToString("0.00") + "</td></tr>";
             // Expected end balance = start + Eingang + Ausgang, with Ausgang negative.
             // Kontrollsumme is the stored end balance minus this. Example: start 1000, in 500, out
             // -200, stored end 1300 gives 0.00.
-            double num13 = num + (num9 + num8);
-            text = text + "</table></td></tr></table><table><tr><td width='200px'></td><td><p><table style='padding-left:300px;font-size:10pt'><tr><td><b>Anfangssaldo</b></td><td class='col-right'><b>" + lbl_startsaldo.Text + "</b></td> </tr> <tr><td>Summe Eingang</td> <td class='col-right'>" + num9.ToString("F2") + "</td> </tr><tr> <td>Summe Ausgang</td> <td class='col-right'>" + num8.ToString("F2") + "</td> </tr> <tr> <td><b>Endsaldo</b></td>  <td class='col-right'><b>" + endSaldo.ToString("F2") + "</b></td></tr> <tr> <td>Kontrollsumme</td><td class='col-right'>" + (endSaldo - num13).ToString("F2") + "</td></tr></table></p></td></tr></table>";
-            text += "<div style=\"page-break-before:always\">&nbsp;</div>";
+            double expectedEndSaldo = startSaldo + (summeEingang + summeAusgang);
+            abstimmungHtml = abstimmungHtml + "</table></td></tr></table><table><tr><td width='200px'></td><td><p><table style='padding-left:300px;font-size:10pt'><tr><td><b>Anfangssaldo</b></td><td class='col-right'><b>" + lbl_startsaldo.Text + "</b></td> </tr> <tr><td>Summe Eingang</td> <td class='col-right'>" + summeEingang.ToString("F2") + "</td> </tr><tr> <td>Summe Ausgang</td> <td class='col-right'>" + summeAusgang.ToString("F2") + "</td> </tr> <tr> <td><b>Endsaldo</b></td>  <td class='col-right'><b>" + endSaldo.ToString("F2") + "</b></td></tr> <tr> <td>Kontrollsumme</td><td class='col-right'>" + (endSaldo - expectedEndSaldo).ToString("F2") + "</td></tr></table></p></td></tr></table>";
+            abstimmungHtml += "<div style=\"page-break-before:always\">&nbsp;</div>";
             // The output order is styles, reconciliation sheet, page break, then the booking list,
             // even though the list is built first.
-            return text3 + text + text4;
+            return styleHtml + abstimmungHtml + buchungslisteHtml;
         }
 
         public static string getPDFHeader(int pagenumber)
@@ -927,14 +927,14 @@ namespace PriveRel
                     using (PdfWriter pdfWriter = PdfWriter.GetInstance(document, memoryStream))
                     {
                         document.Open();
-                        HtmlElementHandler elementHandler = new HtmlElementHandler();
-                        HtmlElementHandler elementHandler2 = new HtmlElementHandler();
-                        XMLWorkerHelper.GetInstance().ParseXHtml(elementHandler, new StringReader(headerHtml.Replace("$###$", document.PageNumber.ToString())));
-                        XMLWorkerHelper.GetInstance().ParseXHtml(elementHandler2, new StringReader(footerHtml.Replace("$###$", document.PageNumber.ToString())));
-                        pdfWriter.PageEvent = new HeaderFooter(elementHandler.GetElements(), elementHandler2.GetElements());
-                        using (StringReader r = new StringReader(contentsHtml))
+                        HtmlElementHandler headerHandler = new HtmlElementHandler();
+                        HtmlElementHandler footerHandler = new HtmlElementHandler();
+                        XMLWorkerHelper.GetInstance().ParseXHtml(headerHandler, new StringReader(headerHtml.Replace("$###$", document.PageNumber.ToString())));
+                        XMLWorkerHelper.GetInstance().ParseXHtml(footerHandler, new StringReader(footerHtml.Replace("$###$", document.PageNumber.ToString())));
+                        pdfWriter.PageEvent = new HeaderFooter(headerHandler.GetElements(), footerHandler.GetElements());
+                        using (StringReader contentReader = new StringReader(contentsHtml))
                         {
-                            XMLWorkerHelper.GetInstance().ParseXHtml(pdfWriter, document, r);
+                            XMLWorkerHelper.GetInstance().ParseXHtml(pdfWriter, document, contentReader);
                         }
                         document.Close();
                     }
@@ -945,15 +945,15 @@ namespace PriveRel
 
         private double getOverAllPost(string kbestellung, string kUmsatz)
         {
-            double num = 0.0;
+            double betragSum = 0.0;
             foreach (DataRow row in exportResultSet.Rows)
             {
                 if (row["kBestellung"].ToString() == kbestellung && kUmsatz == row["kUmsatz"].ToString())
                 {
-                    num += double.Parse(row["buchungsBetrag"].ToString());
+                    betragSum += double.Parse(row["buchungsBetrag"].ToString());
                 }
             }
-            return num;
+            return betragSum;
         }
     }
 }
