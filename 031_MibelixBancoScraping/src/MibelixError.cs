@@ -44,7 +44,7 @@ namespace Mibelix.Banco.Scraping
             Log.WriteValue("URL", "\"" + scraping._RootUrl + "\"");
 
             // Username
-            String text = scraping.Zugang.Username;
+            String maskedValue = scraping.Zugang.Username;
             try
             {
                 if (scraping.Zugang.Username.Length > 5)
@@ -52,57 +52,57 @@ namespace Mibelix.Banco.Scraping
                     // Keeps the leading characters and stars the last five, e.g. "maxmuster1" (10)
                     // becomes "maxmu*****". A null name throws and the catch skips the Username
                     // line.
-                    text = text.Substring(0, text.Length - 5) + new String('*', text.Length - 5);
+                    maskedValue = maskedValue.Substring(0, maskedValue.Length - 5) + new String('*', maskedValue.Length - 5);
                 }
                 else
                 {
-                    text = new String('*', text.Length);
+                    maskedValue = new String('*', maskedValue.Length);
                 }
-                Log.WriteValue("Username", "\"" + text + "\"");
+                Log.WriteValue("Username", "\"" + maskedValue + "\"");
             }
             catch { }
 
             // AccountNr
-            text = scraping.Zugang.AccountNr;
+            maskedValue = scraping.Zugang.AccountNr;
             try
             {
                 if (scraping.Zugang.AccountNr.Length > 8)
                 {
                     // Shows the first and last four digits, e.g. "1234567890" (10) becomes
                     // "1234**7890".
-                    text = text.Substring(0, 4) + new String('*', text.Length - 8) + text.Substring(text.Length - 4);
+                    maskedValue = maskedValue.Substring(0, 4) + new String('*', maskedValue.Length - 8) + maskedValue.Substring(maskedValue.Length - 4);
                 }
                 else if (scraping.Zugang.AccountNr.Length > 5)
                 {
                     // For 6 to 8 digits only the first four stay visible, e.g. "1234567" becomes
                     // "1234***".
-                    text = text.Substring(0, 4) + new String('*', text.Length - 4);
+                    maskedValue = maskedValue.Substring(0, 4) + new String('*', maskedValue.Length - 4);
                 }
                 else
                 {
-                    text = new String('*', text.Length);
+                    maskedValue = new String('*', maskedValue.Length);
                 }
-                Log.WriteValue("Kontonummer", "\"" + text + "\"");
+                Log.WriteValue("Kontonummer", "\"" + maskedValue + "\"");
             }
             catch { }
 
             // SubAccountNr
-            text = scraping.Zugang.SubAccountNr;
+            maskedValue = scraping.Zugang.SubAccountNr;
             try
             {
                 if (scraping.Zugang.SubAccountNr.Length > 4)
                 {
                     // Masks all but the last four, e.g. "123456" becomes "xx3456".
-                    text = new String('x', text.Length - 4) + text.Substring(text.Length - 4);
+                    maskedValue = new String('x', maskedValue.Length - 4) + maskedValue.Substring(maskedValue.Length - 4);
                 }
                 else
                 {
                     // With 1 to 4 characters the last one stays visible, e.g. "123" becomes "xx3".
                     // An empty value throws, since the length minus one is negative, and the line
                     // is skipped.
-                    text = new String('x', text.Length - 1) + text.Substring(text.Length - 1);
+                    maskedValue = new String('x', maskedValue.Length - 1) + maskedValue.Substring(maskedValue.Length - 1);
                 }
-                Log.WriteValue("Unterkontonummer", "\"" + text + "\"");
+                Log.WriteValue("Unterkontonummer", "\"" + maskedValue + "\"");
             }
             catch { }
             // Written outside any try, so a null scraping or Zugang would have thrown at the BLZ

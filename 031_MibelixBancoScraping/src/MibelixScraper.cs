@@ -179,18 +179,18 @@ namespace Mibelix.Banco.Scraping
                                 string maxPages = hashtable["maxPages"];
                                 System.Text.RegularExpressions.Regex regexMaxPage = new System.Text.RegularExpressions.Regex(maxPages);
                                 System.Text.RegularExpressions.Match matchMaxpage = regexMaxPage.Match(this._myBrowser.CurrentHtml);
-                                string str4 = "";
+                                string maxPageText = "";
                                 if (matchMaxpage.Success)
                                 {
-                                    str4 = matchMaxpage.Value;
+                                    maxPageText = matchMaxpage.Value;
                                     // The maxPages regex match is expected to contain "name =
                                     // number". Spaces are removed and the part after the first "="
                                     // is read as the page count. For example "pages = 12" becomes
                                     // "pages=12", then 12. A match without "=" leaves maxPage
                                     // unchanged.
-                                    if (str4.Contains("="))
+                                    if (maxPageText.Contains("="))
                                     {
-                                        string s = str4.Replace(" ", "");
+                                        string s = maxPageText.Replace(" ", "");
                                         int idx = s.IndexOf("=");
                                         idx++;
                                         s = s.Substring(idx, s.Length - idx);
@@ -199,24 +199,24 @@ namespace Mibelix.Banco.Scraping
                                 }
                                 if (this.startPage < this.maxPage)
                                 {
-                                    bool flag2 = true;
+                                    bool loadNextPage = true;
                                     // With a start date, transactions on or before that date are
                                     // dropped. Any such row also ends paging, because older pages
                                     // would only hold older bookings.
                                     if (!string.IsNullOrEmpty(VonDatum))
                                     {
-                                        string str5;
+                                        string vonDatumText;
                                         DateTime time;
                                         List<Umsatz> list = new List<Umsatz>();
                                         time = Convert.ToDateTime(VonDatum);
-                                        str5 = time.ToString("yyyyMMdd");
+                                        vonDatumText = time.ToString("yyyyMMdd");
 
                                         foreach (Umsatz ums in Umsaetze)
                                         {
                                             // Both dates are compared as yyyyMMdd numbers. For
                                             // example 20240315 > 20240301 keeps the row, and a row
                                             // dated exactly on VonDatum is dropped.
-                                            if (Convert.ToInt64(ums.Buchungsdatum) > Convert.ToInt64(str5))
+                                            if (Convert.ToInt64(ums.Buchungsdatum) > Convert.ToInt64(vonDatumText))
                                             {
                                                 list.Add(ums);
                                             }
@@ -225,12 +225,12 @@ namespace Mibelix.Banco.Scraping
                                                 // Pushing startPage past maxPage keeps the check
                                                 // above from paging again on a later pass.
                                                 this.startPage = this.maxPage + 1;
-                                                flag2 = false;
+                                                loadNextPage = false;
                                             }
                                         }
                                         Umsaetze = list;
                                     }
-                                    if (flag2)
+                                    if (loadNextPage)
                                     {
                                         // Moves to the next page by raising the start row by one
                                         // page size and submitting the page's own form. For
