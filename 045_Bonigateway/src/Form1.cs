@@ -208,10 +208,10 @@ namespace Bonigateway
                                     dbo.tkunde
                                 where
                                     cKundenNr = '{customerId.Replace("'", "''")}'";
-                            var dt3 = DbConn.getSQLResults(sql);
+                            var birthdayTable = DbConn.getSQLResults(sql);
 
-                            if (dt3.Rows.Count > 0)
-                                geb = dt3.Rows[0]["geb"].ToString();
+                            if (birthdayTable.Rows.Count > 0)
+                                geb = birthdayTable.Rows[0]["geb"].ToString();
                         }
 
                     AppendDataCurrentForm(lastName, firstName, company, address, postalCode, city, geb, order);

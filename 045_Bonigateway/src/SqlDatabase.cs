@@ -26,46 +26,46 @@ namespace Bonigateway
 
         public string getSingleSQLResult(string query)
         {
-            string str1 = "";
+            string result = "";
             try
             {
-                using (SqlConnection sqlConnection1 = new SqlConnection(stringbuilder()))
+                using (SqlConnection sqlConnection = new SqlConnection(stringbuilder()))
                 {
-                SqlCommand sqlCommand1 = new SqlCommand();
-                sqlCommand1.CommandText = query;
-                sqlCommand1.CommandType = CommandType.Text;
-                sqlCommand1.Connection = sqlConnection1;
-                sqlConnection1.Open();
+                SqlCommand sqlCommand = new SqlCommand();
+                sqlCommand.CommandText = query;
+                sqlCommand.CommandType = CommandType.Text;
+                sqlCommand.Connection = sqlConnection;
+                sqlConnection.Open();
 
                 // ExecuteScalar gives null when there is no row, and the resulting exception is
                 // swallowed, so an empty string means no row, a NULL value or a failed query
                 // alike.
-                str1 = sqlCommand1.ExecuteScalar().ToString();
-                sqlConnection1.Close();
+                result = sqlCommand.ExecuteScalar().ToString();
+                sqlConnection.Close();
                 }
             }
             catch (Exception) { }
-            return str1;
+            return result;
         }
 
         public DataTable getSQLResults(string query, bool openDebug = false)
         {
             DataTable dataTable = new DataTable();
-            SqlConnection sqlConnection1 = new SqlConnection(stringbuilder());
+            SqlConnection sqlConnection = new SqlConnection(stringbuilder());
             try
             {
-                SqlCommand sqlCommand1 = new SqlCommand();
+                SqlCommand sqlCommand = new SqlCommand();
 
-                sqlConnection1.Open();
+                sqlConnection.Open();
 
-                sqlCommand1.CommandText = query;
-                sqlCommand1.CommandType = CommandType.Text;
-                sqlCommand1.Connection = sqlConnection1;
+                sqlCommand.CommandText = query;
+                sqlCommand.CommandType = CommandType.Text;
+                sqlCommand.Connection = sqlConnection;
                
-                SqlDataReader sqlDataReader1 = sqlCommand1.ExecuteReader();
+                SqlDataReader sqlDataReader = sqlCommand.ExecuteReader();
                 // Load reads the reader to the end, building the columns from the result schema.
-                dataTable.Load(sqlDataReader1);
-                sqlDataReader1.Close();
+                dataTable.Load(sqlDataReader);
+                sqlDataReader.Close();
             }
             catch (Exception ex)
             {
@@ -74,7 +74,7 @@ namespace Bonigateway
             }
             // This runs after the catch, so the connection is closed whether or not the query
             // failed.
-            sqlConnection1.Close();
+            sqlConnection.Close();
             return dataTable;
         }
     }
