@@ -774,10 +774,10 @@ namespace Mibelix.Banco.Print.Drawing
         internal int MeasureHeader(HeaderObject header)
         {
             Design.Style box = Design.GetStyle("header" + header.Style.ToString());
-            Design.Font text1 = box.GetFont(1);
-            Design.Font text2 = box.GetFont(2) ?? text1;
-            int headerheight1 = DrawBase.MeasureFontHeight(text1.Style);
-            int headerheight2 = DrawBase.MeasureFontHeight(text2.Style);
+            Design.Font font1 = box.GetFont(1);
+            Design.Font font2 = box.GetFont(2) ?? font1;
+            int headerheight1 = DrawBase.MeasureFontHeight(font1.Style);
+            int headerheight2 = DrawBase.MeasureFontHeight(font2.Style);
 
             // The header band is 25% taller than the larger of its two fonts. For example, 16 and
             // 20 give a height of 25.
@@ -798,25 +798,25 @@ namespace Mibelix.Banco.Print.Drawing
         {
             Design.Style box = Design.GetStyle("header" + header.Style.ToString());
 
-            Design.Font text1 = box.GetFont(1);
-            Design.Font text2 = box.GetFont(2);
+            Design.Font font1 = box.GetFont(1);
+            Design.Font font2 = box.GetFont(2);
 
-            if (text2 == null)
-                text2 = text1;
+            if (font2 == null)
+                font2 = font1;
 
             int headerheight = MeasureHeader(header);
 
             Color bcolor = box.Backcolor;
-            Color c1 = text1.Color;
-            Color c2 = text2.Color;
+            Color c1 = font1.Color;
+            Color c2 = font2.Color;
             // The band spans the full page width. Text is drawn left-aligned and Text2
             // right-aligned in the same rectangle.
             Rectangle cellRect = new Rectangle(0, y, PageWidth, headerheight);
             DrawFilledRectangle(cellRect, bcolor, 1, bcolor);
-            DrawAlignedText(cellRect, header.Text, text1.Style,
+            DrawAlignedText(cellRect, header.Text, font1.Style,
                 new SolidBrush(c1), eHorizontalAlignment.Left, eVerticalAlignment.Center);
             if (header.Text2 != null)
-                DrawAlignedText(cellRect, header.Text2, text2.Style,
+                DrawAlignedText(cellRect, header.Text2, font2.Style,
                         new SolidBrush(c2), eHorizontalAlignment.Right, eVerticalAlignment.Center);
             return headerheight;
         }
