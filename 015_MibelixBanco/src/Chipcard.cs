@@ -97,31 +97,31 @@ namespace Mibelix.Banco
             /// </summary>
             public static string CompLuhn(string input, int version)
             {
-                int num = 0;
+                int sum = 0;
                 for (int i = 0; i < input.Length; i++)
                 {
                     if ((i % 2) != 0)
                     {
-                        num += SumOfDigits(2 * HexToInt(input.Substring(i, (i + 1) - i)));
+                        sum += SumOfDigits(2 * HexToInt(input.Substring(i, (i + 1) - i)));
                         continue;
                     }
                     if (version == 1)
                     {
-                        num += HexToInt(input.Substring(i, (i + 1) - i));
+                        sum += HexToInt(input.Substring(i, (i + 1) - i));
                         continue;
                     }
                     else
                     {
-                        num += SumOfDigits(HexToInt(input.Substring(i, (i + 1) - i)));
+                        sum += SumOfDigits(HexToInt(input.Substring(i, (i + 1) - i)));
                     }
                 }
                 // A sum already divisible by ten gives 0, not 10.
-                num %= 10;
-                if (num != 0)
+                sum %= 10;
+                if (sum != 0)
                 {
-                    num = 10 - num;
+                    sum = 10 - sum;
                 }
-                return IntToHex(num);
+                return IntToHex(sum);
             }
 
             public static string CompLuhn(string input)
@@ -134,13 +134,13 @@ namespace Mibelix.Banco
             /// </summary>
             public static string CompXor(string input)
             {
-                int num = 0;
+                int xor = 0;
                 int length = input.Length;
                 for (int i = 0; i < length; i++)
                 {
-                    num ^= Convert.ToInt32(input.Substring(i, (i + 1) - i), 0x10);
+                    xor ^= Convert.ToInt32(input.Substring(i, (i + 1) - i), 0x10);
                 }
-                return IntToHex(num);
+                return IntToHex(xor);
             }
 
             /// <summary>
