@@ -56,6 +56,12 @@ namespace RenlaZo.Tests
                 "030 1", "", "erika@example.org", "", "", "", "0", "", "N", "4711", betrag, kDetail, nr2, "" };
         }
 
+        // The server thread adds batches while a test reads them, so tests read a copy.
+        private static string[] Gesendet()
+        {
+            lock (sql.Batches) return sql.Batches.ToArray();
+        }
+
         private static Tuple<string[], List<string[]>> tabelle(string[] spalten, params string[][] zeilen)
         {
             return Tuple.Create(spalten, zeilen.ToList());
@@ -163,11 +169,11 @@ namespace RenlaZo.Tests
             syncVorgang vorgang = new sync().doSynchRechnung(new syncVorgang { kRechnung = "4711", kFirma = "1", kMandant = "1" });
             Assert.False(vorgang.ergebnis.error.isError, vorgang.ergebnis.error.errMsg);
             Assert.Equal("Mahnung in weiterer Bearbeitung", vorgang.ergebnis.StatusText);
-            Assert.Contains(sql.Batches, b => b.Contains("UPDATE [dbo].[belmefenStatus]"));
+            Assert.Contains(Gesendet(), b => b.Contains("UPDATE [dbo].[belmefenStatus]"));
             userClass.clearLevel = 1;
             new sync().BereinigeErledigte();
             new sync().getSyncList();
-            Assert.DoesNotContain(sql.Batches, b => b.Contains("vopstatus")); // status table named as in FROM/JOIN
+            Assert.DoesNotContain(Gesendet(), b => b.Contains("vopstatus")); // status table named as in FROM/JOIN
         }
 
         [Fact]
