@@ -1279,6 +1279,8 @@ namespace Mibelix.Banco.Auswertung
             bool bRowAdded = false;
             int sRowCount = 0;
 
+            mKat = new MibelixKategorien(Global.gDB);
+
             Global.gAusw.Titel = "Empfänger - Buchungen im Detail";
 
             AddGridHeader(clsD);
@@ -1626,10 +1628,10 @@ namespace Mibelix.Banco.Auswertung
                     break;
                 default:
                     // Quarters start on the first of the start month, not on a calendar quarter
-                    // boundary. bis counts three months from vonStart itself, so a start of
-                    // 2023-02-15 gives 2023-02-01 to 2023-05-14.
+                    // boundary. bis counts three months from that first day, so a start of
+                    // 2023-02-15 gives 2023-02-01 to 2023-04-30.
                     von = new DateTime(vonStart.Year, vonStart.Month, 1);
-                    bis = vonStart.AddMonths(3).AddDays(-1);
+                    bis = von.AddMonths(3).AddDays(-1);
                     break;
             }
 

@@ -522,11 +522,13 @@ namespace Mibelix.Banco.Auswertung
 								";" + gLastBuchID + "\t" + sKey;
 							sData = sData + "\r\n" + sZusatz;
 							string s = "SELECT * FROM Daten";
-							// Start modes store a single row of type 2 and reuse it; other modes
-							// read the whole table, so an existing first row is overwritten and a
-							// new one is added only when the table is empty.
+							// Start modes store a single row of type 2 and reuse it; normal mode
+							// reads no row, so a new one is always added; other modes read the
+							// whole table and overwrite its first row.
 							if (gModus == eModus.modChangeStart || gModus == eModus.modStart)
 									s += " WHERE Typ = " + 2;
+							else if (gModus == eModus.modNormal)
+									s += " WHERE 1 = 0";
 							RecordSet rs = new RecordSet(s, gDB);
 							rs.MoveFirst();
 							if (rs.EOF)

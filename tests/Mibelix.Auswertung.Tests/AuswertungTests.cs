@@ -234,6 +234,49 @@ namespace Mibelix.Auswertung.Tests
         }
 
         [Fact]
+        public void EmpfaengerUmsaetzeShowsTheCategoryOfEachBooking()
+        {
+            Konto(1, "Giro", "0,00");
+            mDb.Execute("INSERT INTO Kategorien (ID, Kategorie, Parent, Einnahmen) VALUES (9, 'Miete', 0, 0)");
+            Umsatz(1, new DateTime(2024, 1, 3), "-700,00", "", 9, "Vermieter");
+            Zeitraum(Global.eVariante.EmpfängerUmsätze, 1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31));
+            Global.gAusw.AuswahlNamen = new List<string> { "Vermieter" };
+
+            Assert.True(Berechnung.DoAuswertung());
+
+            Assert.Equal("1|Miete|03.01.2024|Vermieter|V|-700", Zeilen(Global.gAusw.cData, 5)[1]);
+        }
+
+        [Fact]
+        public void QuarterFromMidMonthCountsEachBookingInOneColumn()
+        {
+            Konto(1, "Giro", "0,00");
+            Umsatz(1, new DateTime(2024, 5, 10), "100,00");
+            Zeitraum(Global.eVariante.EinAus, 3, new DateTime(2024, 2, 15), new DateTime(2024, 8, 31));
+
+            Assert.True(Berechnung.DoAuswertung());
+
+            Assert.Equal(new[] { 0.0, 100, 0, 100 }, new[] { Global.gAusw.Value(1, 1), Global.gAusw.Value(1, 2), Global.gAusw.Value(1, 3), Global.gAusw.Value(1, 4) });
+        }
+
+        [Fact]
+        public void NewEvaluationIsAddedBesideTheSavedOnes()
+        {
+            Konto(1, "Giro", "0,00");
+            Umsatz(1, new DateTime(2024, 1, 5), "100,00");
+            mDb.Execute("INSERT INTO Daten (ID, Typ, Titel) VALUES (1, 2, 'Start Auswertung'), (2, 1, 'Alt')");
+            Zeitraum(Global.eVariante.EinAus, 1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31));
+            Global.gAusw.Name = "Neu";
+            Assert.True(Berechnung.DoAuswertung());
+
+            Global.SaveAuswertung();
+
+            RecordSet rs = new RecordSet("SELECT * FROM Daten WHERE Typ = 1 AND Titel = 'Neu' AND ID = 3", mDb);
+            Assert.Equal(1, rs.RecordCount);
+            Assert.Equal(2, new RecordSet("SELECT * FROM Daten WHERE Titel <> 'Neu'", mDb).RecordCount);
+        }
+
+        [Fact]
         public void SavedEvaluationLoadsItsParametersAndGivesTheSameTable()
         {
             Konto(1, "Giro", "0,00");
