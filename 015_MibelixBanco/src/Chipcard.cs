@@ -161,15 +161,15 @@ namespace Mibelix.Banco
             }
 
             /// <summary>
-            /// Each character becomes its code in hex, and characters at 0x80 and above are left
-            /// out.
+            /// Each character becomes its ISO 8859-1 code in hex, so "Ä" gives "C4"; characters
+            /// above 0xFF are left out.
             /// </summary>
             public static string ToHex(string input)
             {
                 string str = "";
                 for (int i = 0; i < input.Length; i++)
                 {
-                    if (input[i] < 0x80)
+                    if (input[i] < 0x100)
                     {
                         str = str + IntToHex(input[i]);
                     }
@@ -345,13 +345,6 @@ namespace Mibelix.Banco
                     if (_bde3.Length == 0) { bde3 = ""; }
                     if (_bde3.Length == 0 && _bde2.Length == 0) { bde2 = ""; }
                     if (_bde3.Length == 0 && _bde2.Length == 0 && _bde1.Length == 0) { bde1 = ""; }
-
-                    // Reading Code replaces the fields with their encoded form. The getters then
-                    // return encoded elements, and another read encodes those again.
-                    _startCode = startCode;
-                    _bde1 = bde1;
-                    _bde2 = bde2;
-                    _bde3 = bde3;
 
                     string dataSection = startCode + bde1 + bde2 + bde3;
                     string length = Helper.IntToHex( ( dataSection.Length / 2 ) + 1, true );

@@ -34,7 +34,18 @@ namespace Mibelix.Chipcard.Tests
             // Luhn over "011234" + "100F": 0,1,1,2,3,4,1,0,0,F
             //  even (digit-sum): 0,1,3,1,0 -> 5 ; odd doubled: 1->2,2->4,4->8,0->0,F->3 -> 17 ; 22 -> 8
             // XOR over "0882011234" + "02100F" -> 0^8^8^2^0^1^1^2^3^4^0^2^1^0^0^F = B
-            Assert.Equal("088201123402100F8B", new OpticTanV4("1234", "100", "", "").Code);
+            var v4 = new OpticTanV4("1234", "100", "", "");
+            Assert.Equal("088201123402100F8B", v4.Code);
+            // a second read gives the same code, and the getters keep the plain elements
+            Assert.Equal("088201123402100F8B", v4.Code);
+            Assert.Equal("1234", v4.Startcode);
+        }
+
+        [Fact]
+        public void V3_UmlautInTextElement()
+        {
+            // BDE1 "\u00C4" -> "1" + "1" + "C4" (ISO 8859-1), so the data matches its length nibble
+            Assert.Equal("0602123411C438", new OpticTanV3("1234", "\u00C4", "", 3).Code);
         }
 
         [Fact]
