@@ -41,6 +41,7 @@ namespace Mibelix.Banco.Db
         private string mLastTable = "";
         private int mLastID = 0;
         private string sDBPath ;
+        private string sADOPassword = "";
         private string sSQLDBName;
         private bool bSQLCrypt = true;
         private eDBType dbType;
@@ -177,11 +178,12 @@ namespace Mibelix.Banco.Db
             else
             {
                     // For non-SQLite databases, an empty or whitespace-only password removes the
-                    // database password.
+                    // database password. The old password is the one the database was opened with.
+                    string sOld = (sADOPassword == "") ? "NULL" : "[" + sADOPassword + "]";
                     if (sPassword.Trim() == "")
-                        Execute("ALTER DATABASE PASSWORD NULL [DB_ADMIN_PASSWORD]");
+                        Execute("ALTER DATABASE PASSWORD NULL " + sOld);
                     else
-                        Execute("ALTER DATABASE PASSWORD [" + sPassword + "] [DB_ADMIN_PASSWORD]");
+                        Execute("ALTER DATABASE PASSWORD [" + sPassword + "] " + sOld);
                 }
             }
             catch
@@ -752,6 +754,7 @@ namespace Mibelix.Banco.Db
 
                 conado = new OleDbConnection(sConnect);
                 conado.Open();
+                sADOPassword = password;
                 sDBPath = db;
             }
             catch (Exception e)

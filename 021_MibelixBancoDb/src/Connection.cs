@@ -153,9 +153,10 @@ namespace Mibelix.Banco.Db
                 else
                 {
                     // For Access, an empty or whitespace-only password removes the database
-                    // password.
-                    if (sPassword.Trim() == "") Execute("ALTER DATABASE PASSWORD NULL [mario+luigi]"); else
-                        Execute("ALTER DATABASE PASSWORD [" + sPassword + "] [mario+luigi]");
+                    // password. The old password is the one the database was opened with.
+                    String sOld = (this.sPassword == "") ? "NULL" : "[" + this.sPassword + "]";
+                    if (sPassword.Trim() == "") Execute("ALTER DATABASE PASSWORD NULL " + sOld); else
+                        Execute("ALTER DATABASE PASSWORD [" + sPassword + "] " + sOld);
                 }
             }
             catch
@@ -310,6 +311,12 @@ namespace Mibelix.Banco.Db
             {
                 throw;
             }
+        }
+
+        public void RollbackTransRS()
+        {
+            if (mbisSQLite) { mTrans.Rollback(); mTrans.Dispose(); mTrans = null; }
+            else if (mTransADO != null) mTransADO.Rollback();
         }
 
         public void RollbackTrans()
@@ -581,6 +588,7 @@ namespace Mibelix.Banco.Db
 					+ ";Mode=Share Exclusive;Jet OLEDB:Database Password=" + password;
 				conado = new OleDbConnection(con);
 				conado.Open();
+				this.sPassword = password;
 				this.sDBPath = db;
 				this.bOpen = true;
 			}

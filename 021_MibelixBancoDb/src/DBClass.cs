@@ -175,7 +175,8 @@ namespace Mibelix.Banco.Db
                         sdaado.Update(dt);
                     }
                 }
-                dt.AcceptChanges();
+                if (bCommit)
+                    dt.AcceptChanges();
                 mList = dt.Rows;
             }
             catch (Exception ex)
@@ -197,17 +198,36 @@ namespace Mibelix.Banco.Db
 
         public void DeleteCommit()
         {
-            dt.AcceptChanges();
             if (mbisSQLite)
             {
+                // Open disposed its adapter, so the rows are written through a new one, as in Delete.
+                Connection conLite = new Connection();
+                if (Params.bBeginTrans)
+                {
+                    cmdlite = new SQLiteCommand(mSql, Params.mConn.consql);
+                }
+                else
+                {
+                    Params.WaitToOpenDB();
+                    conLite.Open(Params.DBPath, Params.Password);
+                    conLite.consql.Open();
+                    cmdlite = new SQLiteCommand(mSql, conLite.consql);
+                }
+                sdalite = new SQLiteDataAdapter(cmdlite);
                 SQLiteCommandBuilder builder = new SQLiteCommandBuilder(sdalite);
                 sdalite.Update(dt);
+                builder.Dispose();
+                sdalite.Dispose();
+                cmdlite.Dispose();
+                conLite.Close();
+                conLite.Dispose();
             }
             else
             {
                 OleDbCommandBuilder builder = new OleDbCommandBuilder(sdaado);
                 sdaado.Update(dt);
             }
+            dt.AcceptChanges();
             mList = dt.Rows;
             mPos = mList.Count - 1;
         }
@@ -901,7 +921,7 @@ namespace Mibelix.Banco.Db
                 sdalite.Dispose(); // 20.01.11
                 cmdlite.Dispose(); // 20.01.11
                 if (!Params.bBeginTrans)
-                    con.CommitTransRS();
+                    con.RollbackTransRS();
                 con.Close(); // 20.01.11
                 con.Dispose(); // 20.01.11
                 throw new Exception("MibelixRecordSet: UpdateSQLite" + Environment.NewLine + mSql + Environment.NewLine + ex.Message, ex);
