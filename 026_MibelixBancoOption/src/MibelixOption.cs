@@ -748,7 +748,7 @@ namespace Mibelix.Banco.Option
         }
     }
 
-    public static void ReadPathsIni(string PathsIni, string CurUser, string AllUser)
+    public static void ReadPathsIni(string PathsIni, ref string CurUser, ref string AllUser)
     {
         CurUser = clsINIFile.ReadIniValue(PathsIni, "Paths", "CurUser");
         AllUser = clsINIFile.ReadIniValue(PathsIni, "Paths", "AllUser");

@@ -107,6 +107,19 @@ namespace Mibelix.Option.Tests
         }
 
         [Fact]
+        public void PathsIniGivesBothPathsBack()
+        {
+            string file = Path.Combine(mDir, "Paths.ini");
+            File.WriteAllText(file, "[Paths]\r\nCurUser=C:\\Benutzer\r\nAllUser=C:\\Alle\r\n");
+            string cur = "", all = "";
+
+            MibelixOption.ReadPathsIni(file, ref cur, ref all);
+
+            Assert.Equal(@"C:\Benutzer", cur);
+            Assert.Equal(@"C:\Alle", all);
+        }
+
+        [Fact]
         public void FarbenAreReadPerTypeAndReference()
         {
             string db = Path.Combine(mDir, "HbDat001.alfdb7");
