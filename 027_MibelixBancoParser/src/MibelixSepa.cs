@@ -801,10 +801,9 @@ namespace Mibelix.Banco.Parser
                         )
                     );
                 string sMSGID = GetSEPAMessageID();
-                var doc = sepaDoc.Element(xNS + "pain.001.002.02");
+                var doc = sepaDoc.Root.Element(xNS + "pain.001.001.02");
                 GetSEPAHeader(doc, sMSGID, dTotal);
                 doc.Add(AddAuftrageber(sMSGID, dTotal));
-                sepaDoc.Root.Add(doc);
                 doc = doc.Element(xNS + "PmtInf");
                 for (int i = 0; i < iAnzahl; i++)
                 {
@@ -1042,7 +1041,7 @@ namespace Mibelix.Banco.Parser
                         )
                     );
                 string sMSGID = GetSEPAMessageID();
-                XElement xE = sepaDoc.Element(xNS + "pain.008.001.01");
+                XElement xE = sepaDoc.Root.Element(xNS + "pain.008.001.01");
                 GetSEPAHeader(xE, sMSGID, dTotal);
                 xE.Add(AddAuftrageberLast(sMSGID, dTotal));
                 xE = xE.Element(xNS + "PmtInf");
@@ -1083,7 +1082,7 @@ namespace Mibelix.Banco.Parser
                         )
                     );
                 string sMSGID = GetSEPAMessageID();
-                XElement xE = sepaDoc.Element(xNS + "pain.008.001.01");
+                XElement xE = sepaDoc.Root.Element(xNS + "pain.008.001.01");
                 GetSEPAHeader(xE, sMSGID, dTotal);
                 xE.Add(AddAuftrageberLast(sMSGID, dTotal));
                 xE = xE.Element(xNS + "PmtInf");

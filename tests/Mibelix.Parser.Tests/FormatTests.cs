@@ -243,6 +243,11 @@ namespace Mibelix.Parser.Tests
             xml = sepa.GenerateXML(MibelixSepa.mibelixXMLFormat.standard, MibelixSepa.mibelixXMLVersion.anlage_3_2_6);
             Assert.Contains("<Nm>Max Mueller</Nm>", xml);
             Assert.Contains("<Nm>Mueller   Soehne</Nm>", xml);
+
+            xml = sepa.GenerateXML(MibelixSepa.mibelixXMLFormat.standard, MibelixSepa.mibelixXMLVersion.anlage_3_2_4);
+            Assert.Contains("<Document xmlns=\"urn:swift:xsd:$pain.001.002.02\"", xml);
+            Assert.EndsWith("</CdtTrfTxInf></PmtInf></pain.001.001.02></Document>", xml);
+            Assert.Equal(2, new MibelixSepa(xml).Count);
         }
 
         [Fact]
@@ -265,6 +270,8 @@ namespace Mibelix.Parser.Tests
             b.SequenceTyp = a.SequenceTyp;
             sepa.Add(b);
 
+            foreach (MibelixSepa.mibelixXMLVersion v in new[] { MibelixSepa.mibelixXMLVersion.anlage_3_2_3, MibelixSepa.mibelixXMLVersion.anlage_3_2_4 })
+                Assert.Equal(2, new MibelixSepa(sepa.GenerateXML(MibelixSepa.mibelixXMLFormat.standard, v)).Count);
             string xml = sepa.GenerateXML(MibelixSepa.mibelixXMLFormat.standard, MibelixSepa.mibelixXMLVersion.anlage_3_3_0);
             Assert.Contains("<PmtMtd>DD</PmtMtd>", xml);
 
