@@ -381,9 +381,9 @@ namespace Mibelix.Banco.Export
 
                     // The stored setting may already be a full .mdb file path rather than a
                     // folder; only then is it used as is. The check runs after a backslash was
-                    // appended, so a stored file path now ends in "\".
-                    if (Global.gsPathImEx.Substring(Global.gsPathImEx.Length - 3) != ".mdb") Global.gDateiname = Global.gsPathImEx + "ADOExport.mdb";
-                    else Global.gDateiname = Global.gsPathImEx;
+                    // appended, so a stored file path now ends in "\", which is dropped again.
+                    if (!Global.gsPathImEx.EndsWith(".mdb\\")) Global.gDateiname = Global.gsPathImEx + "ADOExport.mdb";
+                    else Global.gDateiname = Global.gsPathImEx.TrimEnd('\\');
                     break;
 
                 case MibelixOption.mibelixSettings.Tab_Depot_Datei:
