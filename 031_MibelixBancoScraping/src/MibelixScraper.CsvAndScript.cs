@@ -140,7 +140,7 @@ namespace Mibelix.Banco.Scraping
                             { }
                             else
                             {
-                                asLine[3] = asLine[3] + " " + asLine[4].Replace(matchValue, "");
+                                asLine[3] = asLine[3] + " " + (matchDate.Success ? asLine[4].Replace(matchValue, "") : asLine[4]);
                             }
 
 

@@ -80,5 +80,25 @@ namespace Mibelix.ScrapingCsv.Tests
             // the downloaded CSV is removed once it is imported
             Assert.Empty(Directory.GetFiles(daten, "*.csv"));
         }
+
+        [Fact]
+        public void DoUmsaetze_AmexZeileOhneBuchungsdatumBleibtErhalten()
+        {
+            // BLZ 90002001: the fifth field holds "Buchungsdatum dd/mm/yyyy", on the second line it is empty
+            File.WriteAllText(Path.Combine(work, "amex.csv"), "\"05/03/2024\",\"Ref 1\",\"12,50\",\"Korn\",\"Buchungsdatum 06/03/2024\"\r\n"
+                + "\"07/03/2024\",\"Ref 2\",\"80,00\",\"Stadtwerke\",\"\"\r\n");
+            File.WriteAllText(Path.Combine(work, "konto.html"), "<html><body><a href=\"amex.csv\">CSV-Export</a></body></html>");
+            service.Store("90002001", Crypter.Encrypt("<htmlnodes url=\"" + Path.Combine(work, "konto.html") + "\" version=\"1\">"
+                + "<element elementType=\"a\" innertext=\"CSV-Export\" title=\"exportCsv\" /></htmlnodes>", null), 1);
+            var scraper = new MibelixScraper();
+            scraper.SetPaths(work, daten);
+            scraper.Zugang.BLZ = "90002001";
+            scraper.Zugang.AccountNr = "1234567890";
+
+            Assert.True(scraper.DoUmsaetze("20240301", "20240331"));
+
+            Assert.Equal(2, scraper.GetUmsatzCount());
+            Assert.Equal("-80,00", scraper.GetUmsatz(1).Betrag);
+        }
     }
 }
