@@ -63,6 +63,19 @@ namespace Mibelix.Reminder.Tests
         }
 
         [Fact]
+        public void LineWithoutUsername_IsReadWithEmptyName()
+        {
+            Ini("Vorlauf=0");
+            Dat("H;" + Tag(-1) + ";1;B;501;12",
+                "H;" + Tag(-2) + ";2;S;502;0;Schäfer");
+
+            var rem = new clsReminder();
+
+            Assert.Equal(new[] { 502, 501 }, rem.FaelligeAuftraege.Select(a => a.AuftrID));
+            Assert.Equal("", rem.FaelligeAuftraege[1].Username);
+        }
+
+        [Fact]
         public void RemoveAuftrag_WritesRemindDatBack_InAnsi()
         {
             Ini("Vorlauf=0");

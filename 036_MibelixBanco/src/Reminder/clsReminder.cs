@@ -218,7 +218,8 @@ namespace Mibelix.Banco.Reminder
             foreach (var zeile in lines)
             {
                 string[] teile = zeile.Split(new char[] { ';' });
-                // Lines with fewer fields are skipped without a message.
+                // Lines with fewer fields are skipped without a message; a line without the
+                // user name (six fields) is read with an empty one.
                 if (teile.Length > 5)
                 {
                     int userid = 0;
@@ -239,7 +240,7 @@ namespace Mibelix.Banco.Reminder
                         Typ = teile[POS_HTYP],
                         SubTyp = subtyp,
                         UserId = userid,
-                        Username = teile[POS_UNAM],
+                        Username = teile.Length > POS_UNAM ? teile[POS_UNAM] : "",
                         AuftrID = auftrid
 
                     };
