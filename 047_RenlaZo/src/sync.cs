@@ -300,17 +300,22 @@ namespace RenlaZo
                             {
                                 case "UPDATE":
                                     sqlStr += "use eazybusiness"
-                                    + " UPDATE  dbo.belmefenAuftragDetail SET dErstellt = CONVERT(datetime,'" + dErstellt + "',104), fwert = REPLACE('" + betrag + "',',','.') WHERE kMandant =" + kMandant + " AND kFirma = " + kFirma + " AND kRechnung = " + kRechnung + " AND cDetail = '" + cDetail + "' AND kDetail = " + kDetail;
+                                    + " UPDATE  dbo.belmefenAuftragDetail SET dErstellt = CONVERT(datetime,@dErstellt,104), fwert = REPLACE(@betrag,',','.') WHERE kMandant =" + kMandant + " AND kFirma = " + kFirma + " AND kRechnung = " + kRechnung + " AND cDetail = @cDetail AND kDetail = " + kDetail;
                                     break;
                                 case "INSERT":
                                     sqlStr += "use eazybusiness"
-                                   + " INSERT INTO dbo.belmefenAuftragDetail (kMandant,kFirma,kRechnung,kDetail,cDetail,dErstellt,fwert,cRechnungsNr,cGutschriftNr) VALUES (" + kMandant + ",  " + kFirma + ", " + kRechnung + " ,  " + kDetail + " ,  '" + cDetail + "',CONVERT(datetime,'" + dErstellt + "',104),REPLACE('" + betrag + "',',','.'), '" + rgNr + "','" + cKorrekturNr + "')";
+                                   + " INSERT INTO dbo.belmefenAuftragDetail (kMandant,kFirma,kRechnung,kDetail,cDetail,dErstellt,fwert,cRechnungsNr,cGutschriftNr) VALUES (" + kMandant + ",  " + kFirma + ", " + kRechnung + " ,  " + kDetail + " ,  @cDetail,CONVERT(datetime,@dErstellt,104),REPLACE(@betrag,',','.'), @rgNr,@cKorrekturNr)";
                                     break;
                                 case "DELETE":
                                     sqlStr += "use eazybusiness"
-                                    + " DELETE FROM dbo.belmefenAuftragDetail where kMandant =" + kMandant + " AND kFirma = " + kFirma + " AND kRechnung = " + kRechnung + " AND cDetail = '" + cDetail + "' AND kDetail = " + kDetail;
+                                    + " DELETE FROM dbo.belmefenAuftragDetail where kMandant =" + kMandant + " AND kFirma = " + kFirma + " AND kRechnung = " + kRechnung + " AND cDetail = @cDetail AND kDetail = " + kDetail;
                                     break;
                             }
+                            sql.Parameters.AddWithValue("@dErstellt", dErstellt);
+                            sql.Parameters.AddWithValue("@betrag", betrag);
+                            sql.Parameters.AddWithValue("@cDetail", cDetail);
+                            sql.Parameters.AddWithValue("@rgNr", rgNr);
+                            sql.Parameters.AddWithValue("@cKorrekturNr", cKorrekturNr);
                             sql.CommandText = sqlStr;
                             sql.ExecuteNonQuery();
                         }
@@ -1136,7 +1141,7 @@ namespace RenlaZo
             string sqlStr = "";
             if (userClass.demoLogin)
             {
-                sqlStr = @"use eazybusiness SELECT  dbo.belmefenStatus.kRechnung,  dbo.belmefenStatus.kMandant,  dbo.belmefenStatus.kFirma ,cKundenNr,cRechnungsNr,dbo.belmefenStatus.nErledigt,dbo.belmefenAuftrag.nBELMEFENStatus,dbo.belmefenAuftrag.nSperre FROM  dbo.belmefenAuftrag  left join dbo.belmefenStatus on dbo.belmefenStatus.kRechnung = dbo.belmefenAuftrag.kRechnung AND dbo.belmefenAuftrag.kFirma = dbo.belmefenStatus.kFirma AND dbo.belmefenAuftrag.kMandant = dbo.belmefenStatus.kMandant  where (nBELMEFENStatus = 55 OR nBELMEFENStatus = 95) AND  dbo.belmefenStatus.kMandant = 0 AND  dbo.belmefenStatus.kFirma = 0";
+                sqlStr = @"use eazybusiness SELECT  dbo.belmefenStatus.kRechnung,  dbo.belmefenStatus.kMandant,  dbo.belmefenStatus.kFirma ,cKundenNr,cRechnungsNr,dbo.belmefenStatus.nErledigt,dbo.belmefenAuftrag.nBELMEFENStatus,dbo.belmefenAuftrag.nSperre,dbo.belmefenAuftrag.cName,dbo.belmefenAuftrag.cVorname FROM  dbo.belmefenAuftrag  left join dbo.belmefenStatus on dbo.belmefenStatus.kRechnung = dbo.belmefenAuftrag.kRechnung AND dbo.belmefenAuftrag.kFirma = dbo.belmefenStatus.kFirma AND dbo.belmefenAuftrag.kMandant = dbo.belmefenStatus.kMandant  where (nBELMEFENStatus = 55 OR nBELMEFENStatus = 95) AND  dbo.belmefenStatus.kMandant = 0 AND  dbo.belmefenStatus.kFirma = 0";
             }
             else
             {

@@ -208,6 +208,39 @@ namespace RenlaZo.Tests
         }
 
         [Fact]
+        public void PaymentOfInvoiceNumberWithApostropheIsStoredAsWellFormedStatement()
+        {
+            lock (service.Faelle) service.Faelle.Add(new TorveZoService.Fall { user = Login, kRechnung = "4712" });
+            string[] zahlung = Enumerable.Repeat("0", 31).ToArray();
+            zahlung[0] = "INSERT"; zahlung[1] = "1"; zahlung[2] = "10.03.2024"; zahlung[25] = "4712"; zahlung[28] = "Zahlung"; zahlung[29] = "RE-O'Neil";
+            sql.Antwort = q => q.Contains("END AS Zahlung") ? tabelle(new[] { "a", "b", "c", "d" }, new[] { "0", "1", "0", "0" })
+                : q.Contains("'Zahlung', dbo.trechnung.cRechnungsNr") ? tabelle(Enumerable.Range(0, 31).Select(i => "c" + i).ToArray(), zahlung)
+                : antwort(q);
+
+            new sync().getSyncStatus(new syncVorgang { kRechnung = "4712", kFirma = "1", kMandant = "1" });
+
+            // an unclosed quote makes the statement a syntax error on SQL Server
+            Assert.Contains(Gesendet(), b => b.Contains("INSERT INTO dbo.belmefenAuftragDetail") && b.Contains("4712") && b.Count(c => c == '\'') % 2 == 0);
+        }
+
+        [Fact]
+        public void DemoSyncListCarriesTheDebtorsName()
+        {
+            // the server answers with the columns the query selects
+            sql.Antwort = q => q.Contains("nBELMEFENStatus = 55") ? tabelle(q.Substring(0, q.IndexOf(" FROM")).Split(','), q.Substring(0, q.IndexOf(" FROM")).Split(',')
+                .Select(s => s.EndsWith(".cName") ? "Muster" : s.EndsWith(".cVorname") ? "Erika" : "1").ToArray()) : antwort(q);
+            userClass.demoLogin = true;
+            try
+            {
+                Assert.Equal("Muster", new sync().getSyncList()[0].cName);
+            }
+            finally
+            {
+                userClass.demoLogin = false;
+            }
+        }
+
+        [Fact]
         public void StatementFromSyncXmlBecomesInsertCommands()
         {
             string xml = "<syncData><count>1</count><rechnung><kLaufnr>31</kLaufnr><nRechja>2024</nRechja><nRechnr>12</nRechnr><dDatum>20240405</dDatum>"
