@@ -200,27 +200,8 @@ namespace Mibelix.Banco.Db
         {
             if (mbisSQLite)
             {
-                // Open disposed its adapter, so the rows are written through a new one, as in Delete.
-                Connection conLite = new Connection();
-                if (Params.bBeginTrans)
-                {
-                    cmdlite = new SQLiteCommand(mSql, Params.mConn.consql);
-                }
-                else
-                {
-                    Params.WaitToOpenDB();
-                    conLite.Open(Params.DBPath, Params.Password);
-                    conLite.consql.Open();
-                    cmdlite = new SQLiteCommand(mSql, conLite.consql);
-                }
-                sdalite = new SQLiteDataAdapter(cmdlite);
-                SQLiteCommandBuilder builder = new SQLiteCommandBuilder(sdalite);
-                sdalite.Update(dt);
-                builder.Dispose();
-                sdalite.Dispose();
-                cmdlite.Dispose();
-                conLite.Close();
-                conLite.Dispose();
+                // Open disposed its adapter, so the rows are written through a new one, as in Update.
+                UpdateSQLite();
             }
             else
             {
