@@ -100,10 +100,11 @@ namespace Mibelix.Banco.Parser
 			try
 			{
 			// When the text mentions UTF-8, it is turned back into bytes with the system default
-			// code page and decoded again as UTF-8. Text that was read as UTF-8 already still
-			// passes through this step.
+			// code page and decoded again as UTF-8. Text that was read as UTF-8 already does not
+			// give valid bytes both ways and stays as it is.
 			if (sCAMT.IndexOf("UTF-8") > -1) 
-				sCAMT = System.Text.Encoding.UTF8.GetString(System.Text.Encoding.Default.GetBytes(sCAMT));
+				try { sCAMT = new UTF8Encoding(false, true).GetString(Encoding.GetEncoding(Encoding.Default.CodePage, EncoderFallback.ExceptionFallback, DecoderFallback.ExceptionFallback).GetBytes(sCAMT)); }
+				catch (ArgumentException) { }
 
 			// GetNextXMLBlock keeps its position in mPos between calls. The loop ends when no
 			// further complete <Document>...</Document> block lies after that position.

@@ -62,7 +62,7 @@ namespace Mibelix.Banco.Parser
             if (sKat.Substring(0, 1) == "\"")      // Basisdelimeter setzen, danach mit max. Anzahl abgleichen
             {
                 i = sKat.IndexOf("\"", 1);          // Nächsten Text suchen
-                if (i > 0) d = sKat.Substring(i + 1, 1);
+                if (i > 0 && i + 1 < sKat.Length) d = sKat.Substring(i + 1, 1);
            }
             else
             {

@@ -36,7 +36,7 @@ namespace Mibelix.Banco.Parser
         public MibelixMT940(string smt940)
         {
             m_Umsaetze = new List<MibelixUmsatz>();
-            Parse(smt940);
+            if (!Parse(smt940)) m_Umsaetze.Clear();
         }
 
         public MibelixMT940(string sFile, bool bFile)
@@ -47,7 +47,7 @@ namespace Mibelix.Banco.Parser
             {
                 string smt940 = sr.ReadToEnd();
                 sr.Close();
-                Parse(smt940);
+                if (!Parse(smt940)) m_Umsaetze.Clear();
             }
         }
 
@@ -618,8 +618,8 @@ namespace Mibelix.Banco.Parser
         /// <summary>
         /// Collects continuation lines until a line starting with sTag or a closing balance tag.
         /// The line that stops the loop is passed back through sTemp so the caller can process it
-        /// next. Lines of up to three characters are always appended, because no tag can fit in
-        /// them.
+        /// next. Lines of up to three characters are appended unless they are the "-" end marker,
+        /// because no other tag can fit in them.
         /// </summary>
         private string GetRestLines(string smt940, ref string sTemp, string sTag, bool bLast)
         {
@@ -641,6 +641,7 @@ namespace Mibelix.Banco.Parser
                     if (bNext) break;
                     sLine += sTemp;
                 }
+                else if (getTag(sTemp) == sEND) break;
                 else sLine += sTemp;
             }
             return sLine;
@@ -742,6 +743,8 @@ namespace Mibelix.Banco.Parser
             ums.Konto = clsKto;
             ums.Auftragsreferenz = Referenz;
             ums.RelatedReference = Bezugsref;
+            ums.Statement = mAuszugNr;
+            ums.Seite = mSeitenNr;
             m_Umsaetze.Add(ums);
         }
         /// <summary>

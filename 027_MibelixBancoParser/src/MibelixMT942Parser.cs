@@ -282,8 +282,8 @@ namespace Mibelix.Banco.Parser
 
         /// <summary>
         /// Joins the following lines without separators until one starts with sTag, :90D or :90C,
-        /// or, when bLast is set, :61:. The line that stopped the loop is left in sTemp, or null at
-        /// the end.
+        /// or, when bLast is set, :61:, or is the "-" end marker. The line that stopped the loop is
+        /// left in sTemp, or null at the end.
         /// </summary>
         private string GetRestLines(string smt942, ref string sTemp, string sTag, bool bLast)
         {
@@ -308,6 +308,7 @@ namespace Mibelix.Banco.Parser
 
                     sRet = sRet + sTemp;
                 }
+                else if (getTag(sTemp) == sEND) break;
                 else sRet = sRet + sTemp;
             }
 
@@ -430,6 +431,8 @@ namespace Mibelix.Banco.Parser
             ums.Konto = clsKto;
             ums.Auftragsreferenz = Referenz;
             ums.RelatedReference = Bezugsref;
+            ums.Statement = mAuszugNr;
+            ums.Seite = mSeitenNr;
 
             m_Umsaetze.Add(ums);
         }

@@ -329,11 +329,10 @@ namespace Mibelix.Banco.Parser
                 {
                     // The new BuchungsID is the booking date plus a four-digit counter, one above
                     // the last ID in that order. Example: last ID ending 0007 gives date + 0008.
-                    // With no row on that day, reading the last row fails and the catch returns
-                    // false.
+                    // With no row on that day the counter starts at 0001.
                     rs.MoveLast();
                     s = rs.GetValue("BuchungsID");
-                    iID = Convert.ToInt32(s.Substring(s.Length - 4)) + 1;
+                    iID = s.Length > 0 ? Convert.ToInt32(s.Substring(s.Length - 4)) + 1 : 1;
                     rs.AddNew();        // Umsatz
                     rs.SetValue("BuchungsID", ums.Buchungsdatum + iID.ToString().PadLeft(4, '0'));
                     rs.SetValue("BuchungsDatum", ums.Buchungsdatum);

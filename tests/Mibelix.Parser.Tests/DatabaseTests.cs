@@ -152,6 +152,23 @@ namespace Mibelix.Parser.Tests
         }
 
         [Fact]
+        public void TransferRuleBooksCounterBookingOnTargetAccountWithoutBookingThatDay()
+        {
+            mDB.Execute("INSERT INTO Regeln (ID, Nr, Stand, KontoID, KatID, Typ, Regel, Daten) VALUES (1, 1, 0, 1, 2, 1, 'V=*SPAREN', '')");
+            MibelixUmsatz ums = new MibelixUmsatz();
+            ums.Betrag.Betrag = "-100,00";
+            ums.Buchungsdatum = "20240315";
+            ums.VWZ.Add("SPAREN MAERZ");
+
+            Assert.True(new MibelixRegeln(new RecordSet("SELECT * FROM Regeln", mDB)).SetRegeln(1, ums, mDB));
+
+            RecordSet rs = new RecordSet("SELECT * FROM Umsätze WHERE KontoID = 2", mDB);
+            Assert.Equal(1, rs.RecordCount);
+            Assert.Equal("202403150001", rs.GetValue("BuchungsID"));
+            Assert.Equal("100,00", rs.GetValue("Betrag"));
+        }
+
+        [Fact]
         public void CategoryImportAddsMissingLevelsAndCountsOnlyNewOnes()
         {
             mDB.Execute("INSERT INTO Kategorien (ID, Kategorie, Parent, Einnahmen) VALUES (1, 'Haushalt', 0, 0)");
@@ -168,6 +185,15 @@ namespace Mibelix.Parser.Tests
             Assert.True(rs.Find("Kategorie", "Gehalt"));
             Assert.Equal(-1, rs.GetLong("Einnahmen"));
             Assert.Equal(3, rs.RecordCount);
+        }
+
+        [Fact]
+        public void CategoryLookupTakesQuotedPathEndingInQuote()
+        {
+            RecordSet rs = new RecordSet("SELECT * FROM Kategorien", mDB);
+
+            Assert.Equal(1, new MibelixKategorie().GetKatID("\"Auto\"", false, rs, mDB, true));
+            Assert.Equal(1, new RecordSet("SELECT * FROM Kategorien", mDB).RecordCount);
         }
 
         [Fact]

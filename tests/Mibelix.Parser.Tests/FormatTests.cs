@@ -103,6 +103,34 @@ namespace Mibelix.Parser.Tests
         }
 
         [Fact]
+        public void Mt942FreeTextEndsAtTheEndMarker()
+        {
+            string s = ":20:A\r\n:25:37040044/0532013000\r\n:28C:1/1\r\n:61:2403150315D49,90NDDTNONREF\r\n:86:999Beitrag Maerz\r\n-\r\n" +
+                ":20:B\r\n:25:37040044/0532013001\r\n:28C:2/1\r\n:61:2403150315D10,00NDDTNONREF\r\n:86:999Miete\r\n-\r\n";
+
+            Mt942Parser mt942 = new Mt942Parser(s);
+            Assert.Equal("Beitrag Maerz", mt942.GetTransaction(0).PurposeText.GetAll("|"));
+            Assert.Equal("0532013001", mt942.GetTransaction(1).Konto.Nummer);
+            Assert.Equal("0532013001", new MibelixMT940(s).GetUmsatz(1).Konto.Nummer);
+        }
+
+        [Fact]
+        public void Mt940AndMt942GiveEveryBookingTheStatementNumber()
+        {
+            Assert.Equal(12, new MibelixMT940(MT940).GetUmsatz(1).Statement);
+            Mt942Parser mt942 = new Mt942Parser(":20:A\r\n:25:37040044/0532013000\r\n:28C:7/2\r\n" +
+                ":61:2403150315D49,90NDDTNONREF\r\n:61:2403150315D10,00NDDTNONREF\r\n-\r\n");
+            Assert.Equal(7, mt942.GetTransaction(1).Statement);
+            Assert.Equal(2, mt942.GetTransaction(1).Seite);
+        }
+
+        [Fact]
+        public void Mt940WithAMalformedBookingGivesNoBookings()
+        {
+            Assert.Equal(0, new MibelixMT940(MT940.Replace(":61:2403150315C1500,00NTRFNONREF", ":61:2403")).Count);
+        }
+
+        [Fact]
         public void Camt053ParsesEntriesWithReferencesAndParties()
         {
             string camt = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>" +
