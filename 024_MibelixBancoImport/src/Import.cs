@@ -987,6 +987,9 @@ namespace Mibelix.Banco.Import
                 }
                 zeile = sr.ReadLine();
             }
+            // The loop exits right after reading the last line without processing it. A closing
+            // '^' on the final line is handled here.
+            if (zeile == "^" && bAll) Global.gKategorie.Add(k);
         }
 
         /// <summary>
@@ -1519,8 +1522,8 @@ namespace Mibelix.Banco.Import
         /// <summary>
         /// A run of 1–3 digits with a value of 1..999 is taken as the index for the following TANs,
         /// zero-padded to 3 characters (e.g. "7" becomes "007"). Any other run, including "0" or
-        /// "000", is taken as a TAN. Only 6-digit runs count as valid; others count towards
-        /// mNOKTans.
+        /// "000", is taken as a TAN; before the first index it is dropped. Only 6-digit runs count
+        /// as valid; others count towards mNOKTans.
         /// </summary>
         private static void LoadTAN()
         {
@@ -1556,7 +1559,7 @@ namespace Mibelix.Banco.Import
                         sTan.bOK = false;
                         mNOKTans++;
                     }
-                    mTANs.Add(sTan);
+                    if (sTan.TAN != null) mTANs.Add(sTan);
                 }
             }
         }
@@ -2560,12 +2563,12 @@ namespace Mibelix.Banco.Import
 
         /// <summary>
         /// Converts DEM amounts and balances to EUR in place. Example: 100 DEM becomes
-        /// 51.05166428425566. The text form comes from double.ToString in the current culture.
+        /// 51.12918811962185. The text form comes from double.ToString in the current culture.
         /// Returns whether any DEM transaction was found.
         /// </summary>
         private static bool CheckUmsWaehrung()
         {
-            double mDMinEuroEiner = 0.5105166428425566;
+            double mDMinEuroEiner = 1 / 1.95583;
             bool bGefunden = false;
             double dBetrag = 0;            
 

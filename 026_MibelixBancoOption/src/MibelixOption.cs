@@ -216,7 +216,7 @@ namespace Mibelix.Banco.Option
             mibelixFlgEbicsTrace = 222,
             mibelixFlgEbicsVmk = 223, // VMK Abfrage und Speicherung
             mibelixFlgEbicsAbrufZugang = 224, // der Frisch-Abruf holt nur den Zugangsumsatz
-            mibelixFlgEbicsUmlauteErsetzen = 224, // wenn Umlaute ersetzt werden sollen
+            mibelixFlgEbicsUmlauteErsetzen = 225, // wenn Umlaute ersetzt werden sollen
             mibelixFlgSSCShowBrowser = 240, // bei Bank-Login das Browser-Fenster anzeigen
             mibelixFlgSSCExtendedLog = 241, // erweitere Log-Datei schreiben
             mibelixFlgSSCSingleStep = 242, // Schritt für Schritt vorgehen

@@ -142,6 +142,18 @@ namespace Mibelix.Import.Tests
             rs.Close();
         }
 
+        [Fact]
+        public void CsvDemAmountsAreConvertedAtTheFixedEuroRate()
+        {
+            Uebernehmen(Umsatzdatei(Datei("dem.csv", "Buchungstag;Auftraggeber/Empfänger;Verwendungszweck;Betrag;Währung",
+                "02.05.2001;Stadtwerke;Abschlag;-1955,83;DEM")));
+
+            RecordSet rs = new RecordSet("SELECT * FROM Umsätze", mDb);
+            Assert.Equal(1, rs.RecordCount);
+            Assert.Equal(-1000.0, Mibelix.Banco.Procs.MibelixProcs.BetragWert(rs.GetValue("Betrag")), 2);
+            rs.Close();
+        }
+
         private static void Zuordnen(Felder fe, string sBanCo, string sDatei)
         {
             fe.grdBanCo.SelectedItem = fe.grdBanCo.Items.Cast<Felder.clsGridRowItem>().First(r => r.NameBanCo == sBanCo);
@@ -272,6 +284,21 @@ namespace Mibelix.Import.Tests
             Assert.Equal("Gehalt", rs.GetValue("Kategorie"));
             Assert.Equal(-1, rs.GetLong("Einnahmen"));
             rs.Close();
+        }
+
+        [Fact]
+        public void QifCategoryListKeepsItsLastCategory()
+        {
+            MibelixImport imp = new MibelixImport(mDb, "");
+            imp.s.rbKat.PerformClick();
+            Weiter(imp, "Format");
+            imp.f.rbQIF.PerformClick();
+            Weiter(imp, "Datei");
+            imp.d.txtDatei.Text = Datei("kat.qif", "!Type:Cat", "NAuto", "E", "^", "NGehalt", "I", "^");
+            Weiter(imp, "Vorschau");
+            Weiter(imp, "Info");
+
+            Assert.Equal("Es wurden 2 Kategorien/Unterkategorien übernommen.", imp.i.lblInfoTop.Text);
         }
 
         [Fact]
@@ -537,6 +564,16 @@ namespace Mibelix.Import.Tests
             RecordSet rs = new RecordSet("SELECT * FROM BankDaten WHERE ID = 1", mDb);
             Assert.Equal("001:123456\0" + "002:234567\0" + "003:34567\0", rs.GetValue("Tan"));
             rs.Close();
+        }
+
+        [Fact]
+        public void TanListYearInTheHeaderIsNotCountedAsTan()
+        {
+            Microsoft.Win32.OpenFileDialog.NextFile = Datei("tan2.txt", "TAN-Liste 2024", "1 123456   2 234567");
+            new MibelixImport(mDb, "tan:1");
+            Microsoft.Win32.OpenFileDialog.NextFile = null;
+
+            Assert.Contains(MessageBox.Shown, m => m.Contains("Es wurden 2 gültige TANs gefunden."));
         }
 
         [Fact]

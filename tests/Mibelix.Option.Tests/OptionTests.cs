@@ -56,6 +56,15 @@ namespace Mibelix.Option.Tests
         }
 
         [Fact]
+        public void UmlautFlagLeavesTheAccessOnlyFlagAlone()
+        {
+            MibelixOption.SetFlag(MibelixOption.mibelixFlags.mibelixFlgEbicsUmlauteErsetzen, true);
+
+            Assert.True(MibelixOption.GetFlag(MibelixOption.mibelixFlags.mibelixFlgEbicsUmlauteErsetzen));
+            Assert.False(MibelixOption.GetFlag(MibelixOption.mibelixFlags.mibelixFlgEbicsAbrufZugang));
+        }
+
+        [Fact]
         public void HexColourSettingIsReadAsNumberAndMissingColourGetsDefault()
         {
             MibelixOption.SetSetting(MibelixOption.mibelixSettings.netGridColor1, "&H0000FF00");
