@@ -495,6 +495,8 @@ namespace Mibelix.Banco.Scraping
                     Log.WriteLog("OriginalAccountNr Len < 4");
                 // Cleared so the host does not read results from a previous run if parsing fails.
                 Umsaetze = null;
+                // each run starts unfailed; a failed step sets it in pDoUmsaetze
+                _isFailed = false;
                 MyErrorClass.scraping = this;
                 // After a first failure the XML is not reparsed, so _formElements from that
                 // earlier load is reused.
@@ -518,7 +520,7 @@ namespace Mibelix.Banco.Scraping
                     _myBrowser.UserAgent = _UserAgent;
                     
                     // The test file is checked only after the XML has been parsed. A missing file
-                    // returns false without raising WorkIsDone and without touching _isFailed.
+                    // returns false without raising WorkIsDone and without setting _isFailed.
                     if (!File.Exists(testDatei))
                     {
                         MyErrorClass.AddError("Test-Datei existiert nicht", 9000);
@@ -528,8 +530,6 @@ namespace Mibelix.Banco.Scraping
 
                     _maxProgress = _formElements.Count;
                     pDoUmsaetze();
-
-                    _isFailed = false;
                 }
             }
             catch (Exception ex)

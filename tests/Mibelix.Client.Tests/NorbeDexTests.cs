@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Specialized;
 using System.Configuration;
 using System.Data.SQLite;
@@ -54,6 +55,59 @@ namespace Mibelix.Client.Tests
                     Assert.Equal("PayPal", grd.Rows[1].Cells["KtoKonto"].Value);
                     Assert.Equal("-10,50", grd.Rows[1].Cells["KtoSaldo"].Value);
                     Assert.Equal(Color.Red, grd.Rows[1].Cells["KtoSaldo"].Style.ForeColor);
+                    frm.Dispose();
+                });
+            }
+        }
+
+        /// <summary>
+        /// Schlägt die Anmeldung beim fälligen Abruf fehl, wird der nächste erst nach dem
+        /// Intervall versucht.
+        /// </summary>
+        [Fact]
+        public void AbrufOhneAnmeldung_PlantDenNaechstenNachDemIntervall()
+        {
+            using (TestDaten t = new TestDaten())
+            {
+                Ui.Run(() =>
+                {
+                    frmMain frm = Oeffne();
+                    FieldInfo naechster = typeof(frmMain).GetField("mNextAbruf", BindingFlags.Instance | BindingFlags.NonPublic);
+                    naechster.SetValue(frm, System.DateTime.Now.AddMinutes(-1));
+                    // die Datenbank des Benutzers ist nicht erreichbar
+                    System.IO.File.Move(t.Db, t.Db + ".weg");
+
+                    typeof(frmMain).GetMethod("timerAbruf_Tick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(frm, new object[] { null, null });
+
+                    Assert.True((System.DateTime)naechster.GetValue(frm) > System.DateTime.Now.AddMinutes(1));
+                    frm.Dispose();
+                });
+            }
+        }
+
+        /// <summary>
+        /// Details ein- und wieder ausblenden bringt das Fenster auf die Höhe zurück, die es ohne
+        /// Details hatte.
+        /// </summary>
+        [Fact]
+        public void DetailsAusblenden_GibtDieHoeheOhneDetailsZurueck()
+        {
+            using (TestDaten t = new TestDaten())
+            {
+                Ui.Run(() =>
+                {
+                    frmMain frm = Oeffne();
+                    FieldInfo resize = typeof(frmMain).GetField("mResize", BindingFlags.Instance | BindingFlags.NonPublic);
+                    Action warte = () => { while ((bool)resize.GetValue(frm)) { Application.DoEvents(); Thread.Sleep(5); } };
+                    // der Benutzer zieht das Fenster ohne Details höher
+                    frm.Height = 320;
+
+                    Grid(frm, "grdKonten").Rows[0].Selected = true;
+                    warte();
+                    typeof(frmMain).GetMethod("lblDetails_LinkClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(frm, new object[] { null, null });
+                    warte();
+
+                    Assert.Equal(320, frm.Height);
                     frm.Dispose();
                 });
             }

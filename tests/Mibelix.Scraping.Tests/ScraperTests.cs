@@ -145,6 +145,20 @@ namespace Mibelix.Scraping.Tests
         }
 
         [Fact]
+        public void DoTestUmsaetze_SchrittSchlaegtFehl_MeldetFehler()
+        {
+            // der Schritt klickt eine Schaltfläche, die es auf der lokalen Seite nicht gibt
+            File.WriteAllText(Path.Combine(daten, Blz + ".xml"), "<htmlnodes url=\"http://127.0.0.1/\" version=\"1\">"
+                + "<element elementType=\"input\" name=\"anzeigen\" type=\"submit\" />" + Parser() + "</htmlnodes>");
+            string seite = Path.Combine(work, "konto.html");
+            File.WriteAllText(seite, "<html><body><table></table></body></html>");
+            var scraper = Scraper();
+
+            Assert.False(scraper.DoTestUmsaetze(seite));
+            Assert.Equal("9010", scraper.Error.Code);
+        }
+
+        [Fact]
         public void DoTestUmsaetze_BetragsregelOhneTrefferAufDerSeite_BehaeltDieUebrigenUmsaetze()
         {
             // getrennte Regeln für Soll- und Haben-Beträge; im Zeitraum gibt es nur Lastschriften

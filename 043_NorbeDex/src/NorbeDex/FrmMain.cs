@@ -393,7 +393,7 @@ namespace NorbeDex
                         {
                             // Remembers the collapsed height the user chose, so it is saved on
                             // close and used by DoResize.
-                            mHeightKonten = this.ClientSize.Height;
+                            mHeightKonten = this.Height;
                             // Without details, the transactions pane is pushed out of view. The
                             // container is made 500 px taller than visible and the splitter sits
                             // at the visible height.
@@ -1219,6 +1219,9 @@ namespace NorbeDex
             try
             {
                 DoLog("Abruf starten");
+                // A failed login or fetch is tried again only after the interval; a fetch that
+                // runs counts the interval anew from its end below.
+                mNextAbruf = System.DateTime.Now.AddMinutes(mAbrufZeit);
                 Mibelix.Banco.NetClient.MibelixNet Net = new Mibelix.Banco.NetClient.MibelixNet();
                 Net.SendFinished += new Mibelix.Banco.NetClient.SendFinishedEventHandler(net_SendFinished);
                 if (Net.LoginUser())
