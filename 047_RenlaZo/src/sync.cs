@@ -275,7 +275,6 @@ namespace RenlaZo
         }
         private void syncAll(string action, string kFirma, string dErstellt, string nZahlungsziel, string nInkassoStatus, string cBezahlt, string cKundenNr, string cFirma, string cAnrede, string cTitel, string cVorname, string cName, string cStrasse, string cPLZ, string cOrt, string cLand, string cTel, string cFax, string cEMail, string cMobil, string cZHaenden, string cGeburtstag, string nDebitorennr, string cAdressZusatz, string cSperre, string kRechnung, string betrag, string kDetail, string kMandant, string cDetail, string art, string rgNr, string cKorrekturNr)
         {
-            isError = false;
             var conn = new SqlConnection(stringbuilder());
             var sql = new SqlCommand();
             sql.Connection = conn;
@@ -527,7 +526,6 @@ namespace RenlaZo
                 result += "dbo.trechnung ON " + mandID.ToString() + " = eazybusiness.dbo.belmefenAuftrag.kMandant AND dbo.trechnung.kFirma = eazybusiness.dbo.belmefenAuftrag.kFirma AND dbo.trechnung.kRechnung = eazybusiness.dbo.belmefenAuftrag.kRechnung INNER JOIN ";
                 result += " dbo.vBestellungEckDaten ON dbo.trechnung.tBestellung_kBestellung = dbo.vBestellungEckDaten.kBestellung ";
                 result += "WHERE        (dbo.trechnung.kRechnung = " + kRechnung.ToString() + ") AND (dbo.trechnung.kFirma = " + kFirma.ToString() + ") ";
-                insertDaten(result);
                 try
                 {
                     string handShake = handshake();
@@ -540,6 +538,7 @@ namespace RenlaZo
                             loginBELMEFEN = userClass.belmefenLoginData[kFirma.ToString()];
                             if (changeData.addNewChange(loginBELMEFEN.user, loginBELMEFEN.authCode, "Rechnung", dr[0].ToString(), "", "", "", "", "", dr[10].ToString(), "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", kRechnung.ToString(), "", "UPDATE").status == "ValidEntry")
                             {
+                                insertDaten(result);
                                 dbconn.insertLogBuch(kMandant.ToString(), userClass.userID, "Synchronisierung", kFirma.ToString(), kRechnung.ToString(), "Rechnung übermittelt", DateTime.Now.ToString(), "0");
                             }
                             else
@@ -571,6 +570,7 @@ namespace RenlaZo
             SqlDataReader dr;
             string sqlStr = "";
             bool change = false;
+            isError = false;
             sqlStr += " use [" + userClass.mandDB + "]";
             sqlStr += " SELECT        'UPDATE',dbo.trechnung.kFirma, dbo.tZahlung.dDatum, dbo.trechnung.nZahlungsziel, dbo.tzahlung.cName as zahlartname, dbo.trechnung.cBezahlt, dbo.tkunde.cKundenNr, ";
             sqlStr += "    rechnungsadresse.cFirma, rechnungsadresse.cAnrede, rechnungsadresse.cTitel, rechnungsadresse.cVorname, rechnungsadresse.cName AS Expr1, rechnungsadresse.cStrasse, rechnungsadresse.cPLZ, ";

@@ -338,6 +338,47 @@ namespace PriveRel.Tests
         }
 
         [Fact]
+        public void FinApi_FailingTransactionRequestKeepsTheRestOfTheDay()
+        {
+            // the service lists three transactions for the day and answers the request for the second with an error
+            var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            var http = new System.Net.HttpListener();
+            http.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            http.Start();
+            new System.Threading.Thread(() =>
+            {
+                while (true)
+                {
+                    System.Net.HttpListenerContext c;
+                    try { c = http.GetContext(); } catch (Exception) { return; }
+                    string id = c.Request.Url.Segments[c.Request.Url.Segments.Length - 1];
+                    byte[] antwort = Encoding.UTF8.GetBytes(id == "dailyBalances" ? "{\"dailyBalances\":[{\"date\":\"2024-03-01\",\"transactions\":[1,2,3]}]}" : "{\"id\":" + id + "}");
+                    c.Response.StatusCode = id == "2" ? 500 : 200;
+                    c.Response.OutputStream.Write(antwort, 0, antwort.Length);
+                    c.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+            var fenster = (import.finAPI.settingswindow)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(import.finAPI.settingswindow));
+            GC.SuppressFinalize(fenster);
+            typeof(import.finAPI.settingswindow).GetField("_accessToken", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fenster, "token");
+            typeof(import.finAPI.settingswindow).GetField("_accessTokenExpiry", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fenster, DateTime.MaxValue);
+            string basis = IO.Swagger.Client.Configuration.Default.BasePath;
+            IO.Swagger.Client.Configuration.Default.BasePath = "http://127.0.0.1:" + port;
+            try
+            {
+                Assert.Equal(new long?[] { 1, 3 }, fenster.GetDailyBalances(new DateTime(2024, 3, 1), new List<long?> { 1 }).ConvertAll(t => t.Id));
+            }
+            finally
+            {
+                IO.Swagger.Client.Configuration.Default.BasePath = basis;
+                http.Close();
+            }
+        }
+
+        [Fact]
         public void PluginLoader_FindsPluginRunnerUnderTheNameItAsksFor()
         {
             string arbeitsordner = Path.Combine(Path.GetTempPath(), "priverel-" + Guid.NewGuid().ToString("N"));

@@ -224,6 +224,41 @@ namespace RenlaZo.Tests
         }
 
         [Fact]
+        public void RejectedInvoiceChangeKeepsTheStoredAmountForTheNextSync()
+        {
+            // the service holds no case 4713, so it rejects the changed invoice amount
+            sql.Antwort = q => q.Contains("END AS Rechnung") ? tabelle(new[] { "a", "b", "c", "d" }, new[] { "1", "0", "0", "0" })
+                : q.Contains("dbo.tkunde.cKundenNr,dbo.vBestellungEckDaten.fWert") ? tabelle(Enumerable.Range(0, 12).Select(i => "c" + i).ToArray(), Enumerable.Repeat("1", 12).ToArray())
+                : antwort(q);
+
+            new sync().getSyncStatus(new syncVorgang { kRechnung = "4713", kFirma = "1", kMandant = "1" });
+
+            Assert.DoesNotContain(Gesendet(), b => b.Contains("set fwert =") && b.Contains("4713"));
+        }
+
+        [Fact]
+        public void CreditNotesOfWhichOneFailedAreNotMarkedAsTransmitted()
+        {
+            lock (service.Faelle) service.Faelle.Add(new TorveZoService.Fall { user = Login, kRechnung = "4714" });
+            Func<string, string[]> gutschrift = k =>
+            {
+                string[] z = Enumerable.Repeat("0", 31).ToArray();
+                z[0] = "INSERT"; z[1] = "1"; z[2] = "05.03.2024"; z[25] = "4714"; z[26] = "-10"; z[27] = k; z[28] = "Korrektur"; z[29] = "RE-4714"; z[30] = "GU-" + k;
+                return z;
+            };
+            // storing the first credit note fails, the second goes through
+            sql.Antwort = q => q.Contains("END AS Gutschrift") ? tabelle(new[] { "a", "b", "c", "d" }, new[] { "0", "0", "1", "0" })
+                : q.Contains("'Korrektur', dbo.trechnung.cRechnungsNr") ? tabelle(Enumerable.Range(0, 31).Select(i => "c" + i).ToArray(), gutschrift("91"), gutschrift("92"))
+                : q.Contains("INSERT INTO dbo.belmefenAuftragDetail") && q.Contains(" 91 ,") ? throw new IOException("Verbindung getrennt")
+                : antwort(q);
+
+            new sync().getSyncStatus(new syncVorgang { kRechnung = "4714", kFirma = "1", kMandant = "1" });
+
+            Assert.Contains(Gesendet(), b => b.Contains("INSERT INTO dbo.belmefenAuftragDetail") && b.Contains(" 92 ,"));
+            Assert.DoesNotContain(Gesendet(), b => b.Contains("set fGutschrift") && b.Contains("4714"));
+        }
+
+        [Fact]
         public void DemoSyncListCarriesTheDebtorsName()
         {
             // the server answers with the columns the query selects

@@ -199,22 +199,22 @@ namespace PriveRel.import.finAPI
             var availableBalances = new AccountsApi().GetDailyBalances(accounts, from.ToString("yyyy-MM-dd"), to.ToString("yyyy-MM-dd"), null, null, 500);
             foreach (var item in availableBalances.DailyBalances)
             {
-                // A failing transaction request drops the rest of that day's transactions. Those
-                // already added are kept, and the loop moves on to the next day.
+                // A failing transaction request drops only that transaction; the rest of the day
+                // is still requested.
                 if (item.Transactions.Count > 0)
                 {
-                    try
+                    var transAPI = new TransactionsApi();
+                    foreach (var id in item.Transactions)
                     {
-                        var transAPI = new TransactionsApi();
-                        foreach (var id in item.Transactions)
+                        try
                         {
                             var x = id.Value;
                             var transaction = transAPI.GetTransaction(x);
                             transactionList.Add(transaction);
                         }
-                    }
-                    catch (Exception)
-                    {
+                        catch (Exception)
+                        {
+                        }
                     }
                 }
             }
