@@ -168,7 +168,31 @@ namespace Mibelix.Print.Tests
             table.Columns.Add("waehrung", "Währung", 200, eHorizontalAlignment.Left, eVerticalAlignment.Center);
 
             Assert.Equal(3, table.Columns.Count);
-            Assert.Equal("Betrag", table.Columns[2].Text);
+            Assert.Equal("Betrag", table.Columns[1].Text);
+        }
+
+        [Fact]
+        public void RowAddedAfterAMiddleColumnWasRemoved_IsPrintedUnderItsColumns()
+        {
+            PrintDirector director = NewDirector();
+            Block block = director.NewBlock("Umsätze", "umsaetze");
+            Table table = director.CreateTable(1);
+            table.Columns.Add("datum", "Datum", 400, eHorizontalAlignment.Left, eVerticalAlignment.Center);
+            table.Columns.Add("text", "Buchungstext", 1000, eHorizontalAlignment.Left, eVerticalAlignment.Center);
+            table.Columns.Add("betrag", "Betrag", 400, eHorizontalAlignment.Right, eVerticalAlignment.Center);
+            table.Columns.RemoveByName("text");
+            TableRow row = table.Rows.Add();
+            row.Cells["datum"].Text = "05.03.2024";
+            row.Cells["betrag"].Text = "12,50";
+            block.AddTable(table);
+
+            director.CreatePages();
+
+            string[] texts = Texts(director.Pages.Item(1));
+            Assert.Contains("Betrag", texts);
+            Assert.Contains("05.03.2024", texts);
+            Assert.Contains("12,50", texts);
+            Assert.DoesNotContain("Buchungstext", texts);
         }
 
         [Fact]

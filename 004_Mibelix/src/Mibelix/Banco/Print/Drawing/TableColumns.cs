@@ -16,8 +16,7 @@ namespace Mibelix.Banco.Print.Drawing
 
         public TableColumn Add(string colName, string text, int width, eHorizontalAlignment hAlign, eVerticalAlignment vAlign)
         {
-            // The next key starts at the current count, and keys are not renumbered on removal,
-            // so keys still in use are skipped.
+            // The next key starts at the current count; keys still in use are skipped.
             int key = this.columns.Count;
             while (this.columns.ContainsKey(key))
                 key++;
@@ -71,14 +70,24 @@ namespace Mibelix.Banco.Print.Drawing
 
         public void RemoveByIndex(int idx)
         {
-            this.columns.Remove(idx);
+            // The later columns move down one key, so the keys stay 0..Count-1, as rows and
+            // drawing read the columns by position.
+            if (!this.columns.Remove(idx))
+                return;
+            for (int key = idx + 1; this.columns.ContainsKey(key); key++)
+            {
+                TableColumn col = this.columns[key];
+                this.columns.Remove(key);
+                col.Index = key - 1;
+                this.columns.Add(key - 1, col);
+            }
         }
 
         public void RemoveByName(string colname)
         {
             int idx = this.GetIndexByColname(colname);
             if (idx >= 0)
-                this.columns.Remove(idx);
+                this.RemoveByIndex(idx);
         }
 
         /// <summary>
