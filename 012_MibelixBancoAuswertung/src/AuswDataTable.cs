@@ -528,22 +528,21 @@ namespace Mibelix.Banco.Auswertung
         }
 
         /// <summary>
-        /// Returns the last cell of the first row whose ParentID equals IDParent, or 0 if no row
-        /// matches. iValue tracks that row's index so its own width is used.
+        /// Returns the total of the parent's row (RowData equals IDParent), or 0 if no row
+        /// matches. The total is the column before the percentage that the header row already
+        /// has, whether or not the parent's own percentage was appended yet.
         /// </summary>
         private double GetParentSum(int IDParent)
         {
             double dSumme = 0;
 
-            int iValue = 0;
             foreach (AuswDataRow rcRow in mRows)
             {
-                if (rcRow.ParentID != IDParent)
+                if (rcRow.RowData != IDParent)
                 {
-                    iValue++;
                     continue;
                 }
-                dSumme = rcRow.Data(mRows[iValue].Count - 1).Betrag;
+                dSumme = rcRow.Data(mRows[0].Count - 2).Betrag;
                 break;
             }
             return dSumme;

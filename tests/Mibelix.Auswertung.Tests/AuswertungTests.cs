@@ -183,6 +183,36 @@ namespace Mibelix.Auswertung.Tests
         }
 
         [Fact]
+        public void ShareOfTheParentIsMeasuredAgainstTheParentsTotal()
+        {
+            AuswDataTable t = new AuswDataTable();
+            AuswDataRow r = new AuswDataRow();
+            r.Add(new AuswDataCell(0, "Kategorie", 0, false, true));
+            r.Add(new AuswDataCell(1, "Januar", 0, false, true));
+            t.Add(r);
+            // Auto (ID 1) with its subcategories Tanken (ID 2) and Parken (ID 3)
+            foreach (int id in new[] { 1, 2, 3 })
+            {
+                r = new AuswDataRow();
+                r.Add(new AuswDataCell(0, "Kat" + id, 0, false, true));
+                r.Add(new AuswDataCell(1, "", id == 2 ? -50 : id == 3 ? -150 : 0, true, false));
+                r.RowData = id;
+                r.ParentID = id == 1 ? 0 : 1;
+                r.Outlinelevel = id == 1 ? 0 : 1;
+                t.Add(r);
+            }
+            t.SummeHorizontal();
+            t.AddEmptyRow();
+            t.SummeVertical(-1, true, 1, false, true, 0);
+            t.Zwischensumme();
+            t.BerechneProzentSatzParent();
+
+            Assert.Equal(-200.0, t.mRows[1].Data(2).Betrag);
+            Assert.Equal(25.0, t.mRows[2].Data(3).Betrag);
+            Assert.Equal(75.0, t.mRows[3].Data(3).Betrag);
+        }
+
+        [Fact]
         public void ExpensesAreDrawnOrangeAndIncomeGreen()
         {
             Konto(1, "Giro", "0,00");
