@@ -636,12 +636,21 @@ namespace Mibelix.Banco.Db
                 mCommand = new List<SQLiteCommand>();
                 mbPassword = false;
                 OpenSQLite(db, password);
-                // Access is tried only when SQLite left no connection and did not report an
-                // encrypted file. With mbPassword set, the file is a password-protected SQLite
-                // database, so an Access attempt would be pointless.
-                if (consql == null && !mbPassword)
+                // Access is tried when SQLite left no connection or reported "not a database",
+                // which an Access file gives as well. Only when Access fails too does mbPassword
+                // stand for a password-protected SQLite database.
+                if (consql == null || mbPassword)
                 {
-                    OpenADO(db, password);
+                    try
+                    {
+                        OpenADO(db, password);
+                        mbPassword = false;
+                    }
+                    catch
+                    {
+                        conado = null;
+                        if (!mbPassword) throw;
+                    }
                     // Falls back to Sqlite when the Access attempt also left no connection, so
                     // dbType never names a provider that is not open.
                     dbType = conado == null ? eDBType.Sqlite : eDBType.Access;
@@ -649,7 +658,8 @@ namespace Mibelix.Banco.Db
             }
             else if (dbType == eDBType.Access)
             {
-                OpenADO(db, password);
+                // A failed Access open leaves no connection, so the file is tried as SQLite.
+                try { OpenADO(db, password); } catch { conado = null; }
                 if (conado == null)
                 {
                     OpenSQLite(db, password);

@@ -202,7 +202,6 @@ namespace Mibelix.Banco.Db
             if (EOF) return;
             try
             {
-                if (bCommit && dbType != eDBType.SQL_Server) dt.AcceptChanges();
                 CurrentRow().Delete();
                 if (bCommit)
                 {

@@ -537,7 +537,8 @@ namespace Mibelix.Banco.Db
                 }  
                 else
                 {
-                    OpenADO(db, password);
+                    // A failed Access open leaves no connection, so the file is tried as SQLite.
+                    try { OpenADO(db, password); } catch { conado = null; }
                     if (conado == null)
                     {
                         OpenSQLite(db, password);

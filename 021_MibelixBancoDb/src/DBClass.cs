@@ -141,8 +141,6 @@ namespace Mibelix.Banco.Db
             {
                 // 20.01.11, 16.04.11
                 Connection conLite = new Connection();
-                if (bCommit)
-                    dt.AcceptChanges();
                 CurrentRow().Delete();
                 if (bCommit)
                 {

@@ -101,6 +101,27 @@ namespace Mibelix.Db.Tests
         }
 
         [Fact]
+        public void RecordSet_LoeschenSchreibtOffeneAenderungenMit()
+        {
+            Connection c = TestDb.Neu();
+            c.Execute("INSERT INTO Empfänger (ID, Name) VALUES (1, 'Meier'), (2, 'Schulz')");
+            RecordSet rs = new RecordSet("SELECT * FROM Empfänger ORDER BY ID", c);
+            Assert.True(rs.Find("Name", "Schulz"));
+            rs.SetValue("Name", "Schulze");
+            rs.AddNew();
+            rs.SetLong("ID", 3);
+            rs.SetValue("Name", "Neumann");
+            rs.Delete(0);
+
+            rs = new RecordSet("SELECT * FROM Empfänger ORDER BY ID", c);
+            Assert.Equal(2, rs.RecordCount);
+            Assert.Equal("Schulze", rs.GetValue("Name"));
+            rs.MoveNext();
+            Assert.Equal("Neumann", rs.GetValue("Name"));
+            c.Close();
+        }
+
+        [Fact]
         public void GetMax_VergibtAusgegebeneIDsNichtDoppelt()
         {
             Connection c = TestDb.Neu();
@@ -121,6 +142,18 @@ namespace Mibelix.Db.Tests
             File.WriteAllText(f, "Dies ist keine SQLite-Datenbank, sondern nur Text ohne jeden Kopf einer Datenbankdatei.");
             Connection c = new Connection(f, "");
             Assert.Equal(2, c.State());
+            c.Close();
+        }
+
+        [Fact]
+        public void SQLiteDatei_MitAccessZuerst_WirdAlsSQLiteGeoeffnet()
+        {
+            Connection neu = TestDb.Neu();
+            string f = neu.DBPath();
+            neu.Close();
+            Connection c = new Connection(f, "", false);
+            Assert.Equal(1, c.State());
+            Assert.Equal(eDBType.Sqlite, c.DBType);
             c.Close();
         }
     }
