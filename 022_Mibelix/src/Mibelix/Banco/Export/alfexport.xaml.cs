@@ -652,6 +652,7 @@ namespace Mibelix.Banco.Export
             Global.gbClipboard = false;
             Global.gbAutoExport = false;
             Global.gbAutoADO = false;
+            Global.gbADOSql = false;
             Global.gbSofortExport = false;
             Global.gbApp = false;
             Global.gbVerbose = true;
