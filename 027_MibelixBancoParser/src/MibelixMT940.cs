@@ -514,8 +514,6 @@ namespace Mibelix.Banco.Parser
                             break;
                         case ":28C:":
                             getAuszugData(clsUmsatz, sLine);
-                            clsUmsatz.Statement = mAuszugNr;
-                            clsUmsatz.Seite = mSeitenNr;
                             break;
                         case ":60F:":
                             clsUmsatz.SaldoVor = getSaldo(sLine, 5);

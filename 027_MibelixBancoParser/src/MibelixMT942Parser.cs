@@ -174,8 +174,6 @@ namespace Mibelix.Banco.Parser
                                        break;
 
                         case ":28C:":  getAuszugData(ums, sLine);
-                                       ums.Statement = mAuszugNr;
-                                       ums.Seite = mSeitenNr;
                                        break;
 
                         case ":34F:":
