@@ -12,7 +12,7 @@ namespace TorreDor
 
     /// <summary>
     /// Shared state for all windows. Init must run before any Send method, because mComm stays null
-    /// until then.
+    /// until then; when Init fails, the Send methods return false.
     /// </summary>
     public static class Global
     {
@@ -104,6 +104,8 @@ namespace TorreDor
         {
             // Zustimmung übermitteln
 
+            if (mComm == null)
+                return false;
             mComm.Modus = Mibelix.Banco.Comm.mibelixCommModus.DsgStatus;
             if (!IsKunde)
                 mComm.User.EMail = Mail;
@@ -125,6 +127,8 @@ namespace TorreDor
         {
 
             // Widerruf übermitteln: Vereinbarung wird beendet
+            if (mComm == null)
+                return false;
             mComm.Modus = Mibelix.Banco.Comm.mibelixCommModus.DsgStatus;
             // Revocation uses Global.Mail, never an address typed in a window.
             if (!IsKunde)
