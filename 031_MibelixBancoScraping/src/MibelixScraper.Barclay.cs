@@ -391,8 +391,9 @@ namespace Mibelix.Banco.Scraping
                     string sWert = nodeInnerText.Replace("+", "");
                     nodeInnerText = sWert;
                 }
-                // An S marker means debit. For example, "1.234,56S" becomes "-1.234,56".
-                if (nodeInnerText.ToUpper().Contains("S"))
+                // An S marker means debit. For example, "1.234,56S" becomes "-1.234,56". Only an
+                // uppercase S counts, so a lowercase s in a label leaves the sign.
+                if (nodeInnerText.Contains("S"))
                 {
                     string sWert = "-" + nodeInnerText.Replace("S", "");
                     nodeInnerText = sWert;

@@ -162,10 +162,11 @@ namespace Mibelix.Banco.Scraping
                     nodeInnerText = nodeInnerText.Replace("+", "");
                 }
 
-                // A trailing "S" marks a debit, giving "123,45S" -> "-123,45". The check is
-                // case-insensitive but only an uppercase S is removed. An amount that already
-                // carried "-" ends up as "--".
-                if (nodeInnerText.ToUpper().Contains("S"))
+                // A trailing "S" marks a debit, giving "123,45S" -> "-123,45". Only an uppercase
+                // S counts, so a lowercase s in a label such as "Kontostand" leaves the sign. An
+                // amount that already carried "-" gets "--", which FilteredAmount below reduces
+                // to one minus.
+                if (nodeInnerText.Contains("S"))
                 {
                     nodeInnerText = "-" + nodeInnerText.Replace("S", "");
                 }

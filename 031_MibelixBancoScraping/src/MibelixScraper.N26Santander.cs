@@ -453,9 +453,16 @@ namespace Mibelix.Banco.Scraping
                 GetAmount(amt, ref ums);
 
                 // Fehler-Abfrage beim Buggy-Dev-Code
+                // Without any date entry the row gets no booking date and would be dropped below
+                // anyway. Extra rows keep the last date; both indexes stay on the same entry.
+                if (datumTagMonatTemp.Count == 0)
+                {
+                    continue;
+                }
                 if (counter + 1 > datumTagMonatTemp.Count)
                 {
                     counter -= 1;
+                    dateCounter -= 1;
                 }
 
                 // Datum-Management; um "Januar" oä + "vor x Tagen" bzw. "heute" in ein vernünftiges Format zu konvertieren

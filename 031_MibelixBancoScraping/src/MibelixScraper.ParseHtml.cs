@@ -667,10 +667,9 @@ namespace Mibelix.Banco.Scraping
                                                         nodeInnerText = tempNodetext;
                                                     }
                                                     // A trailing "S" marks a debit and becomes a leading
-                                                    // minus. The check ignores case, but only an
-                                                    // uppercase "S" is removed, so a lowercase "s" stays
-                                                    // in the text.
-                                                    if (nodeInnerText.ToUpper().Contains("S"))
+                                                    // minus. Only an uppercase "S" counts, so a
+                                                    // lowercase "s" in a label leaves the sign.
+                                                    if (nodeInnerText.Contains("S"))
                                                     {
                                                         var tempNodetext = "-" + nodeInnerText.Replace("S", "");
                                                         nodeInnerText = tempNodetext;

@@ -145,6 +145,20 @@ namespace Mibelix.Scraping.Tests
         }
 
         [Fact]
+        public void DoTestUmsaetze_SaldoMitKleinemSImText_BleibtPositiv()
+        {
+            File.WriteAllText(Path.Combine(daten, Blz + ".xml"), "<htmlnodes url=\"http://127.0.0.1/\" version=\"1\">" + Parser() + "</htmlnodes>");
+            string seite = Path.Combine(work, "konto.html");
+            File.WriteAllText(seite, "<html><body><span class=\"saldo\">Kontostand: 5.000,00 EUR</span><table>"
+                + "<tr><td class=\"buchung\">01.04.2024</td><td class=\"betrag\">-750,00</td></tr></table></body></html>");
+            var scraper = Scraper();
+
+            Assert.True(scraper.DoTestUmsaetze(seite));
+
+            Assert.Equal("5000,00", scraper.Saldo.Wert);
+        }
+
+        [Fact]
         public void DoTestUmsaetze_SchrittSchlaegtFehl_MeldetFehler()
         {
             // der Schritt klickt eine Schaltfläche, die es auf der lokalen Seite nicht gibt
