@@ -102,11 +102,11 @@ namespace PdfExtractor
                     }
 		        }
 		    }
-            catch (Exception e)
+            catch (Exception)
             {
-                // Callers get the exception text as the result, so an error cannot be told apart
-                // from extracted text by type.
-                return e.ToString();
+                // A file that cannot be opened or read goes back to the caller as the exception,
+                // so an error is never taken for extracted text.
+                throw;
             }
             return sb.ToString();
         }

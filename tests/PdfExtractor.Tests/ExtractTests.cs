@@ -30,9 +30,9 @@ namespace PdfExtractor.Tests
         }
 
         [Fact]
-        public void AMissingFileGivesTheErrorText()
+        public void AMissingFileThrows()
         {
-            Assert.Contains("Exception", Main.extractPdfFile("/nonexistent/file.pdf"));
+            Assert.ThrowsAny<IOException>(() => Main.extractPdfFile("/nonexistent/file.pdf"));
         }
     }
 }
