@@ -206,6 +206,7 @@ namespace Mibelix.Banco.Import
         {
             using (StreamReader sr = GetStreamReader(sFile))
             {
+                if (sr == null) return false;
                 Global.gUms = new List<MibelixUmsatz>();
                 Global.gKategorie = new List<MibelixKategorieDaten>();
 
@@ -954,8 +955,8 @@ namespace Mibelix.Banco.Import
 
             while (!sr.EndOfStream)
             {
-                // An empty line makes zeile[0] throw, and nothing here catches it.
-                switch (zeile[0])
+                // An empty line is skipped.
+                if (zeile.Length > 0) switch (zeile[0])
                 {
                     case 'N': 
                         bAll = true;
@@ -1272,6 +1273,7 @@ namespace Mibelix.Banco.Import
         {
             using (StreamReader sr = GetStreamReader(sFile))
             {
+                if (sr == null) return false;
                 string strDatei = sr.ReadToEnd();
                 MibelixMT940 mt940 = new MibelixMT940(strDatei);
                 Global.gUms = mt940.Umsaetze;
@@ -1287,6 +1289,7 @@ namespace Mibelix.Banco.Import
         {
             using (StreamReader sr = GetStreamReader(sFile))
             {
+                if (sr == null) return false;
                 string strDatei = sr.ReadToEnd();
                 MibelixCAMT camt = new MibelixCAMT(strDatei);
                 Global.gUms = camt.Umsaetze;
@@ -1298,6 +1301,7 @@ namespace Mibelix.Banco.Import
         {
             using (StreamReader sr = GetStreamReader(sFile))
             {
+                if (sr == null) return false;
                 Global.gUms = new List<MibelixUmsatz>();
                 Global.gKategorie = new List<MibelixKategorieDaten>();
                 AddUmsaetzeOFX(sr);
@@ -1917,6 +1921,7 @@ namespace Mibelix.Banco.Import
         {
             using (StreamReader sr = GetStreamReader(sFile))
             {
+                if (sr == null) return false;
                 AddQIFKat(sr);
             }
 
@@ -2130,6 +2135,7 @@ namespace Mibelix.Banco.Import
                 {
                     using (StreamReader sr = GetStreamReader(s))
                     {
+                        if (sr == null) return false;
                         strDatei = sr.ReadToEnd();
                         sepa.Parse(strDatei);
                     }
@@ -2185,6 +2191,7 @@ namespace Mibelix.Banco.Import
                 {
                     using (StreamReader sr = GetStreamReader(s))
                     {
+                        if (sr == null) return true;
                         sData = sr.ReadToEnd();
                         iPos = sData.IndexOf("<PmtInf>");
                         while (iPos > 0)

@@ -1110,11 +1110,11 @@ namespace Mibelix.Banco.Import
                 rsBatch.SetLong("Flags", BanCoKonstanten.SAV_TYP_SEPA);
                 rsBatch.SetValue("Währung", "EUR");
                 rsBatch.SetValue("RefNr", Global.gAuftraege[iInd][iStart].PmtInfId);
-                // HKCCM batches get no execution date. With a form date, that date replaces the
+                // HKCCM batches get no execution date. With a fixed form date, that date replaces the
                 // file's date before CheckVorlaufDatum adjusts it.
                 if (sKennung != "HKCCM")
                 {
-                    if (Global.gfrmImport.o.spDate.IsEnabled)
+                    if (Global.gfrmImport.o.spDate.IsEnabled && Global.gfrmImport.o.rbDate.IsChecked.Value)
                         sAusfDatum = SepaCheck.CheckVorlaufDatum(MibelixProcs.ConvDateString2HBCI(Global.gOptions.Date.ToShortDateString()), sKennung, Global.gAuftraege[iInd][iStart].SequenceTyp, Global.gOptions.AlsGesendet);
                     else
                         sAusfDatum = SepaCheck.CheckVorlaufDatum(Global.gAuftraege[iInd][iStart].AusfDatum, sKennung, Global.gAuftraege[iInd][iStart].SequenceTyp, Global.gOptions.AlsGesendet);

@@ -302,6 +302,21 @@ namespace Mibelix.Import.Tests
         }
 
         [Fact]
+        public void QifCategoryListWithAnEmptyLineKeepsAllCategories()
+        {
+            MibelixImport imp = new MibelixImport(mDb, "");
+            imp.s.rbKat.PerformClick();
+            Weiter(imp, "Format");
+            imp.f.rbQIF.PerformClick();
+            Weiter(imp, "Datei");
+            imp.d.txtDatei.Text = Datei("kat.qif", "!Type:Cat", "NAuto", "E", "", "^", "NGehalt", "I", "^");
+            Weiter(imp, "Vorschau");
+            Weiter(imp, "Info");
+
+            Assert.Equal("Es wurden 2 Kategorien/Unterkategorien übernommen.", imp.i.lblInfoTop.Text);
+        }
+
+        [Fact]
         public void PaymentCsvBecomesOneBatchListedInOrders()
         {
             string csv = Datei("zahl.csv",
@@ -367,6 +382,30 @@ namespace Mibelix.Import.Tests
             RecordSet rs = new RecordSet("SELECT * FROM Sammelaufträge", mDb);
             Assert.Equal(1, rs.RecordCount);
             Assert.Equal("HKDME", rs.GetValue("Kennung"));
+            rs.Close();
+        }
+
+        [Fact]
+        public void CsvDirectDebitBatchWithFileDateKeepsTheDateOfTheFile()
+        {
+            string csv = Datei("last.csv", "Name;IBAN;BIC;Betrag;Verwendungszweck;Fällig;Mandatsreferenz;Mandatsdatum;Sequenz",
+                "Zeta GmbH;DE89370400440532013000;COBADEFFXXX;100,00;Beitrag;20.05.2030;M-1;10.01.2023;RCUR");
+            MibelixImport imp = new MibelixImport(mDb, "");
+            imp.s.rbZahlungen.PerformClick();
+            Weiter(imp, "Format");
+            Weiter(imp, "Konto");
+            Weiter(imp, "Datei");
+            imp.d.txtDatei.Text = csv;
+            Weiter(imp, "Vorschau");
+            Weiter(imp, "Option");
+            imp.o.rbSammel.PerformClick();
+            imp.o.txtSammelName.Text = "Beiträge";
+            imp.o.dtAm.SelectedDate = new DateTime(2030, 6, 3);
+            imp.o.rbFile.PerformClick();
+            Weiter(imp, "Info");
+
+            RecordSet rs = new RecordSet("SELECT * FROM Sammelaufträge", mDb);
+            Assert.Equal("20300520", rs.GetValue("AusfDatum"));
             rs.Close();
         }
 
@@ -469,6 +508,22 @@ namespace Mibelix.Import.Tests
             Assert.Equal(2, rs.RecordCount);
             Assert.Equal("-12,50", rs.GetValue("Betrag"));
             rs.Close();
+        }
+
+        [Theory]
+        [InlineData(0)]
+        [InlineData(1)]
+        [InlineData(2)]
+        [InlineData(3)]
+        public void LockedTransactionFileIsReportedAndNotRead(int iFormat)
+        {
+            Func<MibelixImport, System.Windows.Controls.RadioButton>[] formate = { i => i.f.rbQIF, i => i.f.rbMT940, i => i.f.rbCAMT, i => i.f.rbOFX };
+            string f = Datei("gesperrt.dat", "x");
+            MibelixImport imp = Umsatzdatei(f, formate[iFormat]);
+            using (new FileStream(f, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                Weiter(imp, "Datei");
+
+            Assert.Contains("Import: Konnte die Importdatei nicht öffnen. Bitte überprüfen Sie, ob die Datei bereits geöffnet ist", MessageBox.Shown);
         }
 
         [Fact]
