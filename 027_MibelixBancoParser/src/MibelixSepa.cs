@@ -288,8 +288,8 @@ namespace Mibelix.Banco.Parser
                                 auftrag.PmtInfId = auftrag.PmtInfId.Substring(0, 35);
                             break;
 
-                        // A new MsgId starts a new order object, so the message id is carried into
-                        // the next stored transaction.
+                        // A new MsgId starts a new order object. The message id and the payment info
+                        // id are carried into every later stored transaction.
                         case "MsgId":
                             auftrag = new MibelixAuftrag();
                             auftrag.MsgId = element.Value;
@@ -313,7 +313,7 @@ namespace Mibelix.Banco.Parser
                                 auftrag.AuftragGeber = auftragGeber;
 
                                 m_Auftraege[(int)eGutLast].Add(auftrag);
-                                auftrag = new MibelixAuftrag();
+                                auftrag = new MibelixAuftrag { MsgId = auftrag.MsgId, PmtInfId = auftrag.PmtInfId };
                                 AccBIC = false;
                                 AccIBAN = false;
                             }
@@ -370,7 +370,7 @@ namespace Mibelix.Banco.Parser
                             if (descendants == 0) return false;
                             break;
                         case "PmtInf":
-                            auftrag = new MibelixAuftrag();
+                            auftrag = new MibelixAuftrag { MsgId = auftrag.MsgId };
                             isPmt = true;
                             isTxsInf = false;
                             break;
@@ -464,7 +464,7 @@ namespace Mibelix.Banco.Parser
                                 auftrag.AuftragTyp = localInst;
 
                                 m_Auftraege[(int)eGutLast].Add(auftrag);
-                                auftrag = new MibelixAuftrag();
+                                auftrag = new MibelixAuftrag { MsgId = auftrag.MsgId, PmtInfId = auftrag.PmtInfId };
                                 AccBIC = false;
                                 AccIBAN = false;
                             }
@@ -506,28 +506,19 @@ namespace Mibelix.Banco.Parser
         }
 
         /// <summary>
-        /// Like GetInnerText, but a match that follows an AmdmntInfDtls element is skipped once.
-        /// This keeps a name inside mandate amendment details from being taken as the payee name.
-        /// Only the next matching tag after the marker is skipped; the following one is returned.
+        /// Like GetInnerText, but a match inside an AmdmntInfDtls element is skipped. This keeps a
+        /// name inside mandate amendment details from being taken as the payee name.
         /// </summary>
         private string GetInnerText_Empfänger(XElement element, string sTag)
         {
             string innerText = "";
 
-            bool amendNext = false;
-
             foreach (XElement xE in element.Descendants())
             {
-                if (xE.Name.LocalName == "AmdmntInfDtls")
-                    amendNext = true;
-
                 if (xE.Name.LocalName == sTag)
                 {
-                    if (amendNext)
-                    {
-                        amendNext = false;
+                    if (xE.Ancestors().Any(a => a.Name.LocalName == "AmdmntInfDtls"))
                         continue;
-                    }
 
                     innerText = xE.Value;
                     return innerText;
@@ -1358,8 +1349,8 @@ namespace Mibelix.Banco.Parser
                 doc.Add(clsGlobal.CreateElement(xNS, new string[] { "CtrlSum", clsGlobal.FormatOut(dCtrlSum.ToString(), 2).Replace(",", ".") }));
             }
             doc.Add(clsGlobal.CreateElement(xNS, new string[] { "PmtTpInf", "SvcLvl", "Cd", "SEPA" }));
-            // The execution date is reformatted to YYYY-MM-DD, while the debit collection date in
-            // AddAuftrageberLast is written as stored.
+            // The execution date is reformatted to YYYY-MM-DD, as is the debit collection date in
+            // AddAuftrageberLast.
             doc.Add(clsGlobal.CreateElement(xNS, new string[] { "ReqdExctnDt", clsGlobal.FormatDateOut(aktAuftrag.AusfDatum, "YYYY-MM-DD") }));
             doc.Add(clsGlobal.CreateElement(xNS, new string[] { "Dbtr", "Nm", clsGlobal.GetSEPACoding(aktAuftrag.getAuftragGeber(0), bUmlaute).Trim() }));
             doc.Add(clsGlobal.CreateElement(xNS, new string[] { "DbtrAcct", "Id", "IBAN", aktAuftrag.Konto.Nummer }));
@@ -1390,7 +1381,7 @@ namespace Mibelix.Banco.Parser
                 doc2.Add(clsGlobal.CreateElement(xNS, new string[] { "LclInstrm", "Cd", "CORE" }));
             doc2.Add(clsGlobal.CreateElement(xNS, new string[] { "SeqTp", aktAuftrag.SequenceTyp }));
             doc.Add(doc2);
-            doc.Add(clsGlobal.CreateElement(xNS, new string[] { "ReqdColltnDt", aktAuftrag.AusfDatum }));
+            doc.Add(clsGlobal.CreateElement(xNS, new string[] { "ReqdColltnDt", clsGlobal.FormatDateOut(aktAuftrag.AusfDatum, "YYYY-MM-DD") }));
             doc.Add(clsGlobal.CreateElement(xNS, new string[] { "Cdtr", "Nm", clsGlobal.GetSEPACoding(aktAuftrag.getAuftragGeber(0), bUmlaute).Trim() }));
             doc.Add(clsGlobal.CreateElement(xNS, new string[] { "CdtrAcct", "Id", "IBAN", aktAuftrag.Konto.Nummer }));
             doc.Add(clsGlobal.CreateElement(xNS, new string[] { "CdtrAgt", "FinInstnId", "BIC", aktAuftrag.Konto.BLZ }));
@@ -1515,14 +1506,14 @@ namespace Mibelix.Banco.Parser
         }
 
         /// <summary>
-        /// Builds the Id/PrvtId/Othr/Id tree with the first order's creditor id. Like
-        /// AddPaymentLast, it adds SchmeNm/Prtry "SEPA" under the second-to-last descendant, the
-        /// Othr element.
+        /// Builds the CdtrSchmeId element with the Id/PrvtId/Othr/Id tree of the first order's
+        /// creditor id. Like AddPaymentLast, it adds SchmeNm/Prtry "SEPA" under the second-to-last
+        /// descendant, the Othr element.
         /// </summary>
         private XElement SetGlauebigerID()
         {
             XElement doc = new XElement(xNS + "CdtrSchmeId");
-            doc = new XElement(clsGlobal.CreateElement(xNS, new string[] { "Id", "PrvtId", "Othr", "Id", aktAuftrag.GläubigerID }));
+            doc.Add(clsGlobal.CreateElement(xNS, new string[] { "Id", "PrvtId", "Othr", "Id", aktAuftrag.GläubigerID }));
             XElement doc2 = doc.Descendants().ElementAt(doc.Descendants().Count() - 2);
             doc2.Add(clsGlobal.CreateElement(xNS, new string[] { "SchmeNm", "Prtry", "SEPA" }));
             return doc;

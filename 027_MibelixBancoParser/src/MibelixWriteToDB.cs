@@ -125,6 +125,7 @@ namespace Mibelix.Banco.Parser
                 callback(1, 60, "Umsätze in Datenbank schreiben");
                 Logger.WriteLog("Umsätze in Datenbank schreiben");
                 i = UmsWriteDb(KontoID, ref iCount, callback);
+                if (i < 0) return false;
                 if (MibelixOption.GetFlag(MibelixOption.mibelixFlags.GimmeMyDamnMoney))
                     bResult = CheckKorrekturBuchung(iCount);
 
@@ -219,6 +220,7 @@ namespace Mibelix.Banco.Parser
                 callback(1, 60, "Umsätze in Datenbank schreiben");
                 Logger.WriteLog("Umsätze in Datenbank schreiben");
                 i = UmsWriteDb(KontoID, ref iCount, callback);
+                if (i < 0) return false;
                 bResult = SaveUmsStand(KontoID);
             }
             catch (Exception ex)
@@ -808,6 +810,7 @@ namespace Mibelix.Banco.Parser
             int iNum = m_Umsaetze.Count;
             int n = 0;
             int iPcntCount=0;
+            bool bInTrans = false;
             try
             {
                 long lID = 0;
@@ -816,13 +819,15 @@ namespace Mibelix.Banco.Parser
                 // GetMax with bPlus returns the highest ID + 1. Example: highest 41 gives 42 for
                 // the first new row.
                 iMax = GetMax("ID", "Umsätze", true);
+                iFirstID = iMax;
                 i = GetMax("ID", "UmsZusatz", true);
 
                 RecordSet rsKat = new RecordSet("Select * from Kategorien", m_DB);
 
                 // Everything up to CommitTrans is one transaction. After an exception the error is
-                // shown and the count so far is returned.
+                // shown, the transaction is rolled back and -1 is returned.
                 m_DB.BeginTrans();
+                bInTrans = true;
                 
                 foreach (MibelixUmsatz ums in m_Umsaetze)
                 {
@@ -946,6 +951,7 @@ namespace Mibelix.Banco.Parser
                 callback(1, n, "Umsätze in Datenbank schreiben - Update Zusatz");
                 rsAltZusatz.Update();
                 m_DB.CommitTrans();
+                bInTrans = false;
                 callback(1, n, iCount.ToString() + " Umsätze in Datenbank geschrieben");
 
             }
@@ -953,6 +959,9 @@ namespace Mibelix.Banco.Parser
             {
                 Logger.WriteLog("Parser: UmsWriteDb " + ex.ToString());
                 MessageBox.Show(ex.ToString(), "Parser: UmsWriteDb ");
+                if (bInTrans)
+                    m_DB.RollbackTrans();
+                iCount = -1;
             }
 
             rsAlt.Close();
@@ -994,7 +1003,7 @@ namespace Mibelix.Banco.Parser
             {
                 if (rs.RecordCount < 1) return true;
 
-                rs.Find("BuchungsID", iStartID.ToString());
+                rs.Find("ID", iStartID.ToString());
                 if (!rs.EOF)
                 {
                     double B1 = MibelixProcs.BetragWert(rs.GetValue("SaldoNach"));
@@ -1020,11 +1029,11 @@ namespace Mibelix.Banco.Parser
 
                                 string strDate = rs.GetValue("BuchungsDatum");
                                 //hole den letzten vorher eingelesenen Datensatz.
-                                iStartID = Convert.ToInt16(rs.GetValue("BuchungsID"));
+                                long lBuchungsID = Convert.ToInt64(rs.GetValue("BuchungsID"));
 
                                 rs.AddNew();
                                 rs.SetLong("ID", GetMax("ID", "Umsätze", true));
-                                rs.SetLong("BuchungsID", iStartID = iStartID + 1); //iStartID zählt für alle Konten hoch
+                                rs.SetValue("BuchungsID", (lBuchungsID + 1).ToString()); //folgt dem vorigen Umsatz desselben Tags
                                 rs.SetValue("KontoID", strKonto);
                                 rs.SetValue("BuchungsDatum", strDate);
                                 rs.SetValue("AuswDatum", strDate);

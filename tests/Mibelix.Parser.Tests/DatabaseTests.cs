@@ -101,6 +101,35 @@ namespace Mibelix.Parser.Tests
         }
 
         [Fact]
+        public void WriteToDatabaseReportsAFailedWrite()
+        {
+            mDB.Execute("CREATE TRIGGER Voll BEFORE INSERT ON Umsätze BEGIN SELECT RAISE(ABORT, 'Datenträger voll'); END");
+            List<MibelixUmsatz> ums = new MibelixMT940(FormatTests.MT940).Umsaetze;
+
+            bool bOk = true;
+            Meldungen(() => bOk = MibelixWriteToDB.WriteToDatabase(1, ums, mDB, (s, p, t) => { }));
+
+            Assert.False(bOk);
+        }
+
+        [Fact]
+        public void BalanceCheckBooksCorrectionBetweenStoredAndNewBookings()
+        {
+            MibelixOption.SetFlag(MibelixOption.mibelixFlags.GimmeMyDamnMoney, true);
+            // Der gespeicherte Stand endet bei 900,00, der neue Auszug beginnt bei 1000,00.
+            mDB.Execute("INSERT INTO Umsätze (ID, KontoID, Betrag, BuchungsID, BuchungsDatum, SaldoVor, SaldoNach) VALUES (1, 1, '-50,00', '202403140000', '20240314', '950,00', '900,00')");
+            List<MibelixUmsatz> ums = new MibelixMT940(FormatTests.MT940).Umsaetze;
+
+            Meldungen(() => MibelixWriteToDB.WriteToDatabase(1, ums, mDB, (s, p, t) => { }));
+
+            RecordSet rs = new RecordSet("SELECT * FROM Umsätze WHERE KontoID = 1 ORDER BY BuchungsID", mDB);
+            Assert.Equal(4, rs.RecordCount);
+            rs.MoveNext();
+            Assert.Equal("202403140001", rs.GetValue("BuchungsID"));
+            Assert.Equal("100,00", rs.GetValue("Betrag"));
+        }
+
+        [Fact]
         public void CamtExportWritesCreditorIdWithoutCreditorName()
         {
             mDB.Execute("INSERT INTO Umsätze (KontoID, KontoNummer, Betrag, Währung, Name, VWZ, BuchungsID, BuchungsDatum, " +

@@ -320,6 +320,74 @@ namespace Mibelix.Parser.Tests
             Assert.Equal("DE89370400440532013000", r.GegenKonto.IBAN);
         }
 
+        [Fact]
+        public void SepaCreditTransferGivesEveryOrderTheMessageAndBlockId()
+        {
+            MibelixSepa sepa = new MibelixSepa();
+            sepa.Add(Auftrag("125,50", "Stadtwerke Musterstadt"));
+            sepa.Add(Auftrag("74,50", "Hans Meier"));
+
+            MibelixSepa back = new MibelixSepa(sepa.GenerateXML(MibelixSepa.mibelixXMLFormat.standard, MibelixSepa.mibelixXMLVersion.anlage_3_3_0));
+            Assert.StartsWith("MSGID", back.Auftrag(0).MsgId);
+            Assert.Equal(back.Auftrag(0).MsgId, back.Auftrag(1).MsgId);
+            Assert.Equal(back.Auftrag(0).PmtInfId, back.Auftrag(1).PmtInfId);
+        }
+
+        [Fact]
+        public void SepaDirectDebitGivesEveryOrderTheMessageAndBlockId()
+        {
+            MibelixSepa back = new MibelixSepa(Lastschriften().GenerateXML(MibelixSepa.mibelixXMLFormat.standard, MibelixSepa.mibelixXMLVersion.anlage_3_3_0));
+
+            Assert.Equal(2, back.Count);
+            Assert.StartsWith("MSGID", back.Auftrag(1).PmtInfId);
+            Assert.Equal(back.Auftrag(1).PmtInfId, back.Auftrag(1).MsgId);
+        }
+
+        [Fact]
+        public void SepaDirectDebitWritesCollectionDateStoredWithoutDashesAsIsoDate()
+        {
+            string xml = Lastschriften().GenerateXML(MibelixSepa.mibelixXMLFormat.standard, MibelixSepa.mibelixXMLVersion.anlage_3_3_0);
+
+            Assert.Contains("<ReqdColltnDt>2024-03-15</ReqdColltnDt>", xml);
+        }
+
+        [Fact]
+        public void SepaDirectDebit331WritesCreditorIdOnceInPaymentBlock()
+        {
+            string xml = Lastschriften().GenerateXML(MibelixSepa.mibelixXMLFormat.standard, MibelixSepa.mibelixXMLVersion.anlage_3_3_1);
+
+            Assert.Contains("<CdtrSchmeId>", xml);
+            Assert.Equal("DE98ZZZ09999999999", new MibelixSepa(xml).Auftrag(1).GläubigerID);
+        }
+
+        [Fact]
+        public void SepaDirectDebitWithAmendedAccountKeepsDebtorName()
+        {
+            string xml = Lastschriften().GenerateXML(MibelixSepa.mibelixXMLFormat.standard, MibelixSepa.mibelixXMLVersion.anlage_3_3_0)
+                .Replace("<AmdmntInd>false</AmdmntInd>", "<AmdmntInd>true</AmdmntInd><AmdmntInfDtls><OrgnlDbtrAcct><Id><Othr><Id>SMNDA</Id></Othr></Id></OrgnlDbtrAcct></AmdmntInfDtls>");
+
+            Assert.Equal("Erika Mustermann", new MibelixSepa(xml).Auftrag(0).getEmpfaenger(0));
+        }
+
+        /// <summary>
+        /// Zwei Lastschriften mit dem Datum ohne Bindestriche, wie der Parser es speichert.
+        /// </summary>
+        private static MibelixSepa Lastschriften()
+        {
+            MibelixSepa sepa = new MibelixSepa();
+            sepa.eGutLast = MibelixSepa.mibelixGutLastKennung.mibelixParserLastschrift;
+            foreach (string sBetrag in new[] { "49,90", "12,00" })
+            {
+                MibelixAuftrag a = Auftrag(sBetrag, "Erika Mustermann");
+                a.Mandatsref = "M-0815";
+                a.DtOfSgntr = "2023-01-10";
+                a.GläubigerID = "DE98ZZZ09999999999";
+                a.SequenceTyp = MibelixAuftrag.Sequence_Recuring;
+                sepa.Add(a);
+            }
+            return sepa;
+        }
+
         private static MibelixAuftrag Auftrag(string sBetrag, string sEmpf)
         {
             MibelixAuftrag a = new MibelixAuftrag();
