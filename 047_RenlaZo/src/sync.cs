@@ -91,7 +91,7 @@ namespace RenlaZo
             sql += "    , NULL " + ", NULL " + ", NULL " + ", NULL " + ", NULL " + ", NULL " + ", NULL " + ", NULL " + ", NULL ";
             sql += "      , NULL " + ", NULL " + ", NULL " + ", NULL " + ", NULL " + ", kRechnung, fwert AS Betrag, kDetail,'Zahlung', cRechnungsNr ,0";
             sql += " FROM            eazybusiness.dbo.belmefenAuftragDetail";
-            sql += " WHERE        (kMandant = " + vorgang.kMandant + ") AND (kFirma = " + vorgang.kFirma + ") AND (eazybusiness.dbo.belmefenAuftragDetail.kRechnung = dbo.tRechnung.kRechnung) AND (cDetail = 'Zahlung') AND (kDetail NOT IN";
+            sql += " WHERE        (kMandant = " + vorgang.kMandant + ") AND (kFirma = " + vorgang.kFirma + ") AND (cDetail = 'Zahlung') AND (kDetail NOT IN";
             sql += "         (SELECT        dbo.tZahlung.kZahlung";
             sql += "           FROM            dbo.trechnung INNER JOIN";
             sql += "                                      dbo.tkunde ON dbo.trechnung.tKunde_kKunde = dbo.tkunde.kKunde INNER JOIN";
@@ -622,7 +622,7 @@ namespace RenlaZo
                 }
                 catch (Exception e)
                 {
-                    change = false;
+                    isError = true;
                     dbconn.insertLogBuch(kMandant.ToString(), userClass.userID, "Synchronisierung", kFirma.ToString(), kRechnung.ToString(), "Zahlung: " + e.Message, DateTime.Now.ToString(), "10");
                 }
             }
@@ -948,6 +948,7 @@ namespace RenlaZo
                 }
                 catch (Exception e)
                 {
+                    cmds.Clear();
                     dbconn.logExceptions(e, false, "InsertRechnung", "0");
                 }
             }
@@ -1119,7 +1120,7 @@ namespace RenlaZo
                 }
                 dr.Close();
                 conn.Close();
-                DataTable dtVorgang = dbconn.getSQLResults("use " + userClass.mandDB + @" select dbo.tRechnung.kRechnung,[eazybusiness].[dbo].[belmefenAuftrag].[nSperre],[eazybusiness].[dbo].[belmefenAuftrag].[nBELMEFENStatus],[eazybusiness].[dbo].[belmefenAuftrag].[kFirma]  from [eazybusiness].dbo.belmefenAuftrag left join dbo.tRechnung on dbo.belmefenAuftrag.kRechnung = dbo.tRechnung.kRechnung and dbo.belmefenAuftrag.kMandant  = " + userClass.mandID.ToString() + " left join dbo.vBestellungEckDaten on dbo.vBestellungEckDaten.kBestellung = dbo.trechnung.tBestellung_kBestellung where [eazybusiness].dbo.belmefenAuftrag.kMandant = 1 and [eazybusiness].dbo.belmefenAuftrag.nBELMEFENStatus = 39  and CAST(ROUND(dbo.vBestellungEckDaten.fWert - dbo.vBestellungEckDaten.fZahlung - dbo.vBestellungEckDaten.fGutschrift + dbo.vBestellungEckDaten.fGutschein,2) as decimal(28,2))= 0", false);
+                DataTable dtVorgang = dbconn.getSQLResults("use " + userClass.mandDB + @" select dbo.tRechnung.kRechnung,[eazybusiness].[dbo].[belmefenAuftrag].[nSperre],[eazybusiness].[dbo].[belmefenAuftrag].[nBELMEFENStatus],[eazybusiness].[dbo].[belmefenAuftrag].[kFirma]  from [eazybusiness].dbo.belmefenAuftrag left join dbo.tRechnung on dbo.belmefenAuftrag.kRechnung = dbo.tRechnung.kRechnung and dbo.belmefenAuftrag.kMandant  = " + userClass.mandID.ToString() + " left join dbo.vBestellungEckDaten on dbo.vBestellungEckDaten.kBestellung = dbo.trechnung.tBestellung_kBestellung where [eazybusiness].dbo.belmefenAuftrag.kMandant = " + userClass.mandID.ToString() + " and [eazybusiness].dbo.belmefenAuftrag.nBELMEFENStatus = 39  and CAST(ROUND(dbo.vBestellungEckDaten.fWert - dbo.vBestellungEckDaten.fZahlung - dbo.vBestellungEckDaten.fGutschrift + dbo.vBestellungEckDaten.fGutschein,2) as decimal(28,2))= 0", false);
                 foreach (DataRow row in dtVorgang.Rows)
                 {
                     dbconn.insertSQL("use eazybusiness; update dbo.belmefenAuftrag set nBELMEFENStatus = 1000 , oldnBELMEFENStatus = 39 where kRechnung = " + row[0].ToString() + " and kMandant =" + userClass.mandID.ToString() + " and kFirma = " + row[3].ToString() + "");

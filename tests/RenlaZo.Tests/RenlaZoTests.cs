@@ -177,6 +177,20 @@ namespace RenlaZo.Tests
         }
 
         [Fact]
+        public void CleanUpClosesThePaidCasesOfTheUsersClient()
+        {
+            // the only paid case in status 39 belongs to client 2
+            userClass.mandID = 2;
+            userClass.clearLevel = 1;
+            sql.Antwort = q => q.Contains("nBELMEFENStatus = 39") && q.Contains("[eazybusiness].dbo.belmefenAuftrag.kMandant = 2")
+                ? tabelle(new[] { "k", "s", "b", "f" }, new[] { "4720", "0", "39", "1" }) : antwort(q);
+
+            new sync().BereinigeErledigte();
+
+            Assert.Contains(Gesendet(), b => b.Contains("oldnBELMEFENStatus = 39 where kRechnung = 4720 and kMandant =2"));
+        }
+
+        [Fact]
         public void WorkerHandsTheUsersRightsToThePaymentPlugin()
         {
             Directory.CreateDirectory(Core.WorkingDir + "/plugins");
@@ -259,6 +273,34 @@ namespace RenlaZo.Tests
         }
 
         [Fact]
+        public void PaymentsOfWhichOneFailedAreNotMarkedAsTransmitted()
+        {
+            lock (service.Faelle) service.Faelle.Add(new TorveZoService.Fall { user = Login, kRechnung = "4715" });
+            Func<string, string[]> zahlung = k =>
+            {
+                string[] z = Enumerable.Repeat("0", 31).ToArray();
+                z[0] = "INSERT"; z[1] = "1"; z[2] = "10.03.2024"; z[25] = "4715"; z[26] = "-50"; z[27] = k; z[28] = "Zahlung"; z[29] = "RE-4715";
+                return z;
+            };
+            // the database drops the connection for the first payment, the second goes through
+            var weg = new TcpListener(IPAddress.Loopback, 0);
+            weg.Start();
+            weg.BeginAcceptTcpClient(r => { DatabaseAccess.globalConnString = sql.ConnectionString; weg.EndAcceptTcpClient(r).Close(); weg.Stop(); }, null);
+            string getrennt = "Data Source=127.0.0.1," + ((IPEndPoint)weg.LocalEndpoint).Port + ";User ID=sa;Password=x;Connect Timeout=2;Pooling=false";
+            sql.Antwort = q =>
+            {
+                if (!q.Contains("'Zahlung', dbo.trechnung.cRechnungsNr")) return q.Contains("END AS Zahlung") ? tabelle(new[] { "a", "b", "c", "d" }, new[] { "0", "1", "0", "0" }) : antwort(q);
+                DatabaseAccess.globalConnString = getrennt;
+                return tabelle(Enumerable.Range(0, 31).Select(i => "c" + i).ToArray(), zahlung("81"), zahlung("82"));
+            };
+
+            new sync().getSyncStatus(new syncVorgang { kRechnung = "4715", kFirma = "1", kMandant = "1" });
+
+            Assert.Contains(Gesendet(), b => b.Contains("INSERT INTO dbo.belmefenAuftragDetail") && b.Contains(" 82 ,"));
+            Assert.DoesNotContain(Gesendet(), b => b.Contains("set  fZahlung") && b.Contains("4715"));
+        }
+
+        [Fact]
         public void DemoSyncListCarriesTheDebtorsName()
         {
             // the server answers with the columns the query selects
@@ -291,6 +333,19 @@ namespace RenlaZo.Tests
             Assert.Equal(11.90m, cmds[0].Parameters["@fSumme"].Value);
             Assert.Equal(20, ((byte[])cmds[3].Parameters["@bDocument"].Value).Length);
             Assert.Equal(10.00m, cmds[4].Parameters["@fGebuehr"].Value);
+        }
+
+        [Fact]
+        public void StatementWithUnreadablePositionGivesNoCommands()
+        {
+            string xml = "<syncData><count>1</count><rechnung><kLaufnr>32</kLaufnr><nRechja>2024</nRechja><nRechnr>13</nRechnr><dDatum>20240405</dDatum>"
+                + "<fUSt>0</fUSt><fSumme>0</fSumme><fZEGL>0</fZEGL><fZEVOP>0</fZEVOP><fVorschuss>0</fVorschuss><fValue>0</fValue><fAusgezahlt>0</fAusgezahlt>"
+                + "<blob>" + Convert.ToBase64String(new byte[20]) + "</blob><rechpos><nZNR>x</nZNR><nArtzeile>2</nArtzeile><fMingeb>0</fMingeb><fMaxgeb>0</fMaxgeb>"
+                + "<cGebtext>Gebühr</cGebtext><fGebuehr>10.00</fGebuehr><fGebuehr1>0</fGebuehr1></rechpos></rechnung></syncData>";
+            var daten = (syncData)new System.Xml.Serialization.XmlSerializer(typeof(syncData)).Deserialize(new StringReader(xml));
+
+            // the caller counts an empty list as a data error and commits nothing
+            Assert.Empty(new sync().insertRechnung(daten.rechnung[0], new syncVorgang { kRechnung = "4711", kFirma = "1", kMandant = "1" }));
         }
 
         [Fact]
