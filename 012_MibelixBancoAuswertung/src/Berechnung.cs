@@ -155,12 +155,14 @@ namespace Mibelix.Banco.Auswertung
                 // The records are loaded once for the whole range and then filtered to each
                 // interval. This differs from the other variants, which query again for each
                 // interval.
-                Global.rsUms.Filter("Buchungsdatum >= " + MibelixProcs.ConvDate2HBCI(von) + " AND Buchungsdatum <= " + MibelixProcs.ConvDate2HBCI(bis));
+                Global.rsUms.Filter("AuswDatum >= " + MibelixProcs.ConvDate2HBCI(von) + " AND AuswDatum <= " + MibelixProcs.ConvDate2HBCI(bis));
 
                 BerechneSumme(ref Ein, ref Aus);
 
                 AuswDataCell aDataCell = new AuswDataCell(iRow++, "", Ein, true, false, "");
-                aDataCell.SQL = sSQL;
+                aDataCell.SQL = SQL.MakeSelectString(Global.gAusw.KontoID, von, bis);
+                if (!Global.gAusw.Umbuchung)
+                    aDataCell.SQL = SQL.MakeSelectString_Umbuchung(aDataCell.SQL);
                 // The filter lets the cell show its detail bookings later, limited to the sign it
                 // counts.
                 aDataCell.Filter = "BetragWert >= 0";
@@ -694,7 +696,7 @@ namespace Mibelix.Banco.Auswertung
                             Global.rsUms.MoveFirst();
                             Global.rsUms.Find("ID", sVWZ);
                             Global.rsUms.MovePrevious();
-                            if (Global.rsUms.GetValue("SaldoVor") == "") Saldo = 0;
+                            if (Global.rsUms.GetValue("SaldoNach") == "") Saldo = 0;
                             else Saldo = MibelixProcs.BetragWert(Global.rsUms.GetValue("SaldoNach")) * AOKurs;
                         }
                         else
@@ -930,9 +932,8 @@ namespace Mibelix.Banco.Auswertung
                 if (Global.rsUms != null && Global.rsUms.State() > 0) Global.rsUms.Close();
                 Global.rsUms = new RecordSet(sSQL[iRow], Global.gDB);
 
-                // gesplittete Umsätze ignorieren
-                if ((Global.rsUms.GetLong("Editstatus") & 2) != 2)
-                    SetKatValues(Global.rsUms, iRow, KatWerte, bKatUms);
+                // gesplittete Umsätze ignorieren (in SetKatValues), sie zählen mit ihren Zusätzen
+                SetKatValues(Global.rsUms, iRow, KatWerte, bKatUms);
 
                 sSQLZus[iRow] = SQL.MakeSelectStringZusatz(Global.gAusw.KontoID, von, bis);
                 // Zusätze sammeln
@@ -1170,8 +1171,8 @@ namespace Mibelix.Banco.Auswertung
                                                                                         //benutze die -1er
                 else pos = Global.gAusw.AuswahlIDs.IndexOf(ID);
                 // Records whose category is not selected are skipped, so the totals only count
-                // selected categories.
-                if (pos >= 0)
+                // selected categories. Split bookings are skipped too, their additions count.
+                if (pos >= 0 && (rs.GetLong("Editstatus") & 2) != 2)
                 {
                     bKatUms[pos] = true;
                     KatWerte[pos, iCol] += Money;
@@ -1226,19 +1227,14 @@ namespace Mibelix.Banco.Auswertung
                 Global.rsUms = new RecordSet(sSQL[iRow], Global.gDB);
 
                 Global.rsUms.MoveFirst();
-                // The split flag of the first record decides whether the bookings or the additions
-                // are counted for the whole interval.
+                // Split bookings are counted by their additions, the other bookings by themselves.
                 if (!Global.rsUms.EOF)
                 {
-                    // gesplittete Umsätze ignorieren
-                    if ((Global.rsUms.GetLong("Editstatus") & 2) != 2)
-                        SetEmpfValues(Global.rsUms, iRow, EmpfWerte, bEmpfUms);
-                    else
-                    {
-                        if (Global.rsZus != null && Global.rsZus.State() > 0) Global.rsZus.Close();
-                        Global.rsZus = new RecordSet(sSQLZus[iRow], Global.gDB);
-                        SetEmpfValues(Global.rsZus, iRow, EmpfWerte, bEmpfUms);
-                    }
+                    // gesplittete Umsätze ignorieren (in SetEmpfValues)
+                    SetEmpfValues(Global.rsUms, iRow, EmpfWerte, bEmpfUms);
+                    if (Global.rsZus != null && Global.rsZus.State() > 0) Global.rsZus.Close();
+                    Global.rsZus = new RecordSet(sSQLZus[iRow], Global.gDB);
+                    SetEmpfValues(Global.rsZus, iRow, EmpfWerte, bEmpfUms);
                 }
 
                 iRow++;
@@ -1351,9 +1347,9 @@ namespace Mibelix.Banco.Auswertung
             {
                 Money = MibelixProcs.BetragWert(rs.GetValue("Betrag"));
                 myName = rs.GetValue("Name").Replace("\t", " ");
-                // Only expenses with a non-empty name are matched. Tabs are turned into spaces
-                // first so the name can match the selection list.
-                if (myName != "" && Money < 0) pos = Global.gAusw.AuswahlNamen.IndexOf(myName);
+                // Only expenses with a non-empty name are matched, split bookings are left to their
+                // additions. Tabs are turned into spaces first so the name can match the selection list.
+                if (myName != "" && Money < 0 && (rs.GetLong("Editstatus") & 2) != 2) pos = Global.gAusw.AuswahlNamen.IndexOf(myName);
 
                 if (pos >= 0)
                 {
@@ -1438,7 +1434,7 @@ namespace Mibelix.Banco.Auswertung
         }
 
         /// <summary>
-        /// Fügt den aktuellen Zusatz der Tabelle hinzu, sofern der Betrag nicht 0 ist.
+        /// Fügt die Zusätze ab dem aktuellen der Tabelle hinzu, sofern der Betrag nicht 0 ist.
         /// </summary>
         /// <param name="clsD">Tabelle mit den Umsätzen und Zusätzen</param>
         /// <param name="sSQLZus">SQLStatement für der Zusätze</param>
@@ -1446,10 +1442,14 @@ namespace Mibelix.Banco.Auswertung
         {
             double dMoney = 0;
 
-            dMoney = MibelixProcs.BetragWert(Global.rsZus.GetValue("Betrag"));
-            if (dMoney != 0)
+            while (!Global.rsZus.EOF)
             {
-                AddUmsatzRow(clsD, Global.rsZus, dMoney, sSQLZus);
+                dMoney = MibelixProcs.BetragWert(Global.rsZus.GetValue("Betrag"));
+                if (dMoney != 0)
+                {
+                    AddUmsatzRow(clsD, Global.rsZus, dMoney, sSQLZus);
+                }
+                Global.rsZus.MoveNext();
             }
         }
 
@@ -1474,9 +1474,7 @@ namespace Mibelix.Banco.Auswertung
             double dMoney = 0.0;
 
             dMoney = MibelixProcs.BetragWert(Global.rsZus.GetValue("Betrag"));
-            // Only positive additions are listed here, whereas UmsZusatzToDataRows lists any
-            // non-zero amount.
-            if (dMoney > 0)
+            if (dMoney != 0)
             {
                 AddUmsatzRow(clsD, Global.rsZus, dMoney, sSQL);
             }

@@ -99,6 +99,32 @@ namespace Mibelix.Auswertung.Tests
         }
 
         [Fact]
+        public void EinDetailsOfAMonthListOnlyThatMonthsBookings()
+        {
+            Konto(1, "Giro", "0,00");
+            Umsatz(1, new DateTime(2024, 1, 5), "100,00");
+            Umsatz(1, new DateTime(2024, 2, 5), "40,00");
+            Zeitraum(Global.eVariante.Ein, 1, new DateTime(2024, 1, 1), new DateTime(2024, 2, 29));
+
+            Assert.True(Berechnung.DoAuswertung());
+
+            Assert.Equal(1, new RecordSet(Global.gAusw.cData.mRows[1].Data(1).SQL, mDb).RecordCount);
+        }
+
+        [Fact]
+        public void EinCountsABookingInTheMonthOfItsEvaluationDate()
+        {
+            Konto(1, "Giro", "0,00");
+            Umsatz(1, new DateTime(2024, 1, 31), "100,00");
+            mDb.Execute("UPDATE Umsätze SET AuswDatum = '20240201'");
+            Zeitraum(Global.eVariante.Ein, 1, new DateTime(2024, 1, 1), new DateTime(2024, 2, 29));
+
+            Assert.True(Berechnung.DoAuswertung());
+
+            Assert.Equal(new[] { 0.0, 100 }, new[] { Global.gAusw.Value(1, 1), Global.gAusw.Value(1, 2) });
+        }
+
+        [Fact]
         public void AccountWithoutTheSumRightIsLeftOutOfTheSums()
         {
             MibelixOption.ParseRights("Mibelix-BanCo-Rights:99@Admin\t37040044/4711/=1");
@@ -138,6 +164,21 @@ namespace Mibelix.Auswertung.Tests
         }
 
         [Fact]
+        public void KontostandStartsFromTheClosingBalanceOfTheBookingBefore()
+        {
+            Konto(1, "Giro", "1100,00");
+            // booked in December, evaluated in January; without opening balances
+            Umsatz(1, new DateTime(2023, 12, 30), "50,00", "1000,00");
+            mDb.Execute("UPDATE Umsätze SET AuswDatum = '20240102'");
+            Umsatz(1, new DateTime(2024, 2, 10), "100,00", "1100,00");
+            Zeitraum(Global.eVariante.Kontostand, 1, new DateTime(2024, 1, 1), new DateTime(2024, 2, 29));
+
+            Assert.True(Berechnung.DoAuswertung());
+
+            Assert.Equal(new[] { 1000.0, 1100 }, new[] { Global.gAusw.Value(1, 1), Global.gAusw.Value(1, 2) });
+        }
+
+        [Fact]
         public void KategorieVergleichSubtotalsEveryGroupFromItsFirstRow()
         {
             Konto(1, "Giro", "0,00");
@@ -155,6 +196,23 @@ namespace Mibelix.Auswertung.Tests
             Assert.Equal("-5|Gesamt|-7", z[2]);
             Assert.Equal("-5|Gesamt Auto|-150", z[6]);
             Assert.Equal("-4|Ausgaben|-157", z[8]);
+        }
+
+        [Fact]
+        public void KategorieVergleichCountsASplitBookingOnlyByItsParts()
+        {
+            Konto(1, "Giro", "0,00");
+            mDb.Execute("INSERT INTO Kategorien (ID, Kategorie, Parent, Einnahmen) VALUES (1, 'Auto', 0, 0)");
+            Umsatz(1, new DateTime(2024, 1, 5), "-10,00", "", 1);
+            Umsatz(1, new DateTime(2024, 1, 10), "-100,00", "", 1);
+            mDb.Execute("UPDATE Umsätze SET EditStatus = 2 WHERE BuchungsDatum = '20240110'");
+            mDb.Execute("INSERT INTO UmsZusatz (KontoID, BuchungsID, Betrag, Name, Kategorie, BuchungsDatum, AuswDatum) VALUES (1, '2024011001', '-100,00', 'N', 1, '20240110', '20240110')");
+            Zeitraum(Global.eVariante.KategorieVergleich, 1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31));
+            Global.gAusw.AuswahlIDs = new List<int> { 1 };
+
+            Assert.True(Berechnung.DoAuswertung());
+
+            Assert.Equal(-110.0, Global.gAusw.Value(1, 1));
         }
 
         [Fact]
@@ -245,6 +303,55 @@ namespace Mibelix.Auswertung.Tests
             Assert.Equal("0|Kategorie|Buchung|Name|Verwendungszweck|Notizen|Betrag", z[0]);
             Assert.Equal("2|Tanken|20.01.2024|Tankstelle|V|Urlaub|-30", z[2]);
             Assert.Equal("-4|Summe|0|0|0|0|-80", z[3]);
+        }
+
+        [Fact]
+        public void KategorieUmsaetzeListsEverySplitPartOfTheCategory()
+        {
+            Konto(1, "Giro", "0,00");
+            mDb.Execute("INSERT INTO Kategorien (ID, Kategorie, Parent, Einnahmen) VALUES (1, 'Auto', 0, 0)");
+            Umsatz(1, new DateTime(2024, 1, 10), "-100,00", "", 0);
+            mDb.Execute("UPDATE Umsätze SET EditStatus = 2");
+            mDb.Execute("INSERT INTO UmsZusatz (KontoID, BuchungsID, Betrag, Name, Kategorie, BuchungsDatum, AuswDatum) VALUES (1, '2024011001', '-60,00', 'N', 1, '20240110', '20240110'), (1, '2024011001', '-40,00', 'N', 1, '20240110', '20240110')");
+            Zeitraum(Global.eVariante.KategorieUmsätze, 1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31));
+            Global.gAusw.AuswahlIDs = new List<int> { 1 };
+
+            Assert.True(Berechnung.DoAuswertung());
+
+            Assert.Equal("-4|Summe|0|0|0|-100", Zeilen(Global.gAusw.cData, 5)[4]);
+        }
+
+        [Fact]
+        public void KategorieUmsaetzeListsTheSplitExpensesBesideTheBookings()
+        {
+            Konto(1, "Giro", "0,00");
+            mDb.Execute("INSERT INTO Kategorien (ID, Kategorie, Parent, Einnahmen) VALUES (1, 'Auto', 0, 0)");
+            Umsatz(1, new DateTime(2024, 1, 5), "-10,00", "", 1);
+            Umsatz(1, new DateTime(2024, 1, 10), "-100,00", "", 0);
+            mDb.Execute("UPDATE Umsätze SET EditStatus = 2 WHERE BuchungsDatum = '20240110'");
+            mDb.Execute("INSERT INTO UmsZusatz (KontoID, BuchungsID, Betrag, Name, Kategorie, BuchungsDatum, AuswDatum) VALUES (1, '2024011001', '-60,00', 'N', 1, '20240110', '20240110')");
+            Zeitraum(Global.eVariante.KategorieUmsätze, 1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31));
+            Global.gAusw.AuswahlIDs = new List<int> { 1 };
+
+            Assert.True(Berechnung.DoAuswertung());
+
+            Assert.Equal("-4|Summe|0|0|0|-70", Zeilen(Global.gAusw.cData, 5)[3]);
+        }
+
+        [Fact]
+        public void EmpfaengerVergleichKeepsTheBookingsBesideASplitOne()
+        {
+            Konto(1, "Giro", "0,00");
+            Umsatz(1, new DateTime(2024, 1, 5), "-100,00", "", 0, "Bäcker");
+            Umsatz(1, new DateTime(2024, 1, 10), "-10,00", "", 0, "Bäcker");
+            mDb.Execute("UPDATE Umsätze SET EditStatus = 2 WHERE BuchungsDatum = '20240105'");
+            mDb.Execute("INSERT INTO UmsZusatz (KontoID, BuchungsID, Betrag, Name, Kategorie, BuchungsDatum, AuswDatum) VALUES (1, '2024010501', '-60,00', 'Bäcker', 0, '20240105', '20240105'), (1, '2024010501', '-40,00', 'Bäcker', 0, '20240105', '20240105')");
+            Zeitraum(Global.eVariante.EmpfängerVergleich, 1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31));
+            Global.gAusw.AuswahlNamen = new List<string> { "Bäcker" };
+
+            Assert.True(Berechnung.DoAuswertung());
+
+            Assert.Equal(-110.0, Global.gAusw.Value(1, 1));
         }
 
         [Fact]
