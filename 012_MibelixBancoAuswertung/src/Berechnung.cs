@@ -1440,15 +1440,9 @@ namespace Mibelix.Banco.Auswertung
         /// <param name="sSQLZus">SQLStatement für der Zusätze</param>
         private static void UmsZusatzToDataRows(AuswDataTable clsD, string sSQLZus)
         {
-            double dMoney = 0;
-
             while (!Global.rsZus.EOF)
             {
-                dMoney = MibelixProcs.BetragWert(Global.rsZus.GetValue("Betrag"));
-                if (dMoney != 0)
-                {
-                    AddUmsatzRow(clsD, Global.rsZus, dMoney, sSQLZus);
-                }
+                UmsZusatzToDataRow(clsD, sSQLZus);
                 Global.rsZus.MoveNext();
             }
         }
