@@ -57,6 +57,17 @@ namespace Mibelix.Auswertung.Tests
                 konto + ", '" + betrag + "', '" + name + "', 'V', '" + d + "01', '" + d + "', '" + d + "', '', '" + saldoNach + "', " + kategorie + ", 0)");
         }
 
+        /// <summary>
+        /// Marks the booking of that day as split and adds its parts.
+        /// </summary>
+        private void Split(DateTime datum, int kategorie, string name, params string[] teile)
+        {
+            string d = MibelixProcs.ConvDate2HBCI(datum);
+            mDb.Execute("UPDATE Umsätze SET EditStatus = 2 WHERE BuchungsDatum = '" + d + "'");
+            foreach (string betrag in teile)
+                mDb.Execute("INSERT INTO UmsZusatz (KontoID, BuchungsID, Betrag, Name, Kategorie, BuchungsDatum, AuswDatum) VALUES (1, '" + d + "01', '" + betrag + "', '" + name + "', " + kategorie + ", '" + d + "', '" + d + "')");
+        }
+
         private static void Zeitraum(Global.eVariante v, int darstellung, DateTime von, DateTime bis)
         {
             Global.FillKonten();
@@ -205,8 +216,7 @@ namespace Mibelix.Auswertung.Tests
             mDb.Execute("INSERT INTO Kategorien (ID, Kategorie, Parent, Einnahmen) VALUES (1, 'Auto', 0, 0)");
             Umsatz(1, new DateTime(2024, 1, 5), "-10,00", "", 1);
             Umsatz(1, new DateTime(2024, 1, 10), "-100,00", "", 1);
-            mDb.Execute("UPDATE Umsätze SET EditStatus = 2 WHERE BuchungsDatum = '20240110'");
-            mDb.Execute("INSERT INTO UmsZusatz (KontoID, BuchungsID, Betrag, Name, Kategorie, BuchungsDatum, AuswDatum) VALUES (1, '2024011001', '-100,00', 'N', 1, '20240110', '20240110')");
+            Split(new DateTime(2024, 1, 10), 1, "N", "-100,00");
             Zeitraum(Global.eVariante.KategorieVergleich, 1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31));
             Global.gAusw.AuswahlIDs = new List<int> { 1 };
 
@@ -311,8 +321,7 @@ namespace Mibelix.Auswertung.Tests
             Konto(1, "Giro", "0,00");
             mDb.Execute("INSERT INTO Kategorien (ID, Kategorie, Parent, Einnahmen) VALUES (1, 'Auto', 0, 0)");
             Umsatz(1, new DateTime(2024, 1, 10), "-100,00", "", 0);
-            mDb.Execute("UPDATE Umsätze SET EditStatus = 2");
-            mDb.Execute("INSERT INTO UmsZusatz (KontoID, BuchungsID, Betrag, Name, Kategorie, BuchungsDatum, AuswDatum) VALUES (1, '2024011001', '-60,00', 'N', 1, '20240110', '20240110'), (1, '2024011001', '-40,00', 'N', 1, '20240110', '20240110')");
+            Split(new DateTime(2024, 1, 10), 1, "N", "-60,00", "-40,00");
             Zeitraum(Global.eVariante.KategorieUmsätze, 1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31));
             Global.gAusw.AuswahlIDs = new List<int> { 1 };
 
@@ -328,8 +337,7 @@ namespace Mibelix.Auswertung.Tests
             mDb.Execute("INSERT INTO Kategorien (ID, Kategorie, Parent, Einnahmen) VALUES (1, 'Auto', 0, 0)");
             Umsatz(1, new DateTime(2024, 1, 5), "-10,00", "", 1);
             Umsatz(1, new DateTime(2024, 1, 10), "-100,00", "", 0);
-            mDb.Execute("UPDATE Umsätze SET EditStatus = 2 WHERE BuchungsDatum = '20240110'");
-            mDb.Execute("INSERT INTO UmsZusatz (KontoID, BuchungsID, Betrag, Name, Kategorie, BuchungsDatum, AuswDatum) VALUES (1, '2024011001', '-60,00', 'N', 1, '20240110', '20240110')");
+            Split(new DateTime(2024, 1, 10), 1, "N", "-60,00");
             Zeitraum(Global.eVariante.KategorieUmsätze, 1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31));
             Global.gAusw.AuswahlIDs = new List<int> { 1 };
 
@@ -344,8 +352,7 @@ namespace Mibelix.Auswertung.Tests
             Konto(1, "Giro", "0,00");
             Umsatz(1, new DateTime(2024, 1, 5), "-100,00", "", 0, "Bäcker");
             Umsatz(1, new DateTime(2024, 1, 10), "-10,00", "", 0, "Bäcker");
-            mDb.Execute("UPDATE Umsätze SET EditStatus = 2 WHERE BuchungsDatum = '20240105'");
-            mDb.Execute("INSERT INTO UmsZusatz (KontoID, BuchungsID, Betrag, Name, Kategorie, BuchungsDatum, AuswDatum) VALUES (1, '2024010501', '-60,00', 'Bäcker', 0, '20240105', '20240105'), (1, '2024010501', '-40,00', 'Bäcker', 0, '20240105', '20240105')");
+            Split(new DateTime(2024, 1, 5), 0, "Bäcker", "-60,00", "-40,00");
             Zeitraum(Global.eVariante.EmpfängerVergleich, 1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31));
             Global.gAusw.AuswahlNamen = new List<string> { "Bäcker" };
 

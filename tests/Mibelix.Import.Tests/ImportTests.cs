@@ -97,6 +97,27 @@ namespace Mibelix.Import.Tests
             return imp;
         }
 
+        /// <summary>
+        /// Start (payments), Format CSV, Konto, Datei with the file, Vorschau.
+        /// </summary>
+        private MibelixImport Zahlungsdatei(string sDatei)
+        {
+            MibelixImport imp = new MibelixImport(mDb, "");
+            imp.s.rbZahlungen.PerformClick();
+            Weiter(imp, "Format");
+            Weiter(imp, "Konto");
+            Weiter(imp, "Datei");
+            imp.d.txtDatei.Text = sDatei;
+            Weiter(imp, "Vorschau");
+            return imp;
+        }
+
+        private string Lastschriftdatei()
+        {
+            return Datei("last.csv", "Name;IBAN;BIC;Betrag;Verwendungszweck;Fällig;Mandatsreferenz;Mandatsdatum;Sequenz",
+                "Zeta GmbH;DE89370400440532013000;COBADEFFXXX;100,00;Beitrag;20.05.2030;M-1;10.01.2023;RCUR");
+        }
+
         private static void Uebernehmen(MibelixImport imp)
         {
             Weiter(imp, "Vorschau");
@@ -323,13 +344,7 @@ namespace Mibelix.Import.Tests
                 "Name;IBAN;BIC;Betrag;Verwendungszweck;Fällig",
                 "Zeta GmbH;DE89370400440532013000;COBADEFFXXX;100,00;Rechnung 1;20.05.2030",
                 "Alpha Verein;DE02120300000000202051;BYLADEM1001;25,50;Rechnung 2;20.05.2030");
-            MibelixImport imp = new MibelixImport(mDb, "");
-            imp.s.rbZahlungen.PerformClick();
-            Weiter(imp, "Format");
-            Weiter(imp, "Konto");
-            Weiter(imp, "Datei");
-            imp.d.txtDatei.Text = csv;
-            Weiter(imp, "Vorschau");
+            MibelixImport imp = Zahlungsdatei(csv);
             Assert.Equal(new[] { "Zeta GmbH", "Alpha Verein" }, imp.v.grdVorschau.Items.Cast<clsVorschau>().Select(r => r.Spalte1));
             Weiter(imp, "Option");
             imp.o.rbGut.PerformClick();
@@ -364,15 +379,7 @@ namespace Mibelix.Import.Tests
         [Fact]
         public void CsvDirectDebitsWithoutTypeGetTheBasicOrderCode()
         {
-            string csv = Datei("last.csv", "Name;IBAN;BIC;Betrag;Verwendungszweck;Fällig;Mandatsreferenz;Mandatsdatum;Sequenz",
-                "Zeta GmbH;DE89370400440532013000;COBADEFFXXX;100,00;Beitrag;20.05.2030;M-1;10.01.2023;RCUR");
-            MibelixImport imp = new MibelixImport(mDb, "");
-            imp.s.rbZahlungen.PerformClick();
-            Weiter(imp, "Format");
-            Weiter(imp, "Konto");
-            Weiter(imp, "Datei");
-            imp.d.txtDatei.Text = csv;
-            Weiter(imp, "Vorschau");
+            MibelixImport imp = Zahlungsdatei(Lastschriftdatei());
             Weiter(imp, "Option");
             Assert.True(imp.o.rbLas.IsChecked);
             imp.o.rbSammel.PerformClick();
@@ -388,15 +395,7 @@ namespace Mibelix.Import.Tests
         [Fact]
         public void CsvDirectDebitBatchWithFileDateKeepsTheDateOfTheFile()
         {
-            string csv = Datei("last.csv", "Name;IBAN;BIC;Betrag;Verwendungszweck;Fällig;Mandatsreferenz;Mandatsdatum;Sequenz",
-                "Zeta GmbH;DE89370400440532013000;COBADEFFXXX;100,00;Beitrag;20.05.2030;M-1;10.01.2023;RCUR");
-            MibelixImport imp = new MibelixImport(mDb, "");
-            imp.s.rbZahlungen.PerformClick();
-            Weiter(imp, "Format");
-            Weiter(imp, "Konto");
-            Weiter(imp, "Datei");
-            imp.d.txtDatei.Text = csv;
-            Weiter(imp, "Vorschau");
+            MibelixImport imp = Zahlungsdatei(Lastschriftdatei());
             Weiter(imp, "Option");
             imp.o.rbSammel.PerformClick();
             imp.o.txtSammelName.Text = "Beiträge";

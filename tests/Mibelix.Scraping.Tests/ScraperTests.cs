@@ -64,6 +64,15 @@ namespace Mibelix.Scraping.Tests
                 + Parser(betragClass) + "</htmlnodes>";
         }
 
+        /// <summary>stored test script with the given elements, and the local page; gives the page's path</summary>
+        private string Testseite(string elemente, string html)
+        {
+            File.WriteAllText(Path.Combine(daten, Blz + ".xml"), "<htmlnodes url=\"http://127.0.0.1/\" version=\"1\">" + elemente + "</htmlnodes>");
+            string seite = Path.Combine(work, "konto.html");
+            File.WriteAllText(seite, html);
+            return seite;
+        }
+
         private MibelixScraper Scraper(string password = "geheim")
         {
             var scraper = new MibelixScraper();
@@ -124,9 +133,7 @@ namespace Mibelix.Scraping.Tests
         [Fact]
         public void DoTestUmsaetze_LiestUmsaetzeUndSaldoDerLokalenSeite()
         {
-            File.WriteAllText(Path.Combine(daten, Blz + ".xml"), "<htmlnodes url=\"http://127.0.0.1/\" version=\"1\">" + Parser() + "</htmlnodes>");
-            string seite = Path.Combine(work, "konto.html");
-            File.WriteAllText(seite, "<html><body><div>Saldo: <span class=\"saldo\">5.000,00 S</span></div><table>"
+            string seite = Testseite(Parser(), "<html><body><div>Saldo: <span class=\"saldo\">5.000,00 S</span></div><table>"
                 + "<tr><td class=\"buchung\">01.04.2024</td><td class=\"empf\">Vermieter</td><td class=\"vwz\">Miete April</td><td class=\"betrag\">-750,00 EUR</td></tr>"
                 + "</table></body></html>");
             var scraper = Scraper();
@@ -147,9 +154,7 @@ namespace Mibelix.Scraping.Tests
         [Fact]
         public void DoTestUmsaetze_SaldoMitKleinemSImText_BleibtPositiv()
         {
-            File.WriteAllText(Path.Combine(daten, Blz + ".xml"), "<htmlnodes url=\"http://127.0.0.1/\" version=\"1\">" + Parser() + "</htmlnodes>");
-            string seite = Path.Combine(work, "konto.html");
-            File.WriteAllText(seite, "<html><body><span class=\"saldo\">Kontostand: 5.000,00 EUR</span><table>"
+            string seite = Testseite(Parser(), "<html><body><span class=\"saldo\">Kontostand: 5.000,00 EUR</span><table>"
                 + "<tr><td class=\"buchung\">01.04.2024</td><td class=\"betrag\">-750,00</td></tr></table></body></html>");
             var scraper = Scraper();
 
@@ -162,10 +167,8 @@ namespace Mibelix.Scraping.Tests
         public void DoTestUmsaetze_SchrittSchlaegtFehl_MeldetFehler()
         {
             // der Schritt klickt eine Schaltfläche, die es auf der lokalen Seite nicht gibt
-            File.WriteAllText(Path.Combine(daten, Blz + ".xml"), "<htmlnodes url=\"http://127.0.0.1/\" version=\"1\">"
-                + "<element elementType=\"input\" name=\"anzeigen\" type=\"submit\" />" + Parser() + "</htmlnodes>");
-            string seite = Path.Combine(work, "konto.html");
-            File.WriteAllText(seite, "<html><body><table></table></body></html>");
+            string seite = Testseite("<element elementType=\"input\" name=\"anzeigen\" type=\"submit\" />" + Parser(),
+                "<html><body><table></table></body></html>");
             var scraper = Scraper();
 
             Assert.False(scraper.DoTestUmsaetze(seite));
@@ -176,13 +179,12 @@ namespace Mibelix.Scraping.Tests
         public void DoTestUmsaetze_BetragsregelOhneTrefferAufDerSeite_BehaeltDieUebrigenUmsaetze()
         {
             // getrennte Regeln für Soll- und Haben-Beträge; im Zeitraum gibt es nur Lastschriften
-            File.WriteAllText(Path.Combine(daten, Blz + ".xml"), "<htmlnodes url=\"http://127.0.0.1/\" version=\"1\"><parserelements>"
+            string seite = Testseite("<parserelements>"
                 + "<parserelement umsatzidentifier=\"BUCHUNG\" elementType=\"td\" class=\"buchung\" xpath=\"\" />"
                 + "<parserelement umsatzidentifier=\"AMOUNT\" elementType=\"td\" class=\"soll\" xpath=\"\" />"
                 + "<parserelement umsatzidentifier=\"AMOUNT\" elementType=\"td\" class=\"haben\" xpath=\"\" />"
-                + "</parserelements></htmlnodes>");
-            string seite = Path.Combine(work, "konto.html");
-            File.WriteAllText(seite, "<html><body><table>"
+                + "</parserelements>",
+                "<html><body><table>"
                 + "<tr><td class=\"buchung\">01.04.2024</td><td class=\"soll\">-750,00</td></tr>"
                 + "<tr><td class=\"buchung\">02.04.2024</td><td class=\"soll\">-12,50</td></tr>"
                 + "</table></body></html>");
@@ -197,11 +199,8 @@ namespace Mibelix.Scraping.Tests
         [Fact]
         public void DoTestUmsaetze_WertFuerEinFeldOhneValueAttribut_WirdGesetzt()
         {
-            File.WriteAllText(Path.Combine(daten, Blz + ".xml"), "<htmlnodes url=\"http://127.0.0.1/\" version=\"1\">"
-                + "<element elementType=\"input\" name=\"kontonr\" valuetoset=\"value\" valueset=\"1234567890\" />"
-                + Parser() + "</htmlnodes>");
-            string seite = Path.Combine(work, "konto.html");
-            File.WriteAllText(seite, "<html><body><form><input name=\"kontonr\" /></form><table>"
+            string seite = Testseite("<element elementType=\"input\" name=\"kontonr\" valuetoset=\"value\" valueset=\"1234567890\" />" + Parser(),
+                "<html><body><form><input name=\"kontonr\" /></form><table>"
                 + "<tr><td class=\"buchung\">01.04.2024</td><td class=\"empf\">Vermieter</td><td class=\"vwz\">Miete April</td><td class=\"betrag\">-750,00</td></tr>"
                 + "</table></body></html>");
             var scraper = Scraper();

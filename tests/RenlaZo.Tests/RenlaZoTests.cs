@@ -56,6 +56,14 @@ namespace RenlaZo.Tests
                 "030 1", "", "erika@example.org", "", "", "", "0", "", "N", "4711", betrag, kDetail, nr2, "" };
         }
 
+        // a new detail row of the 31-column change query of one invoice
+        private static string[] Neu(string datum, string kRechnung, string betrag, string kDetail, string art, string rechnungsNr, string gutschriftNr = "0")
+        {
+            string[] z = Enumerable.Repeat("0", 31).ToArray();
+            z[0] = "INSERT"; z[1] = "1"; z[2] = datum; z[25] = kRechnung; z[26] = betrag; z[27] = kDetail; z[28] = art; z[29] = rechnungsNr; z[30] = gutschriftNr;
+            return z;
+        }
+
         // The server thread adds batches while a test reads them, so tests read a copy.
         private static string[] Gesendet()
         {
@@ -225,8 +233,7 @@ namespace RenlaZo.Tests
         public void PaymentOfInvoiceNumberWithApostropheIsStoredAsWellFormedStatement()
         {
             lock (service.Faelle) service.Faelle.Add(new TorveZoService.Fall { user = Login, kRechnung = "4712" });
-            string[] zahlung = Enumerable.Repeat("0", 31).ToArray();
-            zahlung[0] = "INSERT"; zahlung[1] = "1"; zahlung[2] = "10.03.2024"; zahlung[25] = "4712"; zahlung[28] = "Zahlung"; zahlung[29] = "RE-O'Neil";
+            string[] zahlung = Neu("10.03.2024", "4712", "0", "0", "Zahlung", "RE-O'Neil");
             sql.Antwort = q => q.Contains("END AS Zahlung") ? tabelle(new[] { "a", "b", "c", "d" }, new[] { "0", "1", "0", "0" })
                 : q.Contains("'Zahlung', dbo.trechnung.cRechnungsNr") ? tabelle(Enumerable.Range(0, 31).Select(i => "c" + i).ToArray(), zahlung)
                 : antwort(q);
@@ -254,12 +261,7 @@ namespace RenlaZo.Tests
         public void CreditNotesOfWhichOneFailedAreNotMarkedAsTransmitted()
         {
             lock (service.Faelle) service.Faelle.Add(new TorveZoService.Fall { user = Login, kRechnung = "4714" });
-            Func<string, string[]> gutschrift = k =>
-            {
-                string[] z = Enumerable.Repeat("0", 31).ToArray();
-                z[0] = "INSERT"; z[1] = "1"; z[2] = "05.03.2024"; z[25] = "4714"; z[26] = "-10"; z[27] = k; z[28] = "Korrektur"; z[29] = "RE-4714"; z[30] = "GU-" + k;
-                return z;
-            };
+            Func<string, string[]> gutschrift = k => Neu("05.03.2024", "4714", "-10", k, "Korrektur", "RE-4714", "GU-" + k);
             // storing the first credit note fails, the second goes through
             sql.Antwort = q => q.Contains("END AS Gutschrift") ? tabelle(new[] { "a", "b", "c", "d" }, new[] { "0", "0", "1", "0" })
                 : q.Contains("'Korrektur', dbo.trechnung.cRechnungsNr") ? tabelle(Enumerable.Range(0, 31).Select(i => "c" + i).ToArray(), gutschrift("91"), gutschrift("92"))
@@ -276,12 +278,7 @@ namespace RenlaZo.Tests
         public void PaymentsOfWhichOneFailedAreNotMarkedAsTransmitted()
         {
             lock (service.Faelle) service.Faelle.Add(new TorveZoService.Fall { user = Login, kRechnung = "4715" });
-            Func<string, string[]> zahlung = k =>
-            {
-                string[] z = Enumerable.Repeat("0", 31).ToArray();
-                z[0] = "INSERT"; z[1] = "1"; z[2] = "10.03.2024"; z[25] = "4715"; z[26] = "-50"; z[27] = k; z[28] = "Zahlung"; z[29] = "RE-4715";
-                return z;
-            };
+            Func<string, string[]> zahlung = k => Neu("10.03.2024", "4715", "-50", k, "Zahlung", "RE-4715");
             // the database drops the connection for the first payment, the second goes through
             var weg = new TcpListener(IPAddress.Loopback, 0);
             weg.Start();
