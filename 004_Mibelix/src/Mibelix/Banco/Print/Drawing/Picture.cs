@@ -26,7 +26,7 @@ namespace Mibelix.Banco.Print.Drawing
         System.Drawing.Image Image { get; set; }
 
         /// <summary>
-        /// Bild aktiv
+        /// Bild aktiv; Enabled switches the picture on or off without removing it.
         /// </summary>
         bool Enabled { get; set; }
 
@@ -35,6 +35,12 @@ namespace Mibelix.Banco.Print.Drawing
         /// </summary>
         /// <param name="fileName">Dateiname</param>
         void Load(string fileName);
+
+        /// <summary>
+        /// Text in Bild auf Mittelpunkt schreiben
+        /// </summary>
+        /// <param name="text">Text</param>
+        void AddText(string text);
     }
 
     #endregion

@@ -9,6 +9,11 @@ namespace Mibelix.Banco.Print.Drawing
     [ComVisible(true), Guid("9e3f8c88-bc69-46b3-ab9a-fad84300641d")]
     public interface IPictures
     {
+        /// <summary>
+        /// Add returns the picture it was given, so calls can be chained.
+        /// </summary>
+        Picture Add(Picture pic);
+
         int Count { get; }
 
         Picture this[int i] { get; }

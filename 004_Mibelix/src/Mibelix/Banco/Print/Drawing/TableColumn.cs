@@ -7,7 +7,8 @@ namespace Mibelix.Banco.Print.Drawing
     #region Interface
 
     /// <summary>
-    /// Interface für ColumnItem (COM)
+    /// Interface für ColumnItem (COM); Index and Name identify the column; the other members set
+    /// column-wide cell defaults.
     /// </summary>
     [ComVisible(true), Guid("5AEB97F6-87C8-4f78-8C99-37079E18BCFB")]
     public interface ITableColumn : ITableCell
@@ -23,7 +24,7 @@ namespace Mibelix.Banco.Print.Drawing
         string Name { get; set; }
 
         /// <summary>
-        /// Breite
+        /// Breite, in the page's integer drawing units
         /// </summary>
         int Width { get; set; }
 
