@@ -307,17 +307,24 @@ namespace Mibelix.Import.Tests
             rs.Close();
         }
 
-        [Fact]
-        public void QifCategoryListKeepsItsLastCategory()
+        // Imports a QIF category list with the given lines, walking the wizard to its last page.
+        private MibelixImport QifKategorien(params string[] zeilen)
         {
             MibelixImport imp = new MibelixImport(mDb, "");
             imp.s.rbKat.PerformClick();
             Weiter(imp, "Format");
             imp.f.rbQIF.PerformClick();
             Weiter(imp, "Datei");
-            imp.d.txtDatei.Text = Datei("kat.qif", "!Type:Cat", "NAuto", "E", "^", "NGehalt", "I", "^");
+            imp.d.txtDatei.Text = Datei("kat.qif", zeilen);
             Weiter(imp, "Vorschau");
             Weiter(imp, "Info");
+            return imp;
+        }
+
+        [Fact]
+        public void QifCategoryListKeepsItsLastCategory()
+        {
+            MibelixImport imp = QifKategorien("!Type:Cat", "NAuto", "E", "^", "NGehalt", "I", "^");
 
             Assert.Equal("Es wurden 2 Kategorien/Unterkategorien übernommen.", imp.i.lblInfoTop.Text);
         }
@@ -325,14 +332,7 @@ namespace Mibelix.Import.Tests
         [Fact]
         public void QifCategoryListWithAnEmptyLineKeepsAllCategories()
         {
-            MibelixImport imp = new MibelixImport(mDb, "");
-            imp.s.rbKat.PerformClick();
-            Weiter(imp, "Format");
-            imp.f.rbQIF.PerformClick();
-            Weiter(imp, "Datei");
-            imp.d.txtDatei.Text = Datei("kat.qif", "!Type:Cat", "NAuto", "E", "", "^", "NGehalt", "I", "^");
-            Weiter(imp, "Vorschau");
-            Weiter(imp, "Info");
+            MibelixImport imp = QifKategorien("!Type:Cat", "NAuto", "E", "", "^", "NGehalt", "I", "^");
 
             Assert.Equal("Es wurden 2 Kategorien/Unterkategorien übernommen.", imp.i.lblInfoTop.Text);
         }
